@@ -1,0 +1,7 @@
+using UnityEngine;
+
+[System.Serializable]
+public class CarBundleFileList : ScriptableObject
+{
+	public string [] Files;
+}

@@ -1,0 +1,60 @@
+using System;
+using UnityEngine;
+
+namespace DORNEMEX.CarManager
+{
+    /// <summary>
+    /// The order is load-bearing: DmgConst ranges index into it, so inserting or moving a value
+    /// shifts every range.
+    /// </summary>
+    public enum CarBlendShape
+    {
+        REAR_RIGHT,
+        REAR_LEFT,
+        REAR,
+        LEFT,
+        RIGHT,
+        FRONT_RIGHT,
+        FRONT_LEFT,
+        FRONT,
+        ROOF_FLAP_LEFT,
+        ROOF_FLAP_RIGHT,
+        HOOD_FLAP_LEFT,
+        HOOD_FLAP_RIGHT,
+        GAS
+    }
+
+    /// <summary>
+    /// Offset applied to two blend shapes; shape1 and shape2 hold CarBlendShape values as uints.
+    /// </summary>
+    [Serializable]
+    public struct DeltaData
+    {
+        [SerializeField]
+        public Vector3 delta;
+        [SerializeField]
+        public uint shape1, shape2;
+    }
+
+    public static class DmgConst
+    {
+        /// <summary>
+        /// Collision shapes are the half-open range 0 to 8, from REAR_RIGHT through FRONT.
+        /// </summary>
+        public const int COLLISION_SHAPE_MIN = 0;
+        public const int COLLISION_SHAPE_MAX = 8;
+        /// <summary>
+        /// Flap shapes are the half-open range 8 to 12, the four ROOF and HOOD flaps.
+        /// </summary>
+        public const int FLAP_SHAPE_MIN = 8;
+        public const int FLAP_SHAPE_MAX = 12;
+        /// <summary>
+        /// Equal to FLAP_SHAPE_MAX minus FLAP_SHAPE_MIN, which is 12 minus 8.
+        /// </summary>
+        public const int FLAP_CNT = 4;
+        /// <summary>
+        /// Total shape count; GAS at 12 sits outside both ranges.
+        /// </summary>
+        public const int SHAPE_MAX = 13;
+    } 
+}

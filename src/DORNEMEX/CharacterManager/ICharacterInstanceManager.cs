@@ -1,0 +1,13 @@
+using ProtoBuf;
+using DORNEMEX.Core.Concurrency;
+
+namespace DORNEMEX.CharacterManager
+{
+    /// <summary>
+    /// Applies character updates during racing from an UpdateCharacterParams.
+    /// </summary>
+    public interface ICharacterInstanceManager
+    {
+        void UpdateCharacter(UpdateCharacterParams ucp);
+    }
+}

@@ -1,0 +1,12 @@
+using System.Xml.Serialization;
+using ExpressDataUtils;
+
+
+namespace DORNEMEX.GameState{
+public struct TeamSlot {
+public TeamDisplayType teamState;
+public LeagueType league;
+public UnityEngine.Sprite leagueLogo;
+public TeamDisplay teamDisplayInfo;
+}
+}

@@ -1,0 +1,9 @@
+using System.Xml.Serialization;
+
+
+namespace DORNEMEX.NG{
+public enum SyncPointType
+{ 
+    RaceStart, SYF
+}
+}

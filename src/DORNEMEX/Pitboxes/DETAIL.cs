@@ -1,0 +1,17 @@
+using System.Xml.Serialization;
+using ExpressDataUtils;
+using UnityEngine;
+
+
+namespace DORNEMEX.Pitboxes{
+public enum DETAIL
+{    
+    LOW = 0,
+    MED = 1,
+    HIGH = 2,
+    /// <summary>
+    /// Count of levels, not a level itself.
+    /// </summary>
+    MAX = 3
+};
+}

@@ -1,0 +1,12 @@
+using DORNEMEX.Utility.Debugging;
+
+namespace DORNEMEX.Platform.Null
+{
+    /// <summary>
+    /// Progress stub; progress updates are dropped.
+    /// </summary>
+    public class NullPlatformProgress : IPlatformProgress
+    {
+        public void UpdateProgress(float progress) {}
+    }
+}

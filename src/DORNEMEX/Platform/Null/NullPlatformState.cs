@@ -1,0 +1,12 @@
+using DORNEMEX.Utility.Debugging;
+
+namespace DORNEMEX.Platform.Null
+{
+    /// <summary>
+    /// The platform never asks the game to pause.
+    /// </summary>
+    public class NullPlatformState : IPlatformState
+    {
+        public bool ShouldPause() { return false; }
+    }
+}

@@ -1,0 +1,13 @@
+using System.Xml.Serialization;
+using ExpressDataUtils;
+using UnityEngine;
+
+
+namespace DORNEMEX.Platform.PC{
+public interface IInputMapping<T>
+{
+    string GetControlName();
+    string GetControllerName();
+    T GetVirtualControl();
+}
+}

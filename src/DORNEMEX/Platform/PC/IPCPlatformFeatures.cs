@@ -1,0 +1,11 @@
+using System.Xml.Serialization;
+using ExpressDataUtils;
+using UnityEngine;
+
+
+namespace DORNEMEX.Platform.PC{
+public interface IPCPlatformFeatures
+{
+    PCControllerManager GetPCControllerManager();
+}
+}

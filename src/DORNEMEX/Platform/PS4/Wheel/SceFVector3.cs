@@ -1,0 +1,13 @@
+using System.Xml.Serialization;
+using ExpressDataUtils;
+using UnityEngine;
+
+
+namespace DORNEMEX.Platform.PS4.Wheel{
+public  struct SceFVector3
+{
+    public float x;
+    public float y;
+    public float z;
+};
+}

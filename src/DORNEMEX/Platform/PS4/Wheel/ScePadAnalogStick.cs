@@ -1,0 +1,12 @@
+using System.Xml.Serialization;
+using ExpressDataUtils;
+using UnityEngine;
+
+
+namespace DORNEMEX.Platform.PS4.Wheel{
+public struct ScePadAnalogStick
+{
+        public byte x;
+        public byte  y;
+};
+}

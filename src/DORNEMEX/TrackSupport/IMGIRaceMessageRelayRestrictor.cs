@@ -1,0 +1,10 @@
+namespace DORNEMEX.TrackSupport
+{
+    /// <summary>
+    /// Gate checked before relaying race messages; false suppresses them.
+    /// </summary>
+    public interface IMGIRaceMessageRelayRestrictor
+    {
+        bool MessagesAreAllowed();
+    }
+}

@@ -1,0 +1,21 @@
+using UnityEngine;
+using UnityEngine.UI;
+using DORNEMEX.GameState.GameData;
+
+namespace DORNEMEX.UI.Elements
+{
+    /// <summary>
+    /// Shows the car number sprite for a persona.
+    /// </summary>
+    public class MUI_DriverNumber : AValuelessElement
+    {
+        [HideInInspector]
+        public UnityEngine.UI.Image numberImage;
+
+        public void SetPersona(IPersona p)
+        {
+			numberImage.sprite = PersonaAssetWarehouse.GetCarNumberImage(p);
+        }
+    }
+
+}

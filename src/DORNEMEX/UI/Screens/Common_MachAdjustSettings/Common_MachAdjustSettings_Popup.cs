@@ -1,0 +1,21 @@
+using UnityEngine;
+
+using DORNEMEX.UI.MachUI;
+using DORNEMEX.UI.Elements;
+using Payload = DORNEMEX.UI.Common_Payload;
+
+using DORNEMEX.GameState;
+using DORNEMEX.GameState.TrackSettings;
+using DORNEMEX.GameState.Settings;
+using DORNEMEX.Utility.MemCard;
+
+
+namespace DORNEMEX.UI.Screens.Common_MachAdjustSettings
+{
+  /// <summary>
+  /// Same screen as Common_MachAdjustSettings with nothing added.
+  /// </summary>
+  public class Common_MachAdjustSettings_Popup : Common_MachAdjustSettings
+  {
+  }
+}

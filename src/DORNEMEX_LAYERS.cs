@@ -1,0 +1,17 @@
+/// <summary>
+/// MAX comes last so it counts the layers before it.
+/// </summary>
+public enum DORNEMEX_LAYERS
+{
+	SHADOWS_ONLY,
+	CAR_SHADOW_ON,
+	CAR_SHADOW_OFF,
+	CAR_SHADOW_TWOSIDED,
+	TERRAIN_SHADOW_ON,
+	TERRAIN_SHADOW_OFF,
+	REGULAR_SHADOW_ON,
+	REGULAR_SHADOW_TWOSIDED,
+	NO_SHADOWS,
+	
+	MAX
+}

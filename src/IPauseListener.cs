@@ -1,0 +1,7 @@
+/// <summary>
+/// Told whenever the game is paused or resumed.
+/// </summary>
+public interface IPauseListener
+{
+	void NotifyPauseStatus(bool is_paused);
+}

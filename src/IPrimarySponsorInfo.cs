@@ -1,0 +1,13 @@
+using DORNEMEX;
+using DORNEMEX.UI;
+
+/// <summary>
+/// A primary sponsor, which is tied to a car model.
+/// </summary>
+public interface IPrimarySponsorInfo : ISponsorInfo, IIdResourceType<SponsorId>
+{
+	DriverData.CarModel carModel
+	{
+		get;
+	}
+}

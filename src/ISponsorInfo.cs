@@ -1,0 +1,12 @@
+using DORNEMEX;
+
+/// <summary>
+/// Common sponsor fields.
+/// </summary>
+public interface ISponsorInfo : IIdResourceType<SponsorId>
+{
+	string baseName
+	{
+		get;
+	}
+}

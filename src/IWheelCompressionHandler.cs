@@ -1,0 +1,7 @@
+/// <summary>
+/// Receives the wheel compression amount.
+/// </summary>
+public interface IWheelCompressionHandler
+{
+   void UpdateWheelCompression(float c);
+}

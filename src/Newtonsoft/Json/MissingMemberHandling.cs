@@ -1,0 +1,12 @@
+namespace Newtonsoft.Json
+{
+    /// <summary>
+    /// Error makes unknown members fail.
+    /// </summary>
+    public enum MissingMemberHandling
+    {
+        Ignore,
+
+        Error
+    }
+}

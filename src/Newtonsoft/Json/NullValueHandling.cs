@@ -1,0 +1,11 @@
+namespace Newtonsoft.Json
+{
+    /// <summary>
+    /// Ignore leaves nulls out.
+    /// </summary>
+    public enum NullValueHandling
+    {
+        Include,
+        Ignore
+    }
+}

@@ -1,0 +1,10 @@
+namespace WebAPI.ApplicationData
+{
+    public partial class ScoreData
+    {
+        /// <summary>
+        /// Lap time as a double.
+        /// </summary>
+        public double laptime;
+    }
+}
