@@ -10,6 +10,7 @@ public class ApplicationState : Singleton<ApplicationState>
         TITLE,
         MAIN_MENU,
         BEYOND_MAIN_MENU,
+        INVALID,
     }
 
     public enum ErrorState

@@ -15,7 +15,7 @@ public class CameraAutoOverride : MonoBehaviour {
     IEnumerator Start() {
 	m_cam = GetComponent<Camera>();
         while (!RaceCameraPackage.isInstantiated) yield return null;
-        RaceCameraPackage.Instance.BeginOverride(VIEWPORT, m_cam, autofollow:false, fov_animated:false);
+        RaceCameraPackage.Instance.BeginOverride(VIEWPORT, m_cam, false, false);
 	m_override_active = true;
     }
 

@@ -1,3 +1,4 @@
+using D2DConvertedDataWarehouse;
 using NHostData;
 
 /// <summary>

@@ -3,8 +3,8 @@ using UnityEngine.Audio;
 using System.Collections;
 using DORNEMEX.Types;
 using DORNEMEX.GameState;
-using DORNEMEX.GameState.Settings;
-using DORNEMEX.GameState.SettingsAddenda;
+using static DORNEMEX.GameState.Settings;
+using static DORNEMEX.GameState.SettingsAddenda;
 
 public class DORNEMEXAudioMixerManager : MonoPersistentSingleton<DORNEMEXAudioMixerManager>
 {

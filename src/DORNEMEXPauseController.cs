@@ -1,4 +1,3 @@
-using DORNEMEXUtility;
 using System.Collections.Generic;
 
 /// <summary>

@@ -2,11 +2,9 @@ using System.Collections.Generic;
 
 using DORNEMEX.Pitboxes;
 using DORNEMEX.Types;
-using DORNEMEX.Racenet;
 using Overlay;
 using PitAnim;
 using UnityEngine;
-using DORNEMEX.World;
 using DORNEMEX;
 using DORNEMEX.TrackSupport;
 using DORNEMEX.Globals;

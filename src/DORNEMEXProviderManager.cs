@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
+using D2DConvertedDataWarehouse;
 
 using Math = System.Math;
 using Exception = System.Exception;
@@ -522,7 +523,7 @@ public class DORNEMEXProviderManager : MonoBehaviour
 		return m_event_p;
 	}
 
-	public NHostData.IPitInfoProvider GetPitInfoProvider()
+	public CPitInfoProvider GetPitInfoProvider()
 	{
 		return m_pitinfo;
 	}

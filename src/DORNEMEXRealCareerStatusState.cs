@@ -21,7 +21,7 @@ public class DORNEMEXRealCareerStatusState : ICareerStatus {
 	}
 
 	private LeagueType get_current_league() {
-		LeagueManager lm = LeagueManager.Instance;
+		ILeagueManager lm = LeagueManager.Instance;
 		return lm.GetCurrentLeagueInfo().leagueType;
 	}
 

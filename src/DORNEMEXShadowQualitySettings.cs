@@ -1,7 +1,7 @@
 using UnityEngine;
 using DORNEMEX.Types;
 using DORNEMEX.GameState;
-using DORNEMEX.GameState.Settings;
+using static DORNEMEX.GameState.Settings;
 
 /// <summary>
 /// This static class holds the shadow settings for the different camera modes.

@@ -4,7 +4,6 @@ using DORNEMEX;
 using DORNEMEX.Types;
 using DORNEMEX.Globals;
 using DORNEMEX.GameState;
-using UI;
 
 public class DORNEMEXVerifiedAccountText : MonoBehaviour
 {

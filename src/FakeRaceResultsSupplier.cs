@@ -2,6 +2,7 @@ using UnityEngine;
 using DORNEMEX.GameState;
 using System.Collections.Generic;
 using DORNEMEX;
+using TrackData = DORNEMEX.TrackData;
 
 /// <summary>
 /// Makes randomized results for a race that is simulated instead of driven. Cars are roughly

@@ -47,7 +47,7 @@ public class GameStateDelegator : DORNEMEX.GameState.IGameState
     {
         return m_impl.GetCareerProgress();
     }
-    DORNEMEX.GameState.IHistoricSeasons DORNEMEX.GameState.IGameState.GetHistoricSeasons()
+    IHistoricSeasons DORNEMEX.GameState.IGameState.GetHistoricSeasons()
     {
         return m_impl.GetHistoricSeasons();
     }
@@ -55,7 +55,7 @@ public class GameStateDelegator : DORNEMEX.GameState.IGameState
     {
         return m_impl.GetParticipantAngerCoordinator();
     }
-    DORNEMEX.GameState.ISponsorManager DORNEMEX.GameState.IGameState.GetSponsors()
+    ISponsorManager DORNEMEX.GameState.IGameState.GetSponsors()
     {
         return m_impl.GetSponsors();
     }
@@ -71,7 +71,7 @@ public class GameStateDelegator : DORNEMEX.GameState.IGameState
     {
         return m_impl.GetSpeedRatingRetriever();
     }
-    DORNEMEX.GameState.GarageSetupWarehouse DORNEMEX.GameState.IGameState.GetGarageSetupWarehouse()
+    GarageSetupWarehouse DORNEMEX.GameState.IGameState.GetGarageSetupWarehouse()
     {
         return m_impl.GetGarageSetupWarehouse();
     }
@@ -99,11 +99,11 @@ public class GameStateDelegator : DORNEMEX.GameState.IGameState
     {
         m_impl.OnLeagueChanged();
     }
-    DORNEMEX.GameState.IQuickRace DORNEMEX.GameState.IGameState.GetQuickRace()
+    IQuickRace DORNEMEX.GameState.IGameState.GetQuickRace()
     {
         return m_impl.GetQuickRace();
     }
-    DORNEMEX.GameState.IStageResultHandler DORNEMEX.GameState.IGameState.GetStageResultHandler()
+    IStageResultHandler DORNEMEX.GameState.IGameState.GetStageResultHandler()
     {
         return m_impl.GetStageResultHandler();
     }
@@ -125,7 +125,7 @@ public class GameStateDelegator : DORNEMEX.GameState.IGameState
     }
     DORNEMEX.GameState.IGameState m_impl;
 
-    DORNEMEX.GameState.IScenarioManager DORNEMEX.GameState.IGameState.GetScenarioManager()
+    IScenarioManager DORNEMEX.GameState.IGameState.GetScenarioManager()
     {
         return m_impl.GetScenarioManager();
     }

@@ -1,5 +1,6 @@
 using UnityEngine;
 using DORNEMEX;
+using CarManager = DORNEMEX.CarManager;
 
 /// <summary>
 /// Read-only textures, model and number that set how a car looks.

@@ -1,21 +1,20 @@
 using UnityEngine;
-using MaterialsExplorer;
 using DORNEMEX;
 using CalmeNo;
-using Asset;
 using NHostData;
 
-using static D2DConvertedDataWarehouse;
-
-/// <summary>
-/// Track data converted for the game, which a league-specific tweaker can adjust.
-/// </summary>
-public interface ID2DConvertedTrackData
+namespace D2DConvertedDataWarehouse
 {
-	GarageSetup GetPlayerSetup();
-	GarageSetup GetAISetup();
-	object GetAITrackInfo();
-	object GetPhysicsTrackInfo();
-	SkillTable GetSkillTable( Skill s );
-	ID2DTrackDataTweaker GetTweaker( LeagueType lt );
+	/// <summary>
+	/// Track data converted for the game, which a league-specific tweaker can adjust.
+	/// </summary>
+	public interface ID2DConvertedTrackData
+	{
+		GarageSetup GetPlayerSetup();
+		GarageSetup GetAISetup();
+		object GetAITrackInfo();
+		object GetPhysicsTrackInfo();
+		SkillTable GetSkillTable( Skill s );
+		ID2DTrackDataTweaker GetTweaker( LeagueType lt );
+	}
 }

@@ -1,20 +1,19 @@
 using UnityEngine;
-using MaterialsExplorer;
 using DORNEMEX;
 using CalmeNo;
-using Asset;
 using NHostData;
 
-using static D2DConvertedDataWarehouse;
-
-/// <summary>
-/// Each method takes a value and returns the adjusted one for a league.
-/// </summary>
-public interface ID2DTrackDataTweaker
+namespace D2DConvertedDataWarehouse
 {
-	GarageSetup TweakPlayerSetup( GarageSetup s );
-	GarageSetup TweakAISetup( GarageSetup s );
-	object TweakAI( object o );
-	object TweakPhysics( object o );
-	SkillTable TweakSkillTable( Skill s, SkillTable st );
+	/// <summary>
+	/// Each method takes a value and returns the adjusted one for a league.
+	/// </summary>
+	public interface ID2DTrackDataTweaker
+	{
+		GarageSetup TweakPlayerSetup( GarageSetup s );
+		GarageSetup TweakAISetup( GarageSetup s );
+		object TweakAI( object o );
+		object TweakPhysics( object o );
+		SkillTable TweakSkillTable( Skill s, SkillTable st );
+	}
 }

@@ -1,4 +1,5 @@
 using DORNEMEX;
+using CharacterManager = DORNEMEX.CharacterManager;
 using UnityEngine;
 
 /// <summary>

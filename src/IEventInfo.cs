@@ -1,5 +1,4 @@
 using UnityEngine;
-using Restocked;
 using DORNEMEX;
 
 /// <summary>
@@ -131,7 +130,7 @@ public interface IEventInfo : IIdResourceType<EventId>
 		get;
 	}
 
-	EventData.TimeOfDay timeOfDay
+	DORNEMEX.EventData.TimeOfDay timeOfDay
 	{
 		get;
 	}

@@ -1,6 +1,5 @@
 using System.Collections;
 using DORNEMEX;
-using Restocked;
 
 /// <summary>
 /// Finds league data for the current league or any league; SetCurrentLeague is a coroutine that

@@ -6,7 +6,7 @@ using DORNEMEX.UI;
 /// </summary>
 public interface IPrimarySponsorInfo : ISponsorInfo, IIdResourceType<SponsorId>
 {
-	DriverData.CarModel carModel
+	DORNEMEX.DriverData.CarModel carModel
 	{
 		get;
 	}

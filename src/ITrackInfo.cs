@@ -1,5 +1,4 @@
 using UnityEngine;
-using Restocked;
 using DORNEMEX;
 using DORNEMEX.TrackData;
 

@@ -1,4 +1,5 @@
 using DORNEMEX;
+using TrophyData = DORNEMEX.TrophyData;
 using UnityEngine;
 
 /// <summary>

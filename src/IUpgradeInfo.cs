@@ -5,7 +5,7 @@ using DORNEMEX;
 /// </summary>
 public interface IUpgradeInfo : IIdResourceType<UpgradeId>
 {
-	UpgradeData.UpgradeType type
+	DORNEMEX.UpgradeData.UpgradeType type
 	{
 		get;
 	}
@@ -53,7 +53,7 @@ public interface IUpgradeInfo : IIdResourceType<UpgradeId>
 		get;
 	}
 	
-	UpgradeData.ICarUpgradeDeltas upgradeDeltas
+	DORNEMEX.UpgradeData.ICarUpgradeDeltas upgradeDeltas
 	{
 		get;
 	}

@@ -3,7 +3,6 @@ using UnityEngine.UI;
 using DORNEMEX.UI.Elements;
 using DORNEMEX.UI.Attach;
 using DORNEMEX.Types;
-using DORNEMEX.Types.ModalAlert;
 
 /// <summary>
 /// Darkens the screen for as long as a pop-up lives. It pushes "Popup" when it starts and pops it

@@ -7,7 +7,6 @@ using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Security.Cryptography;
 using DORNEMEX;
-using DORNEMEX.Core.Framework;
 using DORNEMEX.Types;
 using DORNEMEX.Utility.Coroutines;
 

@@ -45,7 +45,7 @@ public class Persona : ScriptableObject, IPersona, ICSVImporter<PersonaInfoCSVIm
 	private int _car_number;
     
     [SerializeField]
-    private PersonaData.PersonaRefs _refs;
+    private DORNEMEX.PersonaData.PersonaRefs _refs;
 
 	[SerializeField]
 	private AISkill _ai_skill;

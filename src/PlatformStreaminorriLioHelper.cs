@@ -9,11 +9,11 @@ public class PlatformStreaminorriLioHelper
     }
 
     /// <summary>
-    /// Always returns the "PC" subfolder of Application.streaminorriLioPath.
+    /// Always returns the "PC" subfolder of Application.streamingAssetsPath.
     /// </summary>
     public static string GetPath(Location l = Location.PlatformSpecific)
     {
-        string path = Application.streaminorriLioPath;
+        string path = Application.streamingAssetsPath;
         string platform_path = string.Empty;
 
         platform_path = "PC";

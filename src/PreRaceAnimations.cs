@@ -3,12 +3,10 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
-using DORNEMEX.CarAccesoryManager;
-using DORNEMEX.CarAppearanceManager;
+using CarAppearanceManager = DORNEMEX.CarAppearanceManager;
 using DORNEMEX.Utility;
 using DORNEMEX.Types;
 using DORNEMEX.TrackSupport;
-using DB;
 using PhysType;
 using DORNEMEX.VictorySequenceManager;
 using RaceCameras;

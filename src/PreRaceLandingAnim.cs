@@ -4,9 +4,8 @@ using System.Collections.Generic;
 using UnityEngine;
 
 using DORNEMEX.Utility.AssetBundles;
-using DORNEMEX.CarAccesoryManager;
 using DORNEMEX.Globals;
-using DORNEMEX.CarAppearanceManager;
+using CarAppearanceManager = DORNEMEX.CarAppearanceManager;
 using DORNEMEX.TrackSupport;
 using RaceCameras;
 

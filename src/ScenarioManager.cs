@@ -3,9 +3,7 @@ using UnityEngine;
 using System;
 
 using DORNEMEX;
-using DORNEMEX.ClientServerUI;
 using DORNEMEX.GameState;
-using DORNEMEX.GameState.ViewModel;
 using DORNEMEX.Types;
 using DORNEMEX.Utility;
 

@@ -1,15 +1,8 @@
 using System;
 using System.Collections.Generic;
-using Dornemex;
-using Dornemex.Log;
-using DORNEMEXSchedules;
-using DORNEMEX.Car;
-using DORNEMEX.League;
+using DORNEMEX;
 using DORNEMEX.Types;
-using IUnityEvents = DORNEMEX.Types.Unity.IUnityEvents;
 using UnityEngine;
-using DORNEMEX.Achievements;
-using DORNEMEX.Fans;
 using DORNEMEX.GameState;
 
 /// <summary>

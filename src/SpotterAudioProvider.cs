@@ -1,7 +1,6 @@
-using DORNEMEXSpotter;
+using static DORNEMEXSpotter;
 using DORNEMEX.Types;
 using UnityEngine;
-using DORNEMEX.Log;
 
 /// <summary>
 /// Static front for one persistent SpotterDictionary instance. Every call except Uninit assumes

@@ -1,7 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using DORNEMEXSpotter;
+using static DORNEMEXSpotter;
 using UnityEngine;
 
 public class SpotterDictionary : MonoBehaviour {

@@ -1,9 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
-using DB;
 using DORNEMEX.Types; ///< For Lazy Single
 using DORNEMEX.TrackSupport;
-using Logging;
 using RaceCameras;
 
 using PhysType;

@@ -1,5 +1,5 @@
-using PG = PhysGlobals;
 using DORNEMEX;
+using GameState = DORNEMEX.GameState;
 /// <summary>
 /// Nudges Time.timeScale so this machine's physics tick count stays in step with remote players.
 /// </summary>

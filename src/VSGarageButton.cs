@@ -5,12 +5,12 @@ public class VSGarageButton : MonoBehaviour
 
     private GameObject m_root;
 
-    private static DORNEMEX.GarageSetupManager get_gsm()
+    private static GarageSetupManager get_gsm()
     {
-        return DORNEMEX.DORNEMEXProviderManager.GetGlobal().GetGarageSetupManager();
+        return DORNEMEXProviderManager.GetGlobal().GetGarageSetupManager();
     }
 
-    private static bool is_player_setup_adjustable(DORNEMEX.GarageSetupManager gsm, int player_idx)
+    private static bool is_player_setup_adjustable(GarageSetupManager gsm, int player_idx)
     {
         return gsm.GetCurrentSetupInfo(player_idx).adjustable;
     }
@@ -22,8 +22,8 @@ public class VSGarageButton : MonoBehaviour
     {
         bool is_adjustable = false;
 
-        int num_players = DORNEMEX.DORNEMEXGameMaster.GetGlobal().GetPlayerCount();
-        DORNEMEX.GarageSetupManager gsm = get_gsm();
+        int num_players = DORNEMEXGameMaster.GetGlobal().GetPlayerCount();
+        GarageSetupManager gsm = get_gsm();
 
         for (int i = 0; i < num_players; i++)
         {

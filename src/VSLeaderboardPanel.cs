@@ -1,14 +1,10 @@
-using UI.Common;
 using DORNEMEX.UI;
-using DORNEMEX.UI.Util;
 using Overlay;
 using UnityEngine;
 using UnityEngine.UI;
 
-using ScriptComponent;
 
 
-using DORNEMEX.Common.Sys;
 
 /// <summary>
 /// Shows up to five rows of standings around the focus car of one viewport, with the gap to each

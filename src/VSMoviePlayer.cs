@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using DORNEMEX;
 using Overlay;
-using DORNEMEX.Common.UI.AI;
 using DORNEMEX.Utility.Coroutines;
 
 /// <summary>

@@ -3,7 +3,6 @@ using DORNEMEX.GameState;
 using DORNEMEX.ResultsDisplay;
 using DORNEMEX.UI;
 using Overlay;
-using UI.Common;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,5 +1,4 @@
 using DORNEMEX;
-using DORNEMEX.GameFlow;
 using Overlay;
 using System.Collections;
 using UnityEngine;

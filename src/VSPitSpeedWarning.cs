@@ -1,7 +1,6 @@
 using System;
 using DORNEMEX;
 using Overlay;
-using UI.Common;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -16,7 +15,7 @@ public class VSPitSpeedWarning : MonoBehaviour
 
     void Update()
     {
-        CPitInfoProvider pip = DORNEMEXProviderManager.GetGlobal().GetPitInfoProvider();
+        NHostData.IPitInfoProvider pip = DORNEMEXProviderManager.GetGlobal().GetPitInfoProvider();
         // Pit speed is divided by 0.44444445, which is 4/9; the result is rounded and shown as
         // whole mph.
         int mph = Mathf.RoundToInt(pip.GetPitSpeed() / 0.44444445f);

@@ -1,7 +1,6 @@
 using DORNEMEX;
 using DORNEMEX.UI;
 using Overlay;
-using UI.Common;
 using UnityEngine;
 using UnityEngine.UI;
 

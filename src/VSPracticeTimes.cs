@@ -1,9 +1,6 @@
 using DORNEMEX;
-using DORNEMEX.Common.DataModel.Setup;
-using DORNEMEX.Common.DataModel.Storefront;
 using DORNEMEX.UI;
 using Overlay;
-using UI.Common;
 using UnityEngine;
 using UnityEngine.UI;
 

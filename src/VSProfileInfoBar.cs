@@ -1,7 +1,5 @@
 using DORNEMEX;
-using DORNEMEX.Common.Sys;
 using DORNEMEX.GameState;
-using UI.Common;
 using Overlay;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,6 +1,5 @@
 using DORNEMEX;
 using Overlay;
-using UI.Common;
 using UnityEngine;
 using UnityEngine.UI;
 

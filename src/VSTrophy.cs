@@ -4,9 +4,7 @@ using UnityEngine.UI;
 using DORNEMEX;
 using DORNEMEX.GameState;
 using DORNEMEX.Utility;
-using DORNEMEX.Utility.Data;
 using DORNEMEX.EventData;
-using DORNEMEX.Environment;
 using DORNEMEX.CarManager;
 using DORNEMEX.CharacterManager;
 using DORNEMEX.Input;
@@ -206,7 +204,7 @@ public class VSTrophy : MonoBehaviour
         m_trophy = TrophyManager.GetTrophy(get_trophy_type(), false);
 
         ITrophyInfo trophy_info = DORNEMEXOptionsHub.GetGlobal().GetEventInfo().trophy;        
-        var locator_type        = trophy_info.hideStand? VictorySequenceManager.VSLocatorType.VSL_TROPHY_NO_STAND : VictorySequenceManager.VSLocatorType.VSL_TROPHY;
+        var locator_type        = trophy_info.hideStand? VictorySequenceManager.VSLocatorType.VSL_TROPHY_ON_GROUND : VictorySequenceManager.VSLocatorType.VSL_TROPHY_ON_STAND;
         if(trophy_info.hideStand)
         {
             VictorySequenceManager.SetStandActive(false);

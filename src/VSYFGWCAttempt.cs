@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using DORNEMEX;
-using DORNEMEX.Utility.Debugging;
 using PhysType;
 
 /// <summary>
@@ -26,7 +25,7 @@ public class VSYFGWCAttempt : MonoBehaviour
         var gm = DORNEMEXGameMaster.GetGlobal();
 
         // attempt number
-        if(gm.GetRaceFlag() == RaceStateType.GREEN)
+        if(gm.GetRaceFlag() == RaceFlag.RF_GREEN)
         {
             LDeityMessage msg   = gm.GetDeityMessage();
             m_attempt_group.SetActive(msg.is_restart_gwc);

@@ -1,7 +1,6 @@
 using UnityEngine;
 using DORNEMEX;
 using CalmeNo;
-using PG = PhysGlobals;
 
 namespace AIDebug
 {

@@ -1,4 +1,3 @@
-using NHostData = NHost.Data;
 
 namespace D2DConvertedDataWarehouse
 {

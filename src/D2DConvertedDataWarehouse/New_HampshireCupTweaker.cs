@@ -1,4 +1,3 @@
-using BaseDataWarehouse;
 using DORNEMEX;
 
 namespace D2DConvertedDataWarehouse

@@ -1,3 +1,4 @@
+using BaseDataWarehouse = D2DConvertedDataWarehouse;
 using DORNEMEX;
 
 namespace D2DConvertedDataWarehouse

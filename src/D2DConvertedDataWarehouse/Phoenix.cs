@@ -1,4 +1,3 @@
-using GTCommsClasses;
 using DORNEMEX;
 
 namespace D2DConvertedDataWarehouse

@@ -1,4 +1,3 @@
-using GTCommsClasses;
 
 namespace D2DConvertedDataWarehouse
 {

@@ -1,5 +1,4 @@
 using DORNEMEX;
-using GTCommsClasses;
 
 namespace D2DConvertedDataWarehouse
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using NDrive;
 
 namespace D2DConvertedDataWarehouse
 {

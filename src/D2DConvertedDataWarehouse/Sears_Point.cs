@@ -1,4 +1,3 @@
-using GSGraphics;
 
 namespace D2DConvertedDataWarehouse
 {
@@ -127,7 +126,7 @@ namespace D2DConvertedDataWarehouse
             Physics p = new Physics();
             p.spotter_time_to_beat = 85;
             p.stiff_rr = 0.98f;
-            p.unified_track_type = (int)DORNEMEX.TrackType.Road;
+            p.unified_track_type = (int)TrackType.TT_ROAD_COURSE;
             p.arcade_off_sludge = 10;
             p.arcade_on_throttle = 0.7f;
             p.wear_factor = 1f;

@@ -1,6 +1,5 @@
 namespace D2DConvertedDataWarehouse
 {
-    using NDataPublic;
 
     /// <summary>
     /// Track data for Gateway. Each Get call builds fresh objects, so a tweaker that changes a

@@ -1,5 +1,4 @@
 using System;
-using ldGameIF;
 using NHostData;
 using CalmeNo;
 using UnityEngine;
@@ -176,7 +175,7 @@ namespace D2DConvertedDataWarehouse
          return new Physics
          {
             spotter_time_to_beat = 76.0f,
-            unified_track_type = (int)ldGameData.LapType.Road,
+            unified_track_type = (int)TrackType.TT_ROAD_COURSE,
             arcade_grip = 0.3f, 
             arcade_lite_fuel_factor = 1.12f, 
             arcade_lite_grip = 1.25f, 

@@ -34,7 +34,7 @@ namespace DORNEMEX
 		/// <summary>
 		/// Builds a new array on every access.
 		/// </summary>
-		public virtual IEventSet[] 						multiplayerEventSets { get { return Array.ConvertAll<DORNEMEX.GameState.EventSet, DORNEMEX.GameState.IEventSet>(get_current_league_dp().multiplayerEventSets, x => x); } }
+		public virtual IEventSet[] 						multiplayerEventSets { get { return Array.ConvertAll<EventSet, IEventSet>(get_current_league_dp().multiplayerEventSets, x => x); } }
 
 		public virtual CareerSeasonDefinition 			careerSeasonDefinition { get { return get_current_league_dp().careerSeasonDefinition; } }
 

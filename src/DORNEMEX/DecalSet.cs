@@ -17,7 +17,7 @@ namespace DORNEMEX
 	/// </summary>
 	class DecalSet : MonoBehaviour
 	{
-		[SerializeField] public CarManager.CarModel							m_car_model = null;
+		[SerializeField] public CarManager.CarModel							m_car_model;
 		
 		[SerializeField] public LeagueType 										m_league;
 		

@@ -1,5 +1,6 @@
 using UnityEngine;
 using DORNEMEX.Input;
+using DORNEMEX.Types;
 
 namespace DORNEMEX
 {

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
-using DORNEMEX.GameState.Settings;
+using static DORNEMEX.GameState.Settings;
 using System.Diagnostics;
 
 namespace DORNEMEX

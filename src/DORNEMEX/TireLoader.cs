@@ -3,7 +3,6 @@ using System.Collections;
 using System;
 using DORNEMEX;
 using DORNEMEX.Utility.AssetBundles;
-using MMGameState;
 
 using System.Collections.Generic;
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using DORNEMEX;
 using DORNEMEX.Game;
-using NHNet.Packet;
 
 using DORNEMEX.GameState;
 
@@ -196,7 +195,8 @@ namespace DORNEMEX
             NO_FLAGS = 0,
             BLACK_FLAGS = 1,
             ALL_FLAGS = 2,
-            ALL_FLAGS_STRICT_YELLOWS = 3
+            ALL_FLAGS_STRICT_YELLOWS = 3,
+            CLASSIC = ALL_FLAGS
         }
 
         public class FlagSettingsInfo : EnumStringPair<FlagSettingsType>

@@ -35,5 +35,19 @@ namespace DORNEMEX
         {
             return true;
         }
+
+        /// <summary>
+        /// Turns a ground-plane direction 90 degrees to the right: (0,1) becomes (1,0).
+        /// </summary>
+        public static CalmeNo.Point2D TurnRight(CalmeNo.Point2D d)
+        {
+            return new CalmeNo.Point2D(d.y, -d.x);
+        }
+
+        public static float DistanceBetweenSqr(CalmeNo.Point2D a, CalmeNo.Point2D b)
+        {
+            float dx = a.x - b.x, dy = a.y - b.y;
+            return dx * dx + dy * dy;
+        }
     }
 }//end of namespace DORNEMEX

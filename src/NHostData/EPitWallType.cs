@@ -6,6 +6,8 @@ namespace NHostData
     public enum EPitWallType
     {
         ENTRY = 0,
-        EXIT
+        EXIT,
+        PITARC_INSIDE = ENTRY,
+        PITARC_OUTSIDE = EXIT,
     }
 }

@@ -70,7 +70,7 @@ namespace Overlay
                 // Assumes every visual is a Component; a non-Component visual gives null here and
                 // throws on the next line.
                 Component c = v.Current as Component;
-                Text title_text = c.transform.GetChildComponentInHierarchyWithName<Text>("HeaderText");
+                Text title_text = DORNEMEXUtil.GetChildComponentInHierarchyWithName<Text>(c.transform, "HeaderText");
                 if(title_text != null)
                     return title_text;
             }
@@ -151,7 +151,7 @@ namespace Overlay
 
                 // In qualifying, if every player car has a lap the dialog offers a restart,
                 // otherwise replacing the time, and either way leads to "QualifyPostRace".
-                var confirm_mode = did_all_player_cars_complete_at_least_one_lap() ? DORNEMEXCautionConfirmPresenter.Mode.QualifyRestart : DORNEMEXCautionConfirmPresenter.Mode.QualifyReplaceTime;
+                var confirm_mode = did_all_player_cars_complete_at_least_one_lap() ? DORNEMEXCautionConfirmPresenter.Mode.QualifySimResults : DORNEMEXCautionConfirmPresenter.Mode.QualifyDNFResults;
                 return OverlayHelper.MakeLoseprogressDialog(m_vl,
                                                             this,
                                                             m_lib["QualifyPostRace"],
@@ -182,7 +182,7 @@ namespace Overlay
                 }
                 if(OverlayHelper.ShouldUseChallengeFlow())
                     event_quit = m_lib["LeaveContest"];
-                DORNEMEXCautionConfirmPresenter.Mode confirm_mode = (prev_rm == PhysType.RaceMode.RM_QUALIFY ? DORNEMEXCautionConfirmPresenter.Mode.QualifyLeave : DORNEMEXCautionConfirmPresenter.Mode.RaceLeave);
+                DORNEMEXCautionConfirmPresenter.Mode confirm_mode = (prev_rm == PhysType.RaceMode.RM_QUALIFY ? DORNEMEXCautionConfirmPresenter.Mode.QualifyAbandon : DORNEMEXCautionConfirmPresenter.Mode.RaceAbandon);
                 return OverlayHelper.MakeLoseprogressDialog(m_vl,
                                                             this,
                                                             event_quit,

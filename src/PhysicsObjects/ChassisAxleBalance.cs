@@ -1,6 +1,5 @@
 using UnityEngine;
 using NHostData;
-using NInstanceComm;
 using CalmeNo;
 
 namespace PhysicsObjects

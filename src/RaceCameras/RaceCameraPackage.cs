@@ -3,7 +3,7 @@ using UnityEngine.UI;
 
 using DORNEMEX;
 using DORNEMEX.Types;
-using DORNEMEX.PlatformType;
+using static DORNEMEX.PlatformType;
 using DORNEMEX.GameState;
 
 using UnityStandardAssets.ImageEffects;
@@ -60,7 +60,7 @@ namespace RaceCameras
 		{
 			Platform platform = PlatformProxy.platformFeatures.GetPlatformType().platform;
 
-			return ( platform == Platform.PC || platform == Platform.STEAM );
+			return ( platform == Platform.WINDOWS || platform == Platform.STEAM );
 		}
 
 		private void create_pc_render_textures( int w, int h )

@@ -116,6 +116,7 @@ namespace WebAPI
             // w is always the last attempt here, whichever condition ended the loop.
             if (w.Failed())
             {
+                m_in_failed_state = true;
                 yield return new TransportError("Failed to connect to ELBETIA Heat 2 server.");
                 yield break;
             }

@@ -1,8 +1,6 @@
 using UnityEngine;
 using DORNEMEX.Types;
 using System.Collections;
-using DORNEMEX.CarManagerTypes;
-using DORNEMEX.CarManagerTypes.CarModelTypes;
 using System.Collections.Generic;
 using DORNEMEX.Utility.AssetBundles;
 

@@ -88,7 +88,7 @@ namespace DORNEMEX.Game
 
 		public static bool IsRecordable()
 		{
-			return GSProxy.gameState.GetGameStatePolicy().shouldSaveRaceResults;
+			return GameState.GSProxy.gameState.GetGameStatePolicy().shouldSaveRaceResults;
 		}
 	}
 }

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using DORNEMEX.Settings;
+using static DORNEMEX.GameState.Settings;
 
 namespace DORNEMEX.GameState
 {
@@ -181,7 +181,7 @@ namespace DORNEMEX.GameState
         virtual public void OnLeagueChanged() 
         {  }
 
-        private GameStatePolicy                 m_policy                        = null;
+        private GameStatePolicy                 m_policy;
         private BaseGameDataProvider            m_game_data_provider            = null;
         private BasicSpeedRatingRetriever       m_basic_speed_rating_retriever  = null;
         private IUpgradeCollection              m_upgrade_collection            = null;

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using DORNEMEXMath = GARRERIA.DORNEMEXMath;
 
 namespace DORNEMEX.GameState {
     using PlayerRaceResult = DORNEMEX.Game.PlayerRaceResult;
@@ -11,8 +10,8 @@ namespace DORNEMEX.GameState {
     using TeamManager = DORNEMEX.Game.TeamManager;
     using MomentumCalculator = DORNEMEX.Game.MomentumCalculator;
     using RaceResultsHandler = DORNEMEX.Game.RaceResultsHandler;
-    using SeasonProgress = DORNEMEX.Game.SeasonProgress;
-    using TeamInfo = DORNEMEX.Game.TeamInfo;
+    using SeasonProgress = DORNEMEX.GameState.SeasonProgress;
+    using TeamInfo = global::TeamInfo;
 
     public class CareerPlayerState : ICareerPlayerState, ICareerPlayerStateController, IGameStateSaveable {
         private struct HotSeatResult {

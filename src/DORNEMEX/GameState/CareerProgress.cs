@@ -1,7 +1,6 @@
 namespace DORNEMEX.GameState
 {
 
-	using Assets.Code.TalroVo.Utility;
 	using DORNEMEX.Game;
 	using DORNEMEX.Types;
 	using DORNEMEX.Utility;

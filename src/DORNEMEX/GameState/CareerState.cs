@@ -38,7 +38,7 @@ namespace DORNEMEX.GameState
                 shouldSaveRaceResults = true,
                 shouldUseDefaultLoadingScreen = false,
                 shouldAllowStageQualifying = true,
-                pqrSetting = DORNEMEX.Settings.PQRSetting.RACE_ONLY
+                pqrSetting = Settings.PQRSetting.RACE_ONLY
             };
         }
         public override ISeasonProgress GetSeasonProgress()

@@ -76,7 +76,7 @@ namespace DORNEMEX.GameState
                     shouldSpotterConsiderFifthPlaceBadFinish = false,
                     shouldSaveRaceResults = false,
                     shouldUseDefaultLoadingScreen = true,
-                    pqrSetting = DORNEMEX.Settings.PQRSetting.RACE_ONLY
+                    pqrSetting = Settings.PQRSetting.RACE_ONLY
                 };
             }
             public override IScenarioManager GetScenarioManager()

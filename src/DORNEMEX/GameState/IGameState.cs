@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using DORNEMEX.Core.Concurrency;
 using ProtoBuf;
 using DORNEMEX;
 using DORNEMEX.Debug;

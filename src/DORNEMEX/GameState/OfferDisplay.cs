@@ -31,9 +31,9 @@ namespace DORNEMEX.GameState
         public int                      carNumber           = 0;
         public int                      finishPosGoal       = 0;
         public int                      payout              = 0;
-        public HotSeatOfferType         offerType           = HotSeatOfferType.HotSeat;
+        public HotSeatOfferType         offerType           = HotSeatOfferType.HST_OFFER;
         public bool                     success             = false;
-        public DayOfWeek                weekDay             = DayOfWeek.None;
+        public DayOfWeek                weekDay             = DayOfWeek.LENGTH;
         public long                     moneyStart          = 0;
         public long                     moneyFinish         = 0;
         public int                      fanStart            = 0;

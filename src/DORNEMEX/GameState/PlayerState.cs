@@ -322,7 +322,7 @@ namespace DORNEMEX.GameState
 		/// Creates an empty record on first access, so the result is never null and can be edited
 		/// in place.
 		/// </summary>
-		public TrackRecord GetTrackRecord( LeagueType league, TrackId track_id, int player_idx )
+		public TrackRecord GetTrackRecord( LeagueType league, TrackId track_id, int player_idx = 0 )
 		{
 			ensure_track_records_for_track_exists( league, track_id, player_idx );
 			

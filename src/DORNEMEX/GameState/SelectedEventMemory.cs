@@ -12,7 +12,7 @@ namespace DORNEMEX.GameState
             ITrackList track_list = GSProxy.gameState.GetGameDataProvider().trackList;
 
             // for each track
-            foreach (var track_info in track_list)
+            foreach (ITrackInfo track_info in track_list)
             {
                 // Every known track starts at event 0; a track missing from this list makes
                 // GetSelectedEventIdx throw KeyNotFoundException.

@@ -28,7 +28,7 @@ namespace DORNEMEX.GameState
         public TeamId                   id                  = null;
         public string                   teamName            = null;
         public Sprite                   teamLogo            = null;
-        public LeagueType               league              = LeagueType.NONE;
+        public LeagueType               league              = LeagueType.MAX;
         public Sprite                   leagueLogo          = null;
         public int                      unlockFinishPosition= 0;
         public int                      ranking             = 0;

@@ -122,7 +122,7 @@ namespace DORNEMEX.GameState
 
 			var upgrade_list = GSProxy.gameState.GetGameDataProvider().upgradeList;
 
-			foreach (var u in upgrade_list)
+			foreach (IUpgradeInfo u in upgrade_list)
 			{
                 if (u.type == UpgradeType.BASE)
                 {

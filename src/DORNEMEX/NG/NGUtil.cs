@@ -331,14 +331,14 @@ public static class NGUtil {
   }
 
   //
-  // Base URL for API calls.
+  // Base URL for API calls, read from the settings; by default the server on this machine.
   //
   public static string GetBaseURL() {
     // Holding left shift selects the other base URL.
     if (InputSys.Global().Debug_GetKeyDown(KeyCode.LeftShift)) {
-      return "http://203.0.113.10:8000/";
+      return PlayerPrefs.GetString("NetBaseURLAlt", "http://127.0.0.1:8000/");
     }
-    return "https://api.netgame.example/";
+    return PlayerPrefs.GetString("NetBaseURL", "http://127.0.0.1:8000/");
   }
 }
 

@@ -3,7 +3,6 @@ using System.Collections;
 using Newtonsoft.Json;
 using WebAPI;
 using WebAPI.Responses;
-using CryptoDLL;
 using System;
 using DORNEMEX.GameState;
 using System.Linq;
@@ -342,7 +341,7 @@ namespace DORNEMEX.NG {
         /// The score is posted against the current session and the given round.
         /// </summary>
         public IEnumerator SubmitLapTime(string round_id, float laptime) {
-            ApplicationData.ScoreData sd = new ApplicationData.ScoreData();
+            WebAPI.ApplicationData.ScoreData sd = new WebAPI.ApplicationData.ScoreData();
             sd.laptime = laptime;
 
             return WWWIterator.RunOp("SubmitLapTime"

@@ -19,8 +19,9 @@ using System.Collections.Generic;
 using System.Collections;
 using DORNEMEX.Game;
 using DORNEMEX.Utility;
+using MemCard = DORNEMEX.Utility.MemCard;
 using DORNEMEX.GameState;
-using DORNEMEXSpotter;
+using static DORNEMEXSpotter;
 
 
 namespace DORNEMEX.UI {
@@ -204,7 +205,7 @@ namespace DORNEMEX.UI {
                         Career_ContractLeagueSelectionHandler leagueSelectionHandler = new Career_ContractLeagueSelectionHandler();
                         yield return MachUI.MachUIWindowManager.DoScreen( leagueSelectionHandler );
 
-                        if (leagueSelectionHandler.GetReturnValue().selection == Career_ContractLeagueSelectionReturn.ReturnValue.BACK) {
+                        if (leagueSelectionHandler.GetReturnValue().selection == Common_MachLeagueSelectionReturnValue.NONE) {
                             m_state = STATE.HOME;
                         } else {
                             // make sure the league manager league is setup before we try to look up teams
@@ -257,7 +258,7 @@ namespace DORNEMEX.UI {
 
                         // Each chosen event shows its results, then the schedule reopens on the
                         // same event and series until Back is picked.
-                        while (ssRetVal.selection != Career_SeasonScheduleReturn.ReturnValue.Back) {
+                        while (ssRetVal.selection != Career_SeasonScheduleReturn.ReturnValue.EXIT) {
                             ICareerProgress cp  = get_career_progress();
                             Common_MachRaceResultsHandler race_results_handler = new Common_MachRaceResultsHandler(ssRetVal.event_index, cp.GetSeasonProgressByLeague(ssRetVal.series_selected), cp.GetSeasonProgressViewModelByLeague(ssRetVal.series_selected));
                             yield return MachUI.MachUIWindowManager.DoScreen(race_results_handler);
@@ -322,7 +323,7 @@ namespace DORNEMEX.UI {
                             Career_TeamLeagueSelectionHandler teamLeagueSelection = new Career_TeamLeagueSelectionHandler();
                             yield return MachUI.MachUIWindowManager.DoScreen(teamLeagueSelection);
 
-                            if (teamLeagueSelection.GetReturnValue().selection == Career_TeamLeagueSelectionReturn.ReturnValue.BACK) {
+                            if (teamLeagueSelection.GetReturnValue().selection == Common_MachLeagueSelectionReturnValue.NONE) {
                                 m_state = STATE.HOME;
                             } else {
                                 // make sure the league manager league is setup before we try to look up teams

@@ -46,7 +46,7 @@ namespace DORNEMEX.UI {
         #region AModeRunner
         public override IEnumerator Run() {
 			GameState.GSProxy.SetCurrentGameMode(GameState.GSProxy.GameMode.CHALLENGES);
-			yield return UIUtility.UI_SetCurrentLeague(Types.LeagueType.CUP);
+			yield return UIUtility.UI_SetCurrentLeague(LeagueType.CUP);
             // With no outside scenario the flow starts at source selection. Otherwise the current
             // pack and scenario must be set before the RACE state reads them.
             if (m_outside_selected_scenario == -1) {
@@ -54,8 +54,8 @@ namespace DORNEMEX.UI {
             } else {
                 m_state = STATE.RACE;
                 // An outside scenario index always refers to pack 0.
-                GameState.ScenarioPackId pack_id = 0;
-                IScenarioPack pack = GameState.ScenarioWarehouse.GetScenarioPack(pack_id);
+                int pack_id = 0;
+                IScenarioPack pack = ScenarioWarehouse.GetScenarioPack(pack_id);
                 GameState.GSProxy.gameState.GetScenarioManager().SetCurrentPack(pack);
                 GameState.GSProxy.gameState.GetScenarioManager().SetCurrentScenario(m_outside_selected_scenario);
             }
@@ -131,18 +131,18 @@ namespace DORNEMEX.UI {
                         break;
                     case STATE.RACE: {
                         SimpleUIRaceEntryHandler race_handler = new SimpleUIRaceEntryHandler();
-                        GameState.IScenarioManager sm = GameState.GSProxy.gameState.GetScenarioManager();
+                        IScenarioManager sm = GameState.GSProxy.gameState.GetScenarioManager();
                         yield return sm.PrepareToLaunchScenario();
-                        GameState.DORNEMEXScenario scenario = sm.GetCurrentScenario();
-                        GameState.IEventInfo event_info = GameState.GSProxy.gameState.GetGameDataProvider().eventList.GetById(scenario.GetEventId());
+                        DORNEMEXScenario scenario = sm.GetCurrentScenario();
+                        IEventInfo event_info = GameState.GSProxy.gameState.GetGameDataProvider().eventList.GetById(scenario.GetEventId());
 
                         // Only thresholds of 1, 5 and 10 have a spotter objective phrase. Any
                         // other threshold races with no override.
                         int win_threshold = scenario.GetWinningFinishPositionThreshold();
                         DORNEMEXSpotter.SpotterPhraseOverride preRaceWinSpot = 
-                            (win_threshold == 1  ? DORNEMEXSpotter.SpotterPhraseOverride.CHALLENGE_OBJ_WIN_GROUP_1 : 
-                            (win_threshold == 5  ? DORNEMEXSpotter.SpotterPhraseOverride.CHALLENGE_OBJ_WIN_GROUP_2 : 
-                            (win_threshold == 10 ? DORNEMEXSpotter.SpotterPhraseOverride.CHALLENGE_OBJ_WIN_GROUP_3 : 
+                            (win_threshold == 1  ? DORNEMEXSpotter.SpotterPhraseOverride.CH_WIN : 
+                            (win_threshold == 5  ? DORNEMEXSpotter.SpotterPhraseOverride.CH_TOP5 : 
+                            (win_threshold == 10 ? DORNEMEXSpotter.SpotterPhraseOverride.CH_TOP10 : 
                             (DORNEMEXSpotter.SpotterPhraseOverride.NONE))));
                         SpotterManager.SetSpotterOverride(preRaceWinSpot);
                         yield return UIRaceEntryPoint.DoRace(race_handler, event_info);

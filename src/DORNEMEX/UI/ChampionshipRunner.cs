@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using DORNEMEX.Utility;
-using DORNEMEX.DLC;
+using MemCard = DORNEMEX.Utility.MemCard;
 
 namespace DORNEMEX.UI {
     /// <summary>
@@ -236,7 +236,7 @@ namespace DORNEMEX.UI {
                         SimpleUIRaceEntryHandler race_handler = new SimpleUIRaceEntryHandler();
                         // The event to race is read using the raw current index, not the validated
                         // one.
-                        GameState.IEventInfo nextEvent = seasonProgress.GetSeasonInfo().seasonEventList[seasonProgress.GetCurrentEventIdx()].eventInfo;
+                        IEventInfo nextEvent = seasonProgress.GetSeasonInfo().seasonEventList[seasonProgress.GetCurrentEventIdx()].eventInfo;
                         yield return UIRaceEntryPoint.DoRace(race_handler, nextEvent);
                         m_race_return = race_handler.results;
                         int current_evt_idx = Utility.SeasonProgressUtil.GetValidCurrentEventIndex();
@@ -300,7 +300,7 @@ namespace DORNEMEX.UI {
         }
         private IEnumerator continue_season() {
             yield return set_league();
-            GameState.IChampionship cs = GameState.GSProxy.gameState.GetChampionship();
+            IChampionship cs = GameState.GSProxy.gameState.GetChampionship();
             // Only slots that need it are activated, and activation has to finish before the
             // championship is made current.
             if(cs.ChampionshipNeedsActivation(m_selected_season_slot_idx)){
@@ -311,7 +311,7 @@ namespace DORNEMEX.UI {
         }
         private IEnumerator set_league() {
             // Reads season info by id because season progress may not exist yet.
-            GameState.ISeasonInfo season_info = Utility.SeasonProgressUtil.GetSeasonInfoBeforeSeasonProgressCreation(m_selected_season_id);
+            ISeasonInfo season_info = Utility.SeasonProgressUtil.GetSeasonInfoBeforeSeasonProgressCreation(m_selected_season_id);
             yield return UIUtility.UI_SetCurrentLeague(season_info.leagueType);
         }
         /// <summary>
@@ -332,9 +332,9 @@ namespace DORNEMEX.UI {
         /// </summary>
         private void create_fake_race_return() {
             int previous_idx = Utility.SeasonProgressUtil.GetValidPreviousEventIndex();
-            GameState.IEventInfo next_event = GameState.GSProxy.gameState.GetSeasonProgress().GetSeasonInfo().seasonEventList[previous_idx < 0 ? 0 : previous_idx].eventInfo;
+            IEventInfo next_event = GameState.GSProxy.gameState.GetSeasonProgress().GetSeasonInfo().seasonEventList[previous_idx < 0 ? 0 : previous_idx].eventInfo;
             TrackId track_id = next_event.track.id;
-            LeagueType league_type = Utility.LGZ.LeagueManager.Instance.GetCurrentLeagueInfo().leagueType;
+            LeagueType league_type = LeagueManager.Instance.GetCurrentLeagueInfo().leagueType;
             GameState.TrackRecord track_record = GameState.GSProxy.playerState.GetTrackRecord(league_type, track_id, 0);
             m_race_return = new Game.RaceResultsHandler(track_id, next_event.id, track_record);
             GameState.GSProxy.playerState.SetPlayerSpeedPoints(GameState.GSProxy.playerState.GetPlayerSpeedPoints() + 1000);

@@ -1,6 +1,5 @@
 using System.Collections;
 using UnityEngine;
-using DORNEMEX.Core;
 using DORNEMEX.UI;
 using DORNEMEX.UI.MachUI;
 using WebAPI;
@@ -11,9 +10,7 @@ using DORNEMEX.UI.Screens;
 using DORNEMEX.UI.Screens.Common_MachMainMenu;
 
 using DORNEMEX.UI.Screens.Intro_InputSelection;
-using DORNEMEX.UI.Screens.Intro_MachChooseModel;
 using DORNEMEX.UI.Screens.Intro_MachDifficultySelection;
-using DORNEMEX.UI.Screens.Intro_ChooseModelSubScreens;
 using DORNEMEX.UI.Screens.Intro_MachWelcome;
 using DORNEMEX.UI.Screens.Intro_MachShowSpeedPoints;
 using DORNEMEX.UI.Screens.Common_MachChooseDriverIcon;

@@ -1,13 +1,9 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using DORNEMEX.Core;
-using DORNEMEX.Core.Logging;
-using DORNEMEX.GameState.DataCarrier;
 using DORNEMEX.UI;
 using DORNEMEX.UI.MachUI;
 using DORNEMEX.UI.Screens;
-using DORNEMEX.UI.Screens.Challenge_MainMenu;
 using DORNEMEX.UI.Screens.Common_MachMainMenu;
 using DORNEMEX.UI.Screens.Common_LoadinorriLio;
 using DORNEMEX.UI.Screens.Common_MachChooseDriverIcon;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using DORNEMEX.Game;
-using EventId = DORNEMEX.GameState.EventId;
 using RaceResultsHandler = DORNEMEX.Game.RaceResultsHandler;
 using DORNEMEX.GameState;
 using DORNEMEX.NG;
@@ -262,7 +261,7 @@ namespace DORNEMEX.UI
 
 					case STATE.RACE:
 					{
-						var race_handler = new Game.SimpleUIRaceEntryHandler();
+						var race_handler = new SimpleUIRaceEntryHandler();
 
 						// If no race info can be cached, results, awards and standings are all
 						// skipped, but the cache is still cleared below.

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using DORNEMEX.Types;
-using DORNEMEX.Types.Input;
 using DORNEMEX.CarManager;
 using DORNEMEX.GameState;
 

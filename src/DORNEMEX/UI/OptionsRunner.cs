@@ -150,7 +150,7 @@ namespace DORNEMEX.UI
 
 				        // BACK leaves state unchanged as CONTROLLER, so set it here before
 				        // breaking out of the case.
-				        if (screenReturn.selection == Screens.Options_InputSelection.Options_InputSelectionReturn.ReturnValue.BACK)
+				        if (screenReturn.selection == Screens.Options_InputSelection.Options_InputSelectionReturn.ReturnValue.EXIT)
 				        {
 				            state = STATE.OPTIONS_MENU;
 				            break;

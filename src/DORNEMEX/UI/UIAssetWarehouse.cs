@@ -55,7 +55,7 @@ namespace DORNEMEX.UI
                     // Overrides the caller's index, so after the season ends every index shows the
                     // final event's graphics.
                     event_idx = season_info.seasonEventList.Count - 1;
-                    IParticipantSeasonInfo psi = season_progress.GetParticipantSeasonInfo( season_progress.GetPlayerParticipantId() );
+                    ISPParticipantSeasonInfo psi = season_progress.GetParticipantSeasonInfo( season_progress.GetPlayerParticipantId() );
 					reached_chase = ( psi.furthestBracketReachedIdx == season_info.seasonEventList[event_idx].seasonBracketIdx );
 				}
 				else

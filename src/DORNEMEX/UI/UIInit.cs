@@ -60,7 +60,7 @@ namespace DORNEMEX.UI
 
 			new DORNEMEX.UI.MachUI.MachUIWindowManager();
 
-			new DORNEMEX.UI.CarAppearanceManager();
+			new CarAppearanceManager();
 
 			new ScenarioWarehouse();
 			new DLCUnlockManager();

@@ -9,6 +9,8 @@ using DORNEMEX.CharacterManager;
 using DORNEMEX.GameState;
 using DORNEMEX.TrackSupport;
 using DORNEMEX.TrophyManager;
+using DORNEMEX.Types;
+using DORNEMEX.Input;
 using DORNEMEX.UI.Attach;
 using DORNEMEX.UI.Elements;
 using DORNEMEX.UI.MachUI;

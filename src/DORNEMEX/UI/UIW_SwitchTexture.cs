@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Diagnostics;  // for conditional calls
 
 using DORNEMEX;
+using DORNEMEX.Types;
 using DORNEMEX.UI.Screens;
 
 namespace DORNEMEX.UI {

@@ -7,7 +7,7 @@ namespace DORNEMEX.Utility
     /// </summary>
     public class MonoComment : MonoBehaviour
     {
-        [TextArea(rows: 5, maxLines: 3000)]
+        [TextArea(minLines: 5, maxLines: 3000)]
         public string comment;
     }
 }

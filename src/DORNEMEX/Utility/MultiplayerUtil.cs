@@ -1,8 +1,6 @@
 namespace DORNEMEX.Utility
 {
 	using DORNEMEX.GameState;
-	using DORNEMEX.Car;
-	using DORNEMEX.Data.Track;
 	using DORNEMEX.NG;
 	using System.Collections.Generic;
 	using DORNEMEX.Types;

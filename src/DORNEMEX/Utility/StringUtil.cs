@@ -108,7 +108,7 @@ namespace DORNEMEX.Utility
         /// desiredFinished is a zero-based position: 0 gives "WIN", 4 gives "TOP 5", or "TOP 5
         /// Finish" when is_long is set.
         /// </summary>
-        public static string MakeGoalDescription(int desiredFinished, bool is_long)
+        public static string MakeGoalDescription(int desiredFinished, bool is_long = false)
         {
             if (desiredFinished == 0)
             {

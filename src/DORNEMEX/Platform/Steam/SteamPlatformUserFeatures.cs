@@ -1,6 +1,5 @@
 using DORNEMEX.Platform.Null;
 using DORNEMEX.Platform.PC;
-using DORNEMEX.Platform.General;
 using System;
 using System.Collections;
 using UnityEngine;

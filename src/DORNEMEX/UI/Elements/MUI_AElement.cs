@@ -117,7 +117,7 @@ namespace DORNEMEX.UI.Elements
         /// <summary>
         /// The tracker is told before listeners run, so handlers can read the new selection.
         /// </summary>
-        virtual public void OnSelect(BaseEventData d)
+        virtual public void OnSelect(BaseEventData d = null)
         {
             if (m_selection_tracker != null)
             {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using DORNEMEX.Input;
-using DORNEMEX.Game.Settings;
 
 namespace DORNEMEX.UI.Elements
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using DORNEMEX.Game.Settings;
 
 namespace DORNEMEX.UI.Elements
 {

@@ -2,13 +2,10 @@ using UnityEngine;
 using UnityEngine.UI;
 using DORNEMEX.UI;
 using DORNEMEX.UI.Elements;
-using DORNEMEX.UI.Schedule;
 using DORNEMEX.UI.MachUI;
 
-using DORNEMEX.Data.DM;
 using DORNEMEX.Utility;
 
-using SchedEvent = DORNEMEX.UI.Schedule.ScheduleEventUI;
 
 namespace DORNEMEX.UI.Elements
 {

@@ -1,9 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using DORNEMEX;
-using DORNEMEX.Common.Scheduling;
-using DORNEMEX.Model.Commands;
-using DORNEMEX.GameState.GameData;
 using DORNEMEX.Input;
 
 namespace DORNEMEX.UI.Elements

@@ -3,9 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using DORNEMEX;
-using DORNEMEX.Common.Scheduling;
-using DORNEMEX.Model.Commands;
-using DORNEMEX.GameState.GameData;
 using DORNEMEX.Input;
 
 namespace DORNEMEX.UI.Elements

@@ -1,8 +1,6 @@
 #region
 
 using System.Collections.Generic;
-using DORNEMEX.Common.Scheduling;
-using DORNEMEX.GameState.GameData;
 using DORNEMEX.Input;
 using DORNEMEX.UI;
 using UnityEngine;

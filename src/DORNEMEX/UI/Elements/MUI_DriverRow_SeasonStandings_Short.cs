@@ -1,7 +1,6 @@
 using DORNEMEX;
 using UnityEngine;
 using UnityEngine.UI;
-using DORNEMEX.GameState.GameData;
 
 namespace DORNEMEX.UI.Elements
 {

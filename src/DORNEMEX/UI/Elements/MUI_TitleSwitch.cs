@@ -88,7 +88,7 @@ namespace DORNEMEX.UI.Elements
         /// </summary>
         void JoystickLeft()
         {
-            if (DORNEMEX.Types.BaseSingleton<DORNEMEX.Types.UIScreenHistory>.Instance.SelectionStorageGetSelected() != null)
+            if (DORNEMEX.Types.BaseSingleton<DORNEMEX.UI.UIScreenHistory>.Instance.SelectionStorageGetSelected() != null)
             {
                 LeftArrow();
                 left_button_animated_button.DoPressedAnim();
@@ -97,7 +97,7 @@ namespace DORNEMEX.UI.Elements
 
         void JoystickRight()
         {
-            if (DORNEMEX.Types.BaseSingleton<DORNEMEX.Types.UIScreenHistory>.Instance.SelectionStorageGetSelected() != null)
+            if (DORNEMEX.Types.BaseSingleton<DORNEMEX.UI.UIScreenHistory>.Instance.SelectionStorageGetSelected() != null)
             {
                 RightArrow();
                 right_button_animated_button.DoPressedAnim();

@@ -79,11 +79,11 @@ namespace DORNEMEX.UI.Elements
         /// </summary>
         void JoystickLeft()
         {
-            if (DORNEMEX.Types.BaseSingleton<DORNEMEX.Types.UIScreenHistory>.Instance.SelectionStorageGetSelected() != null)
+            if (DORNEMEX.Types.BaseSingleton<DORNEMEX.UI.UIScreenHistory>.Instance.SelectionStorageGetSelected() != null)
             {
                 MUI_VerticalListWrapper scrollListWrapper = gameObject.transform.parent.gameObject.transform.parent.gameObject.GetComponent<MUI_VerticalListWrapper>();
 
-                if (scrollListWrapper != null && scrollListWrapper.GetSelectionID() == DORNEMEX.Types.BaseSingleton<DORNEMEX.Types.UIScreenHistory>.Instance.SelectionStorageGetSelected())
+                if (scrollListWrapper != null && scrollListWrapper.GetSelectionID() == DORNEMEX.Types.BaseSingleton<DORNEMEX.UI.UIScreenHistory>.Instance.SelectionStorageGetSelected())
                 {
                     SetValue(true);
                 }
@@ -92,11 +92,11 @@ namespace DORNEMEX.UI.Elements
 
         void JoystickRight()
         {
-            if (DORNEMEX.Types.BaseSingleton<DORNEMEX.Types.UIScreenHistory>.Instance.SelectionStorageGetSelected() != null)
+            if (DORNEMEX.Types.BaseSingleton<DORNEMEX.UI.UIScreenHistory>.Instance.SelectionStorageGetSelected() != null)
             {
                 MUI_VerticalListWrapper scrollListWrapper = gameObject.transform.parent.gameObject.transform.parent.gameObject.GetComponent<MUI_VerticalListWrapper>();
 
-                if (scrollListWrapper != null && scrollListWrapper.GetSelectionID() == DORNEMEX.Types.BaseSingleton<DORNEMEX.Types.UIScreenHistory>.Instance.SelectionStorageGetSelected())
+                if (scrollListWrapper != null && scrollListWrapper.GetSelectionID() == DORNEMEX.Types.BaseSingleton<DORNEMEX.UI.UIScreenHistory>.Instance.SelectionStorageGetSelected())
                 {
                     SetValue(false);
                 }

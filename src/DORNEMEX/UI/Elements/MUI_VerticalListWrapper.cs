@@ -1,8 +1,6 @@
 using DORNEMEX.Types;
-using DORNEMEX.Definitions.XmlDefinitions;
 using UnityEngine;
 using UnityEngine.UI;
-using DORNEMEX.Definitions.ScreenObjectModel;
 
 namespace DORNEMEX.UI.Elements
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using DORNEMEX.Core.UI.Mach8;
 
 namespace DORNEMEX.UI.Elements
 {

@@ -1,5 +1,5 @@
 using System.Collections;
-using DORNEMEX.Core.UI.Mach8;
+using DORNEMEX.UI.Elements.MachElements;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,4 +1,4 @@
-using DORNEMEX.Core.UI.Mach8;
+using DORNEMEX.UI.Elements.MachElements;
 using UnityEngine;
 using UnityEngine.UI;
 using System.Collections;

@@ -2,7 +2,6 @@ using System.Collections;
 using DORNEMEX.UI.Screens;
 using DORNEMEX.Types;
 using DORNEMEX.Utility.Coroutines;
-using DORNEMEX.UI.SelectionStorage;
 
 namespace DORNEMEX.UI.MachUI
 {

@@ -22,7 +22,7 @@ namespace DORNEMEX.UI.MachUI
         /// <summary>
         /// Lets the next screen replace this one without playing its exit transition.
         /// </summary>
-        void SetSkipTransitionOff( bool skip_transition_off );
+        void SetSkipTransitionOff( bool skip_transition_off = true );
         GameObject GetGameObject();
         bool IsPopup();
         bool IsSilent();

@@ -15,6 +15,8 @@ namespace DORNEMEX.UI.Screens
         HA_UNPRESENT,
         HA_EXIT,
         HA_ERROR,
+        HA_SELECT,
+        HA_NEGATIVE,
     }
 
     /// <summary>

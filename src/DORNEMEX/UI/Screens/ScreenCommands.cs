@@ -1,7 +1,4 @@
-using DORNEMEX.Common.Data;
 using DORNEMEX.Game;
-using DORNEMEX.Game.Spin2Win.Data;
-using DORNEMEX.GameState.Profiles;
 
 namespace DORNEMEX.UI.Screens
 {

@@ -214,7 +214,7 @@ namespace DORNEMEX.UI.Screens
 		{
 			if ( isPopup || GetForcePopupSounds() )
 			{
-				DORNEMEX.UI.UISoundPlayer.PlayPopupPresent();
+				UISoundPlayer.PlayPopupPresent();
 			}
 
 			if ( null != m_transitioner )
@@ -289,7 +289,7 @@ namespace DORNEMEX.UI.Screens
 		{
 			if ( isPopup || GetForcePopupSounds())
 			{
-				DORNEMEX.UI.UISoundPlayer.PlayPopupUnpresent();
+				UISoundPlayer.PlayPopupUnpresent();
 			}
 
 			// Added before the transition starts, so no input gets in even when the caller does

@@ -4,7 +4,6 @@ using DORNEMEX.GameState;
 using DORNEMEX.UI.Attach;
 using DORNEMEX.UI.Elements;
 using DORNEMEX.UI.Screens;
-using DORNEMEX.UI.Screens.ContestCarSelect;
 
 namespace DORNEMEX.UI.UIWorld
 {

@@ -6,6 +6,7 @@ using System.Text;
 using DORNEMEX.Utility.Coroutines;
 using DORNEMEX.Utility.FileIO;
 using DORNEMEX.Debug;
+using UnityEngine;
 
 namespace DORNEMEX.Utility.MemCard
 {

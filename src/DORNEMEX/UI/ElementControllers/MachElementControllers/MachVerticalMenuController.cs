@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using DORNEMEX.Input;
 using DORNEMEX.Types;
 using DORNEMEX.UI.Elements.MachElements;
-using DORNEMEX.Game.Player;
 using DORNEMEX;
 using DORNEMEX.Utility.Coroutines;
 

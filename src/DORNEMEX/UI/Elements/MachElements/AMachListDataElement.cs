@@ -191,16 +191,12 @@ namespace DORNEMEX.UI.Elements.MachElements
         #endregion
 
         #region IMachMenuButtonDisplayable
-        /// <summary>
-        /// The state setters are reachable only through the interface, so callers must hold an
-        /// IMachMenuButtonDisplayable reference.
-        /// </summary>
         void IMachMenuButtonDisplayable.SetIsEnabled(bool is_enabled)
         {
             m_is_enabled = is_enabled;
         }
 
-        void IMachMenuButtonDisplayable.SetIsSelectable(bool is_selectable)
+        public void SetIsSelectable(bool is_selectable)
         {
             m_is_selectable = is_selectable;
         }
@@ -215,7 +211,7 @@ namespace DORNEMEX.UI.Elements.MachElements
             return m_is_enabled;
         }
 
-        bool IMachMenuButtonDisplayable.IsSelectable()
+        public bool IsSelectable()
         {
             return m_is_selectable;
         }

@@ -1,4 +1,3 @@
-using DORNEMEX.GameState.Utility;
 using DORNEMEX.GameState;
 using UnityEngine;
 

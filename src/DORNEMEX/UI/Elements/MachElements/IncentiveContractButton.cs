@@ -78,7 +78,7 @@ namespace DORNEMEX.UI.Elements.MachElements
 		}
 		
 		//IMachList Overrides
-		void IMachListable<IMachMenuButtonDisplayable>.SetData(IMachMenuButtonDisplayable data)
+		public void SetData(IMachMenuButtonDisplayable data)
 		{
 			m_data = data;
 			m_race_title.text = m_data.GetTitle();

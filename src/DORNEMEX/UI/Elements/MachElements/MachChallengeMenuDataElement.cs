@@ -23,7 +23,7 @@ namespace DORNEMEX.UI.Elements.MachElements
 
         public MachChallengeMenuDataElement(string id, string label, Sprite track_logo, Sprite head_shot,
                                             bool is_sponsored, bool is_completed, bool has_narraration,
-                                            bool is_enabled, bool is_selectable, bool is_visible)
+                                            bool is_enabled = true, bool is_selectable = true, bool is_visible = true)
                                             : base(is_enabled, is_selectable, is_visible)
         {
             m_id = id;

@@ -1,4 +1,3 @@
-using DORNEMEX.Definitions.ScreenObjectModel;
 
 using UnityEngine;
 

@@ -112,7 +112,7 @@ namespace DORNEMEX.UI.Elements.MachElements
 			do_update();
 		}
 		
-		void IMachListable<IMachMenuButtonDisplayable>.OnSelected()
+		public void OnSelected()
 		{
 			set_state_to_selected();
 		}

@@ -126,7 +126,7 @@ namespace DORNEMEX.UI.Elements.MachElements
         }
 
         //called by the list, this is how we are told our element has been selected.  Our slot in the list is not neccessarily the same as the instance of this class that is currently used (it is recycled as you scroll)
-        void IMachListable<IMachMenuButtonDisplayable>.OnSelected()
+        public void OnSelected()
         {
             set_state_to_selected();
         }

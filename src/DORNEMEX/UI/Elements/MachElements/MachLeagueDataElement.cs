@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using DORNEMEX.Common.Data.CareerDatabase;
 
 namespace DORNEMEX.UI.Elements.MachElements
 {

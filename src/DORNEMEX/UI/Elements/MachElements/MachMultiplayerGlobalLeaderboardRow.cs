@@ -126,7 +126,7 @@ namespace DORNEMEX.UI.Elements.MachElements
             this.gameObject.SetActive(m_data.IsVisible());
         }
 
-        void IMachListable<IMachMenuButtonDisplayable>.OnSelected()
+        public void OnSelected()
         {
             set_state_to_selected();
         }
@@ -136,7 +136,7 @@ namespace DORNEMEX.UI.Elements.MachElements
             // Do nothing, this is a nonfunctional respresentation of a list item
         }
 
-        void IMachListable<IMachMenuButtonDisplayable>.OnDeselected()
+        public void OnDeselected()
         {
             set_state_to_deselected();
         }

@@ -3,7 +3,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using DORNEMEX.Utility;
 using DORNEMEX.GameState;
-using DORNEMEX.Core.DotNetAbstraction;
 
 namespace DORNEMEX.UI.Elements.MachElements
 {
@@ -79,7 +78,7 @@ namespace DORNEMEX.UI.Elements.MachElements
         {
             if (team_id != null)
             {
-                CareerProgress career_progress = GSProxy.gameState.GetCareerProgress();
+                ICareerProgress career_progress = GSProxy.gameState.GetCareerProgress();
                 TeamDisplay team_display = career_progress.GetTeamById(team_id);
                 m_team_logo.sprite = team_display.teamLogo;
                 m_manufacturer_logo.sprite = team_display.manufacturerLogo;

@@ -1,6 +1,4 @@
 using UnityEngine;
-using DORNEMEX.Common.Data.CareerDatabase;
-using DORNEMEX.Common.Util;
 
 namespace DORNEMEX.UI.Elements.MachElements
 {

@@ -1,7 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using DORNEMEX.UI.Sequence;
-using DORNEMEX.GameObjectAnimating;
 using DORNEMEX.UI.Elements;
 
 namespace DORNEMEX.UI.Elements.MachElements
@@ -69,7 +67,7 @@ namespace DORNEMEX.UI.Elements.MachElements
             set_visuals_from_data(m_data != null);
         }
 
-        void IMachListable<IMachMenuButtonDisplayable>.SetData(IMachMenuButtonDisplayable data)
+        public void SetData(IMachMenuButtonDisplayable data)
         {
             m_data = data;
             // The selection state methods only track the flag; no visuals change here.

@@ -1,7 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using DORNEMEX.UI.Sequence;
-using DORNEMEX.GameObjectAnimating;
 using DORNEMEX.UI.Elements;
 using DORNEMEX.UI.Elements.MachElements;
 using DORNEMEX.GameState;

@@ -54,7 +54,7 @@ namespace DORNEMEX.UI.Elements.MachElements
         [SerializeField]
         private Text m_race_count_status_text = null;
 
-        public void SetTeam(bool is_career, Sprite team_logo, int star_count)
+        public void SetTeam(bool is_career, Sprite team_logo, int star_count = 0)
         {
             // The stars are shown only in career mode, but the count is set either way.
             m_star_display.SetActive(is_career);

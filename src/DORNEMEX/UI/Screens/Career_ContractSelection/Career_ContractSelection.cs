@@ -47,7 +47,7 @@ namespace DORNEMEX.UI.Screens.Career_ContractSelection
         /// These fields are static, so every instance shares them and they outlive the screen; the
         /// pre-selection stays set until SetPreSelected is sent again.
         /// </summary>
-        private static LeagueType m_current_league = LeagueType.INVALID;
+        private static LeagueType m_current_league = LeagueType.MAX;
         private static IPersonaList m_persona_list = null;//Stored here between screen cycles to save on memory
         private static TeamJoinParams m_pre_selected_team_params;//Team to pre-select in the teambuilder options
 

@@ -1,8 +1,6 @@
 using DORNEMEX.GameState;
 using DORNEMEX.Types;
-using DORNEMEX.UI.ItemLists;
 using DORNEMEX.UI.MachUI;
-using DORNEMEX.UI.Screens.Career_Dialog;
 using DORNEMEX.UI.Screens.Popups.MachPopup;
 using DORNEMEX.Utility.Coroutines;
 using System.Collections;

@@ -11,7 +11,7 @@ namespace DORNEMEX.UI.Screens.Career_Event {
         public DayOfWeek next_day;
         public bool is_current_week;
 
-        public CalendarUpdateParams(DayOfWeek nextDay, bool isCurrentWeek) {
+        public CalendarUpdateParams(DayOfWeek nextDay, bool isCurrentWeek = true) {
             next_day = nextDay;
             is_current_week = isCurrentWeek;
         }

@@ -1,9 +1,7 @@
-using DORNEMEX.Core.DevConsole;
 using DORNEMEX.GameState;
 using DORNEMEX.Types;
 using DORNEMEX.UI.Elements;
 using DORNEMEX.UI.Elements.MachElements;
-using DORNEMEX.UI.ItemLists;
 using DORNEMEX.Utility;
 using System.Collections;
 using System.Collections.Generic;

@@ -18,7 +18,6 @@ using DORNEMEX.UI.Screens.Popups.Career_CheckingOffer_Popup;
 using DORNEMEX.UI.MachUI;
 using DORNEMEX.Utility;
 using DORNEMEX.Utility.MemCard;
-using MachScreenTools.Data;
 
 namespace DORNEMEX.UI.Screens.Career_Event {
     /// <summary>

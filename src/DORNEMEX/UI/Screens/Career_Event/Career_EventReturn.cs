@@ -1,5 +1,4 @@
 using DORNEMEX.GameState;
-using DORNEMEX.Audio;
 
 namespace DORNEMEX.UI.Screens.Career_Event
 {

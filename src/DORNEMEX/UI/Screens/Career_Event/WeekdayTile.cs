@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using DORNEMEX.Types;
-using DORNEMEX.AnimationSystem;
 using UnityEngine;
 using UnityEngine.UI;
 using DORNEMEX.GameState;

@@ -8,7 +8,6 @@ using DORNEMEX.UI.Screens.Popups.Career_Tweet_Popup;
 using DORNEMEX.UI.Screens.Common_MachAdjustSettings;
 using DORNEMEX.UI.MachUI;
 using DORNEMEX.UI.Screens.Popups.MachPopup;
-using DORNEMEX.UI.Screens.Popups.Career_Popups;
 using DORNEMEX.UI.Screens.Popups.Career_RivalExplanation_Popup;
 using DORNEMEX.UI.Screens.Popups.Career_BKMessage;
 using DORNEMEX.UI.ElementControllers.MachElementControllers;

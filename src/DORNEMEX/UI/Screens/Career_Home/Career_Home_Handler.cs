@@ -8,14 +8,10 @@ using DORNEMEX.UI.Screens.Popups.Career_Tweet_Popup;
 using DORNEMEX.UI.Screens.Common_MachAdjustSettings;
 using DORNEMEX.UI.MachUI;
 using DORNEMEX.UI.Screens.Popups.MachPopup;
-using DORNEMEX.UI.Screens.Popups.Career_Popups;
 using DORNEMEX.UI.Screens.Popups.Career_RivalExplanation_Popup;
 using DORNEMEX.GameState;
 using DORNEMEX.UI.Screens.Popups.Career_BKMessage;
-using DORNEMEX.GameState.ModeSpecificStructs;
-using DORNEMEX.Types.Career;
 using DORNEMEX.UI.Screens.Popups.Career_HotSeatInfo_Popup;
-using DORNEMEX.UI.Screens.Popups.Career_RaceResults_Popup;
 
 namespace DORNEMEX.UI.Screens.Career_Home {
     /// <summary>

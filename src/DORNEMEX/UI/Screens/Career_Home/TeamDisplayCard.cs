@@ -2,11 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using System.Collections.Generic;
 using DORNEMEX.UI.Elements.MachElements;
-using DORNEMEX.UI.Graphics;
-using DORNEMEX.Support.Serialization.Xml;
 using DORNEMEX.GameState;
-using DORNEMEX.Manager.Economy;
-using DORNEMEX.UI.Screens.Career_Team;
 
 namespace DORNEMEX.UI.Screens.Career_Home {
     /// <summary>

@@ -5,7 +5,6 @@ using DORNEMEX.UI.Elements.MachElements;
 using DORNEMEX.UI.ElementControllers.MachElementControllers;
 using DORNEMEX.UI.MachUI;
 using DORNEMEX.GameState;
-using DORNEMEX.AI;
 
 namespace DORNEMEX.UI.Screens.Career_Relationships
 {

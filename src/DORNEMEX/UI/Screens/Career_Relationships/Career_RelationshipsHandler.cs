@@ -2,15 +2,8 @@ using System;
 using System.Collections;
 using System.Diagnostics;
 using System.Collections.Generic;
-using DORNEMEX.AI;
-using DORNEMEX.Core.UI;
-using DORNEMEX.Core.UI.Bridges;
-using DORNEMEX.Data.Localization;
 using DORNEMEX.Types;
-using DORNEMEX.Types.Input;
 using DORNEMEX.Utility;
-using DORNEMEX.DataType.Declarations;
-using DORNEMEX.Core.DataModel;
 using DORNEMEX.UI.MachUI;
 using DORNEMEX.GameState;
 

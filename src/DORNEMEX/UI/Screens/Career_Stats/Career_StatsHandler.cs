@@ -1,17 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
-using DORNEMEX.AI;
-using DORNEMEX.Core.UI;
-using DORNEMEX.Core.UI.Bridges;
-using DORNEMEX.Core.UI.Javascript;
-using DORNEMEX.Data.Localization;
 using DORNEMEX.Types;
-using DORNEMEX.Types.Input;
 using DORNEMEX.Utility;
-using DORNEMEX.DataType.Declarations;
-using DORNEMEX.Core.DataModel;
-using DORNEMEX.Core.LuaLib;
-using DORNEMEX.Core.UI.PageViews.MachPageViews;
 using DORNEMEX.UI.MachUI;
 using DORNEMEX.GameState;
 using UnityEngine;

@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using DORNEMEX.Core.LuaLib;
 using DORNEMEX.Types;
 using DORNEMEX.UI.Elements;
 using DORNEMEX.UI.Elements.MachElements;

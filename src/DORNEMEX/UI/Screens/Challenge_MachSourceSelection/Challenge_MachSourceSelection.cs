@@ -1,6 +1,7 @@
 using DORNEMEX.UI.ElementControllers.MachElementControllers;
 using DORNEMEX.UI.Elements.MachElements;
 using DORNEMEX.UI.MachUI;
+using DORNEMEX.GameState;
 
 using System.Collections;
 using System.Collections.Generic;

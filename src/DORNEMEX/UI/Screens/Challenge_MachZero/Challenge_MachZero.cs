@@ -3,7 +3,6 @@ using System.Collections.Generic;
 
 using DORNEMEX.UI.ElementControllers.MachElementControllers;
 using DORNEMEX.UI.MachUI;
-using DORNEMEX.UI.Animations;
 using UnityEngine;
 
 

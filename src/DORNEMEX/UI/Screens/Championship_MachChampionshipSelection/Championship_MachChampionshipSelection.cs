@@ -1,6 +1,8 @@
 using DORNEMEX.UI.ElementControllers.MachElementControllers;
 using DORNEMEX.UI.Elements.MachElements;
 using DORNEMEX.UI.MachUI;
+using DORNEMEX.GameState;
+using DORNEMEX.Utility;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,8 +1,6 @@
-using DORNEMEX.Core.UI;
 using DORNEMEX.GameState;
 using DORNEMEX.Types;
 using DORNEMEX.UI.MachUI;
-using DORNEMEX.UI.Test;
 using DORNEMEX.UI.Screens.Popups;
 using DORNEMEX.UI.Screens.Common_MachAdjustSettings;
 using DORNEMEX.Utility;

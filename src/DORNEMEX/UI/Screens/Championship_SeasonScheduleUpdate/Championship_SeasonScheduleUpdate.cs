@@ -6,12 +6,8 @@ using System.Collections.Generic;
 using StringUtil=DORNEMEX.Utility.StringUtil;
 using SeasonProgressUtil=DORNEMEX.Utility.SeasonProgressUtil;
 using DORNEMEX.Types;
-using DORNEMEX.Common.Sound;
-using DORNEMEX.Core.UI;
 using DORNEMEX.GameState;
-using Category=DORNEMEX.Core.Sound.Category;
 
-using AnimatableObject = DORNEMEX.UI.ElementControllers.MachElementControllers.MachSideOutVerticalMenuController.AnimatableObject;
 
 
 namespace DORNEMEX.UI.Screens.Championship_SeasonScheduleUpdate {

@@ -1,8 +1,6 @@
-using DORNEMEX.Core.UI;
 using DORNEMEX.UI.MachUI;
 using DORNEMEX.GameState;
 using System.Collections;
-using LeagueType = DORNEMEX.Types.LeagueType;
 using DORNEMEX.Types;
 
 namespace DORNEMEX.UI.Screens.Championship_SeasonScheduleUpdate {
@@ -70,15 +68,15 @@ public class Championship_SeasonScheduleUpdateHandler : AMachScreenHandler<Champ
 		//get our league and see whether we won
 		//add one AwardType, season/series champion
 		var leagueType = LeagueManager.Instance.GetCurrentLeagueInfo().leagueType;
-		AwardManager.NotifyAwardCompleted( leagueType == LeagueType.TRUCK ? AwardType.CHAMPIONSHIP_TRUCK : 
-		                                  leagueType == LeagueType.XFINITY ? AwardType.CHAMPIONSHIP_XFINITY : AwardType.CHAMPIONSHIP_MACH);
+		AwardManager.NotifyAwardCompleted( leagueType == LeagueType.TRUCK ? AwardType.CHAMP_FINISH_TRUCK_SEASON : 
+		                                  leagueType == LeagueType.XFINITY ? AwardType.CHAMP_FINISH_XFINITY_SEASON : AwardType.CHAMP_FINISH_CUP_SEASON);
 
 		// Bracket position is zero based, so 1 means the player is champion.
 		int place_position = GSProxy.gameState.GetSeasonProgressPlayerViewModel().GetBracketPos() + 1;
 		if(place_position == 1)
 		{
-			AwardManager.NotifyAwardCompleted( leagueType == LeagueType.TRUCK ? AwardType.TRUCK_SERIES_CHAMPION :
-			                                  leagueType == LeagueType.XFINITY ? AwardType.XFINITY_SERIES_CHAMPION : AwardType.SEASON_CHAMPION);
+			AwardManager.NotifyAwardCompleted( leagueType == LeagueType.TRUCK ? AwardType.CHAMP_WIN_TRUCK_SEASON :
+			                                  leagueType == LeagueType.XFINITY ? AwardType.CHAMP_WIN_XFINITY_SEASON : AwardType.CHAMP_WIN_CUP_SEASON);
 		}
 	}
 }

@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using DORNEMEX.UI.Elements.MachElements;
 using DORNEMEX.UI.ElementControllers.MachElementControllers;
 using DORNEMEX.UI.MachUI;
-using DORNEMEX.Character;
 using DORNEMEX.Utility;
 
 namespace DORNEMEX.UI.Screens.Common_CharacterCreator

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using DORNEMEX.GameState;
-using DORNEMEX.GameState.TrackSettings;
+using static DORNEMEX.GameState.TrackSettings;
 
 namespace DORNEMEX.UI.Screens.Common_Demo
 {

@@ -3,12 +3,11 @@ using UnityEngine;
 
 using DORNEMEX.UI.MachUI;
 using DORNEMEX.UI.Elements;
-using Payload = DORNEMEX.UI.Common_Payload;
 using MachPopup = DORNEMEX.UI.Screens.Popups.MachPopup;
 
 using DORNEMEX.GameState;
-using DORNEMEX.GameState.TrackSettings;
-using DORNEMEX.GameState.Settings;
+using static DORNEMEX.GameState.TrackSettings;
+using static DORNEMEX.GameState.Settings;
 using DORNEMEX.Utility.MemCard;
 using Settings = DORNEMEX.GameState.Settings;
 using TrackSettings = DORNEMEX.GameState.TrackSettings;

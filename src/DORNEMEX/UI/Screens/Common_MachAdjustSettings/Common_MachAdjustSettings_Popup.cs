@@ -2,11 +2,10 @@ using UnityEngine;
 
 using DORNEMEX.UI.MachUI;
 using DORNEMEX.UI.Elements;
-using Payload = DORNEMEX.UI.Common_Payload;
 
 using DORNEMEX.GameState;
-using DORNEMEX.GameState.TrackSettings;
-using DORNEMEX.GameState.Settings;
+using static DORNEMEX.GameState.TrackSettings;
+using static DORNEMEX.GameState.Settings;
 using DORNEMEX.Utility.MemCard;
 
 

@@ -1,4 +1,4 @@
-using DORNEMEX.GameState.Settings;
+using static DORNEMEX.GameState.Settings;
 
 namespace DORNEMEX.UI.Screens.Common_MachAdjustSettings
 {

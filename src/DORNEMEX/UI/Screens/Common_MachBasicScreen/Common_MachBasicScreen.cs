@@ -4,14 +4,10 @@ using UnityEngine.UI;
 
 using DORNEMEX.UI.MachUI;
 using DORNEMEX.UI.Elements;
-using Payload = DORNEMEX.UI.Common_Payload;
-using DORNEMEXMath = DORNEMEX.Utility.DORNEMEXMath;
 
-using DORNEMEX.Core.Simulation;
 using DORNEMEX.GameState;
-using DORNEMEX.GameState.TrackSettings;
+using static DORNEMEX.GameState.TrackSettings;
 
-using DORNEMEX.UI.Sound;
 
 namespace DORNEMEX.UI.Screens.Common_MachBasicScreen
 {

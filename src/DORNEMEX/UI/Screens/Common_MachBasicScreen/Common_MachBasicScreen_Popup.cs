@@ -4,12 +4,9 @@ using UnityEngine.UI;
 
 using DORNEMEX.UI.MachUI;
 using DORNEMEX.UI.Elements;
-using Payload = DORNEMEX.UI.Common_Payload;
-using DORNEMEXMath = DORNEMEX.Utility.DORNEMEXMath;
 
-using DORNEMEX.Core.Simulation;
 using DORNEMEX.GameState;
-using DORNEMEX.GameState.TrackSettings;
+using static DORNEMEX.GameState.TrackSettings;
 
 namespace DORNEMEX.UI.Screens.Common_MachBasicScreen
 {

@@ -1,18 +1,10 @@
 using System;
 using System.Collections;
-using Platform;
-using DORNEMEX.Core.UI.StackScreen;
 using DORNEMEX.GameState;
 using DORNEMEX.UI.MachUI;
-using DORNEMEX.UI.Messages;
-using DORNEMEX.UI.Screen;
 using DORNEMEX.UI.UIWorld;
-using com.ootii.Messages;
-using DORNEMEX.Core.Utility;
 using DORNEMEX.UI.Attach;
 
-using DialogPriority = DORNEMEX.UI.MachUI.AMachDialogHandler.DialogPriority;
-using DialogFrequency = DORNEMEX.UI.MachUI.AMachDialogHandler.DialogFrequency;
 
 namespace DORNEMEX.UI.Screens.Common_MachBasicScreen
 {

@@ -3,13 +3,11 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
-using DORNEMEX.Core.UI.StackScreen;
 using DORNEMEX.GameState;
 using DORNEMEX.UI.ElementControllers.MachElementControllers;
 using DORNEMEX.UI.Elements;
 using DORNEMEX.UI.Elements.MachElements;
 using DORNEMEX.UI.MachUI;
-using DORNEMEX.UI.Screen;
 using DORNEMEX.UI.UIWorld;
 using DORNEMEX.Types;
 using DORNEMEX.Utility.MemCard;

@@ -4,7 +4,6 @@ using UnityEngine;
 
 using DORNEMEX.GameState;
 using DORNEMEX.UI.MachUI;
-using DORNEMEX.UI.Screen;
 using DORNEMEX.UI.UIWorld;
 using DORNEMEX.Utility.MemCard;
 

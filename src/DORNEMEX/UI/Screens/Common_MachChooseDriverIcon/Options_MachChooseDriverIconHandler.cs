@@ -3,7 +3,6 @@ using System.Collections;
 using DORNEMEX.GameState;
 using DORNEMEX.UI.UIWorld;
 using DORNEMEX.UI.MachUI;
-using DORNEMEX.UI.Screen;
 using DORNEMEX.Utility.MemCard;
 
 namespace DORNEMEX.UI.Screens.Common_MachChooseDriverIcon

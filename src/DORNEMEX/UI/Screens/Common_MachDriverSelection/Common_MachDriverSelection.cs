@@ -4,13 +4,10 @@ using System.Collections.Generic;
 
 using UnityEngine;
 using UnityEngine.UI;
-using DORNEMEX.Core.UI.StackScreen;
 using DORNEMEX.GameState;
-using DORNEMEX.Core.Application;
 using DORNEMEX.UI.ElementControllers.MachElementControllers;
 
 using DORNEMEX.UI.MachUI;
-using DORNEMEX.UI.Screen;
 using DORNEMEX.UI.UIWorld;
 using DORNEMEX.UI.Elements;
 using DORNEMEX.UI.Elements.MachElements;

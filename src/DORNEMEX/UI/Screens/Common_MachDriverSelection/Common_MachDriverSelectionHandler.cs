@@ -2,6 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using DORNEMEX.UI.MachUI;
 using DORNEMEX.GameState;
+using DORNEMEX.Input;
 using DORNEMEX.UI.Screens.Popups.MachPopup;
 using UnityEngine;
 
@@ -188,7 +189,7 @@ namespace DORNEMEX.UI.Screens.Common_MachDriverSelection
 	/// </summary>
 	IEnumerator set_driver( PersonaId persona_id, CarAppearanceId appearance_id )
 	{
-	    m_car_appearances = DORNEMEX.GameState.CarAppearanceManager.GetCarAppearancesForPersona( persona_id );
+	    m_car_appearances = CarAppearanceManager.GetCarAppearancesForPersona( persona_id );
 	    yield return set_car_appearance( persona_id, appearance_id );
 	    m_selected_persona = persona_id;
 

@@ -1,9 +1,6 @@
 using DORNEMEX.UI.MachUI;
 using DORNEMEX.UI.UIWorld;
-using DORNEMEX.UI.Screen;
-using com.ootii.Messages;
 using DORNEMEX.GameState;
-using DORNEMEX.UI.Messages;
 using DORNEMEX.UI.ElementControllers.MachElementControllers;
 
 namespace DORNEMEX.UI.Screens.Common_MachDriverSelection

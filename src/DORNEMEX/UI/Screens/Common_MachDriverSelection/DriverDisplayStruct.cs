@@ -1,4 +1,3 @@
-using DORNEMEX.Common.Sys;
 using DORNEMEX.Types;
 using DORNEMEX.UI.ElementControllers.MachElementControllers;
 using DORNEMEX.UI.Elements.MachElements;

@@ -1,12 +1,10 @@
 using System.Collections;
 using System.Collections.Generic;
-using DORNEMEX.Common.Sys;
 using DORNEMEX.UI.Elements;
 using DORNEMEX.UI.Elements.MachElements;
 using DORNEMEX.UI.ElementControllers.MachElementControllers;
 using DORNEMEX.UI.MachUI;
 using DORNEMEX.Types;
-using DORNEMEX.UI.Elements.FeMachElements;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,6 +1,5 @@
 using DORNEMEX.UI.Elements.MachElements;
 using DORNEMEX.UI.MachUI;
-using DORNEMEX.UI.Views;
 using DORNEMEX.UI.Screens.Common_MachTitle;
 
 using System.Collections;
@@ -8,7 +7,6 @@ using System.Collections.Generic;
 using UnityEngine;
 
 using InputPlayerControls = DORNEMEX.Input.IPlayerControls;
-using InputSys = DORNEMEX.Input.DORNEMEXInput;
 
 namespace DORNEMEX.UI.Screens.Common_MachTitle {
 	/// <summary>

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine.UI;
 using DORNEMEX.UI.MachUI;
-using DORNEMEX.UI.Views;
 using DORNEMEX.UI.ElementControllers.MachElementControllers;
 using DORNEMEX.UI.Elements.MachElements;
 using DORNEMEX.UI.Elements;

@@ -81,7 +81,7 @@ namespace DORNEMEX.UI.Screens.Common_MachTrackSelection
 				m_screen.DoImmediateAction<int>("SetPlayerNumber", m_player_idx);
 		        var pc = InputSys.Global().GetPlayerControls( m_player_idx );
 		        if( pc.HasPrimaryDevice() == false ) {
-                    var controllerPopup = new Popups.MachPopup.MachPopup_ControllerAssignmentHandler(DORNEMEX.UI.HandlerAction.HA_PRESENT, m_player_idx);
+                    var controllerPopup = new Popups.MachPopup.MachPopup_ControllerAssignmentHandler(HandlerAction.HA_PRESENT, m_player_idx);
                     yield return DORNEMEX.UI.MachUI.MachUIWindowManager.DoScreen(controllerPopup);
                     DORNEMEX.UI.MachUI.MachUIWindowManager.SetFocusPlayer(m_player_idx);
 

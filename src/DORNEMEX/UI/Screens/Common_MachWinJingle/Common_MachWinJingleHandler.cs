@@ -1,6 +1,5 @@
 using System.Collections;
 
-using DORNEMEX.UI.HUD;
 using DORNEMEX.UI.MachUI;
 using DORNEMEX.UI.Screens.Popups.MachPopup;
 using DORNEMEX.Utility.MemCard;

@@ -2,13 +2,10 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 
-using TypeExtensions;
 
 using DORNEMEX.Input;
 using DORNEMEX.Types;
-using DORNEMEX.Character;
 using DORNEMEX.UI.MachUI;
-using DORNEMEX.Characters;
 
 
 

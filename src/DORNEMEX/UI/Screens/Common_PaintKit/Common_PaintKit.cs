@@ -1,25 +1,17 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using DORNEMEX.UI.Elements.MachCommon;
+using MachElements = DORNEMEX.UI.Elements.MachElements;
 using DORNEMEX.UI.Elements.MachElements;
 using DORNEMEX.UI.ElementControllers.MachElementControllers;
-using Assets.__Scripts.ThirdParty;
-using DORNEMEX.UI.Screens.Common_GenericConfirmDialog;
 using DORNEMEX.Types;
 using DORNEMEX.GameState;
-using DORNEMEX.ClientData;
-using DORNEMEX.ClientData.Static_Data.Enums;
-using DORNEMEX.UI.Messages;
 using System;
-using MVCX.Database;
-using DORNEMEX.UI.HUDScreens.HUD_Modern;
 using DORNEMEX.CarManager;
 using DORNEMEX.UI.PaintKitTextureBuilder;
 using DORNEMEX.UI;
 using DORNEMEX.UI.Elements;
 using UnityEngine.UI;
-using SampleClassLibrary;
 
 namespace DORNEMEX.UI.Screens.Common_PaintKit
 {

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using DORNEMEX.Common.Sound;
 using DORNEMEX.Types;
 using DORNEMEX.UI.MachUI;
 using DORNEMEX.UI.Screens.Common_LoadinorriLio;

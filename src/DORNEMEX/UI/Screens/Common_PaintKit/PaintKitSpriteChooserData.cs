@@ -1,16 +1,9 @@
-using TypeExtensions;
 using UnityEngine;
 
 using DORNEMEX.UI.MachUI;
 using DORNEMEX.UI.PaintKitTextureBuilder;
-using DORNEMEX.UI.VehicleViewer;
-using DORNEMEX.UI.ImageFilterEffect;
-using DORNEMEX.UI.Util;
-using DORNEMEX.Loading;
-using DORNEMEX.Character;
 using DORNEMEX.Input;
 using DORNEMEX.UI.Elements.MachElements;
-using DORNEMEX.Characters;
 
 namespace DORNEMEX.UI.Screens.Common_PaintKit
 {

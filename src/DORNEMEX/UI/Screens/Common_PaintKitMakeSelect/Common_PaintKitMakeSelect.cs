@@ -4,6 +4,7 @@ using UnityEngine;
 
 using DORNEMEX.UI.MachUI;
 using DORNEMEX.UI.Elements.MachElements;
+using DORNEMEX.UI.ElementControllers.MachElementControllers;
 
 namespace DORNEMEX.UI.Screens.Common_PaintKitMakeSelect
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using DORNEMEX.Data;
 using DORNEMEX.GameState;
 using DORNEMEX.Types;
 using DORNEMEX.UI.MachUI;

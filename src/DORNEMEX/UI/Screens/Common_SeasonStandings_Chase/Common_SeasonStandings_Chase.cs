@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using DORNEMEX.Data;
 using DORNEMEX.GameState;
 using DORNEMEX.UI.ElementControllers.MachElementControllers;
 using DORNEMEX.UI.Elements;

@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using DORNEMEX.Data;
 using DORNEMEX.GameState;
 using DORNEMEX.Types;
 using DORNEMEX.UI.MachUI;

@@ -1,4 +1,3 @@
-using DORNEMEX.Data;
 using DORNEMEX.GameState;
 
 namespace DORNEMEX.UI.Screens.Common_SeasonStandings_Chase

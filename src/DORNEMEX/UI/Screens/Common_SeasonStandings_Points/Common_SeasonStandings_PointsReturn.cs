@@ -1,4 +1,3 @@
-using DORNEMEX.Data;
 using DORNEMEX.UI.MachUI;
 
 namespace DORNEMEX.UI.Screens.Common_SeasonStandings_Points

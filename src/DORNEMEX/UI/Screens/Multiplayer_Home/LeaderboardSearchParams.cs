@@ -419,7 +419,7 @@ public class LeaderboardSearchParams
             }
         } // GetSeries
 
-        public void SetSearch(LeaderboardType board_type, LeaderboardHelper.Kind timeframe, LeagueType series, TrackId track)
+        public void SetSearch(LeaderboardType board_type, LeaderboardHelper.Kind timeframe, LeagueType series, TrackId track = null)
         {
             if (board_type == LeaderboardType.FASTESTLAP)
             {

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using DORNEMEX.GameState;
 using DORNEMEX.Types;
 using DORNEMEX.UI.Attach;
-using DORNEMEX.UI.Backends;
 using DORNEMEX.UI.Elements;
 using DORNEMEX.UI.MachUI;
 using DORNEMEX.Utility.Coroutines;
@@ -193,8 +192,8 @@ namespace DORNEMEX.UI.Screens.Multiplayer_Home
             TrackId track_id = m_leaderboard_search.GetTrackId();
 
             LeaderboardHelper.SimulationMode sim_status = m_uses_sim_physics
-                                                              ? LeaderboardHelper.SimulationMode.PHYSICS
-                                                              : LeaderboardHelper.SimulationMode.STABILITY;
+                                                              ? LeaderboardHelper.SimulationMode.Sim
+                                                              : LeaderboardHelper.SimulationMode.NotSim;
 
             string lb_name;
             switch (m_leaderboard_search.GetLeaderBoardType())

@@ -6,11 +6,9 @@ using System.Collections.Generic;
 using DORNEMEX.Types;
 using DORNEMEX.UI.Elements.MachElements;
 using DORNEMEX.UI.ElementControllers.MachElementControllers;
-using DORNEMEX.UI.Navigation;
 using DORNEMEX.UI.MachUI;
 using DORNEMEX.GameState;
 using DORNEMEX.Utility;
-using DORNEMEX.UI.PageCtrl;
 
 namespace DORNEMEX.UI.Screens.Multiplayer_MachLobbySelect
 {

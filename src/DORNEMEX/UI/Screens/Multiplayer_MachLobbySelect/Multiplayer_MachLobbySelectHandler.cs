@@ -149,7 +149,7 @@ namespace DORNEMEX.UI.Screens.Multiplayer_MachLobbySelect
                             {
                                 break;
                             }
-                            INetConnection conn = ngm.Connection();
+                            INetGameConnection conn = ngm.Connection();
                             // A live connection is the only success signal; without one and
                             // without an error, the loop simply continues with the list hidden.
                             if (conn != null)
@@ -216,7 +216,7 @@ namespace DORNEMEX.UI.Screens.Multiplayer_MachLobbySelect
                         {
                             break;
                         }
-                        INetConnection conn = ngm.Connection();
+                        INetGameConnection conn = ngm.Connection();
                         if (conn != null)
                         {
                             // The initial session config is applied only once the connection

@@ -741,7 +741,7 @@ namespace DORNEMEX.UI.Screens.Multiplayer_MachLobbyViewer
         {
             for (int i = 0; i < m_data_list.Count; i++)
             {
-                Logger.LogError(string.Format("{0}: {1}, {2} {3}",
+                UnityEngine.Debug.LogError(string.Format("{0}: {1}, {2} {3}",
                     i,
                     m_data_list[i].GetId(),
                     m_data_list[i].IsSelectable(),

@@ -1,16 +1,9 @@
 using UnityEngine;
 using System.Collections.Generic;
-using DORNEMEX.UI.Toolkit.Containers;
 using DORNEMEX.UI.ElementControllers.MachElementControllers;
-using DORNEMEX.Core.UI.Data;
 using DORNEMEX.UI.Elements.MachElements;
-using CryptoDLL;
+using static CryptoDLL;
 using DORNEMEX.GameState;
-using DORNEMEX.Core.UI.Data.Extensions;
-using DORNEMEX.Core.UI.Data.Blackboards;
-using DORNEMEX.Core.UI.Data.MessageBinding;
-using DORNEMEX.UI.Screens.UI_MechanicLab;
-using DORNEMEX.Twitch;
 
 namespace DORNEMEX.UI.Screens.Multiplayer_MachLobbyViewer
 {

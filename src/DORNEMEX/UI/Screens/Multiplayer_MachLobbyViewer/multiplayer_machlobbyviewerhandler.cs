@@ -1,5 +1,4 @@
-using CryptoDLL;
-using DORNEMEX.Core.Monetization.Catalog;
+using static CryptoDLL;
 using DORNEMEX.GameState;
 using DORNEMEX.NG;
 using DORNEMEX.Types;

@@ -5,26 +5,10 @@ using DORNEMEX.GameState;
 using DORNEMEX.UI.ElementControllers.MachElementControllers;
 using DORNEMEX.UI.Elements.MachElements;
 using DORNEMEX.UI.MachUI;
-using DORNEMEX.UI.MachUI.HandlerArguments;
-using DORNEMEX.UI.Play.Animations;
-using DORNEMEX.UI.Screens.Multiplayer_ErrorProperties;
 using DORNEMEX.UI.Screens.Multiplayer_MachLobbyViewer;
-using DORNEMEX.UI.Sprites;
-using DORNEMEX.UI.Styles;
-using DORNEMEX.UI.Toolkit.Animators;
-using DORNEMEX.UI.Toolkit.Containers;
-using DORNEMEX.UI.Utility;
-using DORNEMEX.UI.UISoundPlayer;
 using DORNEMEX.Utility.MemCard;
-using DORNEMEX.Core.UI.Data;
-using DORNEMEX.Core.UI.Data.Extensions;
-using DORNEMEX.Core.UI.Data.Blackboards;
-using DORNEMEX.Core.UI.Data.MessageBinding;
-using DORNEMEX.UI.Play.MachPlay;
 using DORNEMEX.UI.Elements;
-using DORNEMEX.UI.Toolkit.Utils;
 using DORNEMEX.Utility;
-using DORNEMEX.Core.Android;
 
 namespace DORNEMEX.UI.Screens.Multiplayer_RollingSeasonUpdate
 {

@@ -3,15 +3,7 @@ using DORNEMEX.GameState;
 using DORNEMEX.UI.ElementControllers.MachElementControllers;
 using DORNEMEX.UI.Elements.MachElements;
 using DORNEMEX.UI.MachUI;
-using DORNEMEX.UI.Styles;
-using DORNEMEX.UI.Screens.Multiplayer_Lobby;
-using DORNEMEX.UI.Screens.Multiplayer_ErrorProperties;
-using DORNEMEX.UI.Utility;
-using DORNEMEX.UI.UISoundPlayer;
-using DORNEMEX.UI.Sprites;
 using DORNEMEX.UI.Elements;
-using DORNEMEX.UI.Toolkit.Utils;
-using DORNEMEX.UI.MachUI.HandlerArguments;
 
 namespace DORNEMEX.UI.Screens.Multiplayer_RollingSeasonUpdate
 {

@@ -7,10 +7,8 @@ using DORNEMEX.UI.Elements.MachElements;
 using DORNEMEX.UI.MachUI;
 using DORNEMEX.UI.Screens.Popups.MachPopup;
 using UnityEngine;
-using DORNEMEX.Core.UI.Data.Blackboards;
 using DORNEMEX.Utility.MemCard;
 using DORNEMEX.GameState;
-using DORNEMEX.UI.Toolkit.Animators;
 
 namespace DORNEMEX.UI.Screens.Options_AgeVerification
 {

@@ -1,11 +1,8 @@
 using System.Collections;
 using DORNEMEX.UI.MachUI;
-using DORNEMEX.UI.MachUI.HandlerArguments;
 using DORNEMEX.UI.Screens.Popups.MachPopup;
 using UnityEngine;
-using DORNEMEX.UI.UISoundPlayer;
 using DORNEMEX.GameState;
-using DORNEMEX.UI.Sprites;
 using DORNEMEX.Utility.MemCard;
 using System;
 using DORNEMEX.Utility;

@@ -10,6 +10,11 @@ namespace DORNEMEX.UI.Screens.Options_ControllerMapping
         public ControllerDigitalControlType         dig;
         public ControllerAnalogControlType          ana;
 
+        public ControlType(ControllerDigitalControlType _dig, ControllerAnalogControlType _ana)
+        {
+            this.dig = _dig;
+            this.ana = _ana;
+        }
         public ControlType(int _dig, ControllerAnalogControlType _ana)
         {
             this.dig = (ControllerDigitalControlType)_dig;

@@ -5,7 +5,8 @@ using System.Collections.Generic;
 using DORNEMEX.UI.MachUI;
 using DORNEMEX.UI.Screens.Popups;
 using DORNEMEX.UI.Screens.Popups.MachPopup;
-using DORNEMEX.UI.Screens.Popups.MachConfirmationPopup;
+using Options_MapButton_Popup = DORNEMEX.UI.Screens.Popups.Options_MapButton_Popup;
+using Options_MapAxis_Popup = DORNEMEX.UI.Screens.Popups.Options_MapAxis_Popup;
 using DORNEMEX.Input;
 using DORNEMEX.Platform.PC;
 

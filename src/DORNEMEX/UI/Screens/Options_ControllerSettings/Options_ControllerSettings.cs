@@ -1,5 +1,5 @@
 using DORNEMEX.GameState;
-using DORNEMEX.GameState.Settings;
+using static DORNEMEX.GameState.Settings;
 using DORNEMEX.Input;
 using DORNEMEX.UI.Elements;
 using DORNEMEX.UI.Elements.MachElements;

@@ -1,10 +1,7 @@
-using DORNEMEX.Drivers.UI;
 using DORNEMEX.GameState;
-using DORNEMEX.GameState.Settings;
-using DORNEMEX.Input.Utility;
+using static DORNEMEX.GameState.Settings;
 using DORNEMEX.UI.Screens.Popups.MachPopup;
 using DORNEMEX.UI.MachUI;
-using DORNEMEX.UI.Sound;
 using DORNEMEX.Utility;
 using DORNEMEX.Utility.Coroutines;
 using DORNEMEX.Utility.MemCard;

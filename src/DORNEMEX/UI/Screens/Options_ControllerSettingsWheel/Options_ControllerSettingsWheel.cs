@@ -3,7 +3,7 @@ namespace DORNEMEX.UI.Screens.Options_ControllerSettingsWheel
     using System.Collections;
     using System.Collections.Generic;
     using DORNEMEX.GameState;
-    using DORNEMEX.GameState.Settings;
+    using static DORNEMEX.GameState.Settings;
     using DORNEMEX.UI.ElementControllers.MachElementControllers;
     using DORNEMEX.UI.Elements;
     using DORNEMEX.UI.Elements.MachElements;

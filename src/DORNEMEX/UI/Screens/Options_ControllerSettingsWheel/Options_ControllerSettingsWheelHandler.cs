@@ -3,12 +3,10 @@ namespace DORNEMEX.UI.Screens.Options_ControllerSettingsWheel
     using System;
     using System.Collections;
     using System.Collections.Generic;
-    using DORNEMEX.Common.Sys;
     using DORNEMEX.GameState;
-    using DORNEMEX.GameState.Settings;
+    using static DORNEMEX.GameState.Settings;
     using DORNEMEX.UI.MachUI;
     using DORNEMEX.UI.Screens.Popups.MachPopup;
-    using DORNEMEX.Utility.Lang;
     using DORNEMEX.Utility.MemCard;
 
     /// <summary>

@@ -5,9 +5,9 @@ using UnityEngine;
 using DORNEMEX.UI.ElementControllers.MachElementControllers;
 using DORNEMEX.UI.Elements.MachElements;
 using DORNEMEX.GameState;
-using DORNEMEX.GameState.Settings;
+using static DORNEMEX.GameState.Settings;
 using DORNEMEX.Utility.MemCard;
-using DORNEMEX.GameState.SettingsAddenda;
+using static DORNEMEX.GameState.SettingsAddenda;
 
 namespace DORNEMEX.UI.Screens.Options_MachSoundSettings
 {

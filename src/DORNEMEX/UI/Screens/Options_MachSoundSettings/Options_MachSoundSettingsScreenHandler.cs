@@ -1,12 +1,11 @@
 using System.Collections;
 using DORNEMEX.UI.MachUI;
 using UnityEngine;
-using DORNEMEX.Audio;
 using DORNEMEX.GameState;
-using DORNEMEX.GameState.Settings;
+using static DORNEMEX.GameState.Settings;
 using DORNEMEX.UI.Elements;
 using DORNEMEX.UI.Screens.Popups.MachPopup;
-using DORNEMEX.GameState.SettingsAddenda;
+using static DORNEMEX.GameState.SettingsAddenda;
 using DORNEMEX.Utility.MemCard;
 
 namespace DORNEMEX.UI.Screens.Options_MachSoundSettings
@@ -63,7 +62,7 @@ namespace DORNEMEX.UI.Screens.Options_MachSoundSettings
           ClearInput();
           if(changes_were_made())
           {
-            MachPopup.MachPopupHandler popupHandler = new MachPopup.MachPopupHandler(HandlerAction.HA_ACCEPT);
+            MachPopupHandler popupHandler = new MachPopupHandler(HandlerAction.HA_ACCEPT);
             yield return MachUIWindowManager.DoScreen(popupHandler);
             // Saving only happens if the popup is accepted; otherwise the screen stays open with
             // the edits kept.
@@ -89,7 +88,7 @@ namespace DORNEMEX.UI.Screens.Options_MachSoundSettings
           ClearInput();
           if(changes_were_made())
           {
-            MachPopup.MachPopupHandler popupHandler = new MachPopup.MachPopupHandler(HandlerAction.HA_BACK, "Discard Changes",
+            MachPopupHandler popupHandler = new MachPopupHandler(HandlerAction.HA_BACK, "Discard Changes",
                                                                                      "Are you sure you would like to discard your changes?",
                                                                                      "Discard", "Cancel", true);
             yield return MachUIWindowManager.DoScreen(popupHandler);

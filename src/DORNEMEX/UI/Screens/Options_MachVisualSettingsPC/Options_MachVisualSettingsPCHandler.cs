@@ -3,10 +3,8 @@ using System.Collections;
 using System.Collections.Generic;
 using DORNEMEX.UI.MachUI;
 using DORNEMEX.UI.Screens.Popups.MachPopup;
-using DORNEMEX.Core.Graphics;
-using DORNEMEX.GameState.Settings;
+using static DORNEMEX.GameState.Settings;
 using DORNEMEX.GameState;
-using DORNEMEX.Systems.Graphics;
 using DORNEMEX.Utility.MemCard;
 
 namespace DORNEMEX.UI.Screens.Options_MachVisualSettingsPC

@@ -2,13 +2,11 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using DORNEMEX.UI.MachUI;
-using DORNEMEX.UI.ScreenMessages;
 using DORNEMEX.UI.Screens.Popups.MachPopup;
 
-using DORNEMEX.Test.Core;
 
 using DORNEMEX.GameState;
-using DORNEMEX.GameState.Settings;
+using static DORNEMEX.GameState.Settings;
 
 namespace DORNEMEX.UI.Screens.Options_OtherSettings
 {

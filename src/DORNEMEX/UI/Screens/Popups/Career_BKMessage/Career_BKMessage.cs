@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using System.Collections;
 using DORNEMEX.UI.MachUI;
-using DORNEMEX.Systems.Graphics;
 
 namespace DORNEMEX.UI.Screens.Popups.Career_BKMessage
 {

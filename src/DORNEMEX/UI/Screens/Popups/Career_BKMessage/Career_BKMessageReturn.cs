@@ -1,5 +1,4 @@
 using UnityEngine;
-using DORNEMEX.Core.XML;
 using DORNEMEX.UI.MachUI;
 
 namespace DORNEMEX.UI.Screens.Popups.Career_BKMessage

@@ -1,7 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using DORNEMEX.Common.UI;
-using DORNEMEX.UI.DataModel;
 using UnityEngine;
 using UnityEngine.UI;
 using DORNEMEX.Utility;

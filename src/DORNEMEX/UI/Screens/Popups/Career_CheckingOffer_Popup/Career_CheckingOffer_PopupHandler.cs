@@ -1,6 +1,5 @@
 using System.Collections;
 using DORNEMEX.GameState;
-using DORNEMEX.UI.DataModel;
 using UnityEngine;
 
 namespace DORNEMEX.UI.Screens.Popups.Career_CheckingOffer_Popup

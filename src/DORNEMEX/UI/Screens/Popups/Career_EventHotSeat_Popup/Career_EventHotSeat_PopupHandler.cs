@@ -1,4 +1,3 @@
-using DORNEMEX.UI.DataModel;
 using UnityEngine;
 using System.Collections;
 

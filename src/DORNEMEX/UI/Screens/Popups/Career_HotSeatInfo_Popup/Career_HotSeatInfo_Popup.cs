@@ -1,6 +1,5 @@
 using System.Collections;
 using DORNEMEX.GameState;
-using DORNEMEX.UI.DataModel;
 using UnityEngine;
 using UnityEngine.UI;
 using DORNEMEX.UI.Elements.MachElements;

@@ -1,4 +1,3 @@
-using DORNEMEX.UI.DataModel;
 using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;

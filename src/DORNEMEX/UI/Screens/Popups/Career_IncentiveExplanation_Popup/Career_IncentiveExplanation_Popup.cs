@@ -89,14 +89,14 @@ namespace DORNEMEX.UI.Screens.Popups.Career_IncentiveExplanation_Popup {
 					if(m_screen_count < MAX_SCREEN_COUNT) {
 						play_sound(HandlerAction.HA_ACCEPT);
 
-                        DORNEMEX.UI.UISoundPlayer.Play(UISound.PopupUnpresent);
+                        UISoundPlayer.Play(UISound.PopupUnpresent);
                         // The old page animates out before the swap and the new one animates in
                         // after it, so the content never changes while it is on screen.
                         yield return base.mach_transition_off();
 
                         m_screen.DoImmediateAction<int>("SetDisplay", m_screen_count);
 
-                        DORNEMEX.UI.UISoundPlayer.Play(UISound.PopupPresent);
+                        UISoundPlayer.Play(UISound.PopupPresent);
                         yield return base.mach_transition_on();
 
 						// Drops the accept press that started the page turn so it is not read

@@ -6,7 +6,6 @@ using DORNEMEX.UI.ElementControllers.MachElementControllers;
 using DORNEMEX.UI.Elements.MachElements;
 
 using StringUtil = DORNEMEX.Utility.StringUtil;
-using LocUtil = DORNEMEX.Utility.LocUtil;
 using SeasonProgressUtil = DORNEMEX.Utility.SeasonProgressUtil;
 
 using UnityEngine;

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using DORNEMEX.Common.UI;
 using DORNEMEX.UI.MachUI;
 using DORNEMEX.UI.Elements.MachElements;
 
@@ -46,14 +45,14 @@ namespace DORNEMEX.UI.Screens.Popups.Intro_WheelSetup {
 
       // Arrows start disabled at either end of the list; with one entry both are disabled.
       m_rotation_selector.InitVisuals(
-        is_left_arrow_disabled: m_steering_range_idx <= 0, 
-        is_right_arrow_disabled: m_steering_range_idx >= (m_steering_ranges.Count - 1), 
-        anim_system: m_anim_system);
+        m_steering_range_idx <= 0, 
+        m_steering_range_idx >= (m_steering_ranges.Count - 1), 
+        m_anim_system);
       m_rotation_selector.SetData(
         MachDataElementUtil.MakeVListSubDataElement(
-          vlist_node_id: DEVICE_ROTATION_RANGE_ID, 
-          controls: MachDataElementUtil.CreateControlNodes(m_rotation_range.ToArray()),
-          default_control_id: m_steering_range_idx.ToString()));
+          DEVICE_ROTATION_RANGE_ID, 
+          MachDataElementUtil.CreateControlNodes(m_rotation_range.ToArray()),
+          m_steering_range_idx.ToString()));
       m_rotation_selector.OnSelected();
 
       m_msg_handler_registry.RegisterAction("Increment", increment);
@@ -89,12 +88,12 @@ namespace DORNEMEX.UI.Screens.Popups.Intro_WheelSetup {
 
       m_rotation_selector.SetData(
         MachDataElementUtil.MakeVListSubDataElement(
-          vlist_node_id: DEVICE_ROTATION_RANGE_ID,
-          controls: MachDataElementUtil.CreateControlNodes(m_rotation_range.ToArray()),
-          default_control_id: m_steering_range_idx.ToString()));
+          DEVICE_ROTATION_RANGE_ID,
+          MachDataElementUtil.CreateControlNodes(m_rotation_range.ToArray()),
+          m_steering_range_idx.ToString()));
 
       // Disables the right arrow once the last entry is reached.
-      yield return m_rotation_selector.Increment(disable: m_steering_range_idx >= (m_steering_ranges.Count - 1));
+      yield return m_rotation_selector.Increment(m_steering_range_idx >= (m_steering_ranges.Count - 1));
     }
 
     /// <summary>
@@ -108,11 +107,11 @@ namespace DORNEMEX.UI.Screens.Popups.Intro_WheelSetup {
 
       m_rotation_selector.SetData(
         MachDataElementUtil.MakeVListSubDataElement(
-          vlist_node_id: DEVICE_ROTATION_RANGE_ID,
-          controls: MachDataElementUtil.CreateControlNodes(m_rotation_range.ToArray()),
-          default_control_id: m_steering_range_idx.ToString()));
+          DEVICE_ROTATION_RANGE_ID,
+          MachDataElementUtil.CreateControlNodes(m_rotation_range.ToArray()),
+          m_steering_range_idx.ToString()));
 
-      yield return m_rotation_selector.Decrement(disable: m_steering_range_idx <= 0);
+      yield return m_rotation_selector.Decrement(m_steering_range_idx <= 0);
     }
 
     /// <summary>

@@ -2,8 +2,6 @@ using System;
 using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
-using DORNEMEX.Common;
-using DORNEMEX.Common.UI;
 using DORNEMEX.UI.MachUI;
 using DORNEMEX.UI.Elements;
 using DORNEMEX.GameState;

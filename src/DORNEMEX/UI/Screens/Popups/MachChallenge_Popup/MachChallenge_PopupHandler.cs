@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using DORNEMEX.Common;
 using DORNEMEX.UI.MachUI;
 
 namespace DORNEMEX.UI.Screens.Popups.MachChallenge_Popup {

@@ -1,8 +1,6 @@
 using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
-using DORNEMEX.Common;
-using DORNEMEX.Common.UI;
 using DORNEMEX.UI.MachUI;
 using DORNEMEX.UI.Elements;
 

@@ -1,5 +1,3 @@
-using DORNEMEX.Common;
-using DORNEMEX.Common.UI;
 using DORNEMEX.Input;
 using DORNEMEX.UI.MachUI;
 using System.Collections;

@@ -1,0 +1,6 @@
+namespace DORNEMEX
+{
+	public interface ICareerCarNumberList : IDataList<ICareerCarNumberInfo, CareerCarNumberId>
+	{
+	}
+}

@@ -1,0 +1,6 @@
+namespace DORNEMEX
+{
+	public interface IEventList : IDataList<IEventInfo, EventId>
+	{
+	}
+}

@@ -1,0 +1,6 @@
+namespace DORNEMEX
+{
+	public interface IHotSeatList : IDataList<IHotSeat, HotSeatId>
+	{
+	}
+}

@@ -1,0 +1,6 @@
+namespace DORNEMEX
+{
+	public interface IIncentiveList : IDataList<IIncentiveInfo, IncentiveId>
+	{
+	}
+}

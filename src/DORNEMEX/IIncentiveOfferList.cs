@@ -1,0 +1,6 @@
+namespace DORNEMEX
+{
+	public interface IIncentiveOfferList : IDataList<IIncentiveOfferInfo, IncentiveOfferId>
+	{
+	}
+}

@@ -1,0 +1,6 @@
+namespace DORNEMEX
+{
+	public interface IPersonaList : IDataList<IPersona, PersonaId>
+	{
+	}
+}

@@ -1,0 +1,6 @@
+namespace DORNEMEX
+{
+	public interface ITeamList : IDataList<ITeamInfo, TeamId>
+	{
+	}
+}

@@ -1,0 +1,6 @@
+namespace DORNEMEX
+{
+	public interface ITrackList : IDataList<ITrackInfo, TrackId>
+	{
+	}
+}

@@ -1,0 +1,61 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Debug shapes drawn by the physics library, kept until it clears them and shown as gizmos.
+/// </summary>
+public class DiagnosticGFXProvider : NHostData.IDiagnosticGFXProvider
+{
+	struct Triangle
+	{
+		public Color c;
+		public Vector3 a, b, d;
+	}
+
+	struct Sphere
+	{
+		public Color c;
+		public Vector3 center;
+		public float rad;
+	}
+
+	List<Triangle> m_triangles = new List<Triangle>();
+	List<Sphere> m_spheres = new List<Sphere>();
+
+	static Color to_color(int argb)
+	{
+		return new Color32((byte)(argb >> 16), (byte)(argb >> 8), (byte)argb, (byte)(argb >> 24));
+	}
+
+	void NHostData.IDiagnosticGFXProvider.AddTriangle(int argb_color, CalmeNo.Point3D a, CalmeNo.Point3D b, CalmeNo.Point3D c)
+	{
+		m_triangles.Add(new Triangle { c = to_color(argb_color), a = a.Convert(), b = b.Convert(), d = c.Convert() });
+	}
+
+	void NHostData.IDiagnosticGFXProvider.AddSphere(int argb_color, CalmeNo.Point3D center, float rad)
+	{
+		m_spheres.Add(new Sphere { c = to_color(argb_color), center = center.Convert(), rad = rad });
+	}
+
+	void NHostData.IDiagnosticGFXProvider.Clear()
+	{
+		m_triangles.Clear();
+		m_spheres.Clear();
+	}
+
+	public void RenderGizmos()
+	{
+		foreach (Triangle t in m_triangles)
+		{
+			Gizmos.color = t.c;
+			Gizmos.DrawLine(t.a, t.b);
+			Gizmos.DrawLine(t.b, t.d);
+			Gizmos.DrawLine(t.d, t.a);
+		}
+		foreach (Sphere s in m_spheres)
+		{
+			Gizmos.color = s.c;
+			Gizmos.DrawWireSphere(s.center, s.rad);
+		}
+	}
+}

@@ -1,0 +1,144 @@
+// Stands in for the Unity engine: Application (paths under UNITY_DATA_PATH), Time, Debug, PlayerPrefs.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Text;
+
+namespace UnityEngine
+{
+	public static class Application
+	{
+		static string Dir(string sub)
+		{
+			string root = Environment.GetEnvironmentVariable("UNITY_DATA_PATH");
+			if (string.IsNullOrEmpty(root)) root = Path.Combine(Path.GetTempPath(), "UnityData");
+			string p = Path.Combine(root, sub);
+			Directory.CreateDirectory(p);
+			return p;
+		}
+		public static string persistentDataPath => Dir("Persistent");
+		public static string dataPath => Dir("Data");
+		public static string streamingAssetsPath => Dir(Path.Combine("Data", "StreamingAssets"));
+		public static string temporaryCachePath => Dir("Cache");
+		public static bool isPlaying => true;
+		public static string productName { get; set; } = "Game";
+		public static string version => "1.0";
+		public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
+		public static ThreadPriority backgroundLoadingPriority { get; set; } = ThreadPriority.BelowNormal;
+		public delegate void LogCallback(string condition, string stackTrace, LogType type);
+		public static event LogCallback logMessageReceivedThreaded;
+		public static void Quit() { }
+		internal static void RaiseLog(string msg, string trace, LogType type)
+		{
+			logMessageReceivedThreaded?.Invoke(msg, trace, type);
+		}
+		internal static string PrefsFile => Path.Combine(Dir("Persistent"), "PlayerPrefs.txt");
+	}
+
+	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16, PS4 = 25, XboxOne = 27, Switch = 32 }
+	public enum ThreadPriority { Low = 0, BelowNormal = 1, Normal = 2, High = 4, Highest = 4 }
+	public enum LogType { Error, Assert, Warning, Log, Exception }
+
+	public static class Time
+	{
+		const float FrameStep = 1f / 60f;
+		public static float time { get; private set; }
+		public static float deltaTime { get; internal set; }
+		public static float unscaledDeltaTime { get; private set; }
+		public static float realtimeSinceStartup { get; private set; }
+		public static float fixedDeltaTime { get; set; } = 0.02f;
+		public static float timeScale { get; set; } = 1f;
+		public static int frameCount { get; private set; }
+		internal static void Advance()
+		{
+			frameCount++;
+			unscaledDeltaTime = FrameStep;
+			realtimeSinceStartup += FrameStep;
+			deltaTime = FrameStep * timeScale;
+			time += deltaTime;
+		}
+	}
+
+	public static class Debug
+	{
+		static void Write(LogType type, object message, Exception e = null)
+		{
+			string msg = message?.ToString() ?? "Null";
+			string prefix = type == LogType.Log || type == LogType.Exception ? "" : type.ToString() + ": ";
+			lock (typeof(Debug)) Console.Out.WriteLine(prefix + msg);
+			Application.RaiseLog(msg, e?.StackTrace ?? "", type);
+		}
+		public static void Log(object message) => Write(LogType.Log, message);
+		public static void Log(object message, Object context) => Write(LogType.Log, message);
+		public static void LogFormat(string format, params object[] args) => Write(LogType.Log, string.Format(format, args));
+		public static void LogWarning(object message) => Write(LogType.Warning, message);
+		public static void LogWarning(object message, Object context) => Write(LogType.Warning, message);
+		public static void LogWarningFormat(string format, params object[] args) => Write(LogType.Warning, string.Format(format, args));
+		public static void LogError(object message) => Write(LogType.Error, message);
+		public static void LogError(object message, Object context) => Write(LogType.Error, message);
+		public static void LogErrorFormat(string format, params object[] args) => Write(LogType.Error, string.Format(format, args));
+		public static void LogException(Exception e) => Write(LogType.Exception, e.GetType().Name + ": " + e.Message + "\n" + e.StackTrace, e);
+		public static void LogException(Exception e, Object context) => LogException(e);
+		public static void Assert(bool condition) { if (!condition) Write(LogType.Assert, "Assertion failed"); }
+		public static void Assert(bool condition, object message) { if (!condition) Write(LogType.Assert, message); }
+		public static void Assert(bool condition, string message) { if (!condition) Write(LogType.Assert, message); }
+		public static void Assert(bool condition, object message, Object context) { if (!condition) Write(LogType.Assert, message); }
+		public static void DrawLine(Vector3 start, Vector3 end) { }
+		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
+		public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
+	}
+
+	public static class PlayerPrefs
+	{
+		static Dictionary<string, object> s_prefs;
+		static string s_file;
+		static Dictionary<string, object> Prefs
+		{
+			get
+			{
+				string file = Application.PrefsFile;
+				if (s_prefs != null && s_file == file) return s_prefs;
+				s_file = file;
+				s_prefs = new Dictionary<string, object>();
+				if (File.Exists(file))
+					foreach (string line in File.ReadAllLines(file))
+					{
+						string[] p = line.Split('\t');
+						if (p.Length != 3) continue;
+						string key = Uri.UnescapeDataString(p[1]), val = Uri.UnescapeDataString(p[2]);
+						switch (p[0])
+						{
+							case "i": s_prefs[key] = int.Parse(val); break;
+							case "f": s_prefs[key] = float.Parse(val, System.Globalization.CultureInfo.InvariantCulture); break;
+							default: s_prefs[key] = val; break;
+						}
+					}
+				return s_prefs;
+			}
+		}
+		static void Set(string key, object value) { Prefs[key] = value; Save(); }
+		public static void SetInt(string key, int value) => Set(key, value);
+		public static void SetFloat(string key, float value) => Set(key, value);
+		public static void SetString(string key, string value) => Set(key, value);
+		public static int GetInt(string key) => GetInt(key, 0);
+		public static int GetInt(string key, int defaultValue) => Prefs.TryGetValue(key, out object v) && v is int i ? i : defaultValue;
+		public static float GetFloat(string key) => GetFloat(key, 0f);
+		public static float GetFloat(string key, float defaultValue) => Prefs.TryGetValue(key, out object v) && v is float f ? f : defaultValue;
+		public static string GetString(string key) => GetString(key, "");
+		public static string GetString(string key, string defaultValue) => Prefs.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
+		public static bool HasKey(string key) => Prefs.ContainsKey(key);
+		public static void DeleteKey(string key) { Prefs.Remove(key); Save(); }
+		public static void DeleteAll() { Prefs.Clear(); Save(); }
+		public static void Save()
+		{
+			StringBuilder sb = new StringBuilder();
+			foreach (KeyValuePair<string, object> kv in Prefs)
+			{
+				string type = kv.Value is int ? "i" : kv.Value is float ? "f" : "s";
+				string val = kv.Value is float f ? f.ToString("R", System.Globalization.CultureInfo.InvariantCulture) : kv.Value.ToString();
+				sb.Append(type).Append('\t').Append(Uri.EscapeDataString(kv.Key)).Append('\t').Append(Uri.EscapeDataString(val)).Append('\n');
+			}
+			File.WriteAllText(s_file, sb.ToString());
+		}
+	}
+}

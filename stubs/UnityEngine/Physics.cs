@@ -1,0 +1,239 @@
+// Stands in for the Unity engine's physics, particles and navigation: Rigidbody, colliders, Physics queries, ParticleSystem, NavMeshAgent (plain holders; the game's own physics library drives the cars).
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public class Rigidbody : Component
+	{
+		public Vector3 velocity { get; set; }
+		public Vector3 angularVelocity { get; set; }
+		public float mass { get; set; } = 1f;
+		public float drag { get; set; }
+		public float angularDrag { get; set; } = 0.05f;
+		public bool useGravity { get; set; } = true;
+		public bool isKinematic { get; set; }
+		public bool detectCollisions { get; set; } = true;
+		public Vector3 centerOfMass { get; set; }
+		public Vector3 inertiaTensor { get; set; } = Vector3.one;
+		public float maxDepenetrationVelocity { get; set; } = 1E+32f;
+		public Vector3 position { get => transform.position; set => transform.position = value; }
+		public Quaternion rotation { get => transform.rotation; set => transform.rotation = value; }
+		public bool IsSleeping() => false;
+		void Push(Vector3 force, ForceMode mode)
+		{
+			if (isKinematic) return;
+			switch (mode)
+			{
+				case ForceMode.Force: velocity += force / mass * Time.fixedDeltaTime; break;
+				case ForceMode.Acceleration: velocity += force * Time.fixedDeltaTime; break;
+				case ForceMode.Impulse: velocity += force / mass; break;
+				default: velocity += force; break;
+			}
+		}
+		public void AddForceAtPosition(Vector3 force, Vector3 position) => Push(force, ForceMode.Force);
+		public void AddForceAtPosition(Vector3 force, Vector3 position, ForceMode mode) => Push(force, mode);
+		public void AddTorque(Vector3 torque) => AddTorque(torque, ForceMode.Force);
+		public void AddTorque(Vector3 torque, ForceMode mode) { if (!isKinematic) angularVelocity += mode == ForceMode.Impulse || mode == ForceMode.VelocityChange ? torque : torque * Time.fixedDeltaTime; }
+		public Vector3 GetPointVelocity(Vector3 worldPoint) => velocity + Vector3.Cross(angularVelocity, worldPoint - transform.position);
+	}
+	public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
+
+	public class Collider : Component
+	{
+		public bool enabled { get; set; } = true;
+		public PhysicMaterial material { get; set; }
+		public PhysicMaterial sharedMaterial { get => material; set => material = value; }
+		public Rigidbody attachedRigidbody => GetComponentInParent<Rigidbody>();
+		public Bounds bounds => new Bounds(transform.position, Vector3.zero);
+		public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) { hitInfo = default; return false; }
+	}
+	public class BoxCollider : Collider { public Vector3 center { get; set; } public Vector3 size { get; set; } = Vector3.one; }
+	public class SphereCollider : Collider { public Vector3 center { get; set; } public float radius { get; set; } = 0.5f; }
+	public class CapsuleCollider : Collider { public Vector3 center { get; set; } public float radius { get; set; } = 0.5f; public float height { get; set; } = 2f; public int direction { get; set; } = 1; }
+	public class MeshCollider : Collider { public Mesh sharedMesh { get; set; } public bool convex { get; set; } }
+
+	public class PhysicMaterial : Object
+	{
+		public PhysicMaterial() { name = ""; }
+		public PhysicMaterial(string name) { this.name = name; }
+		public float dynamicFriction { get; set; } = 0.6f;
+		public float staticFriction { get; set; } = 0.6f;
+		public PhysicMaterialCombine frictionCombine { get; set; }
+	}
+	public enum PhysicMaterialCombine { Average = 0, Multiply = 1, Minimum = 2, Maximum = 3 }
+
+	public struct ContactPoint
+	{
+		public Vector3 point { get; internal set; }
+		public Vector3 normal { get; internal set; }
+	}
+	public class Collision
+	{
+		public Collider collider { get; internal set; }
+		public Rigidbody rigidbody => collider?.attachedRigidbody;
+		public Transform transform => collider?.transform;
+		public GameObject gameObject => collider?.gameObject;
+		public ContactPoint[] contacts { get; internal set; } = new ContactPoint[0];
+		public Vector3 relativeVelocity { get; internal set; }
+		public Vector3 impulse { get; internal set; }
+	}
+
+	public struct RaycastHit
+	{
+		public Vector3 point { get; set; }
+		public Vector3 normal { get; set; }
+		public float distance { get; set; }
+		public Collider collider { get; internal set; }
+		public Transform transform => collider?.transform;
+		public Rigidbody rigidbody => collider?.attachedRigidbody;
+	}
+
+	// No physics scene is built here: queries hit nothing.
+	public static class Physics
+	{
+		public static bool Raycast(Vector3 origin, Vector3 direction) => false;
+		public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance) => false;
+		public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance, int layerMask) => false;
+		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo) { hitInfo = default; return false; }
+		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance) { hitInfo = default; return false; }
+		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask) { hitInfo = default; return false; }
+		public static bool Raycast(Ray ray, out RaycastHit hitInfo) { hitInfo = default; return false; }
+		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) { hitInfo = default; return false; }
+		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask) { hitInfo = default; return false; }
+		public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance) => new RaycastHit[0];
+		public static RaycastHit[] RaycastAll(Ray ray, float maxDistance) => new RaycastHit[0];
+		public static Collider[] OverlapSphere(Vector3 position, float radius) => new Collider[0];
+		public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask) => new Collider[0];
+		public static void IgnoreCollision(Collider collider1, Collider collider2) { }
+		public static void IgnoreCollision(Collider collider1, Collider collider2, bool ignore) { }
+		public static void IgnoreLayerCollision(int layer1, int layer2) { }
+		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore) { }
+		public static void Simulate(float step) { }
+	}
+
+	public sealed class ParticleSystem : Component
+	{
+		readonly List<Particle> m_particles = new List<Particle>();
+		bool m_playing;
+		public MainModule main => new MainModule(this);
+		internal int m_max = 1000;
+		internal bool m_emit = true;
+		public bool isPlaying => m_playing;
+		public bool isStopped => !m_playing && m_particles.Count == 0;
+		public bool isPaused { get; private set; }
+		public float time { get; set; }
+		public Color startColor { get; set; } = Color.white;
+		public float startSize { get; set; } = 1f;
+		public float startLifetime { get; set; } = 5f;
+		public float startSpeed { get; set; } = 5f;
+		public void Play() => Play(true);
+		public void Play(bool withChildren) { m_playing = true; isPaused = false; }
+		public void Pause() => Pause(true);
+		public void Pause(bool withChildren) { isPaused = true; }
+		public void Stop() => Stop(true);
+		public void Stop(bool withChildren) { m_playing = false; }
+		public void Stop(bool withChildren, ParticleSystemStopBehavior stopBehavior) { m_playing = false; if (stopBehavior == ParticleSystemStopBehavior.StopEmittingAndClear) m_particles.Clear(); }
+		public void Clear() => Clear(true);
+		public void Clear(bool withChildren) => m_particles.Clear();
+		public bool IsAlive() => IsAlive(true);
+		public bool IsAlive(bool withChildren) => m_playing || m_particles.Count > 0;
+		public void Simulate(float t) { }
+		public void Emit(int count) => Emit(new EmitParams(), count);
+		public void Emit(EmitParams p, int count)
+		{
+			for (int i = 0; i < count && m_particles.Count < m_max; i++)
+				m_particles.Add(new Particle
+				{
+					position = p.m_hasPos ? p.position : transform.position, velocity = p.velocity,
+					startColor = p.m_hasColor ? p.startColor : (Color32)startColor, startSize = p.m_hasSize ? p.startSize : startSize,
+					startLifetime = p.m_hasLife ? p.startLifetime : startLifetime, remainingLifetime = p.m_hasLife ? p.startLifetime : startLifetime
+				});
+		}
+		public int GetParticles(Particle[] particles)
+		{
+			int n = Math.Min(particles.Length, m_particles.Count);
+			m_particles.CopyTo(0, particles, 0, n);
+			return n;
+		}
+		public void SetParticles(Particle[] particles, int size)
+		{
+			m_particles.Clear();
+			for (int i = 0; i < size && i < particles.Length; i++) if (particles[i].remainingLifetime > 0f) m_particles.Add(particles[i]);
+		}
+
+		public struct Particle
+		{
+			public Vector3 position { get; set; }
+			public Vector3 velocity { get; set; }
+			public float startLifetime { get; set; }
+			public float remainingLifetime { get; set; }
+			public float startSize { get; set; }
+			public Color32 startColor { get; set; }
+			public float rotation { get; set; }
+		}
+		public struct EmitParams
+		{
+			internal bool m_hasPos, m_hasColor, m_hasSize, m_hasLife;
+			Vector3 m_pos; Color32 m_color; float m_size, m_life;
+			public Vector3 position { get => m_pos; set { m_pos = value; m_hasPos = true; } }
+			public Vector3 velocity { get; set; }
+			public Color32 startColor { get => m_color; set { m_color = value; m_hasColor = true; } }
+			public float startSize { get => m_size; set { m_size = value; m_hasSize = true; } }
+			public float startLifetime { get => m_life; set { m_life = value; m_hasLife = true; } }
+			public float rotation { get; set; }
+		}
+		public struct MainModule
+		{
+			readonly ParticleSystem m_ps;
+			internal MainModule(ParticleSystem ps) { m_ps = ps; }
+			public int maxParticles { get => m_ps.m_max; set => m_ps.m_max = value; }
+			public MinMaxGradient startColor { get => m_ps.startColor; set => m_ps.startColor = value.color; }
+			public MinMaxCurve startSize { get => m_ps.startSize; set => m_ps.startSize = value.constant; }
+			public MinMaxCurve startLifetime { get => m_ps.startLifetime; set => m_ps.startLifetime = value.constant; }
+			public MinMaxCurve startSpeed { get => m_ps.startSpeed; set => m_ps.startSpeed = value.constant; }
+			public bool loop { get; set; }
+			public float duration => 5f;
+		}
+		public struct EmissionModule
+		{
+			readonly ParticleSystem m_ps;
+			internal EmissionModule(ParticleSystem ps) { m_ps = ps; }
+			public bool enabled { get => m_ps.m_emit; set => m_ps.m_emit = value; }
+		}
+		public struct MinMaxCurve
+		{
+			public float constant { get; set; }
+			public MinMaxCurve(float constant) { this.constant = constant; }
+			public static implicit operator MinMaxCurve(float constant) => new MinMaxCurve(constant);
+		}
+		public struct MinMaxGradient
+		{
+			public Color color { get; set; }
+			public MinMaxGradient(Color color) { this.color = color; }
+			public static implicit operator MinMaxGradient(Color color) => new MinMaxGradient(color);
+		}
+	}
+	public enum ParticleSystemStopBehavior { StopEmittingAndClear, StopEmitting }
+}
+
+namespace UnityEngine.AI
+{
+	// Walks straight at its destination at its speed each frame it is asked (no navigation mesh here).
+	public sealed class NavMeshAgent : Behaviour
+	{
+		Vector3 m_dest;
+		public float speed { get; set; } = 3.5f;
+		public float angularSpeed { get; set; } = 120f;
+		public float acceleration { get; set; } = 8f;
+		public float stoppingDistance { get; set; }
+		public bool updateRotation { get; set; } = true;
+		public bool isStopped { get; set; }
+		public bool hasPath => !isStopped && remainingDistance > stoppingDistance;
+		public Vector3 destination { get => m_dest; set => m_dest = value; }
+		public float remainingDistance => Vector3.Distance(transform.position, m_dest);
+		public Vector3 desiredVelocity => hasPath ? (m_dest - transform.position).normalized * speed : Vector3.zero;
+		public Vector3 velocity { get; set; }
+		public void Move(Vector3 offset) { transform.position += offset; }
+	}
+}

@@ -1,0 +1,34 @@
+// Stands in for the Unity engine: UnityEngine.UI selectables (Selectable, Button, InputField) and UnityEngine.EventSystems.
+using System;
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI
+{
+	[Serializable]
+	public struct Navigation
+	{
+		public Mode mode { get; set; }
+		[Flags] public enum Mode { None = 0, Horizontal = 1, Vertical = 2, Automatic = 3, Explicit = 4 }
+	}
+
+	public class Selectable : UIBehaviour
+	{
+		public bool interactable { get; set; } = true;
+		public Navigation navigation { get; set; } = new Navigation { mode = Navigation.Mode.Automatic };
+	}
+
+	public class Button : Selectable { }
+
+	public class InputField : Selectable
+	{
+		string m_text = "";
+		public string text { get => m_text; set => m_text = value ?? ""; }
+	}
+}
+
+namespace UnityEngine.EventSystems
+{
+	public abstract class UIBehaviour : MonoBehaviour { }
+
+	public class BaseEventData { }
+}
