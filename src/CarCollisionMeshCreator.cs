@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using DORNEMEXUtility;
 
 /**
  * The purpose of this script is so that we can create collision meshes for all the cars without

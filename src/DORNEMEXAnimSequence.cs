@@ -50,7 +50,7 @@ class DORNEMEXAnimSequence : IAnimatable
     /// </summary>
     /// <param name="anim_seq">The blocks to play in order</param>
     /// <param name="loop">Whether the sequence restarts after the last block</param>
-    public DORNEMEXAnimSequence(List<IAnimatableSequenceBlock> anim_seq, bool loop)
+    public DORNEMEXAnimSequence(List<IAnimatableSequenceBlock> anim_seq, bool loop = false)
     {
         // The list is stored, not copied, so later changes to it affect playback.
         sequence = anim_seq;

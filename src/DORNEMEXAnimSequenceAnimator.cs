@@ -19,7 +19,7 @@ class DORNEMEXAnimSequenceAnimator : IAnimatableSequenceBlock
     /// blocks_until_done true makes the sequence wait for the animation; false starts it and moves
     /// straight on.
     /// </summary>
-    public DORNEMEXAnimSequenceAnimator(DORNEMEXAnimator anim, bool blocks_until_done)
+    public DORNEMEXAnimSequenceAnimator(DORNEMEXAnimator anim, bool blocks_until_done = true)
     {
         m_anim = anim;
         launch_as_a_coroutine = blocks_until_done;

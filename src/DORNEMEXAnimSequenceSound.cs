@@ -10,7 +10,7 @@ public class DORNEMEXAnimSequenceSound : IAnimatableSequenceBlock
 	private UISound m_sound;
 	private bool has_animated;
 
-	public DORNEMEXAnimSequenceSound(UISound sound, bool mute_on_skip)
+	public DORNEMEXAnimSequenceSound(UISound sound, bool mute_on_skip = true)
 	{
 		m_sound = sound;
 		m_mute_on_skip = mute_on_skip;

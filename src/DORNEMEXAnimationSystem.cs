@@ -145,7 +145,7 @@ public class DORNEMEXAnimationSystem
 	/// <summary>
 	/// Animates and syncronizes all IAnimatables.  Does Skippable things.
 	/// </summary>
-	public IEnumerator PlayTransition(IAnimatable anim, bool allows_skipping)
+	public IEnumerator PlayTransition(IAnimatable anim, bool allows_skipping = false)
 	{
 		yield return play_transition(anim, allows_skipping, 0);
 	}

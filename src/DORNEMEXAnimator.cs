@@ -15,7 +15,7 @@ class DORNEMEXAnimator : IAnimatable
 	bool m_loop;
 	bool m_skip_to_end_called;
 
-	public DORNEMEXAnimator(Animator animator, string state_name, bool loop)
+	public DORNEMEXAnimator(Animator animator, string state_name, bool loop = false)
 	{
 		m_animator = animator;
 		m_anim_hash = Animator.StringToHash(state_name);

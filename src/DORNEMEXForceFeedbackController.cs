@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections;
 using DORNEMEX;
 using DORNEMEX.GameState;
+using DORNEMEX.Types;
 
 /// <summary>
 /// Per-player wheel force; the value set is pushed to the device every frame in Update, so Clear

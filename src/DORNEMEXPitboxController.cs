@@ -8,6 +8,7 @@ using UnityEngine;
 using DORNEMEX;
 using DORNEMEX.TrackSupport;
 using DORNEMEX.Globals;
+using IPitStallProvider = NHostData.IPitStallProvider;
 
 /// <summary>
 /// Controls the appearance and updating of pitboxes in front of the player's car.

@@ -145,7 +145,7 @@ public class DORNEMEXScenario : MonoBehaviour, ISerializableScenarioObject
         List<DORNEMEXScenarioCondition> l = DORNEMEXUtil.GetChildComponents<DORNEMEXScenarioCondition>(this.transform);
         for (int i = 0; i < l.Count; ++i)
         {
-            if (l[i].m_condition == DORNEMEXScenarioCondition.Condition.FinishPositionPlayer)
+            if (l[i].m_condition == DORNEMEXScenarioCondition.Condition.FinishPositionEqualToOrBetterThan)
                 return l[i].m_val;
         }
 

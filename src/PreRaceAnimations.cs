@@ -6,6 +6,7 @@ using UnityEngine;
 using CarAppearanceManager = DORNEMEX.CarAppearanceManager;
 using DORNEMEX.Utility;
 using DORNEMEX.Types;
+using DORNEMEX.Globals;
 using DORNEMEX.TrackSupport;
 using PhysType;
 using DORNEMEX.VictorySequenceManager;

@@ -138,7 +138,7 @@ namespace DORNEMEX {
 				// checked builds.
 				for (int j = i + 1; j < map.map.Count; ++j) {
 					if (map.map[i].personaId == map.map[j].personaId) {
-						DebugTools.Assert(false, "MasterCarAppearanceMap has two entries for the same id [" + 
+						DORNEMEXDebug.Assert(false, "MasterCarAppearanceMap has two entries for the same id [" + 
 							map.map[i].personaId.ToString() + "]");
 					}
 				}
@@ -158,7 +158,7 @@ namespace DORNEMEX {
 						(appearance_list[i].eventId == appearance_list[j].eventId) &&
 						(appearance_list[i].ageRestricted == appearance_list[j].ageRestricted)) {
 						// having multiple appearances for one event likely error
-						DebugTools.Assert(false, "CarAppearanceMappingContainer has two entries for the same event [" + 
+						DORNEMEXDebug.Assert(false, "CarAppearanceMappingContainer has two entries for the same event [" + 
 							appearance_list[i].eventId.ToString() + " with ageRestriction (" + 
 							appearance_list[i].ageRestricted.ToString() + ") appearanceId: (" + 
 							appearance_list[i].id.ToString() + ")]");

@@ -1,4 +1,3 @@
-using EZUnityShaders;
 using PhysType;
 using System.Collections;
 using UnityEngine;

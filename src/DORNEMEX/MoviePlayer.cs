@@ -127,7 +127,7 @@ namespace DORNEMEX
 		/// </summary>
 		private IEnumerator play_movie_frontend( string name, MoviePlaybackFlags flags )
 		{
-			UIMovieController ui_movie = null;
+			UI.UIMovieController ui_movie = null;
 
 			if ( BaseMonoSingleton<UI_Attach, UI_Attach>.isInstantiated )
 			{

@@ -45,7 +45,7 @@ namespace PitAnim {
 			m_anim_cam = GetComponentInChildren<Camera>();
 			// Paired with EndOverride in deactivate_camera_override; m_cam_is_overridden makes
 			// sure it ends only once.
-			RaceCameraPackage.Instance.BeginOverride( m_viewport_idx, m_anim_cam, true, onlyFlatFov: false );
+			RaceCameraPackage.Instance.BeginOverride( m_viewport_idx, m_anim_cam, true, false );
 			m_cam_is_overridden = true;
 
 			m_fn = GetComponentInChildren<PitAnimFinishedNotifier>();

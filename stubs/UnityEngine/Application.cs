@@ -21,7 +21,7 @@ namespace UnityEngine
 		public static string streamingAssetsPath => Dir(Path.Combine("Data", "StreamingAssets"));
 		public static string temporaryCachePath => Dir("Cache");
 		public static bool isPlaying => true;
-		public static string productName { get; set; } = "Game";
+		public static string productName => "Game";
 		public static string version => "1.0";
 		public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
 		public static ThreadPriority backgroundLoadingPriority { get; set; } = ThreadPriority.BelowNormal;

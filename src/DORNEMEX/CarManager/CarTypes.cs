@@ -21,6 +21,8 @@ namespace DORNEMEX.CarManager
     public enum CarDamageLevel
     {
         LIGHT,
+        /// <summary>The least damage level, as the blender names it.</summary>
+        NORMAL = LIGHT,
         MEDIUM,
         HEAVY,
         MAX

@@ -21,7 +21,17 @@ namespace DORNEMEX.CarManager
         ROOF_FLAP_RIGHT,
         HOOD_FLAP_LEFT,
         HOOD_FLAP_RIGHT,
-        GAS
+        GAS,
+        /// <summary>
+        /// The blender's names: the four flaps it opens together, the end of the shapes a
+        /// damage override copies, and the one blend slot past them that holds the pit box mirror.
+        /// </summary>
+        FLAPS_L = ROOF_FLAP_LEFT,
+        FLAPS_R = ROOF_FLAP_RIGHT,
+        FLAPS_BOTTOM_L = HOOD_FLAP_LEFT,
+        FLAPS_BOTTOM_R = HOOD_FLAP_RIGHT,
+        SHADOW = DmgConst.SHAPE_MAX,
+        PIT_BOX_MIRROR = DmgConst.SHAPE_MAX
     }
 
     /// <summary>

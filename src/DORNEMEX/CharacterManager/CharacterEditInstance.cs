@@ -1,10 +1,6 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
 using System.Collections;
-using DORNEMEX.Common.DataModel;
-using Accessory = DORNEMEX.Common.DataModel.Accessory;
-using SkinTone = DORNEMEX.Common.DataModel.SkinTone;
-using Layer = DORNEMEX.Common.DataModel.Layer;
 using DORNEMEX.Utility;
 using System.Collections.Generic;
 

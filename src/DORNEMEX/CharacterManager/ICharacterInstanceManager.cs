@@ -1,5 +1,4 @@
 using ProtoBuf;
-using DORNEMEX.Core.Concurrency;
 
 namespace DORNEMEX.CharacterManager
 {

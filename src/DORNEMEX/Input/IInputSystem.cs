@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Collections;
 using System.Xml.Serialization;
-using ExpressDataUtils;
 using UnityEngine;
 
 

@@ -723,12 +723,12 @@ public class PlayerControls : IPlayerControls
 
 
     /// <summary>
-    /// Indexed by the GameDigitalControlType value. These arrays must be at least TOTAL_COUNT long,
+    /// Indexed by the GameDigitalControlType value. These arrays must be at least MAX long,
     /// and the constructor reads m_repeat_times.Length, which relies on field initializers running
     /// before the constructor body.
     /// </summary>
-    float[] m_repeat_times = new float[(int)GameDigitalControlType.TOTAL_COUNT];
-    bool[]  m_button_hit   = new bool [(int)GameDigitalControlType.TOTAL_COUNT];
+    float[] m_repeat_times = new float[(int)GameDigitalControlType.MAX];
+    bool[]  m_button_hit   = new bool [(int)GameDigitalControlType.MAX];
 
     /// <summary>
     /// Compares against lastUIControls rather than lastControls, so a hit is an edge between two
@@ -736,7 +736,7 @@ public class PlayerControls : IPlayerControls
     /// </summary>
     public void StorePrevState()
     {
-        for( var i = GameDigitalControlType.UI_UP; i < GameDigitalControlType.TOTAL_COUNT; ++i )
+        for( var i = GameDigitalControlType.UI_UP; i < GameDigitalControlType.MAX; ++i )
             m_button_hit[(int)i] = curControls.gameControls.GetButton( i ) && !lastUIControls.gameControls.GetButton( i );
 
         // ----
@@ -744,7 +744,7 @@ public class PlayerControls : IPlayerControls
         float t = Time.realtimeSinceStartup;
 
 
-        for( var i = GameDigitalControlType.UI_UP; i < GameDigitalControlType.TOTAL_COUNT; ++i )
+        for( var i = GameDigitalControlType.UI_UP; i < GameDigitalControlType.MAX; ++i )
         {
             if( is_control_repeatable( i ) )
             {
@@ -911,7 +911,7 @@ public class PlayerControls : IPlayerControls
     
     void IPlayerControls.ClearButtonHits()
     {
-        for( var i = GameDigitalControlType.UI_UP; i < GameDigitalControlType.TOTAL_COUNT; ++i )
+        for( var i = GameDigitalControlType.UI_UP; i < GameDigitalControlType.MAX; ++i )
         {
             // Marks every button as already held, so nothing registers as a new press until it is
             // released and pressed again. This swallows the press that caused the clear.

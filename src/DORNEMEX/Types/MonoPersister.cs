@@ -7,7 +7,7 @@ namespace DORNEMEX.Types
 	/// </summary>
 	public static class MonoPersister
 	{
-		public static void MakePersistent(GameObject go)
+		public static void MakePersistent(this GameObject go)
 		{
 			Object.DontDestroyOnLoad(go);
 		}

@@ -108,7 +108,7 @@ namespace DORNEMEX.UI
             // next title screen can pair a controller again.
             if (!PlatformProxy.platformFeatures.GetPlatformType().isPC && is_final_destination_title_screen())
             {
-                InputSys input = InputSys.Global();
+                Input.IInputSystem input = InputSys.Global();
                 input.ClearAllDeviceAssociations();
             }
 

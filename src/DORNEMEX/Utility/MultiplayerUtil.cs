@@ -25,7 +25,7 @@ namespace DORNEMEX.Utility
 
 		public static IEventSet FindEventSetGivenId(EventSetId event_set_id, LeagueType league)
 		{
-			IEventSet[] configs = BaseMonoSingleton<GameState.LeagueManager, GameState.ILeagueManager>.Instance
+			IEventSet[] configs = BaseMonoSingleton<LeagueManager, ILeagueManager>.Instance
                 .GetLeagueDataProvider(league).multiplayerEventSets;
 			for (int i = 0; i < configs.Length; ++i)
 			{

@@ -1,7 +1,6 @@
 using System.Collections;
 using UnityEngine;
 using DORNEMEX.Utility.Coroutines;
-using DORNEMEX.Utility.Debugging;
 
 namespace DORNEMEX.Platform.Null
 {

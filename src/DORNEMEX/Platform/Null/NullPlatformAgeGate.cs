@@ -1,5 +1,4 @@
 using System.Collections;
-using DORNEMEX.Utility.Debugging;
 
 namespace DORNEMEX.Platform.Null
 {

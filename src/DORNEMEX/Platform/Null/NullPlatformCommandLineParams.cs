@@ -1,4 +1,3 @@
-using DORNEMEX.Utility.Debugging;
 
 namespace DORNEMEX.Platform.Null
 {

@@ -1,5 +1,4 @@
 using System.Collections;
-using DORNEMEX.Utility.Debugging;
 using DORNEMEX.Utility.Coroutines;
 
 namespace DORNEMEX.Platform.Null

@@ -1,6 +1,5 @@
 using System.Collections;
 using UnityEngine;
-using DORNEMEX.Utility.Debugging;
 
 namespace DORNEMEX.Platform.Null
 {

@@ -1,5 +1,4 @@
 using System;
-using DORNEMEX.Utility.Debugging;
 
 namespace DORNEMEX.Platform.PC
 {

@@ -873,7 +873,7 @@ namespace DORNEMEX.UI.PaintKitTextureBuilder
 			}
 
 			//expecting to find the class at least, so we are passing in League Type we expected to find
-			Debug.Assert( class_found == true, "Couldn't find the class for base_layer we were looking for" );
+			UnityEngine.Debug.Assert( class_found == true, "Couldn't find the class for base_layer we were looking for" );
 
 			return null;
 		}

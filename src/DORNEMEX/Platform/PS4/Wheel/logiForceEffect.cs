@@ -1,6 +1,5 @@
 using System;
 using System.Xml.Serialization;
-using ExpressDataUtils;
 using UnityEngine;
 using System.Runtime.InteropServices;
 

@@ -458,13 +458,13 @@ namespace DORNEMEX.UI.Screens.Common_CharacterCreator
         private int get_selected_head_shape()
         {
             CharacterState cs = get_character_state();
-            if (cs.BlendshapeVals[(int)BlendShapeType.BST_HEAD_ROUND] > 0)
+            if (cs.BlendshapeVals[(int)BlendShapeType.BST_HEAD_SHAPE_1] > 0)
 		return 1;
-	    if (cs.BlendshapeVals[(int)BlendShapeType.BST_HEAD_SQUARE] > 0)
+	    if (cs.BlendshapeVals[(int)BlendShapeType.BST_HEAD_SHAPE_2] > 0)
                 return 2;
-            if (cs.BlendshapeVals[(int)BlendShapeType.BST_HEAD_RECTANGLE] > 0)
+            if (cs.BlendshapeVals[(int)BlendShapeType.BST_HEAD_SHAPE_3] > 0)
                 return 3;
-            if (cs.BlendshapeVals[(int)BlendShapeType.BST_HEAD_OVALLONG] > 0)
+            if (cs.BlendshapeVals[(int)BlendShapeType.BST_HEAD_SHAPE_4] > 0)
                 return 4;
 	    return 0;
         }
@@ -483,28 +483,28 @@ namespace DORNEMEX.UI.Screens.Common_CharacterCreator
             CharacterState cs = get_character_state();
             // Exactly one head shape is set to 100 and the rest to 0; shape 0 or any value outside
             // 1..4 clears all four, which get_selected_head_shape then reads back as 0.
-            cs.BlendshapeVals[(int)BlendShapeType.BST_HEAD_ROUND]     = (shape == 1) ? 100.0f : 0f;
-            cs.BlendshapeVals[(int)BlendShapeType.BST_HEAD_SQUARE]    = (shape == 2) ? 100.0f : 0f;
-            cs.BlendshapeVals[(int)BlendShapeType.BST_HEAD_RECTANGLE] = (shape == 3) ? 100.0f : 0f;
-            cs.BlendshapeVals[(int)BlendShapeType.BST_HEAD_OVALLONG]  = (shape == 4) ? 100.0f : 0f;
+            cs.BlendshapeVals[(int)BlendShapeType.BST_HEAD_SHAPE_1]     = (shape == 1) ? 100.0f : 0f;
+            cs.BlendshapeVals[(int)BlendShapeType.BST_HEAD_SHAPE_2]    = (shape == 2) ? 100.0f : 0f;
+            cs.BlendshapeVals[(int)BlendShapeType.BST_HEAD_SHAPE_3] = (shape == 3) ? 100.0f : 0f;
+            cs.BlendshapeVals[(int)BlendShapeType.BST_HEAD_SHAPE_4]  = (shape == 4) ? 100.0f : 0f;
 
             // The hair and hat arrays are indexed from zero at BST_HEAD_ROUND, so they must keep
             // the four head shapes in the same order as BlendShapeType.
-            cs.HairBlendshapeVals[get_hair_blendshape_idx((int)BlendShapeType.BST_HEAD_ROUND)]     = (shape == 1) ? 100.0f : 0f;
-            cs.HairBlendshapeVals[get_hair_blendshape_idx((int)BlendShapeType.BST_HEAD_SQUARE)]    = (shape == 2) ? 100.0f : 0f;
-            cs.HairBlendshapeVals[get_hair_blendshape_idx((int)BlendShapeType.BST_HEAD_RECTANGLE)] = (shape == 3) ? 100.0f : 0f;
-            cs.HairBlendshapeVals[get_hair_blendshape_idx((int)BlendShapeType.BST_HEAD_OVALLONG)]  = (shape == 4) ? 100.0f : 0f;
+            cs.HairBlendshapeVals[get_hair_blendshape_idx((int)BlendShapeType.BST_HEAD_SHAPE_1)]     = (shape == 1) ? 100.0f : 0f;
+            cs.HairBlendshapeVals[get_hair_blendshape_idx((int)BlendShapeType.BST_HEAD_SHAPE_2)]    = (shape == 2) ? 100.0f : 0f;
+            cs.HairBlendshapeVals[get_hair_blendshape_idx((int)BlendShapeType.BST_HEAD_SHAPE_3)] = (shape == 3) ? 100.0f : 0f;
+            cs.HairBlendshapeVals[get_hair_blendshape_idx((int)BlendShapeType.BST_HEAD_SHAPE_4)]  = (shape == 4) ? 100.0f : 0f;
 
-            cs.HatBlendshapeVals[get_hair_blendshape_idx((int)BlendShapeType.BST_HEAD_ROUND)]     = (shape == 1) ? 100.0f : 0f;
-            cs.HatBlendshapeVals[get_hair_blendshape_idx((int)BlendShapeType.BST_HEAD_SQUARE)]    = (shape == 2) ? 100.0f : 0f;
-            cs.HatBlendshapeVals[get_hair_blendshape_idx((int)BlendShapeType.BST_HEAD_RECTANGLE)] = (shape == 3) ? 100.0f : 0f;
-            cs.HatBlendshapeVals[get_hair_blendshape_idx((int)BlendShapeType.BST_HEAD_OVALLONG)]  = (shape == 4) ? 100.0f : 0f;
+            cs.HatBlendshapeVals[get_hair_blendshape_idx((int)BlendShapeType.BST_HEAD_SHAPE_1)]     = (shape == 1) ? 100.0f : 0f;
+            cs.HatBlendshapeVals[get_hair_blendshape_idx((int)BlendShapeType.BST_HEAD_SHAPE_2)]    = (shape == 2) ? 100.0f : 0f;
+            cs.HatBlendshapeVals[get_hair_blendshape_idx((int)BlendShapeType.BST_HEAD_SHAPE_3)] = (shape == 3) ? 100.0f : 0f;
+            cs.HatBlendshapeVals[get_hair_blendshape_idx((int)BlendShapeType.BST_HEAD_SHAPE_4)]  = (shape == 4) ? 100.0f : 0f;
 
         }
 
         private int get_hair_blendshape_idx(int head_blend_shape_type)
         {
-            return head_blend_shape_type - (int)BlendShapeType.BST_HEAD_ROUND;
+            return head_blend_shape_type - (int)BlendShapeType.BST_HEAD_SHAPE_1;
         }
 
 	private IEnumerator wait_for_character_edit_load()
@@ -536,12 +536,12 @@ namespace DORNEMEX.UI.Screens.Common_CharacterCreator
         private void init_character_states()
         {
 	    // instantiate an empty default state
-	    m_character_states = new CharacterState[(int)Gender.GENDER_MAX];
+	    m_character_states = new CharacterState[(int)Gender.Length];
 	    // Every gender gets a blank state so switching gender always has something to show;
 	    // without a saved character the index stays at its default of 0.
 	    for (int i=0; i<m_character_states.Length; i++)
             {
-		m_character_states[i] = new CharacterState((int)BlendShapeType.BST_MAX, (int)BlendShapeBodyType.BSBT_MAX);
+		m_character_states[i] = new CharacterState((int)BlendShapeType.LENGTH, (int)BlendShapeBodyType.LENGTH);
                 m_character_states[i].Gender = i;
             }
 
@@ -560,7 +560,7 @@ namespace DORNEMEX.UI.Screens.Common_CharacterCreator
 
 	private void init_character_edit_instances()
         {
-	    m_character_edit_instances = new ICharacterEditInstance[(int)Gender.GENDER_MAX];
+	    m_character_edit_instances = new ICharacterEditInstance[(int)Gender.Length];
             for (int i = 0; i < m_character_edit_instances.Length; i++)
             {
 		// One instance is built per gender up front and only one is shown, so switching gender is
