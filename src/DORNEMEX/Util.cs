@@ -33,7 +33,7 @@ namespace DORNEMEX
 
         public static bool ThisPlatformDoesNotLikeForwardSlashesInPathsForFileLib()
         {
-            return true;
+            return System.IO.Path.DirectorySeparatorChar == '\\';
         }
 
         /// <summary>

@@ -43,7 +43,23 @@ namespace UnityEngine
 		public Object[] allAssets => new Object[0];
 	}
 
-	public class ScriptableObject : Object { }
+	public class ScriptableObject : Object
+	{
+		// As the engine does on creation: Awake, then OnEnable.
+		public static ScriptableObject CreateInstance(Type type)
+		{
+			ScriptableObject so = (ScriptableObject)Activator.CreateInstance(type, true);
+			so.name = "";
+			foreach (string method in new[] { "Awake", "OnEnable" })
+				for (Type t = type; t != typeof(ScriptableObject); t = t.BaseType)
+				{
+					System.Reflection.MethodInfo m = t.GetMethod(method, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
+					if (m != null) { m.Invoke(so, null); break; }
+				}
+			return so;
+		}
+		public static T CreateInstance<T>() where T : ScriptableObject => (T)CreateInstance(typeof(T));
+	}
 
 	public class TextAsset : Object
 	{

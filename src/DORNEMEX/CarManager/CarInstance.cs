@@ -138,7 +138,7 @@ namespace DORNEMEX.CarManager {
 
 			LeagueType league = BaseMonoSingleton<LeagueManager, ILeagueManager>.Instance.GetCurrentLeagueInfo().leagueType;
 			// Only NASCAR cars get the compression lift.
-			if (league != LeagueType.NASCAR) {
+			if (!LeagueManager.IsValidLeague(league)) {
 				m_allow_compression_fixup = false;
 			}
 

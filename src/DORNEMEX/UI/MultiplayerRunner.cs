@@ -459,7 +459,7 @@ namespace DORNEMEX.UI
 			IEventList eventList = eventSet.eventList;
 
 			List<IEventInfo> list_of_events = new List<IEventInfo>();
-			foreach( var inf in eventList ) { list_of_events.Add( inf ); }
+			foreach( IEventInfo inf in eventList ) { list_of_events.Add( inf ); }
 
 			// Sort the lists by track.
 			list_of_events.Sort( Compare );

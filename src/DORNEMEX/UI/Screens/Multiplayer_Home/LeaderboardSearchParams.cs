@@ -75,7 +75,7 @@ public class LeaderboardSearchParams
                 for (int i = 0; i < 3; i++)
                 {
                     EventList event_list = LeagueManager.Instance.GetLeagueDataProvider((LeagueType)i).eventList;
-                    foreach (var evt in event_list)
+                    foreach (IEventInfo evt in event_list)
                     {
                         if (evt.track.id == track_id)
                         {

@@ -1,0 +1,6 @@
+namespace DORNEMEX
+{
+	public interface ISeasonList : IDataList<ISeasonInfo, SeasonId>
+	{
+	}
+}

@@ -1,0 +1,107 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using DORNEMEX;
+using DORNEMEX.Game;
+using DORNEMEX.GameState;
+using Newtonsoft.Json;
+using Xunit;
+
+namespace Game.Tests.DATA
+{
+	[Collection("DATA")]
+	public class ChallengeTests
+	{
+		/// <summary>
+		/// A scenario file as the pack reads it: the player in car 10 against car 11 at the event.
+		/// </summary>
+		static string write_scenario(string name, EventId event_id)
+		{
+			var data = new DORNEMEXScenario.SerializedData
+			{
+				name = name,
+				lap_count = 10,
+				event_id = event_id,
+				league = LeagueType.CUP,
+				serialized_cars = new[]
+				{
+					new DORNEMEXScenarioCar.SerializedData { name = "player", driver_number = 10, is_player = true },
+					new DORNEMEXScenarioCar.SerializedData { name = "rival", driver_number = 11 },
+				},
+			};
+			File.WriteAllText(name + ".scenario", JsonConvert.SerializeObject(data));
+			return name;
+		}
+
+		[Fact]
+		public void ChallengeIsPlayedCompletedAndUnlocksTheNextOne()
+		{
+			// The unlock's id is its index in the unlock list; 100 speed points and one race open
+			// scenario 1.
+			ChallengeUnlockInfo unlock = R.Asset<ChallengeUnlockInfo>("_id", 0, "_priority", 1, "_speedPoints", 100, "_numberOfRaces", 1, "_unlock_idx", 1);
+			// The pack turns '/' into '\\' in its paths, so the files sit in the working folder.
+			string tag = System.Guid.NewGuid().ToString("N");
+			var paths = new List<string>();
+			bool made_warehouse = !ScenarioWarehouse.isInstantiated;
+			try
+			{
+				using (var w = new World(unlock))
+				{
+					EventInfo e = w.events[LeagueType.CUP][0];
+					paths.Add(write_scenario("data-first-" + tag, e.id));
+					paths.Add(write_scenario("data-second-" + tag, e.id));
+					var pack = new ScenarioPack(new ScenarioPackConfiguration
+					{
+						id = R.Id<ScenarioPackId>("DATA_PACK"), asset_bundle_path = "", set = ScenarioSet.Standard, scenario_paths = paths,
+					});
+					R.Run(pack.LoadPackScenarios());
+					IScenarioPack ipack = pack;
+					Assert.Equal(2, ipack.GetNumberOfScenarios());
+					Assert.False(ipack.IsScenarioUnlocked(1));
+					if (made_warehouse) new ScenarioWarehouse();
+					((List<ScenarioPack>)ScenarioWarehouse.Instance.Get("m_packs")).Add(pack);
+
+					GSProxy.SetCurrentGameMode(GSProxy.GameMode.CHALLENGES);
+					IScenarioManager sm = GSProxy.gameState.GetScenarioManager();
+					sm.SetCurrentPack(pack);
+					sm.SetCurrentScenario(0);
+					R.Run(sm.PrepareToLaunchScenario());
+					List<CarEntry> cars = GSProxy.gameState.MakeCarList();
+					Assert.Equal(new[] { 10, 11 }, cars.Select(c => c.driver_number));
+					Assert.True(cars[0].IsPlayerCar());
+
+					// The challenge is won: it is recorded, and the race counts for the player.
+					Assert.False(sm.IsCurrentScenarioComplete());
+					sm.SetCurrentScenarioCompleted();
+					Assert.True(sm.IsScenarioCompleted(pack.id, 0));
+					var rrh = new RaceResultsHandler(e.track.id, e.id, GSProxy.playerState.GetTrackRecord(LeagueType.CUP, e.track.id));
+					rrh.GetPlayerResult().SynthesizeFakeRaces(1, 90);
+					GSProxy.UpdateRaceCompleteData(rrh);
+					Assert.Equal(1, GSProxy.playerState.GetTrackRecord(LeagueType.CUP, e.track.id).races);
+
+					new ChallengeUnlockManager();
+					try
+					{
+						Assert.Null(ChallengeUnlockManager.CheckForChallenge());
+						GSProxy.playerState.SetPlayerSpeedPoints(100);
+						Assert.Same(unlock, ChallengeUnlockManager.CheckForChallenge());
+						Assert.Null(ChallengeUnlockManager.CheckForChallenge());
+					}
+					finally { ChallengeUnlockManager.Instance.Destroy(); }
+					R.Run(pack.LoadPackScenarios());
+					Assert.True(ipack.IsScenarioUnlocked(1));
+
+					// The completion is kept in the challenge state's save data.
+					var saved = new ChallengeState();
+					Assert.True(saved.NotifyLoad(((IGameStateSaveable)w.proxy.Get("m_challenge_state")).GetSaveData()));
+					Assert.True(saved.gameState.GetScenarioManager().IsScenarioCompleted(pack.id, 0));
+				}
+			}
+			finally
+			{
+				if (made_warehouse && ScenarioWarehouse.isInstantiated) ScenarioWarehouse.Instance.Destroy();
+				foreach (string path in paths) File.Delete(path + ".scenario");
+			}
+		}
+	}
+}

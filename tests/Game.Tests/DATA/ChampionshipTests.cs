@@ -1,0 +1,85 @@
+using System.Collections.Generic;
+using System.Linq;
+using DORNEMEX;
+using DORNEMEX.GameState;
+using Xunit;
+
+namespace Game.Tests.DATA
+{
+	[Collection("DATA")]
+	public class ChampionshipTests
+	{
+		/// <summary>
+		/// Results for the cars of a race: the participants in front finish first in that order, the
+		/// others follow in car order; the winner also wins both stages with 20 stage points.
+		/// </summary>
+		internal static ISPParticipantRaceResults[] results(List<CarEntry> cars, params ParticipantId[] front)
+		{
+			List<CarEntry> order = cars.OrderBy(c => { int i = System.Array.IndexOf(front, c.passport.participant_id); return i < 0 ? front.Length : i; }).ToList();
+			return order.Select((c, p) => (ISPParticipantRaceResults)new SeasonProgress.SPParticipantRaceResults(
+				c.passport.participant_id, c.passport.persona_id, p == 0 ? 20 : 0, p == 0 ? 2 : 0, 0, p, p, 30f, 90)).ToArray();
+		}
+
+		[Fact]
+		public void ChampionshipSeasonRunsThroughTheChaseToTheChampion()
+		{
+			using (var w = new World())
+			{
+				GSProxy.SetCurrentGameMode(GSProxy.GameMode.CHAMPIONSHIP);
+				IChampionship championship = GSProxy.gameState.GetChampionship();
+				championship.NotifyEnteringChampionshipMode();
+				SeasonId season_id = w.seasons[LeagueType.CUP].id;
+				Assert.Equal(season_id, championship.PeekAtChampionshipStats(0).seasonInfo.id);
+
+				R.Run(championship.BeginChampionship(0, season_id, w.personas[LeagueType.CUP][3].id, CarAppearanceId.CAREER_ID));
+				R.Run(championship.SetCurrentChampionship(0));
+
+				IGameState gs = GSProxy.gameState;
+				IStandingsResultsHandler handler = gs.GetStandingsResultsHandler();
+				List<CarEntry> cars = gs.MakeCarList();
+				Assert.Equal(World.PERSONAS, cars.Count);
+				ParticipantId player = gs.GetSeasonProgress().GetPlayerParticipantId();
+				CarEntry player_car = cars.Single(c => c.IsPlayerCar());
+				Assert.Equal(player, player_car.passport.participant_id);
+				Assert.Equal(13, player_car.driver_number);
+				ParticipantId rival = cars.First(c => !c.IsPlayerCar()).passport.participant_id;
+
+				// Race 1: the player wins and both stages, 40 + 20 points.
+				handler.SubmitRaceResults(results(cars, player, rival));
+				handler.CommitRaceResults(null);
+				ISeasonProgressViewModel vm = gs.GetSeasonProgressViewModel();
+				ISeasonProgressPlayerViewModel pvm = gs.GetSeasonProgressPlayerViewModel();
+				SPParticipantStandingsDisplayRow leader = vm.GetPointsSortedStandings()[0];
+				Assert.Equal(player, leader.participantId);
+				Assert.Equal(60, leader.championshipPoints);
+				Assert.Equal(60, vm.GetEventResults(0).Single(r => r.participantId == player).pointsThisEvent);
+				Assert.False(vm.IsChaseActive());
+
+				// Race 2 closes the regular season: the winner and the best of the rest by points make
+				// the two-car chase, restarting at 5000 plus playoff points (2 wins x 5 + 4 stages).
+				handler.SubmitRaceResults(results(gs.MakeCarList(), player, rival));
+				handler.CommitRaceResults(null);
+				Assert.True(vm.IsChaseActive());
+				Assert.True(pvm.JustMadePlayoffs());
+				Assert.Equal(5014, pvm.GetChampionshipPoints());
+				BracketSnapshot grid = vm.GetPlayoffBracketStandings(0);
+				Assert.Equal(new[] { player, rival }, grid.standings.Select(s => s.participantId));
+				Assert.True(vm.IsParticipantInPlayoffs(rival));
+
+				championship.UpdateHeader();
+				Assert.Equal(2, championship.PeekAtChampionshipStats(0).currentEvent);
+				Assert.False(championship.PeekAtChampionshipStats(0).isSeasonFinished);
+
+				// The final: the rival wins (5000 + 40), the player's 5014 + 35 still takes the title.
+				handler.SubmitRaceResults(results(gs.MakeCarList(), rival, player));
+				handler.CommitRaceResults(null);
+				Assert.True(gs.GetSeasonProgress().IsSeasonFinished());
+				Assert.Equal(0, pvm.GetBracketPos());
+				Assert.True(pvm.JustWonCupChampionship());
+				Assert.Equal(player, vm.GetChaseSortedStandings()[0].participantId);
+				Assert.Equal(gs.GetSeasonProgress().GetParticipantSeasonInfo(player).personaId,
+					gs.GetSeasonProgress().GetCurrentSeasonHistoricData().participantHistoricSeasonData[0].personaId);
+			}
+		}
+	}
+}

@@ -1,0 +1,85 @@
+using System.IO;
+using DORNEMEX;
+using Steamworks;
+using Xunit;
+
+namespace Game.Tests.ONLINE
+{
+	public class PlatformTests
+	{
+		static void ensure_platform()
+		{
+			if (!PlatformProxy.isInstantiated) new PlatformProxy();
+			SteamStandIn.Reset();
+		}
+
+		[Fact]
+		public void Achievements_AreStoredThroughThePlatform_OnlyOnceTheUsersStatsCame()
+		{
+			ensure_platform();
+			try
+			{
+				// Nobody signed in to Steam: nothing is set.
+				AwardManager.NotifyAwardCompleted(AwardType.TEN_RACES);
+				SteamStandIn.SignIn(76561198000000001, "Alice");
+				// Signed in, but the stats were not asked for yet: Steam refuses it.
+				AwardManager.NotifyAwardCompleted(AwardType.TEN_RACES);
+				Assert.Empty(SteamStandIn.StoredAchievements);
+
+				Online.Run(PlatformProxy.platformUserFeatures.UserBegin());
+				Assert.Equal("Alice", PlatformProxy.platformUserFeatures.GetUserInfo().name);
+				AwardManager.NotifyAwardCompleted(AwardType.FIFTY_RACES);
+				Assert.Equal(new[] { "FIFTY_RACES" }, SteamStandIn.StoredAchievements);
+				Online.Run(PlatformProxy.platformUserFeatures.UserEnd());
+			}
+			finally
+			{
+				SteamStandIn.Reset();
+			}
+		}
+
+		[Fact]
+		public void Dlc_UnlocksOnlyWhatTheSteamUserOwns()
+		{
+			ensure_platform();
+			string dir = Path.Combine(Path.GetTempPath(), "online-dlc-" + System.Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(Path.Combine(dir, "DLC"));
+			File.WriteAllLines(Path.Combine(dir, "DLC", "unlock_pack1.txt"), new[] { "car:42" });
+			File.WriteAllLines(Path.Combine(dir, "DLC", "unlock_pack2.txt"), new[] { "car:43" });
+			string install_dir = SteamStandIn.InstallDir;
+			SteamStandIn.InstallDir = dir;
+			try
+			{
+				SteamStandIn.AddDLC(1001, "Pack One (unlock_pack1)");
+				SteamStandIn.AddDLC(1002, "Pack Two (unlock_pack2)");
+				SteamStandIn.SignIn(76561198000000001, "Alice");
+				DLCUnlockManager unlocks = DLCUnlockManager.isInstantiated ? DLCUnlockManager.Instance : new DLCUnlockManager();
+				IPlatformDLCLoader loader = PlatformProxy.platformFeatures.GetDLCLoader();
+
+				Online.Run(DLCManager.ForceUpdateDLC());
+				Assert.Empty(loader.GetAllDLCPaths());
+				Assert.False(unlocks.IsUnlocked("car", "42"));
+
+				SteamStandIn.Own(1001);
+				Assert.True(loader.IsNewDLCAvailable());
+				Online.Run(DLCManager.UpdateDLC());
+				Assert.True(unlocks.IsUnlocked("CAR", "42"));
+				Assert.False(unlocks.IsUnlocked("car", "43"));
+				Assert.False(loader.IsNewDLCAvailable());
+
+				// Owned but not signed in: the DLC is not installed for anyone.
+				SteamStandIn.Reset();
+				SteamStandIn.InstallDir = dir;
+				Online.Run(DLCManager.UpdateDLC());
+				Assert.False(unlocks.IsUnlocked("car", "42"));
+			}
+			finally
+			{
+				SteamStandIn.InstallDir = install_dir;
+				SteamStandIn.Reset();
+				Online.Run(DLCManager.ForceUpdateDLC());
+				Directory.Delete(dir, true);
+			}
+		}
+	}
+}

@@ -1,0 +1,74 @@
+using System.Collections.Generic;
+using System.Reflection;
+using DORNEMEX;
+using DORNEMEX.GameState;
+using UnityEngine;
+
+namespace Game.Tests.PHYS
+{
+	/// <summary>
+	/// A race's provider set-up on the stand-ins: the options hub and car list as the front end leaves
+	/// them, then DORNEMEXProviderManager's own start_phys_dll (providers handed to the native side
+	/// through DLLBridge) and the providers' awake. The track scene's prefab steps of do_awake/do_start
+	/// are left out: Resources holds no prefab here. The game data and state are DATA's test world
+	/// (tests/Game.Tests/DATA/World.cs); the cars are its first personas. Dispose tears it all down.
+	/// </summary>
+	public sealed class RaceFixture : System.IDisposable
+	{
+		const BindingFlags ANY = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
+
+		public readonly DORNEMEXProviderManager Manager;
+		readonly Game.Tests.DATA.World m_world;
+
+		public static object Get(object o, string name) { return o.GetType().GetField(name, ANY).GetValue(o); }
+		static void set(object o, string name, object v) { o.GetType().GetField(name, ANY).SetValue(o, v); }
+		static object call(object o, string name) { return o.GetType().GetMethod(name, ANY).Invoke(o, null); }
+
+		public RaceFixture(string track, LeagueType league, int humans, int ai)
+		{
+			m_world = new Game.Tests.DATA.World();
+			List<Persona> personas = m_world.personas[league];
+			DORNEMEXOptionsHub.Create();
+			DORNEMEXOptionsHub hub = DORNEMEXOptionsHub.GetGlobal();
+			hub.SetLeague(league);
+			hub.SetEventInfo(m_world.events[league][0]);
+
+			var cars = new List<CarEntry>();
+			for (int i = 0; i < humans; ++i)
+				cars.Add(new PlayerCarEntry(i, new CarPassport(personas[i].id, ParticipantId.QUICKRACE_PLAYER_ID[i], CarAppearanceId.INVALID_ID)));
+			for (int i = 0; i < ai; ++i)
+				cars.Add(new AICarEntry(new CarPassport(personas[humans + i].id, new ParticipantId(i), CarAppearanceId.INVALID_ID)));
+			CarList.GetGlobal().SetParticipants(cars);
+
+			Manager = (DORNEMEXProviderManager)System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(typeof(DORNEMEXProviderManager));
+			typeof(DORNEMEXProviderManager).GetField("g_global", ANY).SetValue(null, Manager);
+			set(Manager, "m_trackname", track);
+			set(Manager, "m_options_hub", hub);
+			set(Manager, "m_centerline", new DORNEMEXCenterlineProvider());
+			set(Manager, "m_px", new DORNEMEXPhysXProvider());
+			set(Manager, "m_pitstall", new DORNEMEXPitStallProvider());
+			set(Manager, "m_ghostdata", new DORNEMEXGhostDataProvider());
+			set(Manager, "m_record", new CRecordProvider());
+			set(Manager, "m_event_p", new CEventProvider());
+			set(Manager, "m_diag_gfx", new DiagnosticGFXProvider());
+			set(Manager, "m_tvcam", new TVCamProvider());
+			set(Manager, "m_pittasks", new CPitTasksProvider());
+
+			call(Manager, "start_phys_dll");
+
+			((DORNEMEXCenterlineProvider)Get(Manager, "m_centerline")).NotifyAwake();
+			((DORNEMEXGhostDataProvider)Get(Manager, "m_ghostdata")).NotifyAwake();
+			Manager.GetPitStallProvider().NotifyAwake();
+			Manager.GetPitInfoProvider().NotifyAwake();
+		}
+
+		public void Dispose()
+		{
+			object bridge = Get(Manager, "m_phys_subsys");
+			if (bridge != null) bridge.GetType().GetMethod("Destroy").Invoke(bridge, null);
+			typeof(DORNEMEXProviderManager).GetField("g_global", ANY).SetValue(null, null);
+			DORNEMEXOptionsHub.GetGlobal().Destroy();
+			m_world.Dispose();
+		}
+	}
+}

@@ -1,0 +1,49 @@
+using System.Reflection;
+using DORNEMEX.GameState;
+using DORNEMEX.Globals;
+using DORNEMEX.UI;
+using DORNEMEX.UI.MachUI;
+using DORNEMEX.Utility.Coroutines;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+namespace Game.Tests.UI
+{
+	[Collection("UI")]
+	public class MainRunnerStarterTests
+	{
+		[Fact]
+		public void TheFrontEndAsksForTheTitleScreenOnceTheUiIsInited()
+		{
+			GameObject master = DORNEMEXCoroutineMaster.isInstantiated ? null : new GameObject("UI master", typeof(DORNEMEXCoroutineMaster));
+			GameObject relay = MessageRelay.isInstantiated ? null : new GameObject("UI relay", typeof(MessageRelay));
+			GameObject proxy = GSProxy.isInstantiated ? null : new GameObject("UI game state", typeof(GSProxy));
+			var history = new UIScreenHistory();
+			var factory = new ScreenFactory();
+			var wm = new MachUIWindowManager();
+			var front_end = new GameObject("front end", typeof(UIInit), typeof(MainRunnerStarter));
+			try
+			{
+				EngineLoop.Step(3);
+				Assert.False(SceneManager.GetSceneByName("Common_MachTitle").isLoaded);
+
+				typeof(UIInit).GetField("m_is_inited", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(front_end.GetComponent<UIInit>(), true);
+				EngineLoop.Step(3);
+				Assert.True(SceneManager.GetSceneByName("Common_MachTitle").isLoaded);
+			}
+			finally
+			{
+				Object.Destroy(front_end);
+				SceneManager.UnloadSceneAsync("Common_MachTitle");
+				wm.Destroy();
+				factory.Destroy();
+				history.Destroy();
+				if (proxy != null) Object.Destroy(proxy);
+				if (relay != null) Object.Destroy(relay);
+				if (master != null) Object.Destroy(master);
+				EngineLoop.Step();
+			}
+		}
+	}
+}
