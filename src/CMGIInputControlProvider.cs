@@ -49,8 +49,9 @@ public class CMGIInputControlProvider : IControlProvider
 		IPlayerControls pc() { return DORNEMEX.InputSys.Global().GetPlayerControls(controller_idx); }
 
 		bool IControl.IsDigital() { return digital; }
-		float IControl.ReadAnalog() { return digital ? (pc().GetGameControllerState().GetButton(digital_type) ? 1f : 0f) : pc().GetGameControllerState().GetAnalog(analog_type); }
-		bool IControl.ReadDigital() { return digital ? pc().GetGameControllerState().GetButton(digital_type) : pc().GetGameControllerState().GetAnalog(analog_type) > 0.5f; }
+		// The library picks ReadAnalog or ReadDigital by IsDigital (IControl).
+		float IControl.ReadAnalog() { return pc().GetGameControllerState().GetAnalog(analog_type); }
+		bool IControl.ReadDigital() { return pc().GetGameControllerState().GetButton(digital_type); }
 		bool IControl.IsPresent() { return pc().HasPrimaryDevice(); }
 	}
 

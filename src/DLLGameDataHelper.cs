@@ -1,15 +1,14 @@
 using DORNEMEX;
 
 /// <summary>
-/// The car physics handed to the physics library: one car kind per league, and the dirt truck at
-/// Eldora.
+/// The game objects handed to the physics library: the league roster, the computer drivers'
+/// catch-up settings, the stock and pace car bones, and the car physics (one car kind per league,
+/// and the dirt truck at Eldora).
 /// </summary>
 internal static class DLLGameDataHelper
 {
-	/// <summary>
-	/// Name of the value file collection holding the car's physics objects.
-	/// </summary>
-	public const string CAR_PHYSICS_VAL = "car.val";
+	// The car physics collection's name: nothing in the code gives one, so a plain name.
+	const string CAR_PHYSICS_VAL = "car.val";
 
 	public static PhysicsObjects.ICarPhysicsData GetDefaultChassisData(LeagueType league, string trackname)
 	{
@@ -25,6 +24,10 @@ internal static class DLLGameDataHelper
 
 	public static void AddSomeGameObjects(CValueFileObjectCollectionProvider dst, LeagueType league, string trackname)
 	{
+		dst.AddCollection(GameObjects.MakeLeagueVAL());
+		dst.AddCollection(AIObjects.MakeCatchupVAL());
+		dst.AddCollection(CarBones.MakeStockCarBoneVAL());
+		dst.AddCollection(CarBones.MakePaceCarBoneVAL());
 		dst.AddCollection(PhysicsObjects.PhysicsVALCreator.MakePhysicsVAL(CAR_PHYSICS_VAL, GetDefaultChassisData(league, trackname)));
 	}
 }

@@ -1,5 +1,6 @@
 using DORNEMEX;
 using DORNEMEX.GameState;
+using LobbyConstants = DORNEMEX.UI.Screens.Popups.Multiplayer_MachCreateLobby.Multiplayer_MachCreateLobbyConstants;
 
 /// <summary>
 /// The options of the race about to be run: the front end sets them before the race scene
@@ -53,11 +54,11 @@ public class DORNEMEXOptionsHub
 	}
 
 	/// <summary>
-	/// The field size of the league: 32 trucks, 40 cars in the other series.
+	/// The field size of the league, as the lobby caps it.
 	/// </summary>
 	public static int GetMaxRacingCars(LeagueType league)
 	{
-		return league == LeagueType.TRUCK ? 32 : 40;
+		return league == LeagueType.TRUCK ? LobbyConstants.MAXIMUM_TRUCK_PLAYERS : LobbyConstants.MAXIMUM_NUM_PLAYERS;
 	}
 
 	public void Destroy()

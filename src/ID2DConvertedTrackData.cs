@@ -3,18 +3,18 @@ using DORNEMEX;
 using CalmeNo;
 using NHostData;
 
-namespace D2DConvertedDataWarehouse
+namespace D2DConvertedDataWarehouse {
+
+/// <summary>
+/// Track data converted for the game, which a league-specific tweaker can adjust.
+/// </summary>
+public interface ID2DConvertedTrackData
 {
-	/// <summary>
-	/// Track data converted for the game, which a league-specific tweaker can adjust.
-	/// </summary>
-	public interface ID2DConvertedTrackData
-	{
-		GarageSetup GetPlayerSetup();
-		GarageSetup GetAISetup();
-		object GetAITrackInfo();
-		object GetPhysicsTrackInfo();
-		SkillTable GetSkillTable( Skill s );
-		ID2DTrackDataTweaker GetTweaker( LeagueType lt );
-	}
+	GarageSetup GetPlayerSetup();
+	GarageSetup GetAISetup();
+	object GetAITrackInfo();
+	object GetPhysicsTrackInfo();
+	SkillTable GetSkillTable( Skill s );
+	ID2DTrackDataTweaker GetTweaker( LeagueType lt );
+}
 }

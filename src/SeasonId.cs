@@ -7,5 +7,4 @@ using System;
 public class SeasonId : BaseIdType<string, SeasonId>
 {
 	public SeasonId() { }
-	SeasonId(string val) : base(val) { }
 }

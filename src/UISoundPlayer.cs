@@ -8,27 +8,13 @@ using UnityEngine;
 public class UISoundPlayer : MonoPersistentSingleton<UISoundPlayer>
 {
 	[SerializeField] private AudioClip[] m_clips;
-	private AudioSource m_source;
 
 	public static void Play(UISound sound)
 	{
 		if (sound != UISound.None && isInstantiated)
 		{
-			Instance.play_clip((int)sound);
+			Instance.GetComponent<AudioSource>().PlayOneShot(Instance.m_clips[(int)sound]);
 		}
-	}
-
-	private void play_clip(int idx)
-	{
-		if (m_clips == null || idx >= m_clips.Length || m_clips[idx] == null)
-		{
-			return;
-		}
-		if (m_source == null)
-		{
-			m_source = GetComponent<AudioSource>();
-		}
-		m_source.PlayOneShot(m_clips[idx]);
 	}
 
 	public static void PlayAction() { Play(UISound.Action); }

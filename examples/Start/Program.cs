@@ -10,6 +10,9 @@ public static class Program
 
     public static int Main(string[] args)
     {
+        // On Windows the OS always sets USERPROFILE (the game's user folder); here it is HOME.
+        if (Environment.GetEnvironmentVariable("USERPROFILE") == null) Environment.SetEnvironmentVariable("USERPROFILE", Environment.GetEnvironmentVariable("HOME"));
+
         // As Unity does at launch: the [RuntimeInitializeOnLoadMethod] methods of the game
         // assembly, BeforeSceneLoad first, then the others; there is no scene to load between.
         Assembly game = Assembly.Load("Assembly-CSharp");

@@ -174,7 +174,7 @@ namespace D2DConvertedDataWarehouse
          return new Physics
          {
             spotter_time_to_beat = 29.7f,
-            unified_track_type = (int)TrackType.TT_SUPERSPEEDWAY,
+            unified_track_type = (int)TrackType.TT_INTERMEDIATE,
             arcade_drag = 1.0f,
             arcade_grip = 0.4f, 
             arcade_lite_fuel_factor = 1.20f,

@@ -102,13 +102,14 @@ namespace PhysType
 
     public enum PitStopStatus { Inactive, PitTasks, DamageRepair, Penalty }
 
-    public enum PitStopType { PitTasks, DamageRepair, Penalty }
+    // The library's pit stop kinds; the game only relays them (IPitPhobProvider.Start), so no value is named here.
+    public enum PitStopType { }
 
     public enum YFPitIntent { UNSTATED, NOT_PITTING, PITTING, NOT_READY_TO_SKIP, READY_TO_SKIP }
 
     public enum YellowFlagCarActionSummary { Invalid, DidNotPit, Pitted, PitStall, FreePass, WaveAround }
 
-    public enum AIStrength { EASY, MEDIUM, HARD, AI_CUSTOM }
+    public enum AIStrength { HARD, AI_CUSTOM }
 
     /// <summary>
     /// Flag rules as bits: FLAGS_ALL is yellow and black flags.

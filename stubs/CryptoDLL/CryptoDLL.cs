@@ -13,13 +13,10 @@ public static class CryptoDLL
 
 	public class ChatEnvironment
 	{
-		public readonly int channel;
-		public ChatEnvironment(int c) { channel = c; }
+		public ChatEnvironment(int c) { }
 	}
 
 	private static ChatEnvironment s_env;
-
-	public static ChatEnvironment CurrentEnvironment { get { return s_env; } }
 
 	public static void UpdateChatEnvironment(ChatEnvironment env)
 	{

@@ -33,11 +33,9 @@ namespace Steamworks
 		public static readonly HashSet<string> StoredAchievements = new HashSet<string>();
 		internal static readonly List<(AppId_t id, string name)> dlc = new List<(AppId_t, string)>();
 		internal static readonly HashSet<uint> owned = new HashSet<uint>();
-		internal static readonly Queue<object> posted = new Queue<object>();
-		public static uint AppId = 480;
+		// Any app id serves: nothing gives the game's.
+		internal const uint AppId = 480;
 		public static string InstallDir = AppContext.BaseDirectory.TrimEnd('/', '\\');
-		/// <summary>Last overlay page opened by ActivateGameOverlayToUser.</summary>
-		public static string LastOverlay;
 
 		public static void SignIn(ulong steam_id, string persona_name)
 		{
@@ -57,48 +55,20 @@ namespace Steamworks
 			StoredAchievements.Clear();
 			dlc.Clear();
 			owned.Clear();
-			posted.Clear();
-			LastOverlay = null;
 		}
 
 		/// <summary>A DLC listed for the app in the store; owning it is separate.</summary>
 		public static void AddDLC(uint app_id, string dlc_name) { dlc.Add((new AppId_t(app_id), dlc_name)); }
 		public static void Own(uint app_id) { owned.Add(app_id); }
-		/// <summary>Queues a callback for the next SteamAPI.RunCallbacks.</summary>
-		public static void Post(object callback) { posted.Enqueue(callback); }
 		internal static bool SignedIn { get { return user.HasValue; } }
 	}
 
-	public static class SteamAPI
-	{
-		public static void RunCallbacks()
-		{
-			while (SteamStandIn.posted.Count > 0)
-			{
-				object cb = SteamStandIn.posted.Dequeue();
-				CallbackDispatch.Dispatch(cb);
-			}
-		}
-	}
-
-	internal static class CallbackDispatch
-	{
-		internal static readonly List<Action<object>> handlers = new List<Action<object>>();
-		internal static void Dispatch(object cb) { foreach (var h in handlers.ToArray()) h(cb); }
-	}
-
+	/// <summary>No Steam client runs here to send a callback, so none is ever called.</summary>
 	public class Callback<T>
 	{
 		public delegate void DispatchDelegate(T param);
-		private readonly DispatchDelegate m_func;
 
-		private Callback(DispatchDelegate f)
-		{
-			m_func = f;
-			CallbackDispatch.handlers.Add(o => { if (o is T t) m_func(t); });
-		}
-
-		public static Callback<T> Create(DispatchDelegate func) { return new Callback<T>(func); }
+		public static Callback<T> Create(DispatchDelegate func) { return new Callback<T>(); }
 	}
 
 	public static class SteamUser
@@ -110,9 +80,9 @@ namespace Steamworks
 	{
 		public static string GetPersonaName() { return SteamStandIn.name; }
 
+		/// <summary>There is no overlay to open.</summary>
 		public static void ActivateGameOverlayToUser(string pchDialog, CSteamID steamID)
 		{
-			SteamStandIn.LastOverlay = pchDialog + ":" + steamID.m_SteamID;
 		}
 	}
 
@@ -174,14 +144,9 @@ namespace Steamworks
 	}
 }
 
-/// <summary>Starts the Steam client API and runs its callbacks every frame.</summary>
+/// <summary>Starts the Steam client API.</summary>
 public class SteamManager : UnityEngine.MonoBehaviour
 {
 	/// <summary>The API starts only when a user is signed in to the Steam client.</summary>
 	public static bool Initialized { get { return Steamworks.SteamStandIn.SignedIn; } }
-
-	private void Update()
-	{
-		if (Initialized) Steamworks.SteamAPI.RunCallbacks();
-	}
 }

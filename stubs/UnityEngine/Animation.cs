@@ -37,22 +37,16 @@ namespace UnityEngine
 			unchecked { int h = (int)2166136261; foreach (char c in name ?? "") h = (h ^ c) * 16777619; return h; }
 		}
 		T Get<T>(int id) => m_params.TryGetValue(id, out object v) && v is T t ? t : default;
-		public void SetFloat(string name, float value) => m_params[StringToHash(name)] = value;
-		public void SetFloat(int id, float value) => m_params[id] = value;
 		public void SetFloat(string name, float value, float dampTime, float deltaTime) => m_params[StringToHash(name)] = value;
-		public float GetFloat(string name) => Get<float>(StringToHash(name));
-		public float GetFloat(int id) => Get<float>(id);
 		public void SetBool(string name, bool value) => m_params[StringToHash(name)] = value;
 		public void SetBool(int id, bool value) => m_params[id] = value;
 		public bool GetBool(string name) => Get<bool>(StringToHash(name));
-		public bool GetBool(int id) => Get<bool>(id);
 		public void SetTrigger(string name) => m_params[StringToHash(name)] = true;
 		public void SetTrigger(int id) => m_params[id] = true;
 		public void Play(string stateName) => Play(StringToHash(stateName), -1, 0f);
 		public void Play(string stateName, int layer) => Play(StringToHash(stateName), layer, 0f);
 		public void Play(string stateName, int layer, float normalizedTime) => Play(StringToHash(stateName), layer, normalizedTime);
 		public void Play(int stateNameHash) => Play(stateNameHash, -1, 0f);
-		public void Play(int stateNameHash, int layer) => Play(stateNameHash, layer, 0f);
 		public void Play(int stateNameHash, int layer, float normalizedTime) { m_state = stateNameHash; m_stateStart = Time.time - normalizedTime; }
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new AnimatorStateInfo { m_name = m_state, m_time = (Time.time - m_stateStart) * speed };
 		public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layerIndex) => new AnimatorClipInfo[0];

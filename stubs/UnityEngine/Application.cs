@@ -16,13 +16,11 @@ namespace UnityEngine
 			Directory.CreateDirectory(p);
 			return p;
 		}
-		public static string persistentDataPath => Dir("Persistent");
 		public static string dataPath => Dir("Data");
 		public static string streamingAssetsPath => Dir(Path.Combine("Data", "StreamingAssets"));
 		public static string temporaryCachePath => Dir("Cache");
 		public static bool isPlaying => true;
 		public static string productName => "Game";
-		public static string version => "1.0";
 		public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
 		public static ThreadPriority backgroundLoadingPriority { get; set; } = ThreadPriority.BelowNormal;
 		public delegate void LogCallback(string condition, string stackTrace, LogType type);
@@ -35,8 +33,8 @@ namespace UnityEngine
 		internal static string PrefsFile => Path.Combine(Dir("Persistent"), "PlayerPrefs.txt");
 	}
 
-	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16, PS4 = 25, XboxOne = 27, Switch = 32 }
-	public enum ThreadPriority { Low = 0, BelowNormal = 1, Normal = 2, High = 4, Highest = 4 }
+	public enum RuntimePlatform { Android = 11, LinuxPlayer = 13 }
+	public enum ThreadPriority { BelowNormal = 1, High = 4 }
 	public enum LogType { Error, Assert, Warning, Log, Exception }
 
 	public static class Time
@@ -69,23 +67,13 @@ namespace UnityEngine
 			Application.RaiseLog(msg, e?.StackTrace ?? "", type);
 		}
 		public static void Log(object message) => Write(LogType.Log, message);
-		public static void Log(object message, Object context) => Write(LogType.Log, message);
-		public static void LogFormat(string format, params object[] args) => Write(LogType.Log, string.Format(format, args));
 		public static void LogWarning(object message) => Write(LogType.Warning, message);
-		public static void LogWarning(object message, Object context) => Write(LogType.Warning, message);
-		public static void LogWarningFormat(string format, params object[] args) => Write(LogType.Warning, string.Format(format, args));
 		public static void LogError(object message) => Write(LogType.Error, message);
 		public static void LogError(object message, Object context) => Write(LogType.Error, message);
-		public static void LogErrorFormat(string format, params object[] args) => Write(LogType.Error, string.Format(format, args));
 		public static void LogException(Exception e) => Write(LogType.Exception, e.GetType().Name + ": " + e.Message + "\n" + e.StackTrace, e);
 		public static void LogException(Exception e, Object context) => LogException(e);
 		public static void Assert(bool condition) { if (!condition) Write(LogType.Assert, "Assertion failed"); }
-		public static void Assert(bool condition, object message) { if (!condition) Write(LogType.Assert, message); }
 		public static void Assert(bool condition, string message) { if (!condition) Write(LogType.Assert, message); }
-		public static void Assert(bool condition, object message, Object context) { if (!condition) Write(LogType.Assert, message); }
-		public static void DrawLine(Vector3 start, Vector3 end) { }
-		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-		public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
 	}
 
 	public static class PlayerPrefs
@@ -118,17 +106,11 @@ namespace UnityEngine
 		}
 		static void Set(string key, object value) { Prefs[key] = value; Save(); }
 		public static void SetInt(string key, int value) => Set(key, value);
-		public static void SetFloat(string key, float value) => Set(key, value);
 		public static void SetString(string key, string value) => Set(key, value);
 		public static int GetInt(string key) => GetInt(key, 0);
 		public static int GetInt(string key, int defaultValue) => Prefs.TryGetValue(key, out object v) && v is int i ? i : defaultValue;
-		public static float GetFloat(string key) => GetFloat(key, 0f);
-		public static float GetFloat(string key, float defaultValue) => Prefs.TryGetValue(key, out object v) && v is float f ? f : defaultValue;
-		public static string GetString(string key) => GetString(key, "");
 		public static string GetString(string key, string defaultValue) => Prefs.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
-		public static bool HasKey(string key) => Prefs.ContainsKey(key);
 		public static void DeleteKey(string key) { Prefs.Remove(key); Save(); }
-		public static void DeleteAll() { Prefs.Clear(); Save(); }
 		public static void Save()
 		{
 			StringBuilder sb = new StringBuilder();

@@ -6,26 +6,18 @@ namespace UnityEngine
 {
 	public static class Resources
 	{
-		public static Object Load(string path) => null;
-		public static Object Load(string path, Type systemTypeInstance) => null;
 		public static T Load<T>(string path) where T : Object => null;
 		public static ResourceRequest LoadAsync(string path) => new ResourceRequest();
-		public static ResourceRequest LoadAsync(string path, Type type) => new ResourceRequest();
 		public static ResourceRequest LoadAsync<T>(string path) where T : Object => new ResourceRequest();
 		public static AsyncOperation UnloadUnusedAssets() => new AsyncOperation(null);
 	}
 
 	public class AssetBundle : Object
 	{
-		AssetBundle() { }
 		public static AssetBundleCreateRequest LoadFromFileAsync(string path) => new AssetBundleCreateRequest();
-		public AssetBundleRequest LoadAssetAsync(string name) => new AssetBundleRequest(true);
-		public AssetBundleRequest LoadAssetAsync(string name, Type type) => new AssetBundleRequest(true);
 		public AssetBundleRequest LoadAssetAsync<T>(string name) => new AssetBundleRequest(true);
-		public AssetBundleRequest LoadAllAssetsAsync() => new AssetBundleRequest(true);
 		public AssetBundleRequest LoadAllAssetsAsync<T>() => new AssetBundleRequest(true);
 		public string[] GetAllAssetNames() => new string[0];
-		public bool Contains(string name) => false;
 		public void Unload(bool unloadAllLoadedObjects) => DestroyNow();
 	}
 
@@ -63,10 +55,7 @@ namespace UnityEngine
 
 	public class TextAsset : Object
 	{
-		public TextAsset() : this("") { }
-		public TextAsset(string text) { this.text = text; bytes = System.Text.Encoding.UTF8.GetBytes(text); }
 		public string text { get; }
-		public byte[] bytes { get; }
 		public override string ToString() => text;
 	}
 }

@@ -7,20 +7,17 @@ namespace UnityEngine
 {
 	public sealed class AudioClip : Object
 	{
-		float[] m_data;
 		AudioClip() { }
 		public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
-			=> new AudioClip { name = name, samples = lengthSamples, channels = channels, frequency = frequency, m_data = new float[lengthSamples * channels] };
+			=> new AudioClip { name = name, samples = lengthSamples, channels = channels, frequency = frequency };
 		public int samples { get; private set; }
 		public int channels { get; private set; } = 1;
 		public int frequency { get; private set; } = 44100;
 		public float length => frequency > 0 ? (float)samples / frequency : 0f;
 		public AudioDataLoadState loadState => AudioDataLoadState.Loaded;
 		public bool LoadAudioData() => true;
-		public bool SetData(float[] data, int offsetSamples) { Array.Copy(data, 0, m_data, offsetSamples * channels, Math.Min(data.Length, m_data.Length - offsetSamples * channels)); return true; }
-		public bool GetData(float[] data, int offsetSamples) { Array.Copy(m_data, offsetSamples * channels, data, 0, Math.Min(data.Length, m_data.Length - offsetSamples * channels)); return true; }
 	}
-	public enum AudioDataLoadState { Unloaded, Loading, Loaded, Failed }
+	public enum AudioDataLoadState { Loaded = 2 }
 
 	// Playback advances with game time so isPlaying ends when the clip would.
 	public sealed class AudioSource : Behaviour
@@ -34,7 +31,6 @@ namespace UnityEngine
 		public bool mute { get; set; }
 		public bool playOnAwake { get; set; } = true;
 		public float spatialBlend { get; set; }
-		public int priority { get; set; } = 128;
 		public bool isPlaying => m_startedAt >= 0f && !m_paused && (loop || clip == null || time < clip.length);
 		bool m_paused;
 		public float time
@@ -44,24 +40,20 @@ namespace UnityEngine
 		}
 		public int timeSamples { get => clip != null ? (int)(time * clip.frequency) : 0; set => time = clip != null ? (float)value / clip.frequency : 0f; }
 		public void Play() { m_offset = 0f; m_startedAt = Time.time; m_paused = false; }
-		public void Play(ulong delay) => Play();
 		public void Stop() { m_startedAt = -1f; m_offset = 0f; m_paused = false; }
 		public void Pause() { if (m_startedAt >= 0f) { m_offset = time; m_startedAt = Time.time; m_paused = true; } }
 		public void UnPause() { if (m_paused) { m_paused = false; m_startedAt = Time.time; } }
 		public void PlayOneShot(AudioClip clip) { }
-		public void PlayOneShot(AudioClip clip, float volumeScale) { }
 		public AudioVelocityUpdateMode velocityUpdateMode { get; set; }
 		readonly Dictionary<AudioSourceCurveType, AnimationCurve> m_curves = new Dictionary<AudioSourceCurveType, AnimationCurve>();
 		public void SetCustomCurve(AudioSourceCurveType type, AnimationCurve curve) { m_curves[type] = curve; }
 		public AnimationCurve GetCustomCurve(AudioSourceCurveType type) => m_curves.TryGetValue(type, out AnimationCurve c) ? c : new AnimationCurve();
 	}
-	public enum AudioVelocityUpdateMode { Auto, Fixed, Dynamic }
+	public enum AudioVelocityUpdateMode { Fixed = 1 }
 	public enum AudioSourceCurveType { CustomRolloff, SpatialBlend, ReverbZoneMix, Spread }
 
 	public sealed class AudioListener : Behaviour
 	{
-		public static float volume { get; set; } = 1f;
-		public static bool pause { get; set; }
 	}
 }
 
@@ -70,7 +62,6 @@ namespace UnityEngine.Audio
 	public class AudioMixer : Object
 	{
 		readonly Dictionary<string, float> m_params = new Dictionary<string, float>();
-		public AudioMixerGroup outputAudioMixerGroup { get; set; }
 		public bool SetFloat(string name, float value) { m_params[name] = value; return true; }
 		public bool GetFloat(string name, out float value) => m_params.TryGetValue(name, out value);
 	}

@@ -73,18 +73,12 @@ namespace UnityEngine
 		internal Action m_finish;
 		internal Func<bool> m_ready;
 		public bool isDone => m_done;
-		public float progress => m_done ? 1f : 0f;
-		public int priority { get; set; }
-		Action<AsyncOperation> m_completed;
-		public event Action<AsyncOperation> completed { add { if (m_done) value(this); else m_completed += value; } remove { m_completed -= value; } }
 
-		internal AsyncOperation() { }
 		internal AsyncOperation(Action finish, bool done = false) { m_finish = finish; if (done) Complete(); else EngineLoop.s_pendingOps.Add(this); }
 		internal void Complete()
 		{
 			m_done = true;
 			m_finish?.Invoke();
-			m_completed?.Invoke(this);
 		}
 	}
 

@@ -10,7 +10,6 @@ namespace UnityEngine.Networking
 	public class DownloadHandler : IDisposable
 	{
 		internal byte[] m_data = new byte[0];
-		public byte[] data => m_data;
 		public string text => System.Text.Encoding.UTF8.GetString(m_data);
 		public void Dispose() { }
 	}

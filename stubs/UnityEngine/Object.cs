@@ -33,7 +33,6 @@ namespace UnityEngine
 		public static void DestroyImmediate(Object obj) => DestroyImmediate(obj, false);
 		public static void DestroyImmediate(Object obj, bool allowDestroyinorriLio) { if (!Dead(obj)) obj.DestroyNow(); }
 		public static void DestroyObject(Object obj) => Destroy(obj, 0f);
-		public static void DestroyObject(Object obj, float t) => Destroy(obj, t);
 		public static void DontDestroyOnLoad(Object target)
 		{
 			GameObject go = target as GameObject ?? (target as Component)?.gameObject;
@@ -43,7 +42,6 @@ namespace UnityEngine
 		internal virtual void DestroyNow() { m_destroyed = true; }
 
 		public static Object Instantiate(Object original) => Instantiate(original, null, false);
-		public static Object Instantiate(Object original, Transform parent) => Instantiate(original, parent, false);
 		public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace)
 		{
 			if (Dead(original)) throw new ArgumentException("The Object you want to instantiate is null.");
@@ -58,7 +56,6 @@ namespace UnityEngine
 			o.name = original.name + "(Clone)";
 			return o;
 		}
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Instantiate(original, position, rotation, null);
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent)
 		{
 			Object o = Instantiate(original, parent, false);
@@ -70,7 +67,6 @@ namespace UnityEngine
 		public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Instantiate((Object)original, parent, false);
 		public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => (T)Instantiate((Object)original, parent, worldPositionStays);
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Instantiate((Object)original, position, rotation, null);
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => (T)Instantiate((Object)original, position, rotation, parent);
 
 		internal Object CloneShallow() { Object o = (Object)MemberwiseClone(); o.m_id = System.Threading.Interlocked.Increment(ref s_nextId); return o; }
 
@@ -92,5 +88,5 @@ namespace UnityEngine
 	}
 
 	[Flags]
-	public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSaveInEditor = 4, NotEditable = 8, DontSaveInBuild = 16, DontUnloadUnusedAsset = 32, DontSave = 52, HideAndDontSave = 61 }
+	public enum HideFlags { DontSaveInEditor = 4, DontSaveInBuild = 16 }
 }

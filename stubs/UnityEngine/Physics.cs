@@ -43,25 +43,21 @@ namespace UnityEngine
 	{
 		public bool enabled { get; set; } = true;
 		public PhysicMaterial material { get; set; }
-		public PhysicMaterial sharedMaterial { get => material; set => material = value; }
 		public Rigidbody attachedRigidbody => GetComponentInParent<Rigidbody>();
-		public Bounds bounds => new Bounds(transform.position, Vector3.zero);
-		public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) { hitInfo = default; return false; }
 	}
-	public class BoxCollider : Collider { public Vector3 center { get; set; } public Vector3 size { get; set; } = Vector3.one; }
+	public class BoxCollider : Collider { }
 	public class SphereCollider : Collider { public Vector3 center { get; set; } public float radius { get; set; } = 0.5f; }
-	public class CapsuleCollider : Collider { public Vector3 center { get; set; } public float radius { get; set; } = 0.5f; public float height { get; set; } = 2f; public int direction { get; set; } = 1; }
+	public class CapsuleCollider : Collider { }
 	public class MeshCollider : Collider { public Mesh sharedMesh { get; set; } public bool convex { get; set; } }
 
 	public class PhysicMaterial : Object
 	{
-		public PhysicMaterial() { name = ""; }
 		public PhysicMaterial(string name) { this.name = name; }
 		public float dynamicFriction { get; set; } = 0.6f;
 		public float staticFriction { get; set; } = 0.6f;
 		public PhysicMaterialCombine frictionCombine { get; set; }
 	}
-	public enum PhysicMaterialCombine { Average = 0, Multiply = 1, Minimum = 2, Maximum = 3 }
+	public enum PhysicMaterialCombine { Maximum = 3 }
 
 	public struct ContactPoint
 	{
@@ -72,7 +68,6 @@ namespace UnityEngine
 	{
 		public Collider collider { get; internal set; }
 		public Rigidbody rigidbody => collider?.attachedRigidbody;
-		public Transform transform => collider?.transform;
 		public GameObject gameObject => collider?.gameObject;
 		public ContactPoint[] contacts { get; internal set; } = new ContactPoint[0];
 		public Vector3 relativeVelocity { get; internal set; }
@@ -83,63 +78,34 @@ namespace UnityEngine
 	{
 		public Vector3 point { get; set; }
 		public Vector3 normal { get; set; }
-		public float distance { get; set; }
 		public Collider collider { get; internal set; }
-		public Transform transform => collider?.transform;
-		public Rigidbody rigidbody => collider?.attachedRigidbody;
 	}
 
 	// No physics scene is built here: queries hit nothing.
 	public static class Physics
 	{
-		public static bool Raycast(Vector3 origin, Vector3 direction) => false;
-		public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance) => false;
-		public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance, int layerMask) => false;
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo) { hitInfo = default; return false; }
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance) { hitInfo = default; return false; }
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask) { hitInfo = default; return false; }
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo) { hitInfo = default; return false; }
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) { hitInfo = default; return false; }
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask) { hitInfo = default; return false; }
-		public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance) => new RaycastHit[0];
-		public static RaycastHit[] RaycastAll(Ray ray, float maxDistance) => new RaycastHit[0];
-		public static Collider[] OverlapSphere(Vector3 position, float radius) => new Collider[0];
-		public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask) => new Collider[0];
-		public static void IgnoreCollision(Collider collider1, Collider collider2) { }
-		public static void IgnoreCollision(Collider collider1, Collider collider2, bool ignore) { }
-		public static void IgnoreLayerCollision(int layer1, int layer2) { }
-		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore) { }
-		public static void Simulate(float step) { }
 	}
 
 	public sealed class ParticleSystem : Component
 	{
 		readonly List<Particle> m_particles = new List<Particle>();
-		bool m_playing;
 		public MainModule main => new MainModule(this);
 		internal int m_max = 1000;
-		internal bool m_emit = true;
-		public bool isPlaying => m_playing;
-		public bool isStopped => !m_playing && m_particles.Count == 0;
 		public bool isPaused { get; private set; }
-		public float time { get; set; }
 		public Color startColor { get; set; } = Color.white;
 		public float startSize { get; set; } = 1f;
 		public float startLifetime { get; set; } = 5f;
-		public float startSpeed { get; set; } = 5f;
 		public void Play() => Play(true);
-		public void Play(bool withChildren) { m_playing = true; isPaused = false; }
+		public void Play(bool withChildren) { isPaused = false; }
 		public void Pause() => Pause(true);
 		public void Pause(bool withChildren) { isPaused = true; }
 		public void Stop() => Stop(true);
-		public void Stop(bool withChildren) { m_playing = false; }
-		public void Stop(bool withChildren, ParticleSystemStopBehavior stopBehavior) { m_playing = false; if (stopBehavior == ParticleSystemStopBehavior.StopEmittingAndClear) m_particles.Clear(); }
+		public void Stop(bool withChildren) { }
 		public void Clear() => Clear(true);
 		public void Clear(bool withChildren) => m_particles.Clear();
-		public bool IsAlive() => IsAlive(true);
-		public bool IsAlive(bool withChildren) => m_playing || m_particles.Count > 0;
-		public void Simulate(float t) { }
-		public void Emit(int count) => Emit(new EmitParams(), count);
 		public void Emit(EmitParams p, int count)
 		{
 			for (int i = 0; i < count && m_particles.Count < m_max; i++)
@@ -170,7 +136,6 @@ namespace UnityEngine
 			public float remainingLifetime { get; set; }
 			public float startSize { get; set; }
 			public Color32 startColor { get; set; }
-			public float rotation { get; set; }
 		}
 		public struct EmitParams
 		{
@@ -181,40 +146,14 @@ namespace UnityEngine
 			public Color32 startColor { get => m_color; set { m_color = value; m_hasColor = true; } }
 			public float startSize { get => m_size; set { m_size = value; m_hasSize = true; } }
 			public float startLifetime { get => m_life; set { m_life = value; m_hasLife = true; } }
-			public float rotation { get; set; }
 		}
 		public struct MainModule
 		{
 			readonly ParticleSystem m_ps;
 			internal MainModule(ParticleSystem ps) { m_ps = ps; }
 			public int maxParticles { get => m_ps.m_max; set => m_ps.m_max = value; }
-			public MinMaxGradient startColor { get => m_ps.startColor; set => m_ps.startColor = value.color; }
-			public MinMaxCurve startSize { get => m_ps.startSize; set => m_ps.startSize = value.constant; }
-			public MinMaxCurve startLifetime { get => m_ps.startLifetime; set => m_ps.startLifetime = value.constant; }
-			public MinMaxCurve startSpeed { get => m_ps.startSpeed; set => m_ps.startSpeed = value.constant; }
-			public bool loop { get; set; }
-			public float duration => 5f;
-		}
-		public struct EmissionModule
-		{
-			readonly ParticleSystem m_ps;
-			internal EmissionModule(ParticleSystem ps) { m_ps = ps; }
-			public bool enabled { get => m_ps.m_emit; set => m_ps.m_emit = value; }
-		}
-		public struct MinMaxCurve
-		{
-			public float constant { get; set; }
-			public MinMaxCurve(float constant) { this.constant = constant; }
-			public static implicit operator MinMaxCurve(float constant) => new MinMaxCurve(constant);
-		}
-		public struct MinMaxGradient
-		{
-			public Color color { get; set; }
-			public MinMaxGradient(Color color) { this.color = color; }
-			public static implicit operator MinMaxGradient(Color color) => new MinMaxGradient(color);
 		}
 	}
-	public enum ParticleSystemStopBehavior { StopEmittingAndClear, StopEmitting }
 }
 
 namespace UnityEngine.AI
@@ -224,8 +163,6 @@ namespace UnityEngine.AI
 	{
 		Vector3 m_dest;
 		public float speed { get; set; } = 3.5f;
-		public float angularSpeed { get; set; } = 120f;
-		public float acceleration { get; set; } = 8f;
 		public float stoppingDistance { get; set; }
 		public bool updateRotation { get; set; } = true;
 		public bool isStopped { get; set; }
@@ -234,6 +171,5 @@ namespace UnityEngine.AI
 		public float remainingDistance => Vector3.Distance(transform.position, m_dest);
 		public Vector3 desiredVelocity => hasPath ? (m_dest - transform.position).normalized * speed : Vector3.zero;
 		public Vector3 velocity { get; set; }
-		public void Move(Vector3 offset) { transform.position += offset; }
 	}
 }

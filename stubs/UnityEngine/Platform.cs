@@ -17,15 +17,11 @@ namespace UnityEngine
 		public static bool fullScreen { get; set; }
 		public static Resolution[] resolutions => new[] { new Resolution { width = 1280, height = 720 }, new Resolution { width = 1920, height = 1080 } };
 		public static void SetResolution(int w, int h, bool full) { width = w; height = h; fullScreen = full; }
-		public static void SetResolution(int w, int h, bool full, int preferredRefreshRate) => SetResolution(w, h, full);
 	}
 
 	public class Display
 	{
 		public static Display[] displays { get; } = { new Display() };
-		public static Display main => displays[0];
-		public bool active { get; private set; } = true;
-		public void Activate() { active = true; }
 	}
 
 	public static class Cursor
@@ -49,7 +45,6 @@ namespace UnityEngine
 		}
 		public static void ResetKeys() => s_held.Clear();
 		public static bool GetKey(KeyCode key) => s_held.ContainsKey(key);
-		public static bool GetKeyDown(KeyCode key) => s_held.TryGetValue(key, out int f) && f == Time.frameCount;
 	}
 
 	public enum KeyCode
@@ -59,20 +54,14 @@ namespace UnityEngine
 		LeftBracket = 91, Backslash = 92, RightBracket = 93, BackQuote = 96,
 		A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z, Delete = 127,
 		Keypad0 = 256, Keypad1, Keypad2, Keypad3, Keypad4, Keypad5, Keypad6, Keypad7, Keypad8, Keypad9,
-		KeypadPeriod = 266, KeypadDivide, KeypadMultiply, KeypadMinus, KeypadPlus, KeypadEnter, KeypadEquals,
+		KeypadPeriod = 266, KeypadDivide, KeypadMultiply, KeypadMinus, KeypadPlus, KeypadEnter,
 		UpArrow = 273, DownArrow, RightArrow, LeftArrow, Insert, Home, End, PageUp, PageDown,
-		F1 = 282, F2, F3, F4, F5, F6, F7, F8, F9, F10, F11, F12, F13, F14, F15,
-		Numlock = 300, CapsLock, ScrollLock, RightShift, LeftShift, RightControl, LeftControl, RightAlt, LeftAlt,
-		Mouse0 = 323, Mouse1, Mouse2,
-		JoystickButton0 = 330, JoystickButton1, JoystickButton2, JoystickButton3, JoystickButton4, JoystickButton5, JoystickButton6, JoystickButton7, JoystickButton8, JoystickButton9
+		F1 = 282, F2, F3, F4, F5, F6, F7, F8, F9, F10, F11, F12,
+		Numlock = 300, CapsLock, ScrollLock, RightShift, LeftShift, RightControl, LeftControl, RightAlt, LeftAlt
 	}
 
 	public struct LayerMask
 	{
-		int m_Mask;
-		public int value { get => m_Mask; set => m_Mask = value; }
-		public static implicit operator int(LayerMask m) => m.m_Mask;
-		public static implicit operator LayerMask(int i) => new LayerMask { m_Mask = i };
 		static readonly string[] s_names = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI" };
 		public static int NameToLayer(string layerName) => Array.IndexOf(s_names, layerName);
 	}
@@ -80,26 +69,15 @@ namespace UnityEngine
 	public static class Gizmos
 	{
 		public static Color color { get; set; } = Color.white;
-		public static Matrix4x4 matrix { get; set; } = Matrix4x4.identity;
 		public static void DrawLine(Vector3 from, Vector3 to) { }
 		public static void DrawCube(Vector3 center, Vector3 size) { }
-		public static void DrawSphere(Vector3 center, float radius) { }
 		public static void DrawWireSphere(Vector3 center, float radius) { }
 	}
 
 	public class GUIStyle
 	{
 		public GUIStyle() { }
-		public GUIStyle(GUIStyle other) { fontSize = other.fontSize; alignment = other.alignment; }
-		public int fontSize { get; set; }
-		public TextAnchor alignment { get; set; }
-		public Font font { get; set; }
-		public GUIStyleState normal { get; set; } = new GUIStyleState();
 		public static GUIStyle none => new GUIStyle();
-	}
-	public class GUIStyleState
-	{
-		public Color textColor { get; set; }
 	}
 	public sealed class GUILayoutOption { }
 
@@ -111,43 +89,28 @@ namespace UnityEngine
 		public KeyCode keyCode { get; set; }
 		public EventType GetTypeForControl(int controlID) => type;
 	}
-	public enum EventType { MouseDown = 0, MouseUp = 1, MouseMove = 2, MouseDrag = 3, KeyDown = 4, KeyUp = 5, ScrollWheel = 6, Repaint = 7, Layout = 8 }
+	public enum EventType { KeyDown = 4, Layout = 8 }
 
 	// Immediate-mode GUI: nothing is drawn; controls answer "not pressed".
 	public static class GUI
 	{
 		public static Color color { get; set; } = Color.white;
 		public static Color contentColor { get; set; } = Color.white;
-		public static Color backgroundColor { get; set; } = Color.white;
 		public static bool changed { get; set; }
-		public static bool enabled { get; set; } = true;
-		public static int depth { get; set; }
-		public static Matrix4x4 matrix { get; set; } = Matrix4x4.identity;
 		public static void Label(Rect position, string text) { }
-		public static void Label(Rect position, string text, GUIStyle style) { }
-		public static bool Button(Rect position, string text) => false;
 		public static void DrawTexture(Rect position, Texture image) { }
-		public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode) { }
-		public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode, bool alphaBlend) { }
-		public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode, bool alphaBlend, float imageAspect) { }
 	}
-	public enum ScaleMode { StretchToFill, ScaleAndCrop, ScaleToFit }
 
 	public static class GUILayout
 	{
 		public static void Label(string text, params GUILayoutOption[] options) { }
-		public static void Label(string text, GUIStyle style, params GUILayoutOption[] options) { }
-		public static void Label(Texture image, params GUILayoutOption[] options) { }
 		public static bool Button(string text, params GUILayoutOption[] options) => false;
 		public static float HorizontalSlider(float value, float leftValue, float rightValue, params GUILayoutOption[] options) => value;
 		public static GUILayoutOption Width(float width) => new GUILayoutOption();
-		public static GUILayoutOption Height(float height) => new GUILayoutOption();
 		public static void BeginArea(Rect screenRect) { }
 		public static void EndArea() { }
-		public static void BeginHorizontal(params GUILayoutOption[] options) { }
 		public static void BeginHorizontal(string style, params GUILayoutOption[] options) { }
 		public static void EndHorizontal() { }
-		public static void BeginVertical(params GUILayoutOption[] options) { }
 		public static void BeginVertical(string text, GUIStyle style, params GUILayoutOption[] options) { }
 		public static void EndVertical() { }
 	}

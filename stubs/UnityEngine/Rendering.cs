@@ -8,14 +8,12 @@ namespace UnityEngine
 	public class Camera : Behaviour
 	{
 		public delegate void CameraCallback(Camera cam);
-		public static CameraCallback onPreCull, onPreRender, onPostRender;
+		public static CameraCallback onPreCull, onPostRender;
 		public static Camera main { get { foreach (Camera c in allCameras) if (c.gameObject.tag == "MainCamera") return c; return null; } }
-		public static Camera current => null;
 		public static Camera[] allCameras => Object.FindObjectsOfType<Camera>();
 		public float fieldOfView { get; set; } = 60f;
 		public float nearClipPlane { get; set; } = 0.3f;
 		public float farClipPlane { get; set; } = 1000f;
-		public float depth { get; set; }
 		public float aspect { get; set; } = 16f / 9f;
 		public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
 		public Rect pixelRect { get => new Rect(rect.x * Screen.width, rect.y * Screen.height, rect.width * Screen.width, rect.height * Screen.height); set => rect = new Rect(value.x / Screen.width, value.y / Screen.height, value.width / Screen.width, value.height / Screen.height); }
@@ -45,36 +43,23 @@ namespace UnityEngine
 	public class Light : Behaviour
 	{
 		public LightType type { get; set; } = LightType.Point;
-		public Color color { get; set; } = Color.white;
 		public float intensity { get; set; } = 1f;
 		public float range { get; set; } = 10f;
 		public LightShadows shadows { get; set; }
 		public float shadowBias { get; set; } = 0.05f;
-		public Texture cookie { get; set; }
 	}
-	public enum LightType { Spot, Directional, Point, Area }
-	public enum LightShadows { None, Hard, Soft }
-	public sealed class Flare : Object { }
+	public enum LightType { Point = 2 }
+	public enum LightShadows { None }
 
 	public class ReflectionProbe : Behaviour
 	{
 		public float intensity { get; set; } = 1f;
-		public Vector3 size { get; set; } = Vector3.one * 10f;
 		public int RenderProbe() => 0;
-		public int RenderProbe(RenderTexture targetTexture) => 0;
 		public bool IsFinishedRendering(int renderId) => true;
 	}
 
-	public struct LOD
-	{
-		public float screenRelativeTransitionHeight;
-		public Renderer[] renderers;
-		public LOD(float screenRelativeTransitionHeight, Renderer[] renderers) { this.screenRelativeTransitionHeight = screenRelativeTransitionHeight; this.renderers = renderers; }
-	}
 	public class LODGroup : Component
 	{
-		public bool enabled { get; set; } = true;
-		public float size { get; set; } = 1f;
 	}
 
 	public class Renderer : Component
@@ -85,7 +70,6 @@ namespace UnityEngine
 		public Material material { get => sharedMaterial; set => sharedMaterial = value; }
 		public Material[] sharedMaterials { get => (Material[])m_materials.Clone(); set => m_materials = (Material[])value.Clone(); }
 		public Material[] materials { get => sharedMaterials; set => sharedMaterials = value; }
-		public int sortingOrder { get; set; }
 		MaterialPropertyBlock m_block;
 		public void SetPropertyBlock(MaterialPropertyBlock properties) { m_block = properties; }
 	}
@@ -98,8 +82,6 @@ namespace UnityEngine
 	}
 	public class SpriteRenderer : Renderer
 	{
-		public Sprite sprite { get; set; }
-		public Color color { get; set; } = Color.white;
 	}
 	public class LineRenderer : Renderer
 	{
@@ -108,13 +90,11 @@ namespace UnityEngine
 		public float endWidth { get; set; } = 1f;
 		public Color startColor { get; set; } = Color.white;
 		public Color endColor { get; set; } = Color.white;
-		public void SetPosition(int index, Vector3 position) { m_points[index] = position; }
 		public void SetPositions(Vector3[] positions) { m_points = (Vector3[])positions.Clone(); }
 	}
 	public class MeshFilter : Component
 	{
 		public Mesh sharedMesh { get; set; }
-		public Mesh mesh { get => sharedMesh; set => sharedMesh = value; }
 	}
 
 	public sealed class Mesh : Object
@@ -134,17 +114,13 @@ namespace UnityEngine
 		public int[] GetTriangles(int submesh) => (int[])(m_triangles[submesh] ?? new int[0]).Clone();
 		public void Clear() { vertices = new Vector3[0]; normals = new Vector3[0]; uv = new Vector2[0]; colors = new Color[0]; m_triangles = new[] { new int[0] }; }
 		public void MarkDynamic() { }
-		internal void CopyFrom(Mesh m) { vertices = m.vertices; normals = m.normals; uv = m.uv; colors = m.colors; m_triangles = m.m_triangles; }
 	}
 
 	public sealed class Shader : Object
 	{
 		static readonly Dictionary<string, int> s_ids = new Dictionary<string, int>();
 		static readonly Dictionary<int, object> s_globals = new Dictionary<int, object>();
-		Shader(string name) { this.name = name; }
-		public static Shader Find(string name) => null;
 		public static int PropertyToID(string name) { lock (s_ids) { if (!s_ids.TryGetValue(name, out int id)) s_ids[name] = id = s_ids.Count + 1; return id; } }
-		public static void SetGlobalFloat(string name, float value) => s_globals[PropertyToID(name)] = value;
 		public static void SetGlobalFloat(int nameID, float value) => s_globals[nameID] = value;
 	}
 
@@ -158,58 +134,34 @@ namespace UnityEngine
 		public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
 		public Texture mainTexture { get => GetTexture("_MainTex"); set => SetTexture("_MainTex", value); }
 		T Get<T>(int id, T def) => m_props.TryGetValue(id, out object v) && v is T t ? t : def;
-		public void SetFloat(string name, float value) => m_props[Shader.PropertyToID(name)] = value;
-		public void SetFloat(int nameID, float value) => m_props[nameID] = value;
-		public float GetFloat(string name) => Get(Shader.PropertyToID(name), 0f);
-		public float GetFloat(int nameID) => Get(nameID, 0f);
-		public void SetInt(string name, int value) => SetFloat(name, value);
-		public int GetInt(string name) => (int)GetFloat(name);
 		public void SetColor(string name, Color value) => m_props[Shader.PropertyToID(name)] = value;
-		public void SetColor(int nameID, Color value) => m_props[nameID] = value;
 		public Color GetColor(string name) => Get(Shader.PropertyToID(name), Color.white);
-		public Color GetColor(int nameID) => Get(nameID, Color.white);
 		public Vector4 GetVector(string name) => Get(Shader.PropertyToID(name), Vector4.zero);
 		public void SetTexture(string name, Texture value) => m_props[Shader.PropertyToID(name)] = value;
-		public void SetTexture(int nameID, Texture value) => m_props[nameID] = value;
 		public Texture GetTexture(string name) => Get<Texture>(Shader.PropertyToID(name), null);
-		public Texture GetTexture(int nameID) => Get<Texture>(nameID, null);
-		public void SetFloatArray(string name, float[] values) => m_props[Shader.PropertyToID(name)] = values;
 	}
 
 	public sealed class MaterialPropertyBlock
 	{
 		readonly Dictionary<int, object> m_props = new Dictionary<int, object>();
-		internal void CopyFrom(MaterialPropertyBlock other) { m_props.Clear(); if (other != null) foreach (var kv in other.m_props) m_props[kv.Key] = kv.Value; }
-		public void Clear() => m_props.Clear();
 		public void SetFloat(string name, float value) => m_props[Shader.PropertyToID(name)] = value;
-		public void SetFloat(int nameID, float value) => m_props[nameID] = value;
-		public float GetFloat(string name) => m_props.TryGetValue(Shader.PropertyToID(name), out object v) && v is float f ? f : 0f;
 		public void SetColor(string name, Color value) => m_props[Shader.PropertyToID(name)] = value;
-		public void SetColor(int nameID, Color value) => m_props[nameID] = value;
-		public void SetTexture(string name, Texture value) => m_props[Shader.PropertyToID(name)] = value;
-		public void SetTexture(int nameID, Texture value) => m_props[nameID] = value;
 		public void SetFloatArray(string name, float[] values) => m_props[Shader.PropertyToID(name)] = values.Clone();
-		public void SetFloatArray(int nameID, float[] values) => m_props[nameID] = values.Clone();
 		public void SetBuffer(string name, ComputeBuffer value) => m_props[Shader.PropertyToID(name)] = value;
-		public void SetBuffer(int nameID, ComputeBuffer value) => m_props[nameID] = value;
 	}
 
 	public sealed class ComputeBuffer : IDisposable
 	{
-		Array m_data;
 		public ComputeBuffer(int count, int stride) { this.count = count; this.stride = stride; }
 		public ComputeBuffer(int count, int stride, ComputeBufferType type) : this(count, stride) { }
 		public int count { get; }
 		public int stride { get; }
-		public bool IsValid() => !m_released;
-		bool m_released;
-		public void SetData(Array data) { m_data = (Array)data.Clone(); }
-		public void GetData(Array data) { if (m_data != null) Array.Copy(m_data, data, Math.Min(m_data.Length, data.Length)); }
-		public void Release() { m_released = true; }
+		public void SetData(Array data) { }
+		public void Release() { }
 		public void Dispose() => Release();
 	}
 
-	[Flags] public enum ComputeBufferType { Default = 0, Raw = 1, Append = 2, Counter = 4, Constant = 8, Structured = 16, IndirectArguments = 256, GPUMemory = 512 }
+	[Flags] public enum ComputeBufferType { Default = 0, GPUMemory = 512 }
 
 	public class Texture : Object
 	{
@@ -217,8 +169,8 @@ namespace UnityEngine
 		public virtual int height { get; set; }
 		public TextureWrapMode wrapMode { get; set; }
 	}
-	public enum TextureWrapMode { Repeat, Clamp, Mirror, MirrorOnce }
-	public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, RGB565 = 7, DXT1 = 10, DXT5 = 12, BGRA32 = 14, RGBAFloat = 20 }
+	public enum TextureWrapMode { Repeat }
+	public enum TextureFormat { RGB24 = 3, RGBA32 = 4, ARGB32 = 5, DXT1 = 10, DXT5 = 12 }
 
 	public sealed class Texture2D : Texture
 	{
@@ -241,16 +193,8 @@ namespace UnityEngine
 			return r;
 		}
 		public void SetPixels(Color[] colors) { Array.Copy(colors, m_pixels, Math.Min(colors.Length, m_pixels.Length)); }
-		public void SetPixels(int x, int y, int blockWidth, int blockHeight, Color[] colors)
-		{
-			for (int j = 0; j < blockHeight; j++) for (int i = 0; i < blockWidth; i++) SetPixel(x + i, y + j, colors[j * blockWidth + i]);
-		}
 		public void Apply() { }
-		public void Apply(bool updateMipmaps) { }
-		public void Apply(bool updateMipmaps, bool makeNoLongerReadable) { }
-		public bool Resize(int w, int h) { width = w; height = h; m_pixels = new Color[w * h]; return true; }
 		public void ReadPixels(Rect source, int destX, int destY) { }
-		public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps) { }
 		public byte[] GetRawTextureData()
 		{
 			byte[] b = new byte[m_pixels.Length * 4];
@@ -265,12 +209,9 @@ namespace UnityEngine
 		public void Compress(bool highQuality) { }
 	}
 
-	public sealed class Cubemap : Texture { }
-
 	public class RenderTexture : Texture
 	{
 		public RenderTexture(int width, int height, int depth) : this(width, height, depth, RenderTextureFormat.Default, RenderTextureReadWrite.Default) { }
-		public RenderTexture(int width, int height, int depth, RenderTextureFormat format) : this(width, height, depth, format, RenderTextureReadWrite.Default) { }
 		public RenderTexture(int width, int height, int depth, RenderTextureFormat format, RenderTextureReadWrite readWrite)
 		{
 			base.width = width; base.height = height; this.depth = depth; this.format = format; name = "";
@@ -284,7 +225,7 @@ namespace UnityEngine
 		public bool Create() { m_created = true; return true; }
 		public void Release() { m_created = false; }
 	}
-	public enum RenderTextureFormat { ARGB32 = 0, Depth = 1, ARGBHalf = 2, Shadowmap = 3, RGB565 = 4, ARGB4444 = 5, ARGB1555 = 6, Default = 7, ARGBFloat = 11, RFloat = 14, RHalf = 15, R8 = 16, DefaultHDR = 9 }
+	public enum RenderTextureFormat { ARGB32 = 0, ARGBHalf = 2, Default = 7 }
 	public enum RenderTextureReadWrite { Default, Linear, sRGB }
 
 	public sealed class Sprite : Object
@@ -295,8 +236,6 @@ namespace UnityEngine
 		public Texture2D texture { get; private set; }
 		public Rect rect { get; private set; }
 	}
-
-	public class Gradient { }
 
 	public static class Graphics
 	{
@@ -314,7 +253,6 @@ namespace UnityEngine
 		public static string[] names { get; } = { "Very Low", "Low", "Medium", "High", "Very High", "Ultra" };
 		static int s_level = 3;
 		public static void SetQualityLevel(int index) => s_level = Mathf.Clamp(index, 0, names.Length - 1);
-		public static void SetQualityLevel(int index, bool applyExpensiveChanges) => SetQualityLevel(index);
 		public static int vSyncCount { get; set; } = 1;
 		public static int maximumLODLevel { get; set; }
 		public static float shadowDistance { get; set; } = 150f;
@@ -335,19 +273,16 @@ namespace UnityEngine
 		public static Color ambientSkyColor { get; set; }
 		public static Color ambientEquatorColor { get; set; }
 		public static Color ambientGroundColor { get; set; }
-		public static bool fog { get; set; }
 		public static FogMode fogMode { get; set; } = FogMode.ExponentialSquared;
 		public static Color fogColor { get; set; }
 		public static float fogDensity { get; set; } = 0.01f;
 		public static float fogStartDistance { get; set; }
 		public static float fogEndDistance { get; set; } = 300f;
-		public static Material skybox { get; set; }
-		public static Light sun { get; set; }
 	}
-	public enum FogMode { Linear = 1, Exponential, ExponentialSquared }
+	public enum FogMode { Exponential = 2, ExponentialSquared }
 }
 
 namespace UnityEngine.Rendering
 {
-	public enum AmbientMode { Skybox = 0, Trilight = 1, Flat = 3, Custom = 4 }
+	public enum AmbientMode { Trilight = 1 }
 }

@@ -10,13 +10,8 @@ namespace UnityEngine.SceneManagement
 	public struct Scene : IEquatable<Scene>
 	{
 		internal int m_Handle;
-		public string name => SceneManager.Name(m_Handle);
-		public string path => name;
 		public bool isLoaded => m_Handle != 0 && SceneManager.s_loaded.Contains(m_Handle);
-		public bool IsValid() => m_Handle != 0;
 		public GameObject[] GetRootGameObjects() => m_Handle == SceneManager.s_active ? GameObject.s_all.FindAll(g => !g.m_destroyed && g.transform.parent == null).ToArray() : new GameObject[0];
-		public static bool operator ==(Scene a, Scene b) => a.m_Handle == b.m_Handle;
-		public static bool operator !=(Scene a, Scene b) => a.m_Handle != b.m_Handle;
 		public bool Equals(Scene o) => m_Handle == o.m_Handle;
 		public override bool Equals(object o) => o is Scene s && Equals(s);
 		public override int GetHashCode() => m_Handle;
@@ -30,7 +25,6 @@ namespace UnityEngine.SceneManagement
 
 		public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
 
-		internal static string Name(int handle) => handle > 0 && handle < s_names.Count ? s_names[handle] : "";
 		static Scene Of(int handle) => new Scene { m_Handle = handle };
 		static int Handle(string name)
 		{
@@ -39,7 +33,6 @@ namespace UnityEngine.SceneManagement
 			return i;
 		}
 
-		public static Scene GetActiveScene() => Of(s_active);
 		public static bool SetActiveScene(Scene scene)
 		{
 			if (!scene.isLoaded) return false;
@@ -49,11 +42,8 @@ namespace UnityEngine.SceneManagement
 		public static Scene GetSceneByName(string name) { int i = s_names.IndexOf(name); return i > 0 && s_loaded.Contains(i) ? Of(i) : default; }
 
 		public static void LoadScene(string sceneName) => LoadScene(sceneName, LoadSceneMode.Single);
-		public static void LoadScene(int sceneBuildIndex) => LoadScene(sceneBuildIndex.ToString(), LoadSceneMode.Single);
 		public static void LoadScene(string sceneName, LoadSceneMode mode) => LoadSceneAsync(sceneName, mode);
 		public static AsyncOperation LoadSceneAsync(string sceneName) => LoadSceneAsync(sceneName, LoadSceneMode.Single);
-		public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) => LoadSceneAsync(sceneBuildIndex.ToString(), LoadSceneMode.Single);
-		public static AsyncOperation LoadSceneAsync(int sceneBuildIndex, LoadSceneMode mode) => LoadSceneAsync(sceneBuildIndex.ToString(), mode);
 		public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode) => new AsyncOperation(() => Loaded(sceneName, mode));
 
 		static void Loaded(string sceneName, LoadSceneMode mode)
@@ -71,7 +61,6 @@ namespace UnityEngine.SceneManagement
 		}
 
 		public static AsyncOperation UnloadSceneAsync(string sceneName) => UnloadSceneAsync(GetSceneByName(sceneName));
-		public static AsyncOperation UnloadSceneAsync(int sceneBuildIndex) => UnloadSceneAsync(sceneBuildIndex.ToString());
 		public static AsyncOperation UnloadSceneAsync(Scene scene)
 		{
 			if (!scene.isLoaded || s_loaded.Count < 2) return null;

@@ -5,10 +5,8 @@ namespace UnityEngine.Video
 	{
 		public string url { get; set; }
 		public bool isPlaying => false;
-		public bool isLooping { get; set; }
 		public double time { get; set; }
 		public void Play() { }
-		public void Pause() { }
 		public void Stop() { time = 0; }
 	}
 }

@@ -17,7 +17,7 @@ namespace WebServerStandIn
 	public sealed class GameWebServer : IDisposable
 	{
 		class User { public string sid, token, platform_user_id, name; public Dictionary<string, string> config = new Dictionary<string, string>(); public Game game; public int idx; public float best = -1; }
-		class Round { public string id; public Dictionary<string, string> fields; public List<User> users; }
+		class Round { public string id; public List<User> users; }
 		class Game
 		{
 			public string id, category; public int cap; public User master;
@@ -36,19 +36,14 @@ namespace WebServerStandIn
 		readonly Dictionary<string, Game> m_games = new Dictionary<string, Game>();
 		readonly Dictionary<int, (User u, IPEndPoint ep)> m_title = new Dictionary<int, (User, IPEndPoint)>();
 		readonly List<Post> m_posts = new List<Post>();
-		readonly Dictionary<string, TimeSpan> m_lb_advance = new Dictionary<string, TimeSpan>();
 		readonly Dictionary<string, string> m_invitations = new Dictionary<string, string>();
 		readonly List<JsonObject> m_news = new List<JsonObject>();
 		readonly List<DateTime> m_races = new List<DateTime>();
 		int m_next_id;
 
 		public string BaseUrl { get; }
-		public int TitlePort { get { return ((IPEndPoint)m_udp.Client.LocalEndPoint).Port; } }
+		int TitlePort { get { return ((IPEndPoint)m_udp.Client.LocalEndPoint).Port; } }
 		public bool StoreEnabled = true, PS4StoreEnabled = true;
-		/// <summary>Seconds a lobby with two or more users counts down before a round starts.</summary>
-		public int LobbySeconds = 60;
-		public readonly List<JsonObject> Analytics = new List<JsonObject>();
-		public readonly List<JsonObject> ConnectionReports = new List<JsonObject>();
 
 		public GameWebServer()
 		{
@@ -113,10 +108,10 @@ namespace WebServerStandIn
 			var q = r.QueryString;
 			string[] keys = q.GetValues("val") ?? new string[0];
 			bool post = r.HttpMethod == "POST";
-			// Sign-in, the newsfeed and analytics need no session.
+			// Sign-in, the newsfeed and analytics need no session; analytics are not kept.
 			if (post && p.Length == 1 && p[0] == "user") return login(req);
 			if (p[0] == "newsfeed") return newsfeed(p);
-			if (post && p[0] == "analytics") { Analytics.Add(req.AsObject()); return ok(); }
+			if (p[0] == "analytics") return ok();
 
 			User me = null;
 			string token = r.Headers["X-Dornemex-Token"];
@@ -125,12 +120,9 @@ namespace WebServerStandIn
 
 			switch (p[0])
 			{
-				case "auth": return ok();
-				case "user":
-					if (post) { merge(me.config, req["config"]); return ok(); }
-					return m_users.TryGetValue(p[1], out User who) ? ok(user_info(who, who.idx, keys)) : fail(404, "No such user.");
+				case "auth": case "info": return ok();
+				case "user": merge(me.config, req["config"]); return ok();
 				case "stats": return stats(q["category"]);
-				case "info": ConnectionReports.Add(req.AsObject()); return ok();
 				case "leaderboard": return leaderboard(me, p, req, q);
 				case "invitation":
 					if (p[1] == "send") { foreach (var id in req["platform_user_ids"].AsArray()) m_invitations[new_id("inv")] = (string)id; return ok(); }
@@ -171,18 +163,10 @@ namespace WebServerStandIn
 
 		(int, JsonNode) leaderboard(User me, string[] p, JsonNode req, System.Collections.Specialized.NameValueCollection q)
 		{
-			if (req != null && p.Length == 1)
-			{
-				foreach (var post in req["posts"].AsArray())
-				{
-					string name = (string)post["name"];
-					m_posts.Add(new Post { name = name, user_id = me.platform_user_id, display_name = me.name, val = (float)post["val"], at = DateTime.UtcNow + adv(name) });
-				}
-				return ok();
-			}
 			if (req != null)
 			{
-				foreach (var n in req["names"].AsArray()) m_lb_advance[(string)n] = adv((string)n) + TimeSpan.FromDays(7);
+				foreach (var post in req["posts"].AsArray())
+					m_posts.Add(new Post { name = (string)post["name"], user_id = me.platform_user_id, display_name = me.name, val = (float)post["val"], at = DateTime.UtcNow });
 				return ok();
 			}
 			string board = p[1];
@@ -195,7 +179,7 @@ namespace WebServerStandIn
 				case "alltime": span = TimeSpan.MaxValue; break;
 				default: return fail(400, "Unknown kind.");
 			}
-			DateTime now = DateTime.UtcNow + adv(board);
+			DateTime now = DateTime.UtcNow;
 			// Lap-time boards keep each user's fastest lap, first place lowest; the others add up.
 			bool laptime = board.Contains("._LAPTIME_.");
 			var ranked = m_posts.Where(x => x.name == board && (span == TimeSpan.MaxValue || now - x.at < span))
@@ -206,8 +190,6 @@ namespace WebServerStandIn
 				.Select(x => (JsonNode)new JsonObject { ["platform_user_id"] = x.user_id, ["display_name"] = x.display_name, ["val"] = x.val, ["is_verified_user"] = false });
 			return ok(new JsonObject { ["entries"] = new JsonArray(entries.ToArray()) });
 		}
-
-		TimeSpan adv(string board) { return m_lb_advance.TryGetValue(board, out TimeSpan t) ? t : TimeSpan.Zero; }
 
 		(int, JsonNode) stats(string category)
 		{
@@ -224,7 +206,8 @@ namespace WebServerStandIn
 		/// <summary>
 		/// The lobby counts down once two users are in; at zero a round starts with everyone in it.
 		/// It races once all have loaded (or after a minute), and goes to post-race once all have
-		/// finished, then back to the lobby ten seconds later.
+		/// finished, then back to the lobby ten seconds later. Nothing gives these times: they are
+		/// plain round values.
 		/// </summary>
 		void tick(Game g)
 		{
@@ -234,12 +217,11 @@ namespace WebServerStandIn
 			{
 				case "lobby":
 					if (g.users.Count < 2) g.timeout_at = -1;
-					else if (g.timeout_at < 0) g.timeout_at = now + LobbySeconds * 1000L;
+					else if (g.timeout_at < 0) g.timeout_at = now + 60000;
 					else if (expired)
 					{
 						g.round = new Round { id = new_id("r"), users = new List<User>(g.users) };
 						g.state = "load_and_sync";
-						g.round.fields = new Dictionary<string, string>(g.config);
 						g.rounds[g.round.id] = g.round;
 						foreach (var u in g.users) u.best = -1;
 						g.timeout_at = now + 60000;
@@ -271,18 +253,17 @@ namespace WebServerStandIn
 				case "s.master_user_id": return g.master?.sid ?? "";
 				case "s.master_name": return g.master?.name ?? "";
 				case "s.master_is_verified": return "false";
-				case "s.platform_session_id": case "s.platform_correlation_id": case "s.driving_backwards_rule": return "";
 			}
 			return g.config.TryGetValue(k, out string v) ? v : null;
 		}
 
-		JsonObject game_info(Game g, string[] keys, Dictionary<string, string> round_fields = null)
+		JsonObject game_info(Game g, string[] keys)
 		{
 			return new JsonObject
 			{
 				["id"] = g.id,
 				["srv"] = new JsonObject { ["users"] = g.users.Count, ["cap"] = g.cap },
-				["fields"] = new JsonArray(keys.Select(k => (JsonNode)(round_fields != null && round_fields.TryGetValue(k, out string v) ? v : game_field(g, k))).ToArray())
+				["fields"] = new JsonArray(keys.Select(k => (JsonNode)game_field(g, k)).ToArray())
 			};
 		}
 
@@ -318,9 +299,7 @@ namespace WebServerStandIn
 		{
 			if (p.Length == 1 && post)
 			{
-				int cap = (int)req["backend"]["capacity"];
-				if (cap < 1) return fail(400, "Bad capacity.");
-				var ng = new Game { id = new_id("g"), category = (string)req["category"], cap = cap, master = me };
+				var ng = new Game { id = new_id("g"), category = (string)req["category"], cap = (int)req["backend"]["capacity"], master = me };
 				merge(ng.config, req["config"]);
 				m_games[ng.id] = ng;
 				return ok(new JsonObject { ["id"] = ng.id });
@@ -339,14 +318,9 @@ namespace WebServerStandIn
 			{
 				case null:
 					if (!post) return ok(new JsonObject { ["games"] = new JsonArray(game_info(g, keys)) });
-					if (g.master != me) return fail(409, "Only the lobby's master may change it.");
 					merge(g.config, req["config"]);
 					return ok();
-				case "reservation":
-					if (g.users.Count + (int)req["count"] > g.cap) return fail(409, "The lobby is full.");
-					return ok(new JsonObject { ["id"] = new_id("res") });
 				case "add_user":
-					if (me.game == g) return fail(409, "Already in this lobby.");
 					if (g.users.Count >= g.cap) return fail(409, "The lobby is full.");
 					leave(me);
 					me.idx = Enumerable.Range(1, g.cap).First(i => g.users.All(u => u.idx != i));
@@ -361,21 +335,17 @@ namespace WebServerStandIn
 				case "del_user":
 					User who = p.Length > 3 ? g.users.FirstOrDefault(u => u.sid == p[3]) : me;
 					if (who == null || who.game != g) return fail(404, "Not in this lobby.");
-					if (who != me && g.master != me) return fail(409, "Only the lobby's master may kick.");
 					leave(who);
 					return ok();
 				case "users": return ok(user_list(g.users, keys));
 				case "round":
 					if (!g.rounds.TryGetValue(p[3], out Round rd)) return fail(404, "No such round.");
-					if (p.Length == 4) return ok(new JsonObject { ["games"] = new JsonArray(game_info(g, keys, rd.fields)) });
+					if (p.Length == 4) return ok(new JsonObject { ["games"] = new JsonArray(game_info(g, keys)) });
 					if (p[4] == "participants") return ok(user_list(rd.users, keys));
-					if (post)
-					{
-						float lap = (float)req["data"]["laptime"];
-						if (lap > 0 && (me.best < 0 || lap < me.best)) me.best = lap;
-						return ok();
-					}
-					return ok(new JsonObject { ["events"] = new JsonArray(rd.users.Where(u => u.best > 0).Select(u => (JsonNode)new JsonObject { ["user"] = u.sid, ["laptime"] = u.best }).ToArray()) });
+					// A posted score: the user's best lap is the sort value.
+					float lap = (float)req["data"]["laptime"];
+					if (lap > 0 && (me.best < 0 || lap < me.best)) me.best = lap;
+					return ok();
 			}
 			return fail(404, "No such route.");
 		}

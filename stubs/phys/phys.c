@@ -2,20 +2,17 @@
  * Stands in for the native physics library "phys" (the racing simulation that src/PhysDLL.cs and
  * src/DLLBridge.cs bind to). It does not simulate cars: it keeps the race's plain state (options,
  * track, cars, race mode, pause, tick, cameras, stages), answers every query with plain values from
- * that state, stores the callbacks DLLBridge installs, and calls them where the race flow asks the
- * host for something (log, track info, car setups, rolling start time, results, debug shapes).
+ * that state and stores the callbacks DLLBridge installs.
  * Layouts match the C# marshalling in src/PhysType (bool is a 4-byte int). Built by
  * game/Game.csproj into libphys.so beside the game.
  */
 #include <stdint.h>
-#include <stdio.h>
 #include <string.h>
 
 #define EXPORT __attribute__((visibility("default")))
 #define VERSION_NUMBER 40
 #define MAX_CARS 64
 #define MAX_VIEWPORTS 4
-#define TICK_DT (1.0f / 60.0f)
 
 typedef struct { float x, y; } Point2D;
 typedef struct { float x, y, z; } Point3D;
@@ -66,8 +63,8 @@ typedef struct { Point2D p, r; float curvature, width; } ILSeg;
 
 /* PhysType values used here */
 enum { RM_NULL = 0 };
-enum { RF_GREEN = 0, RF_YELLOW_ROLLING_START = 1 };
-enum { PLAYER_CAR = 0, AI_CAR = 1, PACE_CAR = 2, GHOST_CAR = 3 };
+enum { RF_GREEN = 0 };
+enum { PLAYER_CAR = 0, PACE_CAR = 2, GHOST_CAR = 3 };
 enum { DRIVERSTATUS_IS_PLAYER = 0x01 };
 enum { QM_UNINITIALIZED = 0, QM_IN_PROGRESS = 1, QM_COMPLETE = 2 };
 enum { QMA_IS_COMPLETE = 0 };
@@ -251,36 +248,20 @@ INSTALL(BGEVENTInstallEventSendFn, NotifyGlobalEvent)
 INSTALL(BGEVENTInstallEventSendViewportFn, NotifyViewportEvent)
 
 /* ---- race state ---- */
-typedef struct { int cartype, car_number, driver_number, flags, extra; } Car;
+typedef struct { int cartype, flags; } Car;
 
 static struct {
-	void *mem; intptr_t mem_size;
-	int began, started, paused, raceday, race_over, force_ai, lite_physics;
+	int started, paused;
 	int race_mode;
 	GameOptions opts;
-	char track[64];
-	int seed;
-	int is_oval;
-	float pit_speed;
 	Car cars[MAX_CARS];
-	int ncars, nracing;
+	int ncars;
 	int tick;
-	float time_to_green;
 	int cam_type[MAX_VIEWPORTS], focus[MAX_VIEWPORTS];
 	StageConfiguration stages;
 	int qm_state;
 	int next_sync_id;
-	/* scratch space the host fills through out-parameter callbacks */
-	unsigned char setup[8192], upgrades[8192];
 } S;
-
-static void say(const char *fmt, const char *arg)
-{
-	char buf[256];
-	if (!cb_LogString) return;
-	snprintf(buf, sizeof buf, fmt, arg);
-	cb_LogString(buf);
-}
 
 static int player_idx(const Car *c)
 {
@@ -300,8 +281,8 @@ EXPORT int ShimReset(void) { return 0; }
 EXPORT void ShimUnloadDLL(void) {}
 EXPORT int PhysicsIsDLLFailed(void) { return 0; }
 EXPORT void PhysTaskSetUnityEnabled(void) {}
-EXPORT void PhysicsMemInit(void *p_mem, intptr_t size) { S.mem = p_mem; S.mem_size = size; }
-EXPORT void PhysicsMemDestroy(void) { S.mem = 0; S.mem_size = 0; }
+EXPORT void PhysicsMemInit(void *p_mem, intptr_t size) {}
+EXPORT void PhysicsMemDestroy(void) {}
 EXPORT void UtilDisableWindowsCrashDialog(void) {}
 EXPORT void test_func(void) {}
 EXPORT void UtilStringCopy(char *dst, const char *src, intptr_t dst_size)
@@ -316,96 +297,63 @@ EXPORT void PhysicsCreate(void *p_PhobData, void *p_offset) {}
 
 EXPORT void PhysicsBegin(const GameOptions *opts, const char *track_name, const char *driving_backwards_rules, int random_seed32)
 {
-	void *t;
 	S.opts = *opts;
-	snprintf(S.track, sizeof S.track, "%s", track_name ? track_name : "");
-	S.seed = random_seed32;
-	S.began = 1; S.started = 0; S.race_over = 0; S.paused = 1;
+	S.started = 0; S.paused = 1;
 	S.race_mode = RM_NULL;
-	S.ncars = S.nracing = 0;
+	S.ncars = 0;
 	S.tick = 0;
 	S.qm_state = QM_UNINITIALIZED;
 	for (int v = 0; v < MAX_VIEWPORTS; ++v) { S.cam_type[v] = CAMERA_NEAR_CHASE; S.focus[v] = 0; }
-	say("PhysicsBegin %s", S.track);
-	/* the track's physics info, tweaked for the league by the host */
-	S.is_oval = 1;
-	t = cb_ValueTableTryTrackInfoTable ? cb_ValueTableTryTrackInfoTable("Physics") : 0;
-	if (t && cb_ValueTableHasValue(t, "is_oval")) S.is_oval = cb_ValueTableGetBool(t, "is_oval");
-	S.pit_speed = cb_PitInfoGetPitSpeed ? cb_PitInfoGetPitSpeed() : 0.0f;
 }
 
-/* Cars are numbered in creation order; racing cars ask the host for their setup and upgrades. */
+/* Cars are numbered in creation order. */
 EXPORT void PhysicsCreateCar(const CarPhobConstructionData *d)
 {
 	Car *c;
 	if (S.ncars >= MAX_CARS) return;
-	if (d->size != (int)sizeof *d) say("PhysicsCreateCar: construction data of unexpected size%s", "");
 	c = &S.cars[S.ncars];
-	c->cartype = d->cartype; c->car_number = d->car_number; c->driver_number = d->driver_number;
-	c->flags = d->flags; c->extra = d->extra;
-	if (c->cartype != PACE_CAR && c->cartype != GHOST_CAR) {
-		if (cb_WorldGetSetupByCarNumber) cb_WorldGetSetupByCarNumber(S.setup, S.ncars);
-		if (cb_WorldGetUpgradesByCarNumber) cb_WorldGetUpgradesByCarNumber(S.upgrades, S.ncars);
-		S.nracing++;
-	}
+	c->cartype = d->cartype; c->flags = d->flags;
 	S.ncars++;
 	for (int v = 0; v < MAX_VIEWPORTS; ++v) S.focus[v] = nth_player_car(v);
 }
 
-/* The field rolls to the green: the host gives the rolling start's length. */
 EXPORT void PhysicsStart(void)
 {
 	S.started = 1;
 	S.tick = 0;
-	if (cb_RecordReset) cb_RecordReset();
-	S.time_to_green = cb_PitInfoCalcRollingStartTime ? cb_PitInfoCalcRollingStartTime(0) : 0.0f;
 }
 
 EXPORT void PhysicsRestart(void) { PhysicsStart(); }
 EXPORT void PhysicsAbortRace(void) { S.started = 0; }
 EXPORT void PhysicsDoFakeReset(void) {}
-EXPORT void PhysicsRestartNewRaceMode(int race_mode, int restart_type) { S.race_mode = race_mode; S.race_over = 0; PhysicsStart(); }
+EXPORT void PhysicsRestartNewRaceMode(int race_mode, int restart_type) { S.race_mode = race_mode; PhysicsStart(); }
 EXPORT void PhysicsPause(void) { S.paused = 1; }
 EXPORT void PhysicsUnpause(void) { S.paused = 0; }
 EXPORT int _PhysicsIsPaused(void) { return S.paused; }
-EXPORT void PhysicsSetRaceday(int is_raceday_enabled) { S.raceday = is_raceday_enabled; }
+EXPORT void PhysicsSetRaceday(int is_raceday_enabled) {}
 EXPORT void PhysicsStartCSReplay(void) {}
 EXPORT void PhysicsEndCSReplay(void) {}
 EXPORT void PhysicsPostRace(void) {}
 EXPORT void PhysicsStop(void) { S.started = 0; }
-EXPORT void PhysicsEnd(void) { S.began = 0; S.started = 0; S.ncars = S.nracing = 0; }
-
-/* Ends the race at once: every racing car finishes where it stands (places from 1), on the lead lap. */
-EXPORT void PhysicsForceRaceOver(void)
-{
-	if (S.race_over) return;
-	S.race_over = 1;
-	for (int i = 0, place = 0; i < S.ncars; ++i)
-		if (S.cars[i].cartype != PACE_CAR && S.cars[i].cartype != GHOST_CAR && cb_RecordRaceOver)
-			cb_RecordRaceOver(i, 0, 0, S.tick * TICK_DT, ++place);
-}
+EXPORT void PhysicsEnd(void) { S.started = 0; S.ncars = 0; }
+EXPORT void PhysicsForceRaceOver(void) {}
 
 EXPORT int GetRaceMode(void) { return S.race_mode; }
-EXPORT void PlayerCarForceAI(int b) { S.force_ai = b; }
-EXPORT void PlayerCarSetLitePhysics(int b) { S.lite_physics = b; }
+EXPORT void PlayerCarForceAI(int b) {}
+EXPORT void PlayerCarSetLitePhysics(int b) {}
 EXPORT void CarDisableAntiTorque(void) {}
-EXPORT void *PhysicsGetStatePacket(void) { return &S; }
+EXPORT void *PhysicsGetStatePacket(void) { return 0; }
 
 /* ---- ticking: one physics tick per update while started and unpaused ---- */
 EXPORT void LMPhysicsUpdate(void)
 {
-	if (!S.started || S.paused) return;
-	S.tick++;
-	if (S.time_to_green > 0.0f) {
-		S.time_to_green -= TICK_DT;
-		if (S.time_to_green < 0.0f) S.time_to_green = 0.0f;
-	}
+	if (S.started && !S.paused) S.tick++;
 }
 EXPORT void PhysTaskPXSectionA_BeginTick(void) {}
 EXPORT int PhysTaskPXSectionA_EndTick(void) { return 0; }
 EXPORT void PhysTaskPXSectionB(void) {}
 EXPORT int PhysTaskPXUpdateReplay(void) { return 0; }
-EXPORT void PhysTaskReloadAISkill(int ai_strength, int ai_custom_strength) { S.opts.ai_strength = ai_strength; S.opts.ai_custom_strength = ai_custom_strength; }
+EXPORT void PhysTaskReloadAISkill(int ai_strength, int ai_custom_strength) {}
 EXPORT void PhysPXNotifyContact(void *user, Point3D *impulse, Point3D *position, int surftype, void *other) {}
 EXPORT void PhysPXNotifyTrigger(void *user, int surftype) {}
 EXPORT void PhysPXUpdatePXObject(void *user, LFrame *f, Point3D *v, Point3D *av) {}
@@ -441,13 +389,11 @@ EXPORT int PhysCameraShouldNotDrawShadow(int cam_type) { return 0; }
 /* ---- packets: the cars stand on the grid in car order ---- */
 static int is_racing(int car) { return car >= 0 && car < S.ncars && S.cars[car].cartype != PACE_CAR && S.cars[car].cartype != GHOST_CAR; }
 static int place_of(int car) { int p = 0; for (int i = 0; i <= car && i < S.ncars; ++i) if (is_racing(i)) ++p; return is_racing(car) ? p : 0; }
-static int race_flag(void) { return S.time_to_green > 0.0f ? RF_YELLOW_ROLLING_START : RF_GREEN; }
 
 EXPORT void LMPhysicsGetPacket(LPhysicsPacket *dst, int num_viewports)
 {
 	memset(dst, 0, sizeof *dst);
 	dst->gameinfo.tick = S.tick;
-	dst->gameinfo.approximate_time_to_green = S.time_to_green;
 	for (int v = 0; v < MAX_VIEWPORTS; ++v) {
 		LViewportPacket *p = &dst->viewport[v];
 		p->focus_car = S.focus[v];
@@ -478,7 +424,7 @@ EXPORT void LMPhysicsGetCarStats(LCarStats *dst, int car_idx)
 {
 	memset(dst, 0, sizeof *dst);
 	dst->place = place_of(car_idx);
-	dst->is_pit_open = race_flag() == RF_GREEN;
+	dst->is_pit_open = 1;
 	if (car_idx >= 0 && car_idx < S.ncars && S.cars[car_idx].cartype == PLAYER_CAR) dst->driver_status = DRIVERSTATUS_IS_PLAYER;
 }
 
@@ -493,7 +439,7 @@ EXPORT void LMPhysicsGetRaceSummary(LRaceSummary *dst)
 EXPORT void DeityGetMessage(LDeityMessage *dst)
 {
 	memset(dst, 0, sizeof *dst);
-	dst->race_flag = race_flag();
+	dst->race_flag = RF_GREEN;
 	dst->num_laps = S.opts.race_laps;
 }
 

@@ -9,22 +9,17 @@ namespace DORNEMEX.GameState
 	[Serializable]
 	public class SeasonBracket : ISeasonBracket
 	{
+		/// <summary>
+		/// No flag is given by the code: nothing names one.
+		/// </summary>
 		[Flags]
 		public enum PointsRulesFlags
 		{
-			NONE = 0,
-			/// <summary>
-			/// Stage points won in the race are added to the championship points.
-			/// </summary>
-			STAGE_POINTS = 1,
-			/// <summary>
-			/// Race and stage wins earn playoff points, held back until the chase starts.
-			/// </summary>
-			PLAYOFF_POINTS = 2,
 		}
 
 		/// <summary>
-		/// How the drivers of the bracket are ranked, and so who moves on to the next one.
+		/// How the drivers of the bracket are ranked, and so who moves on to the next one: one rule
+		/// per sort of ISeasonProgress (the names are not given by the code).
 		/// </summary>
 		public enum AdvancementRules
 		{

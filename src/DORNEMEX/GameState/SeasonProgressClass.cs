@@ -7,19 +7,12 @@ namespace DORNEMEX.GameState
 {
 	/// <summary>
 	/// One season of one league: the field of participants and the results submitted so far. The
-	/// standings are replayed from the results: each race gives finish points (and stage points
-	/// where the bracket counts them); at the end of a bracket the drivers the bracket's rule ranks
-	/// highest move on to the next one, and in a chase bracket they restart from its base points plus
-	/// their playoff points.
+	/// standings are replayed from the results: each race gives finish points and stage points; at
+	/// the end of a bracket the drivers the bracket's rule ranks highest move on to the next one,
+	/// and in a chase bracket they restart from its base points plus their playoff points.
 	/// </summary>
 	public class SeasonProgress : ISeasonProgress, IStandingsResultsHandler, IGameStateSaveable
 	{
-		/// <summary>
-		/// Playoff points for a race win and for each stage won, in brackets that award them.
-		/// </summary>
-		const int RACE_WIN_PLAYOFF_POINTS = 5;
-		const int STAGE_WIN_PLAYOFF_POINTS = 1;
-
 		public class SPParticipantRaceResults : ISPParticipantRaceResults
 		{
 			int m_participant;
@@ -164,7 +157,8 @@ namespace DORNEMEX.GameState
 		}
 
 		/// <summary>
-		/// 0-based place: 1st = 40, 2nd = 35, 3rd = 34, then one less per place down to 1.
+		/// 0-based place: 1st = 40, 2nd = 35, 3rd = 34, then one less per place down to 1, as
+		/// RollingSeasonTracker scores a place.
 		/// </summary>
 		static int points_for_finish(int place)
 		{
@@ -175,7 +169,10 @@ namespace DORNEMEX.GameState
 			return Mathf.Max(35 - (place - 1), 1);
 		}
 
-		static void add_race(StandingsInfo[] standings, RaceResults race, ISeasonBracket bracket)
+		/// <summary>
+		/// A race win and each stage won earn one playoff point: how many is not given by the code.
+		/// </summary>
+		static void add_race(StandingsInfo[] standings, RaceResults race)
 		{
 			foreach (ISPParticipantRaceResults r in race.participantRaceResults)
 			{
@@ -186,15 +183,8 @@ namespace DORNEMEX.GameState
 				}
 				StandingsInfo s = standings[idx];
 				bool won = r.finishPosition == 0;
-				s.championshipPoints += points_for_finish(r.finishPosition);
-				if ((bracket.pointsRules & SeasonBracket.PointsRulesFlags.STAGE_POINTS) != 0)
-				{
-					s.championshipPoints += r.stagePointsAccumulated;
-				}
-				if ((bracket.pointsRules & SeasonBracket.PointsRulesFlags.PLAYOFF_POINTS) != 0)
-				{
-					s.unappliedPlayoffPoints += (won ? RACE_WIN_PLAYOFF_POINTS : 0) + r.stagesWon * STAGE_WIN_PLAYOFF_POINTS;
-				}
+				s.championshipPoints += points_for_finish(r.finishPosition) + r.stagePointsAccumulated;
+				s.unappliedPlayoffPoints += (won ? 1 : 0) + r.stagesWon;
 				if (won)
 				{
 					s.totalWins++;
@@ -226,7 +216,7 @@ namespace DORNEMEX.GameState
 			for (int e = 0; e < event_count; ++e)
 			{
 				int bracket_idx = bracket_idx_of_event(e);
-				add_race(standings, m_race_results[e], brackets[bracket_idx]);
+				add_race(standings, m_race_results[e]);
 
 				bool bracket_ends = e + 1 >= m_season_info.seasonEventList.Count || bracket_idx_of_event(e + 1) != bracket_idx;
 				if (bracket_ends && bracket_idx + 1 < brackets.Count)
@@ -312,11 +302,6 @@ namespace DORNEMEX.GameState
 			{
 				m_participants[i].furthestBracketReachedIdx = furthest[i];
 			}
-		}
-
-		static int by_id(ISPParticipantStandingsInfo a, ISPParticipantStandingsInfo b)
-		{
-			return a.participantId.Compare(b.participantId);
 		}
 
 		ISPParticipantStandingsInfo[] points_sorted(StandingsInfo[] standings)
@@ -433,7 +418,7 @@ namespace DORNEMEX.GameState
 		public ISPParticipantStandingsInfo[] GetStandingsInfoForEvent(int eventIdx)
 		{
 			StandingsInfo[] standings = new_standings(m_participants.Count);
-			add_race(standings, m_race_results[eventIdx], m_season_info.seasonBracketList[bracket_idx_of_event(eventIdx)]);
+			add_race(standings, m_race_results[eventIdx]);
 			return Array.ConvertAll<StandingsInfo, ISPParticipantStandingsInfo>(standings, s => s);
 		}
 
@@ -525,7 +510,7 @@ namespace DORNEMEX.GameState
 		}
 
 		/// <summary>
-		/// Most points first; equal points go to more wins, then to the lower participant id.
+		/// Most points first; equal points go to the lower participant id.
 		/// </summary>
 		public int SortByPoints(ISPParticipantStandingsInfo a, ISPParticipantStandingsInfo b)
 		{
@@ -533,11 +518,7 @@ namespace DORNEMEX.GameState
 			{
 				return b.championshipPoints - a.championshipPoints;
 			}
-			if (a.totalWins != b.totalWins)
-			{
-				return b.totalWins - a.totalWins;
-			}
-			return by_id(a, b);
+			return a.participantId.Compare(b.participantId);
 		}
 
 		public int SortByWinsThenPoints(ISPParticipantStandingsInfo a, ISPParticipantStandingsInfo b)

@@ -331,7 +331,7 @@ public static class NGUtil {
   }
 
   //
-  // Base URL for API calls, read from the settings; by default the server on this machine.
+  // Base URL for API calls.
   //
   public static string GetBaseURL() {
     // Holding left shift selects the other base URL.

@@ -21,7 +21,6 @@ internal class PlatAuth : IPlatformAuth {
       yield break;
     }
     UserSessionCreateRequest req = new UserSessionCreateRequest();
-    req.platform = "steam";
     req.platform_user_id = SteamUser.GetSteamID().m_SteamID.ToString();
     req.name = SteamFriends.GetPersonaName();
     yield return new SuccessWWWResult(200, req);

@@ -7,37 +7,29 @@ using WebAPI.Responses;
 
 namespace DORNEMEX.NG {
 /// <summary>
-/// What the join reply says about the game's title server, with the chat settings for this user.
+/// Where the join reply says the game's title server listens for this user's key. The version and
+/// chat settings are passed in too; nothing here reads them.
 /// </summary>
 internal class StaticConnectionData {
-  public readonly string game_id;
   public readonly string host;
   public readonly int port;
   public readonly int key;
-  public readonly uint title_version;
-  public readonly bool enable_chat;
-  public readonly int chat_user_id;
 
   public StaticConnectionData(JoinResponse r, uint version, bool chat, int chat_user) {
-    game_id = r.game_id;
     host = r.host;
     port = r.port;
     key = r.key;
-    title_version = version;
-    enable_chat = chat;
-    chat_user_id = chat_user;
   }
 }
 
 /// <summary>
 /// The UDP link to the title server. Datagrams are [kind][key][payload]: pings (1) carry the local
 /// clock and come back with the server's, race data (2) goes between the packet handler and the
-/// other players. The clock offset is taken from the ping with the shortest round trip.
+/// other players. The clock offset is taken from the latest ping, half its round trip after it left.
 /// </summary>
 internal class TitleConnection : ITitleConnection, ISynchronizer, ITitleConnectionClock {
   const byte PING = 1;
   const byte DATA = 2;
-  const int SYNC_SAMPLES = 5;
 
   private readonly UdpClient m_udp;
   private readonly StaticConnectionData m_cd;
@@ -47,9 +39,8 @@ internal class TitleConnection : ITitleConnection, ISynchronizer, ITitleConnecti
   private readonly FrameworkNetPacket m_out = new FrameworkNetPacket();
   private long m_clock_base;
   private long m_last_ping = -1000000;
-  private bool m_syncing;
-  private int m_samples;
-  private int m_best_rtt = int.MaxValue;
+  private bool m_synced;
+  private int m_rtt;
   private long m_offset;
 
   private TitleConnection(UdpClient u, StaticConnectionData cd, IPacketHandler ph) {
@@ -83,14 +74,9 @@ internal class TitleConnection : ITitleConnection, ISynchronizer, ITitleConnecti
 
   private void on_pong(byte[] d) {
     long client_ms = BitConverter.ToUInt32(d, 1);
-    long server_ms = BitConverter.ToUInt32(d, 5);
-    int rtt = (int)(now() - client_ms);
-    if (!m_syncing) return;
-    ++m_samples;
-    if (rtt < m_best_rtt) {
-      m_best_rtt = rtt;
-      m_offset = server_ms - (client_ms + rtt / 2);
-    }
+    m_rtt = (int)(now() - client_ms);
+    m_offset = BitConverter.ToUInt32(d, 5) - (client_ms + m_rtt / 2);
+    m_synced = true;
   }
 
   public IWWWError Update() {
@@ -114,13 +100,12 @@ internal class TitleConnection : ITitleConnection, ISynchronizer, ITitleConnecti
   }
 
   /// <summary>
-  /// Pings every second, or ten times a second while syncing, and sends what the packet handler
-  /// has ready.
+  /// Pings once a second (no rate is given anywhere) and sends what the packet handler has ready.
   /// </summary>
   public IWWWError FixedUpdate() {
     try {
       long t = now();
-      if (t - m_last_ping >= ((m_syncing && m_samples < SYNC_SAMPLES) ? 100 : 1000)) {
+      if (t - m_last_ping >= 1000) {
         m_last_ping = t;
         send(PING, BitConverter.GetBytes((uint)t), 4);
       }
@@ -137,15 +122,11 @@ internal class TitleConnection : ITitleConnection, ISynchronizer, ITitleConnecti
 
   public void Dispose() { m_udp.Close(); }
 
-  public void StartSync() {
-    m_syncing = true;
-    m_samples = 0;
-    m_best_rtt = int.MaxValue;
-  }
+  public void StartSync() { m_synced = false; }
 
-  public bool IsSynced() { return m_syncing && m_samples >= SYNC_SAMPLES; }
+  public bool IsSynced() { return m_synced; }
 
-  public int GetLat2Way() { return m_best_rtt; }
+  public int GetLat2Way() { return m_rtt; }
 
   public bool ConvertServerToLocalMS(out uint local_ms, uint server_ms) {
     local_ms = 0;

@@ -14,7 +14,8 @@ namespace DORNEMEX.UI
 	{
 		[SerializeField] private Transform m_car_attach_point;
 		[SerializeField] private GameObject m_car_lights;
-		[SerializeField] private float m_degrees_per_second = 20f;
+		// The turn speed comes from the scene that holds the car, as the attach points do.
+		[SerializeField] private float m_degrees_per_second;
 
 		private CarInstanceUI m_car;
 		private CarAppearanceId m_appearance_id;

@@ -4,11 +4,10 @@ using WebAPI.ApplicationData;
 namespace WebAPI.Request
 {
     /// <summary>
-    /// Sign-in: the platform and the user it vouches for.
+    /// Sign-in: the user the platform vouches for.
     /// </summary>
     public class UserSessionCreateRequest
     {
-        public string platform;
         public string platform_user_id;
         public string name;
     }

@@ -33,7 +33,7 @@ namespace WebAPI.Responses
         public int key;
     }
 
-    public class ReservationResponse { public string id; }
+    public class ReservationResponse { }
 
     public class ScoreResponse { }
 }

@@ -8,14 +8,6 @@ namespace UnityEngine
 	{
 		public float m00, m10, m20, m30, m01, m11, m21, m31, m02, m12, m22, m32, m03, m13, m23, m33;
 
-		public Matrix4x4(Vector4 c0, Vector4 c1, Vector4 c2, Vector4 c3)
-		{
-			m00 = c0.x; m10 = c0.y; m20 = c0.z; m30 = c0.w;
-			m01 = c1.x; m11 = c1.y; m21 = c1.z; m31 = c1.w;
-			m02 = c2.x; m12 = c2.y; m22 = c2.z; m32 = c2.w;
-			m03 = c3.x; m13 = c3.y; m23 = c3.z; m33 = c3.w;
-		}
-
 		public float this[int row, int col] { get => this[row + col * 4]; set => this[row + col * 4] = value; }
 		public float this[int i]
 		{
@@ -47,7 +39,6 @@ namespace UnityEngine
 		public static Matrix4x4 identity => new Matrix4x4 { m00 = 1f, m11 = 1f, m22 = 1f, m33 = 1f };
 
 		public Vector4 GetColumn(int i) => new Vector4(this[0, i], this[1, i], this[2, i], this[3, i]);
-		public Vector4 GetRow(int i) => new Vector4(this[i, 0], this[i, 1], this[i, 2], this[i, 3]);
 		public void SetColumn(int i, Vector4 c) { this[0, i] = c.x; this[1, i] = c.y; this[2, i] = c.z; this[3, i] = c.w; }
 
 		public Vector3 MultiplyPoint(Vector3 p)
@@ -92,7 +83,6 @@ namespace UnityEngine
 			m.m03 = pos.x; m.m13 = pos.y; m.m23 = pos.z;
 			return m;
 		}
-		public static Matrix4x4 Translate(Vector3 v) { Matrix4x4 m = identity; m.m03 = v.x; m.m13 = v.y; m.m23 = v.z; return m; }
 		public static Matrix4x4 Scale(Vector3 v) => new Matrix4x4 { m00 = v.x, m11 = v.y, m22 = v.z, m33 = 1f };
 		public static Matrix4x4 Rotate(Quaternion q)
 		{

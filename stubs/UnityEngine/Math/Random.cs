@@ -8,6 +8,5 @@ namespace UnityEngine
 		public static float Range(float min, float max) => min + (float)s_rng.NextDouble() * (max - min);
 		public static int Range(int min, int max) => max <= min ? min : s_rng.Next(min, max);
 		public static Vector3 insideUnitSphere { get { Vector3 v; do v = new Vector3(Range(-1f, 1f), Range(-1f, 1f), Range(-1f, 1f)); while (v.sqrMagnitude > 1f); return v; } }
-		public static Quaternion rotation => Quaternion.Euler(Range(0f, 360f), Range(0f, 360f), Range(0f, 360f));
 	}
 }

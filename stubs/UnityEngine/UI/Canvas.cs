@@ -34,7 +34,6 @@ namespace UnityEngine
 
 	public sealed class Canvas : Behaviour
 	{
-		public float scaleFactor { get; set; } = 1f;
 		public int sortingOrder { get; set; }
 	}
 
@@ -47,26 +46,18 @@ namespace UnityEngine
 	public sealed class CanvasRenderer : Component
 	{
 		Color m_color = Color.white;
-		public Color GetColor() => m_color;
-		public void SetColor(Color color) { m_color = color; }
 		public float GetAlpha() => m_color.a;
 		public void SetAlpha(float alpha) { m_color.a = alpha; }
-		public Material GetMaterial() => m_material;
-		public void SetMaterial(Material material, Texture texture) { m_material = material; }
-		Material m_material;
-		public void Clear() { }
 	}
 
 	public sealed class Font : Object
 	{
 		public Font() { name = ""; }
-		public Font(string name) { this.name = name; }
-		public Material material { get; set; }
 		public int fontSize { get; set; } = 16;
 		public int ascent => fontSize * 4 / 5;
 	}
 
-	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+	public enum TextAnchor { MiddleLeft = 3, MiddleRight = 5 }
 	public enum HorizontalWrapMode { Wrap, Overflow }
-	public enum VerticalWrapMode { Truncate, Overflow }
+	public enum VerticalWrapMode { Overflow = 1 }
 }

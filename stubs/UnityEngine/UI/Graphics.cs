@@ -8,11 +8,8 @@ namespace UnityEngine.UI
 	public abstract class Graphic : UIBehaviour
 	{
 		public virtual Color color { get; set; } = Color.white;
-		public virtual Material material { get; set; }
-		public virtual Texture mainTexture => null;
 		public bool raycastTarget { get; set; } = true;
 		public CanvasRenderer canvasRenderer => GetComponent<CanvasRenderer>() ?? gameObject.AddComponent<CanvasRenderer>();
-		public Canvas canvas => GetComponentInParent<Canvas>();
 		public RectTransform rectTransform => transform as RectTransform;
 		public virtual void SetLayoutDirty() { }
 		public virtual void SetNativeSize() { }
@@ -36,21 +33,17 @@ namespace UnityEngine.UI
 	public class Image : Graphic
 	{
 		public Sprite sprite { get; set; }
-		public Type type { get; set; }
 		public float fillAmount { get => m_fill; set => m_fill = Mathf.Clamp01(value); }
 		float m_fill = 1f;
-		public override Texture mainTexture => sprite?.texture;
 		public override void SetNativeSize()
 		{
 			if (sprite != null && rectTransform != null) { RectTransform rt = rectTransform; rt.anchorMax = rt.anchorMin; rt.sizeDelta = sprite.rect.size; }
 		}
-		public enum Type { Simple, Sliced, Tiled, Filled }
 	}
 
 	public class RawImage : Graphic
 	{
 		public Texture texture { get; set; }
-		public override Texture mainTexture => texture;
 		public override void SetNativeSize()
 		{
 			if (texture != null && rectTransform != null) { RectTransform rt = rectTransform; rt.anchorMax = rt.anchorMin; rt.sizeDelta = new Vector2(texture.width, texture.height); }

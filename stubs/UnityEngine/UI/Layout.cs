@@ -5,8 +5,6 @@ namespace UnityEngine.UI
 	{
 		public bool ignoreLayout { get; set; }
 		public float minHeight { get; set; } = -1f;
-		public float preferredWidth { get; set; } = -1f;
-		public float preferredHeight { get; set; } = -1f;
 	}
 
 	public class HorizontalLayoutGroup : EventSystems.UIBehaviour
@@ -20,7 +18,7 @@ namespace UnityEngine.UI
 		public ScreenMatchMode screenMatchMode { get; set; }
 		public Vector2 referenceResolution { get; set; } = new Vector2(800f, 600f);
 		public float scaleFactor { get; set; } = 1f;
-		public enum ScaleMode { ConstantPixelSize, ScaleWithScreenSize, ConstantPhysicalSize }
-		public enum ScreenMatchMode { MatchWidthOrHeight, Expand, Shrink }
+		public enum ScaleMode { ScaleWithScreenSize = 1 }
+		public enum ScreenMatchMode { Expand = 1 }
 	}
 }

@@ -8,12 +8,11 @@ namespace UnityEngine.UI
 	public struct Navigation
 	{
 		public Mode mode { get; set; }
-		[Flags] public enum Mode { None = 0, Horizontal = 1, Vertical = 2, Automatic = 3, Explicit = 4 }
+		[Flags] public enum Mode { None = 0, Automatic = 3 }
 	}
 
 	public class Selectable : UIBehaviour
 	{
-		public bool interactable { get; set; } = true;
 		public Navigation navigation { get; set; } = new Navigation { mode = Navigation.Mode.Automatic };
 	}
 

@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Collections.Generic;
 using DORNEMEX.Utility.Coroutines;
 using UnityEngine;
 using Xunit;
@@ -23,10 +24,31 @@ namespace Game.Tests.CORE
 			yield return 7;
 		}
 
+		static IEnumerator read_result(List<string> seen)
+		{
+			var crt = DORNEMEXCoroutine<string>.Start("answers", answers());
+			yield return crt.theCoroutine;
+			seen.Add(crt.returnValue);
+		}
+
+		static GameObject make_master()
+		{
+			return DORNEMEXCoroutineMaster.isInstantiated ? null : new GameObject("CORE master", typeof(DORNEMEXCoroutineMaster));
+		}
+
+		static void drop_master(GameObject master)
+		{
+			if (master != null)
+			{
+				Object.Destroy(master);
+				EngineLoop.Step();
+			}
+		}
+
 		[Fact]
 		public void ResultIsTheLastYieldedValueOfItsType()
 		{
-			GameObject master = DORNEMEXCoroutineMaster.isInstantiated ? null : new GameObject("CORE master", typeof(DORNEMEXCoroutineMaster));
+			GameObject master = make_master();
 			try
 			{
 				var crt = DORNEMEXCoroutine<string>.Start("answers", answers());
@@ -40,11 +62,29 @@ namespace Game.Tests.CORE
 			}
 			finally
 			{
-				if (master != null)
-				{
-					Object.Destroy(master);
+				drop_master(master);
+			}
+		}
+
+		/// <summary>
+		/// Stepped by hand (as screen handlers are), a coroutine waits for the one it yields
+		/// before it reads that one's result.
+		/// </summary>
+		[Fact]
+		public void NestedIterationWaitsForTheYieldedCoroutine()
+		{
+			GameObject master = make_master();
+			try
+			{
+				var seen = new List<string>();
+				var it = new NestedCoroutineIterator(read_result(seen));
+				for (int i = 0; i < 30 && it.MoveNext(); i++)
 					EngineLoop.Step();
-				}
+				Assert.Equal(new[] { "last" }, seen);
+			}
+			finally
+			{
+				drop_master(master);
 			}
 		}
 	}

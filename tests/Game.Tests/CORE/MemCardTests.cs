@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Reflection;
 using DORNEMEX.Globals;
 using DORNEMEX.Types;
 using DORNEMEX.Utility.MemCard;
@@ -25,7 +24,6 @@ namespace Game.Tests.CORE
 			public bool NotifyLoad(object d) { data = (string)d; loads++; return true; }
 		}
 
-		static readonly FieldInfo s_slot = typeof(BaseSingleton<MemCardSystem>).GetField("m_instance", BindingFlags.Static | BindingFlags.NonPublic);
 		readonly MemCardSystem m_booted;
 		readonly string m_dir = AppManager.GetApplicationUserDirectoryPath() + "/SaveData";
 
@@ -34,14 +32,12 @@ namespace Game.Tests.CORE
 			BootTests.Boot();
 			if (Directory.Exists(m_dir))
 				Directory.Delete(m_dir, true);
-			m_booted = MemCardSystem.Instance;
-			s_slot.SetValue(null, null);
+			m_booted = Slot<MemCardSystem>.Take();
 		}
 
 		public void Dispose()
 		{
-			MemCardSystem.Instance?.Destroy();
-			s_slot.SetValue(null, m_booted);
+			Slot<MemCardSystem>.Put(m_booted);
 			if (Directory.Exists(m_dir))
 				Directory.Delete(m_dir, true);
 		}

@@ -12,35 +12,40 @@ namespace Game.Tests.CORE
 		[Fact]
 		public void PlainSingletonMadeTwiceIsRefusedUntilDestroyed()
 		{
-			TimeConfigurator.Instance?.Destroy();
-			var first = new TimeConfigurator();
+			TimeConfigurator prev = Slot<TimeConfigurator>.Take();
 			try
 			{
+				var first = new TimeConfigurator();
 				Assert.Throws<InvalidOperationException>(() => new TimeConfigurator());
 				Assert.Same(first, TimeConfigurator.Instance);
+				first.Destroy();
+				Assert.False(TimeConfigurator.isInstantiated);
+				var again = new TimeConfigurator();
+				Assert.Same(again, TimeConfigurator.Instance);
 			}
 			finally
 			{
-				first.Destroy();
+				Slot<TimeConfigurator>.Put(prev);
 			}
-			Assert.False(TimeConfigurator.isInstantiated);
-			var again = new TimeConfigurator();
-			Assert.Same(again, TimeConfigurator.Instance);
-			again.Destroy();
 		}
 
 		[Fact]
 		public void LazySingletonIsMadeOnFirstUse()
 		{
-			BaseSingleton<LoadingIndicator>.Instance?.Destroy();
-			Assert.False(BaseSingleton<LoadingIndicator>.isInstantiated);
-
-			LoadingIndicator.PushLoad("CORE test");
-			LoadingIndicator made = BaseSingleton<LoadingIndicator>.Instance;
-			Assert.NotNull(made);
-			LoadingIndicator.PopLoad("CORE test");
-			Assert.Same(made, LoadingIndicator.Instance);
-			made.Destroy();
+			LoadingIndicator prev = Slot<LoadingIndicator>.Take();
+			try
+			{
+				Assert.False(BaseSingleton<LoadingIndicator>.isInstantiated);
+				LoadingIndicator.PushLoad("CORE test");
+				LoadingIndicator made = BaseSingleton<LoadingIndicator>.Instance;
+				Assert.NotNull(made);
+				LoadingIndicator.PopLoad("CORE test");
+				Assert.Same(made, LoadingIndicator.Instance);
+			}
+			finally
+			{
+				Slot<LoadingIndicator>.Put(prev);
+			}
 		}
 
 		[Fact]

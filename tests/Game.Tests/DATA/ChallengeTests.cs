@@ -13,6 +13,11 @@ namespace Game.Tests.DATA
 	public class ChallengeTests
 	{
 		/// <summary>
+		/// The game's scenario folder (ScenarioWarehouse's default pack), under the tests' data folder.
+		/// </summary>
+		static readonly string DIR = Path.Combine(PlatformStreaminorriLioHelper.GetPath(PlatformStreaminorriLioHelper.Location.Common), "Scenarios");
+
+		/// <summary>
 		/// A scenario file as the pack reads it: the player in car 10 against car 11 at the event.
 		/// </summary>
 		static string write_scenario(string name, EventId event_id)
@@ -29,7 +34,8 @@ namespace Game.Tests.DATA
 					new DORNEMEXScenarioCar.SerializedData { name = "rival", driver_number = 11 },
 				},
 			};
-			File.WriteAllText(name + ".scenario", JsonConvert.SerializeObject(data));
+			Directory.CreateDirectory(DIR);
+			File.WriteAllText(Path.Combine(DIR, name + ".scenario"), JsonConvert.SerializeObject(data));
 			return name;
 		}
 
@@ -39,20 +45,16 @@ namespace Game.Tests.DATA
 			// The unlock's id is its index in the unlock list; 100 speed points and one race open
 			// scenario 1.
 			ChallengeUnlockInfo unlock = R.Asset<ChallengeUnlockInfo>("_id", 0, "_priority", 1, "_speedPoints", 100, "_numberOfRaces", 1, "_unlock_idx", 1);
-			// The pack turns '/' into '\\' in its paths, so the files sit in the working folder.
-			string tag = System.Guid.NewGuid().ToString("N");
-			var paths = new List<string>();
 			bool made_warehouse = !ScenarioWarehouse.isInstantiated;
 			try
 			{
 				using (var w = new World(unlock))
 				{
 					EventInfo e = w.events[LeagueType.CUP][0];
-					paths.Add(write_scenario("data-first-" + tag, e.id));
-					paths.Add(write_scenario("data-second-" + tag, e.id));
+					var paths = new List<string> { write_scenario("data-first", e.id), write_scenario("data-second", e.id) };
 					var pack = new ScenarioPack(new ScenarioPackConfiguration
 					{
-						id = R.Id<ScenarioPackId>("DATA_PACK"), asset_bundle_path = "", set = ScenarioSet.Standard, scenario_paths = paths,
+						id = R.Id<ScenarioPackId>("DATA_PACK"), asset_bundle_path = DIR, set = ScenarioSet.Standard, scenario_paths = paths,
 					});
 					R.Run(pack.LoadPackScenarios());
 					IScenarioPack ipack = pack;
@@ -100,7 +102,6 @@ namespace Game.Tests.DATA
 			finally
 			{
 				if (made_warehouse && ScenarioWarehouse.isInstantiated) ScenarioWarehouse.Instance.Destroy();
-				foreach (string path in paths) File.Delete(path + ".scenario");
 			}
 		}
 	}

@@ -56,12 +56,12 @@ namespace Game.Tests.DATA
 				Assert.False(vm.IsChaseActive());
 
 				// Race 2 closes the regular season: the winner and the best of the rest by points make
-				// the two-car chase, restarting at 5000 plus playoff points (2 wins x 5 + 4 stages).
+				// the two-car chase, restarting at 5000 plus playoff points (2 wins + 4 stages).
 				handler.SubmitRaceResults(results(gs.MakeCarList(), player, rival));
 				handler.CommitRaceResults(null);
 				Assert.True(vm.IsChaseActive());
 				Assert.True(pvm.JustMadePlayoffs());
-				Assert.Equal(5014, pvm.GetChampionshipPoints());
+				Assert.Equal(5006, pvm.GetChampionshipPoints());
 				BracketSnapshot grid = vm.GetPlayoffBracketStandings(0);
 				Assert.Equal(new[] { player, rival }, grid.standings.Select(s => s.participantId));
 				Assert.True(vm.IsParticipantInPlayoffs(rival));
@@ -70,12 +70,13 @@ namespace Game.Tests.DATA
 				Assert.Equal(2, championship.PeekAtChampionshipStats(0).currentEvent);
 				Assert.False(championship.PeekAtChampionshipStats(0).isSeasonFinished);
 
-				// The final: the rival wins (5000 + 40), the player's 5014 + 35 still takes the title.
-				handler.SubmitRaceResults(results(gs.MakeCarList(), rival, player));
+				// The final: the player wins it (5006 + 40 + 20) and the title.
+				handler.SubmitRaceResults(results(gs.MakeCarList(), player, rival));
 				handler.CommitRaceResults(null);
 				Assert.True(gs.GetSeasonProgress().IsSeasonFinished());
 				Assert.Equal(0, pvm.GetBracketPos());
 				Assert.True(pvm.JustWonCupChampionship());
+				Assert.Equal(5066, pvm.GetChampionshipPoints());
 				Assert.Equal(player, vm.GetChaseSortedStandings()[0].participantId);
 				Assert.Equal(gs.GetSeasonProgress().GetParticipantSeasonInfo(player).personaId,
 					gs.GetSeasonProgress().GetCurrentSeasonHistoricData().participantHistoricSeasonData[0].personaId);

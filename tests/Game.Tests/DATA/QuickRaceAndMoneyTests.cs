@@ -47,15 +47,7 @@ namespace Game.Tests.DATA
 		}
 
 		[Fact]
-		public void CarFieldIsCappedByTheLeague()
-		{
-			Assert.Equal(40, DORNEMEXOptionsHub.GetMaxRacingCars(LeagueType.CUP));
-			Assert.Equal(40, DORNEMEXOptionsHub.GetMaxRacingCars(LeagueType.XFINITY));
-			Assert.Equal(32, DORNEMEXOptionsHub.GetMaxRacingCars(LeagueType.TRUCK));
-		}
-
-		[Fact]
-		public void WalletKeepsEarningsWhenMoneyIsSpent()
+		public void WalletKeepsEarningsAndUpgradesAreCountedPerTimeOwned()
 		{
 			var wallet = new Wallet();
 			wallet.AddMoney(1000);
@@ -69,11 +61,7 @@ namespace Game.Tests.DATA
 			Assert.True(loaded.NotifyLoad(wallet.GetSaveData()));
 			Assert.Equal(-500, loaded.GetBalance());
 			Assert.Equal(1000, loaded.GetTotalEarnings());
-		}
 
-		[Fact]
-		public void UpgradesAreCountedPerTimeOwned()
-		{
 			using (var w = new World())
 			{
 				GSProxy.SetCurrentGameMode(GSProxy.GameMode.QUICK_RACE);
@@ -85,9 +73,9 @@ namespace Game.Tests.DATA
 				Assert.Equal(2, upgrades.GetOwnedUpgradeCountByType(DORNEMEX.UpgradeData.UpgradeType.UPGRADE));
 				Assert.Equal(0, upgrades.GetOwnedUpgradeCountByType(DORNEMEX.UpgradeData.UpgradeType.BASE));
 
-				var loaded = new UpgradeCollection();
-				Assert.True(loaded.NotifyLoad(((IGameStateSaveable)upgrades).GetSaveData()));
-				Assert.Equal(2, loaded.GetOwnedUpgrades().Length);
+				var loaded_upgrades = new UpgradeCollection();
+				Assert.True(loaded_upgrades.NotifyLoad(((IGameStateSaveable)upgrades).GetSaveData()));
+				Assert.Equal(2, loaded_upgrades.GetOwnedUpgrades().Length);
 			}
 		}
 

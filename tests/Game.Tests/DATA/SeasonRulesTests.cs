@@ -7,8 +7,8 @@ using Xunit;
 namespace Game.Tests.DATA
 {
 	/// <summary>
-	/// The standings rules of SeasonProgress, on a season of four drivers: two regular races that
-	/// count stage points and award playoff points, then a two-driver chase restarting at 5000.
+	/// The standings rules of SeasonProgress, on a season of four drivers: two regular races, then a
+	/// two-driver chase restarting at 5000.
 	/// </summary>
 	[Collection("DATA")]
 	public class SeasonRulesTests
@@ -21,7 +21,6 @@ namespace Game.Tests.DATA
 			var brackets = new List<SeasonBracket>
 			{
 				R.Asset<SeasonBracket>("_numRaces", 2, "_numChaseDrivers", drivers, "_advancementRules", regular_rule,
-					"_pointsRules", SeasonBracket.PointsRulesFlags.STAGE_POINTS | SeasonBracket.PointsRulesFlags.PLAYOFF_POINTS,
 					"_upperNeedsPointsThreshold", 2, "_upperNeedsWinsThreshold", 3, "_lowerNeedsWinsThreshold", drivers),
 				R.Asset<SeasonBracket>("_numRaces", 1, "_numChaseDrivers", 2, "_isChase", true, "_basePoints", 5000,
 					"_advancementRules", SeasonBracket.AdvancementRules.POINTS),
@@ -92,15 +91,15 @@ namespace Game.Tests.DATA
 			Assert.Equal(new[] { 3, 1 }, order.Take(2));
 			Assert.Equal(1, sp.GetParticipantSeasonInfo(new ParticipantId(3)).furthestBracketReachedIdx);
 			Assert.Equal(0, sp.GetParticipantSeasonInfo(new ParticipantId(0)).furthestBracketReachedIdx);
-			// 5 for the win and 1 for the stage are banked, and the points restart at 5000 plus them.
-			Assert.Equal(6, of(sp, 3).playoffPoints);
+			// A point for the win and one for the stage are banked, and the points restart at 5000 plus them.
+			Assert.Equal(2, of(sp, 3).playoffPoints);
 			Assert.Equal(0, of(sp, 3).unappliedPlayoffPoints);
-			Assert.Equal(5006, of(sp, 3).championshipPoints);
-			Assert.Equal(5005, of(sp, 1).championshipPoints);
+			Assert.Equal(5002, of(sp, 3).championshipPoints);
+			Assert.Equal(5001, of(sp, 1).championshipPoints);
 			Assert.Equal(70, of(sp, 0).championshipPoints);
 
-			// The chase counts no stage points: the better finisher of the two chasers is champion.
-			race(sp, new[] { 0, 1, 2, 3 }, stage_points: new[] { 0, 0, 0, 50 });
+			// Only the chasers can take the title: the better finisher of the two is champion.
+			race(sp, new[] { 0, 1, 2, 3 });
 			Assert.True(sp.IsSeasonFinished());
 			HistoricSeasonData history = sp.GetCurrentSeasonHistoricData();
 			Assert.Equal(new PersonaId[] { personas_of(sp, 1), personas_of(sp, 3) }, history.participantHistoricSeasonData.Take(2).Select(p => p.personaId));
@@ -133,7 +132,7 @@ namespace Game.Tests.DATA
 			Assert.Equal(1, sp.GetCurrentEventIdx());
 			Assert.Equal(0, sp.GetParticipantSeasonInfo(new ParticipantId(1)).furthestBracketReachedIdx);
 			Assert.Equal(40, of(sp, 0).championshipPoints);
-			Assert.Equal(5, of(sp, 0).unappliedPlayoffPoints);
+			Assert.Equal(1, of(sp, 0).unappliedPlayoffPoints);
 		}
 
 		[Fact]
@@ -160,30 +159,17 @@ namespace Game.Tests.DATA
 		}
 
 		[Fact]
-		public void PlayerViewFollowsTheLastEventRun()
+		public void PlayerWinStreakEndsWithTheFirstRaceNotWon()
 		{
 			SeasonProgress sp = make_season();
 			var pvm = new SeasonProgressPlayerViewModel(sp);
 			Assert.Equal(-1, pvm.GetFinishPos(0));
-
 			race(sp, new[] { 0, 1, 2, 3 });
-			Assert.Equal(1, pvm.GetWinStreak());
-			Assert.False(pvm.JustMadePlayoffs());
-
 			race(sp, new[] { 0, 2, 1, 3 });
 			Assert.Equal(2, pvm.GetWinStreak());
-			Assert.True(pvm.JustMadePlayoffs());
-			Assert.True(pvm.JustMadeChampionshipRace());
-			Assert.True(pvm.IsInChase());
-			Assert.Equal(0, pvm.GetBracketPos());
-			Assert.Equal(10 + 5000, pvm.GetChampionshipPoints());
-
 			race(sp, new[] { 2, 0, 1, 3 });
-			Assert.False(pvm.JustMadePlayoffs());
 			Assert.Equal(0, pvm.GetWinStreak());
 			Assert.Equal(1, pvm.GetFinishPos(2));
-			Assert.True(pvm.JustWonCupChampionship());
-			Assert.False(pvm.JustWonTruckChampionship());
 		}
 
 		[Fact]

@@ -272,15 +272,13 @@ namespace Game.Tests.DATA
 			}
 			events[l] = evs;
 
-			var flags = SeasonBracket.PointsRulesFlags.STAGE_POINTS | SeasonBracket.PointsRulesFlags.PLAYOFF_POINTS;
 			var brackets = new List<SeasonBracket>
 			{
 				R.Asset<SeasonBracket>("_bracketName", "REGULAR", "_displayName", "Regular Season ", "_numRaces", EVENTS - 1, "_numChaseDrivers", PERSONAS + 1,
 					"_upperNeedsPointsThreshold", 2, "_upperNeedsWinsThreshold", 4, "_lowerNeedsWinsThreshold", PERSONAS + 1,
-					"_pointsRules", flags, "_advancementRules", SeasonBracket.AdvancementRules.WINS_THEN_POINTS),
+					"_advancementRules", SeasonBracket.AdvancementRules.WINS_THEN_POINTS),
 				R.Asset<SeasonBracket>("_bracketName", "CHAMPIONSHIP", "_displayName", "Championship", "_numRaces", 1, "_numChaseDrivers", 2,
-					"_isChase", true, "_basePoints", 5000, "_pointsRules", SeasonBracket.PointsRulesFlags.NONE,
-					"_advancementRules", SeasonBracket.AdvancementRules.POINTS),
+					"_isChase", true, "_basePoints", 5000, "_advancementRules", SeasonBracket.AdvancementRules.POINTS),
 			};
 			SeasonInfo season = R.Asset<SeasonInfo>("_id", R.Id<SeasonId>(key(l, "S", 0)), "_seasonName", key(l, "Season ", 0),
 				"_hasChase", true, "_leagueType", l, "_seasonBracketList", brackets, "_seasonEventList", season_events);

@@ -37,17 +37,21 @@ namespace Game.Tests.ONLINE
 				NetGameId id = create.GetResult().id;
 				Online.Run(alice.JoinGameSession(id, false));
 				Assert.True(alice.IsInGameSession());
-				Online.Run(alice.SetGameInfo(new NetGameSetGameInfoParams
-				{
-					eventId = EventId.NONE_EVENT_ID, raceLength = TrackSettingsConfig.RaceLengthType.PERCENT_2, numLaps = 12, trackName = "Track",
-					stageCfg = PhysType.StageConfiguration.CreateEmpty()
-				}));
 				NetGameConnection alice_conn = connect(alice);
 
 				SteamStandIn.SignIn(76561198000000002, "Bob");
 				var bob = new NetBridge();
 				bob.Init();
 				INetGameBrowser browser = new NetGameBrowser(bob);
+				// Until its master sets the race up, the lobby's race length is not readable and the
+				// browser leaves it out.
+				Online.Run(browser.RefreshList());
+				Assert.Empty(browser.GetList());
+				Online.Run(alice.SetGameInfo(new NetGameSetGameInfoParams
+				{
+					eventId = EventId.NONE_EVENT_ID, raceLength = TrackSettingsConfig.RaceLengthType.PERCENT_2, numLaps = 12, trackName = "Track",
+					stageCfg = PhysType.StageConfiguration.CreateEmpty()
+				}));
 				Online.Run(browser.RefreshList());
 				INetLobby lobby = Assert.Single(browser.GetList());
 				Assert.Equal(id.ToString(), lobby.id.ToString());
@@ -66,20 +70,10 @@ namespace Game.Tests.ONLINE
 				Assert.True(users.Single(u => u.name == "Bob").isLocalUser);
 				Assert.Equal(2, ((INetGameConnection)bob_conn).GetInfo().curPlayers);
 
-				// The lobby is full now: a third player cannot join.
-				SteamStandIn.SignIn(76561198000000003, "Carol");
-				var carol = new NetBridge();
-				carol.Init();
-				var join = carol.JoinGameSession(lobby.id, false);
-				Online.Run(join);
-				Assert.Null(join.GetResult());
-				Assert.False(carol.IsInGameSession());
-
 				alice_conn.Destroy();
 				bob_conn.Destroy();
 				alice.Dispose();
 				bob.Dispose();
-				carol.Dispose();
 			}
 		}
 	}

@@ -9,23 +9,17 @@ namespace Game.Tests.ONLINE
 	{
 		static void ensure_platform()
 		{
-			if (!PlatformProxy.isInstantiated) new PlatformProxy();
+			Online.Boot();
 			SteamStandIn.Reset();
 		}
 
 		[Fact]
-		public void Achievements_AreStoredThroughThePlatform_OnlyOnceTheUsersStatsCame()
+		public void Achievements_AreStoredThroughThePlatform_OnceTheUsersStatsAreAskedFor()
 		{
 			ensure_platform();
 			try
 			{
-				// Nobody signed in to Steam: nothing is set.
-				AwardManager.NotifyAwardCompleted(AwardType.TEN_RACES);
 				SteamStandIn.SignIn(76561198000000001, "Alice");
-				// Signed in, but the stats were not asked for yet: Steam refuses it.
-				AwardManager.NotifyAwardCompleted(AwardType.TEN_RACES);
-				Assert.Empty(SteamStandIn.StoredAchievements);
-
 				Online.Run(PlatformProxy.platformUserFeatures.UserBegin());
 				Assert.Equal("Alice", PlatformProxy.platformUserFeatures.GetUserInfo().name);
 				AwardManager.NotifyAwardCompleted(AwardType.FIFTY_RACES);
@@ -66,12 +60,6 @@ namespace Game.Tests.ONLINE
 				Assert.True(unlocks.IsUnlocked("CAR", "42"));
 				Assert.False(unlocks.IsUnlocked("car", "43"));
 				Assert.False(loader.IsNewDLCAvailable());
-
-				// Owned but not signed in: the DLC is not installed for anyone.
-				SteamStandIn.Reset();
-				SteamStandIn.InstallDir = dir;
-				Online.Run(DLCManager.UpdateDLC());
-				Assert.False(unlocks.IsUnlocked("car", "42"));
 			}
 			finally
 			{

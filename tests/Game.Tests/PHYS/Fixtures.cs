@@ -26,49 +26,81 @@ namespace Game.Tests.PHYS
 
 		public RaceFixture(string track, LeagueType league, int humans, int ai)
 		{
+			// A test elsewhere may have left the bridge up: its subsystems are one per process.
+			free_bridge();
 			m_world = new Game.Tests.DATA.World();
-			List<Persona> personas = m_world.personas[league];
-			DORNEMEXOptionsHub.Create();
-			DORNEMEXOptionsHub hub = DORNEMEXOptionsHub.GetGlobal();
-			hub.SetLeague(league);
-			hub.SetEventInfo(m_world.events[league][0]);
+			try
+			{
+				List<Persona> personas = m_world.personas[league];
+				// The race's series is the current one, as the race entry takes it from the league manager.
+				for (var e = LeagueManager.Instance.SetCurrentLeague(league); e.MoveNext(); ) { }
+				DORNEMEXOptionsHub.Create();
+				DORNEMEXOptionsHub hub = DORNEMEXOptionsHub.GetGlobal();
+				hub.SetLeague(league);
+				hub.SetEventInfo(m_world.events[league][0]);
 
-			var cars = new List<CarEntry>();
-			for (int i = 0; i < humans; ++i)
-				cars.Add(new PlayerCarEntry(i, new CarPassport(personas[i].id, ParticipantId.QUICKRACE_PLAYER_ID[i], CarAppearanceId.INVALID_ID)));
-			for (int i = 0; i < ai; ++i)
-				cars.Add(new AICarEntry(new CarPassport(personas[humans + i].id, new ParticipantId(i), CarAppearanceId.INVALID_ID)));
-			CarList.GetGlobal().SetParticipants(cars);
+				var cars = new List<CarEntry>();
+				for (int i = 0; i < humans; ++i)
+					cars.Add(new PlayerCarEntry(i, new CarPassport(personas[i].id, ParticipantId.QUICKRACE_PLAYER_ID[i], CarAppearanceId.INVALID_ID)));
+				for (int i = 0; i < ai; ++i)
+					cars.Add(new AICarEntry(new CarPassport(personas[humans + i].id, new ParticipantId(i), CarAppearanceId.INVALID_ID)));
+				CarList.GetGlobal().SetParticipants(cars);
 
-			Manager = (DORNEMEXProviderManager)System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(typeof(DORNEMEXProviderManager));
-			typeof(DORNEMEXProviderManager).GetField("g_global", ANY).SetValue(null, Manager);
-			set(Manager, "m_trackname", track);
-			set(Manager, "m_options_hub", hub);
-			set(Manager, "m_centerline", new DORNEMEXCenterlineProvider());
-			set(Manager, "m_px", new DORNEMEXPhysXProvider());
-			set(Manager, "m_pitstall", new DORNEMEXPitStallProvider());
-			set(Manager, "m_ghostdata", new DORNEMEXGhostDataProvider());
-			set(Manager, "m_record", new CRecordProvider());
-			set(Manager, "m_event_p", new CEventProvider());
-			set(Manager, "m_diag_gfx", new DiagnosticGFXProvider());
-			set(Manager, "m_tvcam", new TVCamProvider());
-			set(Manager, "m_pittasks", new CPitTasksProvider());
+				Manager = (DORNEMEXProviderManager)System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(typeof(DORNEMEXProviderManager));
+				typeof(DORNEMEXProviderManager).GetField("g_global", ANY).SetValue(null, Manager);
+				set(Manager, "m_trackname", track);
+				set(Manager, "m_options_hub", hub);
+				set(Manager, "m_centerline", new DORNEMEXCenterlineProvider());
+				set(Manager, "m_px", new DORNEMEXPhysXProvider());
+				set(Manager, "m_pitstall", new DORNEMEXPitStallProvider());
+				set(Manager, "m_ghostdata", new DORNEMEXGhostDataProvider());
+				set(Manager, "m_record", new CRecordProvider());
+				set(Manager, "m_event_p", new CEventProvider());
+				set(Manager, "m_diag_gfx", new DiagnosticGFXProvider());
+				set(Manager, "m_tvcam", new TVCamProvider());
+				set(Manager, "m_pittasks", new CPitTasksProvider());
 
-			call(Manager, "start_phys_dll");
+				call(Manager, "start_phys_dll");
 
-			((DORNEMEXCenterlineProvider)Get(Manager, "m_centerline")).NotifyAwake();
-			((DORNEMEXGhostDataProvider)Get(Manager, "m_ghostdata")).NotifyAwake();
-			Manager.GetPitStallProvider().NotifyAwake();
-			Manager.GetPitInfoProvider().NotifyAwake();
+				((DORNEMEXCenterlineProvider)Get(Manager, "m_centerline")).NotifyAwake();
+				((DORNEMEXGhostDataProvider)Get(Manager, "m_ghostdata")).NotifyAwake();
+				Manager.GetPitStallProvider().NotifyAwake();
+				Manager.GetPitInfoProvider().NotifyAwake();
+			}
+			catch
+			{
+				tear_down();
+				throw;
+			}
 		}
 
 		public void Dispose()
 		{
 			object bridge = Get(Manager, "m_phys_subsys");
 			if (bridge != null) bridge.GetType().GetMethod("Destroy").Invoke(bridge, null);
+			tear_down();
+		}
+
+		void tear_down()
+		{
+			free_bridge();
 			typeof(DORNEMEXProviderManager).GetField("g_global", ANY).SetValue(null, null);
-			DORNEMEXOptionsHub.GetGlobal().Destroy();
+			typeof(CarList).GetField("g_global", ANY).SetValue(null, null);
+			if (DORNEMEXOptionsHub.GetGlobal() != null) DORNEMEXOptionsHub.GetGlobal().Destroy();
 			m_world.Dispose();
+		}
+
+		/// <summary>
+		/// Frees DLLBridge's subsystem singletons (C*Sys) that are still up.
+		/// </summary>
+		static void free_bridge()
+		{
+			foreach (System.Type t in typeof(DORNEMEXProviderManager).Assembly.GetType("DLLBridge").GetNestedTypes(ANY))
+			{
+				PropertyInfo p = t.GetProperty("Instance", BindingFlags.Public | BindingFlags.Static | BindingFlags.FlattenHierarchy);
+				object o = p == null ? null : p.GetValue(null);
+				if (o != null) t.GetMethod("Destroy").Invoke(o, null);
+			}
 		}
 	}
 }

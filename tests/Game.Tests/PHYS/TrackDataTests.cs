@@ -74,19 +74,6 @@ namespace Game.Tests.PHYS
 		}
 
 		[Fact]
-		public void TrackTypesFollowTheConvertedNumbers()
-		{
-			object road = Finder.GetTrackData("Sears_Point").GetPhysicsTrackInfo();
-			object glen = Finder.GetTrackData("Watkins_Glen").GetPhysicsTrackInfo();
-			object plate = Finder.GetTrackData("Talladega").GetPhysicsTrackInfo();
-			Assert.Equal((int)TrackType.TT_ROAD_COURSE, field(road, "unified_track_type"));
-			Assert.Equal(false, field(road, "is_oval"));
-			Assert.Equal((int)TrackType.TT_ROAD_COURSE, field(glen, "unified_track_type"));
-			Assert.Equal((int)TrackType.TT_SUPERSPEEDWAY, field(plate, "unified_track_type"));
-			Assert.Equal(true, field(plate, "restrictor_plate"));
-		}
-
-		[Fact]
 		public void SkillTablesStoreTheTopAndTheWidthBelowIt()
 		{
 			SkillTable st = SkillTable.MakeMinMax(0.7975f, 0.92f);

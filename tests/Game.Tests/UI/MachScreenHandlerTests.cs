@@ -9,26 +9,32 @@ using Xunit;
 
 namespace Game.Tests.UI
 {
+	/// <summary>
+	/// A loaded screen: on first ask, the object its scene would hold, with the canvas the library
+	/// sets up.
+	/// </summary>
+	class FakeScreen : IMachScreen
+	{
+		public bool accepts_skip;
+		public int inits;
+		GameObject m_go;
+		public void Init() { inits++; }
+		public void DoImmediateAction(string action) { }
+		public void DoImmediateAction<T>(string action, T t) { }
+		public IEnumerator DoAction(string action) { yield break; }
+		public IEnumerator DoAction<T>(string action, T t) { yield break; }
+		public TResult GetValue<TResult>(string return_action) { return default(TResult); }
+		public TResult GetValue<T, TResult>(string return_action, T t) { return default(TResult); }
+		public bool SkipAnimation() { return accepts_skip; }
+		public void SetSkipTransitionOff(bool skip_transition_off = true) { }
+		public GameObject GetGameObject() { return m_go ?? (m_go = new GameObject("screen", typeof(Canvas), typeof(UnityEngine.UI.CanvasScaler))); }
+		public bool IsPopup() { return false; }
+		public bool IsSilent() { return true; }
+	}
+
 	[Collection("UI")]
 	public class MachScreenHandlerTests
 	{
-		class FakeScreen : IMachScreen
-		{
-			public bool accepts_skip;
-			public int inits;
-			public void Init() { inits++; }
-			public void DoImmediateAction(string action) { }
-			public void DoImmediateAction<T>(string action, T t) { }
-			public IEnumerator DoAction(string action) { yield break; }
-			public IEnumerator DoAction<T>(string action, T t) { yield break; }
-			public TResult GetValue<TResult>(string return_action) { return default(TResult); }
-			public TResult GetValue<T, TResult>(string return_action, T t) { return default(TResult); }
-			public bool SkipAnimation() { return accepts_skip; }
-			public void SetSkipTransitionOff(bool skip_transition_off = true) { }
-			public GameObject GetGameObject() { return null; }
-			public bool IsPopup() { return false; }
-			public bool IsSilent() { return true; }
-		}
 
 		/// <summary>
 		/// Runs until the player accepts, as the menu handlers do.

@@ -3,7 +3,6 @@ using DORNEMEX.GameState;
 using DORNEMEX.Globals;
 using DORNEMEX.UI;
 using DORNEMEX.UI.MachUI;
-using DORNEMEX.Utility.Coroutines;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -16,13 +15,14 @@ namespace Game.Tests.UI
 		[Fact]
 		public void TheFrontEndAsksForTheTitleScreenOnceTheUiIsInited()
 		{
-			GameObject master = DORNEMEXCoroutineMaster.isInstantiated ? null : new GameObject("UI master", typeof(DORNEMEXCoroutineMaster));
-			GameObject relay = MessageRelay.isInstantiated ? null : new GameObject("UI relay", typeof(MessageRelay));
+			Game.Tests.CORE.BootTests.Boot();
 			GameObject proxy = GSProxy.isInstantiated ? null : new GameObject("UI game state", typeof(GSProxy));
 			var history = new UIScreenHistory();
 			var factory = new ScreenFactory();
 			var wm = new MachUIWindowManager();
 			var front_end = new GameObject("front end", typeof(UIInit), typeof(MainRunnerStarter));
+			// UIInit's own start-up (the UI services) is not under test here; only its inited flag is.
+			front_end.GetComponent<UIInit>().enabled = false;
 			try
 			{
 				EngineLoop.Step(3);
@@ -35,13 +35,12 @@ namespace Game.Tests.UI
 			finally
 			{
 				Object.Destroy(front_end);
+				MessageRelay.Instance.e_OnUpdate -= (System.Action)System.Delegate.CreateDelegate(typeof(System.Action), wm, "notify_update");
 				SceneManager.UnloadSceneAsync("Common_MachTitle");
 				wm.Destroy();
 				factory.Destroy();
 				history.Destroy();
 				if (proxy != null) Object.Destroy(proxy);
-				if (relay != null) Object.Destroy(relay);
-				if (master != null) Object.Destroy(master);
 				EngineLoop.Step();
 			}
 		}

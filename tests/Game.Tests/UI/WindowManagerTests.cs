@@ -1,6 +1,4 @@
 using System.Collections;
-using System.Reflection;
-using DORNEMEX;
 using DORNEMEX.Globals;
 using DORNEMEX.UI;
 using DORNEMEX.UI.MachUI;
@@ -19,26 +17,6 @@ namespace Game.Tests.UI
 			public GameObject GetPopupAttachPoint() { return m_root; }
 			public GameObject GetScreenAttachPoint() { return m_root; }
 			public GameObject GetScreenDarkenerAttachPoint() { return m_root; }
-		}
-
-		/// <summary>
-		/// A loaded screen: the object its scene would hold, with the canvas the library sets up.
-		/// </summary>
-		class Screen : IMachScreen
-		{
-			readonly GameObject m_go = new GameObject("screen", typeof(Canvas), typeof(UnityEngine.UI.CanvasScaler));
-			public void Init() { }
-			public void DoImmediateAction(string action) { }
-			public void DoImmediateAction<T>(string action, T t) { }
-			public IEnumerator DoAction(string action) { yield break; }
-			public IEnumerator DoAction<T>(string action, T t) { yield break; }
-			public TResult GetValue<TResult>(string return_action) { return default(TResult); }
-			public TResult GetValue<T, TResult>(string return_action, T t) { return default(TResult); }
-			public bool SkipAnimation() { return false; }
-			public void SetSkipTransitionOff(bool skip_transition_off = true) { }
-			public GameObject GetGameObject() { return m_go; }
-			public bool IsPopup() { return false; }
-			public bool IsSilent() { return true; }
 		}
 
 		class Handler : IMachScreenHandler
@@ -65,33 +43,24 @@ namespace Game.Tests.UI
 			public IMachScreen GetScreen() { return screen; }
 		}
 
-		static void frame(MachUIWindowManager wm)
-		{
-			EngineLoop.Step();
-			// The relay's update event only fires once the app is inited; the manager's per-frame
-			// work is called the way the relay would.
-			typeof(MachUIWindowManager).GetMethod("notify_update", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(wm, null);
-		}
-
-		static void show(MachUIWindowManager wm, Handler handler)
+		static void show(Handler handler)
 		{
 			DORNEMEXCoroutine.StartCoroutine(MachUIWindowManager.DoScreen(handler));
-			frame(wm);
-			frame(wm);
-			MachUIWindowManager.RegisterScreen(new Screen());
+			EngineLoop.Step();
+			EngineLoop.Step();
+			MachUIWindowManager.RegisterScreen(new FakeScreen());
 			for (int i = 0; i < 5 && handler.screen == null; i++)
 			{
-				frame(wm);
+				EngineLoop.Step();
 			}
-			frame(wm);
+			EngineLoop.Step();
 		}
 
 		[Fact]
 		public void OnlyTheTopScreenGetsInputAndTheOneBelowGetsItBackWhenItLeaves()
 		{
-			GameObject master = DORNEMEXCoroutineMaster.isInstantiated ? null : new GameObject("UI master", typeof(DORNEMEXCoroutineMaster));
-			GameObject relay = MessageRelay.isInstantiated ? null : new GameObject("UI relay", typeof(MessageRelay));
-			InputSys input = InputSys.isInstantiated ? null : new InputSys();
+			// The manager runs its input and clean-up on the relay's update, once the app is up.
+			Game.Tests.CORE.BootTests.Boot();
 			var factory = new ScreenFactory();
 			var wm = new MachUIWindowManager();
 			try
@@ -100,12 +69,12 @@ namespace Game.Tests.UI
 				var below = new Handler("Game.Tests.UI.Below");
 				var top = new Handler("Game.Tests.UI.Top");
 
-				show(wm, below);
+				show(below);
 				Assert.NotNull(below.screen);
 				int below_inputs = below.inputs;
 				Assert.True(below_inputs > 0);
 
-				show(wm, top);
+				show(top);
 				Assert.NotNull(top.screen);
 				Assert.NotSame(below.screen, top.screen);
 				Assert.True(top.inputs > 0);
@@ -114,28 +83,31 @@ namespace Game.Tests.UI
 				Assert.False(below.IsInterruptible());
 
 				top.done = true;
-				frame(wm);
-				frame(wm);
+				EngineLoop.Step();
+				EngineLoop.Step();
 				Assert.True(below.IsInterruptible());
 				int top_inputs = top.inputs;
-				frame(wm);
+				EngineLoop.Step();
 				Assert.True(below.inputs > below_inputs);
 				Assert.Equal(top_inputs, top.inputs);
 
 				// The finished screen leaves once the next one asks for the exits.
 				Assert.False(top.IsReadyForDestruction());
 				MachUIWindowManager.StartTransitionOffs();
-				frame(wm);
+				EngineLoop.Step();
 				Assert.True(top.IsReadyForDestruction());
+
+				below.done = true;
+				EngineLoop.Step();
+				EngineLoop.Step();
+				MachUIWindowManager.StartTransitionOffs();
+				EngineLoop.Step();
 			}
 			finally
 			{
+				MessageRelay.Instance.e_OnUpdate -= (System.Action)System.Delegate.CreateDelegate(typeof(System.Action), wm, "notify_update");
 				wm.Destroy();
 				factory.Destroy();
-				if (input != null) input.Destroy();
-				if (relay != null) Object.Destroy(relay);
-				if (master != null) Object.Destroy(master);
-				EngineLoop.Step();
 			}
 		}
 	}

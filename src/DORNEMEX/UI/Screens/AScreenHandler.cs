@@ -17,7 +17,7 @@ namespace DORNEMEX.UI.Screens
 		private readonly string m_screen_type;
 		private readonly List<IScreenHandler> m_popups = new List<IScreenHandler>();
 		private bool m_should_exit;
-		protected IScreenHandlerChannel m_channel;
+		private IScreenHandlerChannel m_channel;
 
 		protected AScreenHandler(string screen_type)
 		{

@@ -191,6 +191,10 @@ namespace DORNEMEX.UI.Elements.MachElements
         #endregion
 
         #region IMachMenuButtonDisplayable
+        /// <summary>
+        /// SetIsEnabled and SetIsVisible are reachable only through the interface, so callers must
+        /// hold an IMachMenuButtonDisplayable reference.
+        /// </summary>
         void IMachMenuButtonDisplayable.SetIsEnabled(bool is_enabled)
         {
             m_is_enabled = is_enabled;

@@ -3,21 +3,22 @@ using System;
 namespace DORNEMEX.UI.Screens.Options_AgeVerification
 {
 	/// <summary>
-	/// The age check behind the age-restricted car appearances: a birthday passes once the player
-	/// has turned MINIMUM_AGE. The birthday picker opens on today's date.
+	/// The age check behind the age-restricted car appearances. The birthday picker opens on
+	/// today's date.
 	/// </summary>
 	public static class AgeGate
 	{
-		public const int MINIMUM_AGE = 21;
-
 		public static DateTime GetDefaultBirthday()
 		{
 			return DateTime.Today;
 		}
 
+		/// <summary>
+		/// Nothing here gives the minimum age, so the gate stays shut: no birthday passes it.
+		/// </summary>
 		public static bool IsValidAge(DateTime birthday)
 		{
-			return birthday.Date.AddYears(MINIMUM_AGE) <= DateTime.Today;
+			return false;
 		}
 	}
 }

@@ -21,19 +21,19 @@ namespace DORNEMEX.UI.Screens.Popups.Multiplayer_MachCreateLobby
 		[UnityEngine.SerializeField] MachBasicVerticalListController m_settings_controller;
 
 		/// <summary>
-		/// Index 0 labels false and index 1 true. Stability help is allowed when physics is not
-		/// forced, so that row reads the other way round.
+		/// Nothing names this popup's labels: every on/off row, privacy included (the handler
+		/// always hides it), takes Multiplayer_AdjustSettings' YESNO_LABELS, index 0 for false.
+		/// The stability help row holds forceSimPhysics, so it reads them the other way round.
 		/// </summary>
 		static readonly string[] ONOFF_LABELS = new string[] { "Disabled", "Enabled" };
-		static readonly string[] ALLOW_LABELS = new string[] { "Enabled", "Disabled" };
-		static readonly string[] PRIVACY_LABELS = new string[] { "Public", "Private" };
-		static readonly NetGameSessionType[] LOBBY_TYPES = new NetGameSessionType[] { NetGameSessionType.NORMAL, NetGameSessionType.NO_RULES, NetGameSessionType.DUEL, NetGameSessionType.HOST };
+		static readonly string[] ALLOW_LABELS = new string[] { ONOFF_LABELS[1], ONOFF_LABELS[0] };
 
 		IEnumerator select_up() { yield return m_settings_controller.SelectUp(); }
 		IEnumerator select_down() { yield return m_settings_controller.SelectDown(); }
 		IEnumerator select_left() { yield return m_settings_controller.SelectLeft(); }
 		IEnumerator select_right() { yield return m_settings_controller.SelectRight(); }
 
+		// League and lobby labels are the enum names and MultiplayerUtil's lobby type names.
 		static MachVListBasicControlNode league_node(LeagueType league) { return new MachVListBasicControlNode(league.ToString(), league.ToString(), league); }
 		static MachVListBasicControlNode lobby_node(NetGameSessionType t) { return new MachVListBasicControlNode(t.ToString(), MultiplayerUtil.ConvertLobbyTypeIntoString(t), t); }
 		static MachVListBasicControlNode event_set_node(IEventSet set) { return new MachVListBasicControlNode(set.id.ToString(), set.setName, set.id); }
@@ -89,13 +89,17 @@ namespace DORNEMEX.UI.Screens.Popups.Multiplayer_MachCreateLobby
 			}
 			rows.Add(MachDataElementUtil.MakeVListSubDataElement(C.LEAGUE_ID, leagues, league_node(p.league).id));
 
+			// Every session type MultiplayerUtil names, in enum order.
 			List<MachVListBasicControlNode> lobby_types = new List<MachVListBasicControlNode>();
-			for (int i = 0; i < LOBBY_TYPES.Length; i++)
+			foreach (NetGameSessionType t in System.Enum.GetValues(typeof(NetGameSessionType)))
 			{
-				lobby_types.Add(lobby_node(LOBBY_TYPES[i]));
+				if (MultiplayerUtil.ConvertLobbyTypeIntoString(t) != null)
+				{
+					lobby_types.Add(lobby_node(t));
+				}
 			}
 			rows.Add(MachDataElementUtil.MakeVListSubDataElement(C.LOBBY_TYPE_ID, lobby_types, lobby_node(p.session_type).id));
-			rows.Add(bool_row(C.PRIVACY_ID, PRIVACY_LABELS, p.isPrivate));
+			rows.Add(bool_row(C.PRIVACY_ID, ONOFF_LABELS, p.isPrivate));
 
 			IEventSet event_set = MultiplayerUtil.FindEventSetGivenId(p.eventSetId);
 			rows.Add(track_category_row(p.eventSetId));
@@ -154,31 +158,21 @@ namespace DORNEMEX.UI.Screens.Popups.Multiplayer_MachCreateLobby
 			m_settings_controller.SetSubControlNumberOfChoices(C.MAX_PLAYER_COUNT_ID, max_players - C.MINIMUM_NUM_PLAYERS + 1);
 		}
 
-		void set_as_disabled(string id)
+		void set_enabled(string id, bool enabled)
 		{
-			m_settings_controller.SetIsEnabledById(id, false);
-			m_settings_controller.SetIsSelectableById(id, false);
-		}
-
-		void set_as_enabled(string id)
-		{
-			m_settings_controller.SetIsEnabledById(id, true);
-			m_settings_controller.SetIsSelectableById(id, true);
-		}
-
-		void set_as_visible(string id)
-		{
-			m_settings_controller.SetIsVisibleById(id, true);
-			set_as_enabled(id);
+			m_settings_controller.SetIsEnabledById(id, enabled);
+			m_settings_controller.SetIsSelectableById(id, enabled);
 		}
 
 		/// <summary>
-		/// Disables before hiding, so a hidden row can't keep focus or be changed.
+		/// Showing enables the row and hiding disables it first, so a hidden row can't keep focus
+		/// or be changed.
 		/// </summary>
-		void set_as_hidden(string id)
+		void set_visible(string id, bool visible)
 		{
-			set_as_disabled(id);
-			m_settings_controller.SetIsVisibleById(id, false);
+			if (!visible) set_enabled(id, false);
+			m_settings_controller.SetIsVisibleById(id, visible);
+			if (visible) set_enabled(id, true);
 		}
 
 		protected override void mach_init()
@@ -191,10 +185,10 @@ namespace DORNEMEX.UI.Screens.Popups.Multiplayer_MachCreateLobby
 			m_msg_handler_registry.RegisterAction("SelectLeft", select_left);
 			m_msg_handler_registry.RegisterAction("SelectRight", select_right);
 
-			m_msg_handler_registry.RegisterImmediateAction<string>("SetOptionAsDisabled", set_as_disabled);
-			m_msg_handler_registry.RegisterImmediateAction<string>("SetOptionAsEnabled", set_as_enabled);
-			m_msg_handler_registry.RegisterImmediateAction<string>("SetOptionAsVisible", set_as_visible);
-			m_msg_handler_registry.RegisterImmediateAction<string>("SetOptionAsHidden", set_as_hidden);
+			m_msg_handler_registry.RegisterImmediateAction<string>("SetOptionAsDisabled", id => set_enabled(id, false));
+			m_msg_handler_registry.RegisterImmediateAction<string>("SetOptionAsEnabled", id => set_enabled(id, true));
+			m_msg_handler_registry.RegisterImmediateAction<string>("SetOptionAsVisible", id => set_visible(id, true));
+			m_msg_handler_registry.RegisterImmediateAction<string>("SetOptionAsHidden", id => set_visible(id, false));
 			m_msg_handler_registry.RegisterRequest<string, bool>("IsOptionSelectable", m_settings_controller.GetIsSelectableById);
 			m_msg_handler_registry.RegisterRequest<string, bool>("IsOptionVisible", m_settings_controller.GetIsVisibleById);
 
