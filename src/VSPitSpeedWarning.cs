@@ -15,7 +15,7 @@ public class VSPitSpeedWarning : MonoBehaviour
 
     void Update()
     {
-        NHostData.IPitInfoProvider pip = DORNEMEXProviderManager.GetGlobal().GetPitInfoProvider();
+        CPitInfoProvider pip = DORNEMEXProviderManager.GetGlobal().GetPitInfoProvider();
         // Pit speed is divided by 0.44444445, which is 4/9; the result is rounded and shown as
         // whole mph.
         int mph = Mathf.RoundToInt(pip.GetPitSpeed() / 0.44444445f);

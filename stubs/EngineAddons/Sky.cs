@@ -34,7 +34,7 @@ public class TOD_Camera : MonoBehaviour
 // Time of day moves toward the hour set, over the day duration given, as the sky animates.
 public class AzureSky_Controller : MonoBehaviour
 {
-	bool m_started, m_sun = true;
+	bool m_started;
 	float m_from, m_to, m_start, m_duration;
 	public float TIME_of_DAY_by_CURVE { get; private set; } = 12f;
 	public float Longitude { get; set; }
@@ -46,7 +46,7 @@ public class AzureSky_Controller : MonoBehaviour
 		m_from = TIME_of_DAY_by_CURVE; m_to = hour; m_start = Time.time; m_duration = dayDuration;
 		if (dayDuration <= 0f) TIME_of_DAY_by_CURVE = hour;
 	}
-	public void DORNEMEX_EnableSun(bool enable) { m_sun = enable; }
+	public void DORNEMEX_EnableSun(bool enable) { }
 	public void Update()
 	{
 		if (m_duration > 0f) TIME_of_DAY_by_CURVE = Mathf.Lerp(m_from, m_to, (Time.time - m_start) / m_duration);

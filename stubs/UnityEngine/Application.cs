@@ -94,12 +94,7 @@ namespace UnityEngine
 						string[] p = line.Split('\t');
 						if (p.Length != 3) continue;
 						string key = Uri.UnescapeDataString(p[1]), val = Uri.UnescapeDataString(p[2]);
-						switch (p[0])
-						{
-							case "i": s_prefs[key] = int.Parse(val); break;
-							case "f": s_prefs[key] = float.Parse(val, System.Globalization.CultureInfo.InvariantCulture); break;
-							default: s_prefs[key] = val; break;
-						}
+						s_prefs[key] = p[0] == "i" ? int.Parse(val) : (object)val;
 					}
 				return s_prefs;
 			}
@@ -116,9 +111,7 @@ namespace UnityEngine
 			StringBuilder sb = new StringBuilder();
 			foreach (KeyValuePair<string, object> kv in Prefs)
 			{
-				string type = kv.Value is int ? "i" : kv.Value is float ? "f" : "s";
-				string val = kv.Value is float f ? f.ToString("R", System.Globalization.CultureInfo.InvariantCulture) : kv.Value.ToString();
-				sb.Append(type).Append('\t').Append(Uri.EscapeDataString(kv.Key)).Append('\t').Append(Uri.EscapeDataString(val)).Append('\n');
+				sb.Append(kv.Value is int ? "i" : "s").Append('\t').Append(Uri.EscapeDataString(kv.Key)).Append('\t').Append(Uri.EscapeDataString(kv.Value.ToString())).Append('\n');
 			}
 			File.WriteAllText(s_file, sb.ToString());
 		}

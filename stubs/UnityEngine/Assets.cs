@@ -1,6 +1,5 @@
 // Stands in for the Unity engine: Resources, AssetBundle, ScriptableObject, TextAsset (no assets exist here: loads find nothing).
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {

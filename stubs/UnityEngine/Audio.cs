@@ -9,9 +9,8 @@ namespace UnityEngine
 	{
 		AudioClip() { }
 		public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
-			=> new AudioClip { name = name, samples = lengthSamples, channels = channels, frequency = frequency };
+			=> new AudioClip { name = name, samples = lengthSamples, frequency = frequency };
 		public int samples { get; private set; }
-		public int channels { get; private set; } = 1;
 		public int frequency { get; private set; } = 44100;
 		public float length => frequency > 0 ? (float)samples / frequency : 0f;
 		public AudioDataLoadState loadState => AudioDataLoadState.Loaded;

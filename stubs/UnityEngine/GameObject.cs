@@ -2,7 +2,6 @@
 using System;
 using System.Collections.Generic;
 using System.Reflection;
-using UnityEngine.SceneManagement;
 
 namespace UnityEngine
 {
@@ -173,9 +172,10 @@ namespace UnityEngine
 		}
 		GameObject CloneTree(Dictionary<Object, Object> map)
 		{
-			GameObject go = new GameObject(name) { tag = tag, layer = layer, m_active = m_active };
+			GameObject go = new GameObject(name, transform is RectTransform ? new[] { typeof(RectTransform) } : null) { tag = tag, layer = layer, m_active = m_active };
 			map[this] = go;
 			go.transform.CopyFrom(transform);
+			if (transform is RectTransform r && go.transform is RectTransform cr) { cr.anchorMin = r.anchorMin; cr.anchorMax = r.anchorMax; cr.pivot = r.pivot; cr.sizeDelta = r.sizeDelta; }
 			go.components.Clear();
 			foreach (Component c in components)
 			{

@@ -29,8 +29,7 @@ namespace UnityEngine.Networking
 
 	public sealed class UnityWebRequestAsyncOperation : AsyncOperation
 	{
-		internal UnityWebRequestAsyncOperation(UnityWebRequest req) : base(null) { webRequest = req; m_ready = () => req.isDone; }
-		public UnityWebRequest webRequest { get; }
+		internal UnityWebRequestAsyncOperation(UnityWebRequest req) : base(null) { m_ready = () => req.isDone; }
 	}
 
 	public class UnityWebRequest : IDisposable
@@ -46,7 +45,6 @@ namespace UnityEngine.Networking
 		public DownloadHandler downloadHandler { get; set; }
 		public UploadHandler uploadHandler { get; set; }
 		public long responseCode { get; private set; }
-		public string error { get; private set; }
 		public bool isNetworkError { get; private set; }
 		public bool isDone => m_task != null && m_task.IsCompleted;
 		public void SetRequestHeader(string name, string value) => m_headers.Add(new KeyValuePair<string, string>(name, value));
@@ -80,13 +78,11 @@ namespace UnityEngine.Networking
 						byte[] body = await resp.Content.ReadAsByteArrayAsync().ConfigureAwait(false);
 						if (downloadHandler != null) downloadHandler.m_data = body;
 						responseCode = (long)resp.StatusCode;
-						if (responseCode >= 400) error = "HTTP/1.1 " + responseCode + " " + resp.ReasonPhrase;
 					}
 				}
 				catch (Exception e) when (e is HttpRequestException || e is OperationCanceledException)
 				{
 					isNetworkError = true;
-					error = e is OperationCanceledException ? "Request timeout" : e.Message;
 				}
 			}
 		}

@@ -94,27 +94,20 @@ namespace UnityEngine
 		readonly List<Particle> m_particles = new List<Particle>();
 		public MainModule main => new MainModule(this);
 		internal int m_max = 1000;
-		public bool isPaused { get; private set; }
-		public Color startColor { get; set; } = Color.white;
-		public float startSize { get; set; } = 1f;
 		public float startLifetime { get; set; } = 5f;
 		public void Play() => Play(true);
-		public void Play(bool withChildren) { isPaused = false; }
+		public void Play(bool withChildren) { }
 		public void Pause() => Pause(true);
-		public void Pause(bool withChildren) { isPaused = true; }
+		public void Pause(bool withChildren) { }
 		public void Stop() => Stop(true);
 		public void Stop(bool withChildren) { }
 		public void Clear() => Clear(true);
 		public void Clear(bool withChildren) => m_particles.Clear();
 		public void Emit(EmitParams p, int count)
 		{
+			float life = p.m_hasLife ? p.startLifetime : startLifetime;
 			for (int i = 0; i < count && m_particles.Count < m_max; i++)
-				m_particles.Add(new Particle
-				{
-					position = p.m_hasPos ? p.position : transform.position, velocity = p.velocity,
-					startColor = p.m_hasColor ? p.startColor : (Color32)startColor, startSize = p.m_hasSize ? p.startSize : startSize,
-					startLifetime = p.m_hasLife ? p.startLifetime : startLifetime, remainingLifetime = p.m_hasLife ? p.startLifetime : startLifetime
-				});
+				m_particles.Add(new Particle { startLifetime = life, remainingLifetime = life });
 		}
 		public int GetParticles(Particle[] particles)
 		{
@@ -130,21 +123,17 @@ namespace UnityEngine
 
 		public struct Particle
 		{
-			public Vector3 position { get; set; }
-			public Vector3 velocity { get; set; }
 			public float startLifetime { get; set; }
 			public float remainingLifetime { get; set; }
-			public float startSize { get; set; }
-			public Color32 startColor { get; set; }
 		}
 		public struct EmitParams
 		{
-			internal bool m_hasPos, m_hasColor, m_hasSize, m_hasLife;
-			Vector3 m_pos; Color32 m_color; float m_size, m_life;
-			public Vector3 position { get => m_pos; set { m_pos = value; m_hasPos = true; } }
+			internal bool m_hasLife;
+			float m_life;
+			public Vector3 position { get; set; }
 			public Vector3 velocity { get; set; }
-			public Color32 startColor { get => m_color; set { m_color = value; m_hasColor = true; } }
-			public float startSize { get => m_size; set { m_size = value; m_hasSize = true; } }
+			public Color32 startColor { get; set; }
+			public float startSize { get; set; }
 			public float startLifetime { get => m_life; set { m_life = value; m_hasLife = true; } }
 		}
 		public struct MainModule

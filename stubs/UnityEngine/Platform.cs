@@ -37,14 +37,10 @@ namespace UnityEngine
 	// No keyboard here: keys are held only when the start program or a test says so (SetKey).
 	public static class Input
 	{
-		static readonly Dictionary<KeyCode, int> s_held = new Dictionary<KeyCode, int>();
-		public static void SetKey(KeyCode key, bool down)
-		{
-			if (down && !s_held.ContainsKey(key)) s_held[key] = Time.frameCount + 1;
-			else if (!down) s_held.Remove(key);
-		}
+		static readonly HashSet<KeyCode> s_held = new HashSet<KeyCode>();
+		public static void SetKey(KeyCode key, bool down) { if (down) s_held.Add(key); else s_held.Remove(key); }
 		public static void ResetKeys() => s_held.Clear();
-		public static bool GetKey(KeyCode key) => s_held.ContainsKey(key);
+		public static bool GetKey(KeyCode key) => s_held.Contains(key);
 	}
 
 	public enum KeyCode

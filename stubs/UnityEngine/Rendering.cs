@@ -70,27 +70,24 @@ namespace UnityEngine
 		public Material material { get => sharedMaterial; set => sharedMaterial = value; }
 		public Material[] sharedMaterials { get => (Material[])m_materials.Clone(); set => m_materials = (Material[])value.Clone(); }
 		public Material[] materials { get => sharedMaterials; set => sharedMaterials = value; }
-		MaterialPropertyBlock m_block;
-		public void SetPropertyBlock(MaterialPropertyBlock properties) { m_block = properties; }
+		public void SetPropertyBlock(MaterialPropertyBlock properties) { }
 	}
 	public class MeshRenderer : Renderer { }
 	public class SkinnedMeshRenderer : Renderer
 	{
 		public Mesh sharedMesh { get; set; }
-		public void SetBlendShapeWeight(int index, float value) { m_weights[index] = value; }
-		readonly Dictionary<int, float> m_weights = new Dictionary<int, float>();
+		public void SetBlendShapeWeight(int index, float value) { }
 	}
 	public class SpriteRenderer : Renderer
 	{
 	}
 	public class LineRenderer : Renderer
 	{
-		Vector3[] m_points = new Vector3[0];
 		public float startWidth { get; set; } = 1f;
 		public float endWidth { get; set; } = 1f;
 		public Color startColor { get; set; } = Color.white;
 		public Color endColor { get; set; } = Color.white;
-		public void SetPositions(Vector3[] positions) { m_points = (Vector3[])positions.Clone(); }
+		public void SetPositions(Vector3[] positions) { }
 	}
 	public class MeshFilter : Component
 	{
@@ -105,23 +102,21 @@ namespace UnityEngine
 		public Vector3[] normals { get; set; } = new Vector3[0];
 		public Vector4[] tangents { get; set; } = new Vector4[0];
 		public Vector2[] uv { get; set; } = new Vector2[0];
-		public Color[] colors { get; set; } = new Color[0];
 		public Color32[] colors32 { get; set; } = new Color32[0];
 		public int subMeshCount { get => m_triangles.Length; set => Array.Resize(ref m_triangles, value); }
 		public int[] triangles { get => GetTriangles(0); set { m_triangles = new[] { value }; } }
 		public int blendShapeCount => 0;
 		public string GetBlendShapeName(int shapeIndex) => throw new ArgumentOutOfRangeException(nameof(shapeIndex));
 		public int[] GetTriangles(int submesh) => (int[])(m_triangles[submesh] ?? new int[0]).Clone();
-		public void Clear() { vertices = new Vector3[0]; normals = new Vector3[0]; uv = new Vector2[0]; colors = new Color[0]; m_triangles = new[] { new int[0] }; }
+		public void Clear() { vertices = new Vector3[0]; normals = new Vector3[0]; uv = new Vector2[0]; m_triangles = new[] { new int[0] }; }
 		public void MarkDynamic() { }
 	}
 
 	public sealed class Shader : Object
 	{
 		static readonly Dictionary<string, int> s_ids = new Dictionary<string, int>();
-		static readonly Dictionary<int, object> s_globals = new Dictionary<int, object>();
 		public static int PropertyToID(string name) { lock (s_ids) { if (!s_ids.TryGetValue(name, out int id)) s_ids[name] = id = s_ids.Count + 1; return id; } }
-		public static void SetGlobalFloat(int nameID, float value) => s_globals[nameID] = value;
+		public static void SetGlobalFloat(int nameID, float value) { }
 	}
 
 	// Material properties are kept by id, as the renderer would read them.
@@ -141,21 +136,18 @@ namespace UnityEngine
 		public Texture GetTexture(string name) => Get<Texture>(Shader.PropertyToID(name), null);
 	}
 
+	// Nothing renders here, so nothing reads these back.
 	public sealed class MaterialPropertyBlock
 	{
-		readonly Dictionary<int, object> m_props = new Dictionary<int, object>();
-		public void SetFloat(string name, float value) => m_props[Shader.PropertyToID(name)] = value;
-		public void SetColor(string name, Color value) => m_props[Shader.PropertyToID(name)] = value;
-		public void SetFloatArray(string name, float[] values) => m_props[Shader.PropertyToID(name)] = values.Clone();
-		public void SetBuffer(string name, ComputeBuffer value) => m_props[Shader.PropertyToID(name)] = value;
+		public void SetFloat(string name, float value) { }
+		public void SetColor(string name, Color value) { }
+		public void SetFloatArray(string name, float[] values) { }
+		public void SetBuffer(string name, ComputeBuffer value) { }
 	}
 
 	public sealed class ComputeBuffer : IDisposable
 	{
-		public ComputeBuffer(int count, int stride) { this.count = count; this.stride = stride; }
-		public ComputeBuffer(int count, int stride, ComputeBufferType type) : this(count, stride) { }
-		public int count { get; }
-		public int stride { get; }
+		public ComputeBuffer(int count, int stride, ComputeBufferType type) { }
 		public void SetData(Array data) { }
 		public void Release() { }
 		public void Dispose() => Release();
@@ -179,10 +171,9 @@ namespace UnityEngine
 		public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain) : this(width, height, textureFormat, mipChain, false) { }
 		public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain, bool linear)
 		{
-			base.width = width; base.height = height; format = textureFormat; name = "";
+			base.width = width; base.height = height; name = "";
 			m_pixels = new Color[width * height];
 		}
-		public TextureFormat format { get; private set; }
 		public Color GetPixel(int x, int y) => m_pixels[Mathf.Clamp(y, 0, height - 1) * width + Mathf.Clamp(x, 0, width - 1)];
 		public void SetPixel(int x, int y, Color color) { if (x >= 0 && y >= 0 && x < width && y < height) m_pixels[y * width + x] = color; }
 		public Color[] GetPixels() => (Color[])m_pixels.Clone();
@@ -214,11 +205,9 @@ namespace UnityEngine
 		public RenderTexture(int width, int height, int depth) : this(width, height, depth, RenderTextureFormat.Default, RenderTextureReadWrite.Default) { }
 		public RenderTexture(int width, int height, int depth, RenderTextureFormat format, RenderTextureReadWrite readWrite)
 		{
-			base.width = width; base.height = height; this.depth = depth; this.format = format; name = "";
+			base.width = width; base.height = height; name = "";
 		}
 		public static RenderTexture active { get; set; }
-		public int depth { get; set; }
-		public RenderTextureFormat format { get; set; }
 		public bool useMipMap { get; set; }
 		public bool IsCreated() => m_created;
 		bool m_created;
@@ -251,8 +240,7 @@ namespace UnityEngine
 	public static class QualitySettings
 	{
 		public static string[] names { get; } = { "Very Low", "Low", "Medium", "High", "Very High", "Ultra" };
-		static int s_level = 3;
-		public static void SetQualityLevel(int index) => s_level = Mathf.Clamp(index, 0, names.Length - 1);
+		public static void SetQualityLevel(int index) { }
 		public static int vSyncCount { get; set; } = 1;
 		public static int maximumLODLevel { get; set; }
 		public static float shadowDistance { get; set; } = 150f;

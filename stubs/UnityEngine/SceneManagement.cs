@@ -1,5 +1,4 @@
 // Stands in for the Unity engine: UnityEngine.SceneManagement (scene loads complete and add nothing).
-using System;
 using System.Collections.Generic;
 using UnityEngine.Events;
 
@@ -7,14 +6,11 @@ namespace UnityEngine.SceneManagement
 {
 	public enum LoadSceneMode { Single, Additive }
 
-	public struct Scene : IEquatable<Scene>
+	public struct Scene
 	{
 		internal int m_Handle;
 		public bool isLoaded => m_Handle != 0 && SceneManager.s_loaded.Contains(m_Handle);
 		public GameObject[] GetRootGameObjects() => m_Handle == SceneManager.s_active ? GameObject.s_all.FindAll(g => !g.m_destroyed && g.transform.parent == null).ToArray() : new GameObject[0];
-		public bool Equals(Scene o) => m_Handle == o.m_Handle;
-		public override bool Equals(object o) => o is Scene s && Equals(s);
-		public override int GetHashCode() => m_Handle;
 	}
 
 	public static class SceneManager

@@ -1,5 +1,4 @@
 // Stands in for the Unity engine: UnityEngine.Transform (parent/children, local and world position math).
-using System;
 using System.Collections;
 using System.Collections.Generic;
 

@@ -5,8 +5,7 @@ namespace UnityEngine.Video
 	{
 		public string url { get; set; }
 		public bool isPlaying => false;
-		public double time { get; set; }
 		public void Play() { }
-		public void Stop() { time = 0; }
+		public void Stop() { }
 	}
 }

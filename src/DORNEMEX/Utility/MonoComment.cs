@@ -7,7 +7,7 @@ namespace DORNEMEX.Utility
     /// </summary>
     public class MonoComment : MonoBehaviour
     {
-        [TextArea(minLines: 5, maxLines: 3000)]
+        [TextArea(rows: 5, maxLines: 3000)]
         public string comment;
     }
 }

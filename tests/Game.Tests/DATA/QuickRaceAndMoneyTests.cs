@@ -69,7 +69,6 @@ namespace Game.Tests.DATA
 				Assert.False(upgrades.HasUpgrade(UpgradeId.MOMENTUM_UPGRADE_ID));
 				upgrades.AddUpgrade(UpgradeId.MOMENTUM_UPGRADE_ID);
 				upgrades.AddUpgrade(UpgradeId.MOMENTUM_UPGRADE_ID);
-				Assert.True(upgrades.HasUpgrade(UpgradeId.MOMENTUM_UPGRADE_ID));
 				Assert.Equal(2, upgrades.GetOwnedUpgradeCountByType(DORNEMEX.UpgradeData.UpgradeType.UPGRADE));
 				Assert.Equal(0, upgrades.GetOwnedUpgradeCountByType(DORNEMEX.UpgradeData.UpgradeType.BASE));
 

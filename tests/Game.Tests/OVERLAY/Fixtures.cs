@@ -1,18 +1,36 @@
-using DORNEMEX.GameState;
+using System;
+using System.Reflection;
 using UnityEngine;
+using UnityEngine.Audio;
 
 namespace Game.Tests.OVERLAY
 {
-	static class GameState
+	/// <summary>
+	/// Objects the app boots from its prefabs, made here unless one is up (each returns the object
+	/// made, or null): the audio mixer manager (the fader sets effect volumes on its main mixer) and
+	/// the font provider (the name scaler measures with its font).
+	/// </summary>
+	static class AppPrefabs
 	{
-		/// <summary>
-		/// The game state holder (player settings: the fade sets effect volumes from them), brought
-		/// up as the start does when no one has yet.
-		/// </summary>
-		public static void Ensure()
+		static GameObject make<T>(Func<Type, object> asset) where T : Component
 		{
-			if (!GSProxy.isInstantiated) new GameObject("GSProxy", typeof(GSProxy));
-			for (int i = 0; i < 10 && !GSProxy.IsInited(); ++i) EngineLoop.Step();
+			var go = new GameObject(typeof(T).Name);
+			go.SetActive(false);
+			T c = go.AddComponent<T>();
+			foreach (FieldInfo f in typeof(T).GetFields(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				if (asset(f.FieldType) is object a) f.SetValue(c, a);
+			go.SetActive(true);
+			return go;
+		}
+
+		public static GameObject AudioMixerManager()
+		{
+			return DORNEMEXAudioMixerManager.isInstantiated ? null : make<DORNEMEXAudioMixerManager>(t => t == typeof(AudioMixer) ? new AudioMixer() : null);
+		}
+
+		public static GameObject FontProvider()
+		{
+			return DORNEMEXFontProvider.isInstantiated ? null : make<DORNEMEXFontProvider>(t => t == typeof(Font) ? new Font() : null);
 		}
 	}
 }

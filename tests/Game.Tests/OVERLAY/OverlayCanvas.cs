@@ -59,7 +59,8 @@ namespace Game.Tests.OVERLAY
 				ELEM.SetValue(m_packages[name], new VisualComponent[0]);
 			}
 			// What the overlays need from the scene to run at all: the fader, the race-day setup
-			// chooser, the countdown and the course penalty display.
+			// chooser, the countdown, the course penalty display and (set up for split screen) the
+			// pit options.
 			Package("fade", Visual("Fader", typeof(CanvasGroup), typeof(VSFade)));
 			foreach (string mode in new[] { "Practice", "Qualify", "Race" })
 			{
@@ -73,14 +74,18 @@ namespace Game.Tests.OVERLAY
 			GameObject penalty = Visual("CoursePenalty", typeof(Animator), typeof(VSCoursePenalty));
 			Child(penalty, "Root");
 			Package("CoursePenaltyWarning", penalty);
+			Package("PittingOptions", Visual("PitOptions", typeof(CautionPittingOptionsController)));
+			Package("YellowFlag_SubPitOptions", Visual("CautionPitOptions", typeof(CautionPittingOptionsController)));
 		}
 
 		/// <summary>
-		/// Gives a package its visuals.
+		/// Adds visuals to a package.
 		/// </summary>
 		public void Package(string name, params GameObject[] visuals)
 		{
-			ELEM.SetValue(m_packages[name], Array.ConvertAll(visuals, v => v.GetComponent<VisualComponent>()));
+			var elem = new List<VisualComponent>((VisualComponent[])ELEM.GetValue(m_packages[name]));
+			foreach (GameObject v in visuals) elem.Add(v.GetComponent<VisualComponent>());
+			ELEM.SetValue(m_packages[name], elem.ToArray());
 		}
 
 		/// <summary>
@@ -89,9 +94,12 @@ namespace Game.Tests.OVERLAY
 		/// </summary>
 		public GameObject Visual(string name, params Type[] components)
 		{
-			var go = new GameObject(name);
+			var go = new GameObject(name, typeof(RectTransform));
 			go.SetActive(false);
 			go.transform.SetParent(m_visuals);
+			var rt = (RectTransform)go.transform;
+			rt.anchorMin = Vector2.zero;
+			rt.anchorMax = Vector2.one;
 			foreach (Type t in components) go.AddComponent(t);
 			if (go.GetComponent<VisualComponent>() == null) go.AddComponent<VisualComponent>();
 			return go;

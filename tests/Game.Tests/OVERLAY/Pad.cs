@@ -21,7 +21,7 @@ namespace Game.Tests.OVERLAY
 		bool IMGIInputDevice.IsPrimaryDevice() { return true; }
 		void IMGIInputDevice.SetForceFeedback(float force) { }
 		void IMGIInputDevice.SetRumble(float rumble1, float rumble2) { }
-		bool IMGIInputDevice.DoesPersistAssociation() { return true; }
+		bool IMGIInputDevice.DoesPersistAssociation() { return false; }
 		bool IMGIInputDevice.IsWheel() { return false; }
 		float IMGIInputDevice.GetWheelSteeringRange() { return 0f; }
 		void IMGIInputDevice.NotifyExtraData(DORNEMEXDeviceExtraData d) { }

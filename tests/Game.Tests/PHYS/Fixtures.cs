@@ -18,7 +18,7 @@ namespace Game.Tests.PHYS
 		const BindingFlags ANY = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
 
 		public readonly DORNEMEXProviderManager Manager;
-		readonly Game.Tests.DATA.World m_world;
+		internal readonly Game.Tests.DATA.World m_world;
 
 		public static object Get(object o, string name) { return o.GetType().GetField(name, ANY).GetValue(o); }
 		static void set(object o, string name, object v) { o.GetType().GetField(name, ANY).SetValue(o, v); }

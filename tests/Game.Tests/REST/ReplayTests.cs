@@ -1,4 +1,5 @@
 using DORNEMEX.TrackSupport;
+using Game.Tests.DATA;
 using UnityEngine;
 using Xunit;
 
@@ -55,7 +56,7 @@ namespace Game.Tests.REST
 				if (DORNEMEXRaceMessageRelayer.IsInstantiated)
 					Object.Destroy(DORNEMEXRaceMessageRelayer.Instance.gameObject);
 				EngineLoop.Step();
-				Rest.SetStatic(typeof(DORNEMEXGameMaster), "g_global", null);
+				R.SetStatic(typeof(DORNEMEXGameMaster), "g_global", null);
 			}
 		}
 	}

@@ -1,50 +1,18 @@
 using System;
-using System.Collections;
 using System.Reflection;
 using DORNEMEX.Globals;
 using DORNEMEX.Types;
+using Game.Tests.DATA;
 using UnityEngine;
 
 namespace Game.Tests.REST
 {
 	/// <summary>
-	/// What REST's tests share: the game started as the engine starts it, reflection on serialized
-	/// fields, and a game state proxy as its prefab would give.
+	/// What REST's tests share: the game started as the engine starts it (reflection on serialized
+	/// fields is DATA's R).
 	/// </summary>
 	static class Rest
 	{
-		const BindingFlags ALL = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
-
-		static FieldInfo field(Type t, string name)
-		{
-			for (; t != null; t = t.BaseType)
-			{
-				FieldInfo f = t.GetField(name, ALL | BindingFlags.DeclaredOnly);
-				if (f != null) return f;
-			}
-			throw new MissingFieldException(name);
-		}
-
-		public static T Set<T>(this T o, string name, object v)
-		{
-			field(o.GetType(), name).SetValue(o, v);
-			return o;
-		}
-
-		public static object Get(this object o, string name) { return field(o.GetType(), name).GetValue(o); }
-		public static object Call(this object o, string name, params object[] args)
-		{
-			for (Type t = o.GetType(); t != null; t = t.BaseType)
-			{
-				MethodInfo m = t.GetMethod(name, ALL | BindingFlags.DeclaredOnly);
-				if (m != null) return m.Invoke(o, args);
-			}
-			throw new MissingMethodException(name);
-		}
-
-		public static object GetStatic(Type t, string name) { return field(t, name).GetValue(null); }
-		public static void SetStatic(Type t, string name, object v) { field(t, name).SetValue(null, v); }
-
 		/// <summary>AppPreBegin and AppBegin as the engine calls them, then frames until inited.</summary>
 		public static void Boot()
 		{
@@ -74,7 +42,7 @@ namespace Game.Tests.REST
 			Rest.Boot();
 			world = new Game.Tests.DATA.World();
 			Environment.SetEnvironmentVariable("USERPROFILE", userDir);
-			m_run_mode = (AppManager.AppRunModeType)Rest.GetStatic(typeof(AppManager), "s_run_mode");
+			m_run_mode = (AppManager.AppRunModeType)R.GetStatic(typeof(AppManager), "s_run_mode");
 			AppManager.SetAppRunMode(AppManager.AppRunModeType.GAME_PROJECT);
 			Input.ResetKeys();
 		}

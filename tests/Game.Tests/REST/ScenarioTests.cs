@@ -1,7 +1,7 @@
-using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using DORNEMEX;
+using Game.Tests.DATA;
 using Newtonsoft.Json;
 using UnityEngine;
 using Xunit;
@@ -17,19 +17,6 @@ namespace Game.Tests.REST
 			return go.GetComponent<T>();
 		}
 
-		static void run(IEnumerator e)
-		{
-			var stack = new Stack<IEnumerator>();
-			stack.Push(e);
-			for (int guard = 0; stack.Count > 0 && guard < 10000; guard++)
-			{
-				IEnumerator top = stack.Peek();
-				if (!top.MoveNext()) { stack.Pop(); continue; }
-				if (top.Current is IEnumerator inner) stack.Push(inner);
-				else EngineLoop.Step();
-			}
-		}
-
 		/// <summary>
 		/// A scenario made in the scene, written to a .scenario file and loaded from it by a pack.
 		/// </summary>
@@ -43,7 +30,7 @@ namespace Game.Tests.REST
 			pack = new ScenarioPack(new ScenarioPackConfiguration {
 				asset_bundle_path = dir, set = ScenarioSet.DLC,
 				scenario_paths = new List<string> { "empty", "comeback" } });
-			run(pack.LoadPackScenarios());
+			R.Run(pack.LoadPackScenarios());
 			IScenarioPack ip = pack;
 			// The file holding no scenario is skipped.
 			Assert.Equal(1, ip.GetNumberOfScenarios());

@@ -1,4 +1,5 @@
 using DORNEMEX.Types;
+using Game.Tests.DATA;
 using UnityEngine;
 using Xunit;
 using static DORNEMEXSpotter;

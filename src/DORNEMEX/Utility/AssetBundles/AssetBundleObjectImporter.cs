@@ -26,11 +26,8 @@ namespace DORNEMEX.Utility.AssetBundles
 		public static T GetObject<T>(string name) where T : Object
 		{
 			GameObject go;
-			if (!Instance.m_objs.TryGetValue(name, out go))
-				return null;
-			if (typeof(T) == typeof(GameObject))
-				return go as T;
-			return go.GetComponent<T>();
+			Instance.m_objs.TryGetValue(name, out go);
+			return go as T;
 		}
 	}
 }
