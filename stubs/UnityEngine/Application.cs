@@ -102,8 +102,7 @@ namespace UnityEngine
 		static void Set(string key, object value) { Prefs[key] = value; Save(); }
 		public static void SetInt(string key, int value) => Set(key, value);
 		public static void SetString(string key, string value) => Set(key, value);
-		public static int GetInt(string key) => GetInt(key, 0);
-		public static int GetInt(string key, int defaultValue) => Prefs.TryGetValue(key, out object v) && v is int i ? i : defaultValue;
+		public static int GetInt(string key) => Prefs.TryGetValue(key, out object v) && v is int i ? i : 0;
 		public static string GetString(string key, string defaultValue) => Prefs.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
 		public static void DeleteKey(string key) { Prefs.Remove(key); Save(); }
 		public static void Save()

@@ -42,11 +42,7 @@ namespace UnityEngine
 			ScriptableObject so = (ScriptableObject)Activator.CreateInstance(type, true);
 			so.name = "";
 			foreach (string method in new[] { "Awake", "OnEnable" })
-				for (Type t = type; t != typeof(ScriptableObject); t = t.BaseType)
-				{
-					System.Reflection.MethodInfo m = t.GetMethod(method, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
-					if (m != null) { m.Invoke(so, null); break; }
-				}
+				MonoBehaviour.Find(type, method)?.Invoke(so, null);
 			return so;
 		}
 		public static T CreateInstance<T>() where T : ScriptableObject => (T)CreateInstance(typeof(T));

@@ -71,7 +71,6 @@ namespace UnityEngine
 	{
 		internal bool m_done;
 		internal Action m_finish;
-		internal Func<bool> m_ready;
 		public bool isDone => m_done;
 
 		internal AsyncOperation(Action finish, bool done = false) { m_finish = finish; if (done) Complete(); else EngineLoop.s_pendingOps.Add(this); }

@@ -11,7 +11,7 @@ namespace UnityEngine
 		internal static readonly List<MonoBehaviour> s_behaviours = new List<MonoBehaviour>();
 		internal static readonly List<Coroutine> s_coroutines = new List<Coroutine>();
 		internal static readonly List<AsyncOperation> s_pendingOps = new List<AsyncOperation>();
-		static readonly List<(Object obj, float at)> s_destroys = new List<(Object, float)>();
+		static readonly List<Object> s_destroys = new List<Object>();
 		static float s_fixedAcc;
 
 		public static void Step(int frames) { for (int i = 0; i < frames; i++) Step(); }
@@ -19,8 +19,7 @@ namespace UnityEngine
 		public static void Step()
 		{
 			Time.Advance();
-			foreach (AsyncOperation op in s_pendingOps.ToArray())
-				if (op.m_ready == null || op.m_ready()) { s_pendingOps.Remove(op); op.Complete(); }
+			foreach (AsyncOperation op in s_pendingOps.ToArray()) { s_pendingOps.Remove(op); op.Complete(); }
 			foreach (MonoBehaviour mb in s_behaviours.ToArray())
 				if (!mb.m_started && mb.isActiveAndEnabled)
 				{
@@ -38,15 +37,15 @@ namespace UnityEngine
 			RunCoroutines(Phase.Update);
 			CallAll("LateUpdate");
 			RunCoroutines(Phase.EndOfFrame);
-			var due = s_destroys.FindAll(d => d.at <= Time.time);
-			s_destroys.RemoveAll(d => d.at <= Time.time);
-			foreach (var d in due) if (d.obj) d.obj.DestroyNow();
+			Object[] due = s_destroys.ToArray();
+			s_destroys.Clear();
+			foreach (Object d in due) if (d) d.DestroyNow();
 		}
 
 		static void CallAll(string method)
 		{
 			foreach (MonoBehaviour mb in s_behaviours.ToArray())
-				if (mb.m_started && mb.isActiveAndEnabled && mb.Has(method)) mb.Call(method);
+				if (mb.m_started && mb.isActiveAndEnabled) mb.Call(method);
 		}
 
 		static void RunCoroutines(Phase phase)
@@ -74,6 +73,6 @@ namespace UnityEngine
 				if (c.owner == (object)owner && (match == null || match(c))) c.Stop();
 		}
 
-		internal static void QueueDestroy(Object obj, float t) => s_destroys.Add((obj, Time.time + t));
+		internal static void QueueDestroy(Object obj) => s_destroys.Add(obj);
 	}
 }

@@ -113,12 +113,11 @@ namespace UnityEngine
 				if (t.gameObject.activeInHierarchy) { Component c = t.gameObject.GetComponent(type); if (c != null) return c; }
 			return null;
 		}
-		public T[] GetComponentsInParent<T>() => GetComponentsInParent<T>(false);
-		public T[] GetComponentsInParent<T>(bool includeInactive)
+		public T[] GetComponentsInParent<T>()
 		{
 			List<T> found = new List<T>();
 			for (Transform t = transform; t != null; t = t.parent)
-				if (includeInactive || t.gameObject.activeInHierarchy) found.AddRange(t.gameObject.GetComponents<T>());
+				if (t.gameObject.activeInHierarchy) found.AddRange(t.gameObject.GetComponents<T>());
 			return found.ToArray();
 		}
 

@@ -47,7 +47,6 @@ namespace UnityEngine
 				return m;
 			}
 		}
-		internal bool Has(string method) => Find(GetType(), method) != null;
 		internal object Call(string method)
 		{
 			MethodInfo m = Find(GetType(), method);

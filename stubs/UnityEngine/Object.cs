@@ -28,11 +28,10 @@ namespace UnityEngine
 		}
 		public static bool operator !=(Object a, Object b) => !(a == b);
 
-		public static void Destroy(Object obj) => Destroy(obj, 0f);
-		public static void Destroy(Object obj, float t) { if (!Dead(obj)) EngineLoop.QueueDestroy(obj, t); }
+		public static void Destroy(Object obj) { if (!Dead(obj)) EngineLoop.QueueDestroy(obj); }
 		public static void DestroyImmediate(Object obj) => DestroyImmediate(obj, false);
 		public static void DestroyImmediate(Object obj, bool allowDestroyinorriLio) { if (!Dead(obj)) obj.DestroyNow(); }
-		public static void DestroyObject(Object obj) => Destroy(obj, 0f);
+		public static void DestroyObject(Object obj) => Destroy(obj);
 		public static void DontDestroyOnLoad(Object target)
 		{
 			GameObject go = target as GameObject ?? (target as Component)?.gameObject;
@@ -51,8 +50,7 @@ namespace UnityEngine
 				GameObject copy = src.Clone(parent, instantiateInWorldSpace);
 				return original is GameObject ? copy : (Object)copy.components[src.components.IndexOf((Component)original)];
 			}
-			Object o = (Object)original.MemberwiseClone();
-			o.m_id = System.Threading.Interlocked.Increment(ref s_nextId);
+			Object o = original.CloneShallow();
 			o.name = original.name + "(Clone)";
 			return o;
 		}

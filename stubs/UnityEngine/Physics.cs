@@ -33,8 +33,7 @@ namespace UnityEngine
 		}
 		public void AddForceAtPosition(Vector3 force, Vector3 position) => Push(force, ForceMode.Force);
 		public void AddForceAtPosition(Vector3 force, Vector3 position, ForceMode mode) => Push(force, mode);
-		public void AddTorque(Vector3 torque) => AddTorque(torque, ForceMode.Force);
-		public void AddTorque(Vector3 torque, ForceMode mode) { if (!isKinematic) angularVelocity += mode == ForceMode.Impulse || mode == ForceMode.VelocityChange ? torque : torque * Time.fixedDeltaTime; }
+		public void AddTorque(Vector3 torque) { if (!isKinematic) angularVelocity += torque * Time.fixedDeltaTime; }
 		public Vector3 GetPointVelocity(Vector3 worldPoint) => velocity + Vector3.Cross(angularVelocity, worldPoint - transform.position);
 	}
 	public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
@@ -154,11 +153,9 @@ namespace UnityEngine.AI
 		public float speed { get; set; } = 3.5f;
 		public float stoppingDistance { get; set; }
 		public bool updateRotation { get; set; } = true;
-		public bool isStopped { get; set; }
-		public bool hasPath => !isStopped && remainingDistance > stoppingDistance;
 		public Vector3 destination { get => m_dest; set => m_dest = value; }
 		public float remainingDistance => Vector3.Distance(transform.position, m_dest);
-		public Vector3 desiredVelocity => hasPath ? (m_dest - transform.position).normalized * speed : Vector3.zero;
+		public Vector3 desiredVelocity => remainingDistance > stoppingDistance ? (m_dest - transform.position).normalized * speed : Vector3.zero;
 		public Vector3 velocity { get; set; }
 	}
 }

@@ -9,14 +9,13 @@ namespace UnityEngine
 	{
 		public delegate void CameraCallback(Camera cam);
 		public static CameraCallback onPreCull, onPostRender;
-		public static Camera main { get { foreach (Camera c in allCameras) if (c.gameObject.tag == "MainCamera") return c; return null; } }
-		public static Camera[] allCameras => Object.FindObjectsOfType<Camera>();
+		public static Camera main { get { foreach (Camera c in Object.FindObjectsOfType<Camera>()) if (c.gameObject.tag == "MainCamera") return c; return null; } }
 		public float fieldOfView { get; set; } = 60f;
 		public float nearClipPlane { get; set; } = 0.3f;
 		public float farClipPlane { get; set; } = 1000f;
 		public float aspect { get; set; } = 16f / 9f;
 		public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
-		public Rect pixelRect { get => new Rect(rect.x * Screen.width, rect.y * Screen.height, rect.width * Screen.width, rect.height * Screen.height); set => rect = new Rect(value.x / Screen.width, value.y / Screen.height, value.width / Screen.width, value.height / Screen.height); }
+		public Rect pixelRect => new Rect(rect.x * Screen.width, rect.y * Screen.height, rect.width * Screen.width, rect.height * Screen.height);
 		public int pixelWidth => (int)pixelRect.width;
 		public RenderTexture targetTexture { get; set; }
 		public Matrix4x4 projectionMatrix
@@ -123,9 +122,8 @@ namespace UnityEngine
 	public class Material : Object
 	{
 		readonly Dictionary<int, object> m_props = new Dictionary<int, object>();
-		public Material(Shader shader) { this.shader = shader; name = ""; }
-		public Material(Material source) { shader = source.shader; name = source.name; m_props = new Dictionary<int, object>(source.m_props); }
-		public Shader shader { get; set; }
+		public Material(Shader shader) { name = ""; }
+		public Material(Material source) { name = source.name; m_props = new Dictionary<int, object>(source.m_props); }
 		public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
 		public Texture mainTexture { get => GetTexture("_MainTex"); set => SetTexture("_MainTex", value); }
 		T Get<T>(int id, T def) => m_props.TryGetValue(id, out object v) && v is T t ? t : def;
@@ -174,15 +172,8 @@ namespace UnityEngine
 			base.width = width; base.height = height; name = "";
 			m_pixels = new Color[width * height];
 		}
-		public Color GetPixel(int x, int y) => m_pixels[Mathf.Clamp(y, 0, height - 1) * width + Mathf.Clamp(x, 0, width - 1)];
 		public void SetPixel(int x, int y, Color color) { if (x >= 0 && y >= 0 && x < width && y < height) m_pixels[y * width + x] = color; }
 		public Color[] GetPixels() => (Color[])m_pixels.Clone();
-		public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight)
-		{
-			Color[] r = new Color[blockWidth * blockHeight];
-			for (int j = 0; j < blockHeight; j++) for (int i = 0; i < blockWidth; i++) r[j * blockWidth + i] = GetPixel(x + i, y + j);
-			return r;
-		}
 		public void SetPixels(Color[] colors) { Array.Copy(colors, m_pixels, Math.Min(colors.Length, m_pixels.Length)); }
 		public void Apply() { }
 		public void ReadPixels(Rect source, int destX, int destY) { }

@@ -43,7 +43,7 @@ namespace WebServerStandIn
 
 		public string BaseUrl { get; }
 		int TitlePort { get { return ((IPEndPoint)m_udp.Client.LocalEndPoint).Port; } }
-		public bool StoreEnabled = true, PS4StoreEnabled = true;
+		public bool StoreEnabled = true;
 
 		public GameWebServer()
 		{
@@ -146,7 +146,7 @@ namespace WebServerStandIn
 			if (p[1] == "list")
 				return ok(new JsonObject
 				{
-					["is_store_enabled"] = StoreEnabled, ["is_ps4_store_enabled"] = PS4StoreEnabled,
+					["is_store_enabled"] = StoreEnabled, ["is_ps4_store_enabled"] = true,
 					["version"] = new JsonArray(m_news.Select(n => (JsonNode)new JsonObject { ["Id"] = (int)n["Id"], ["Version"] = (int)n["Version"] }).ToArray())
 				});
 			var item = m_news.FirstOrDefault(n => (int)n["Id"] == int.Parse(p[1]));
@@ -267,11 +267,11 @@ namespace WebServerStandIn
 			};
 		}
 
-		static JsonObject user_info(User u, int idx, string[] keys)
+		static JsonObject user_info(User u, string[] keys)
 		{
 			return new JsonObject
 			{
-				["user"] = new JsonObject { ["user"] = u.sid, ["idx"] = idx },
+				["user"] = new JsonObject { ["user"] = u.sid, ["idx"] = u.idx },
 				["fields"] = new JsonArray(keys.Select(k => (JsonNode)(k == "s.name" ? u.name : k == "s.platform_user_id" ? u.platform_user_id
 					: k == "s.is_verified" ? "false" : k == "s.sort_val" ? (u.best > 0 ? u.best.ToString(System.Globalization.CultureInfo.InvariantCulture) : "")
 					: u.config.TryGetValue(k, out string v) ? v : null)).ToArray())
@@ -280,7 +280,7 @@ namespace WebServerStandIn
 
 		static JsonObject user_list(IEnumerable<User> l, string[] keys)
 		{
-			return new JsonObject { ["users"] = new JsonArray(l.OrderBy(u => u.idx).Select(u => (JsonNode)user_info(u, u.idx, keys)).ToArray()) };
+			return new JsonObject { ["users"] = new JsonArray(l.OrderBy(u => u.idx).Select(u => (JsonNode)user_info(u, keys)).ToArray()) };
 		}
 
 		void leave(User u)

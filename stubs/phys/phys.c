@@ -447,11 +447,12 @@ EXPORT void LMPhysicsGetAheadBehindList(LAheadBehindList *dst, int viewport)
 {
 	int focus = viewport >= 0 && viewport < MAX_VIEWPORTS ? S.focus[viewport] : 0;
 	int fp = place_of(focus);
+	LPlaceList pl;
+	LMPhysicsGetPlaceList(&pl);
 	memset(dst, 0, sizeof *dst);
 	/* two cars ahead, the focus car, two behind */
 	for (int k = 0; k < 5; ++k) {
-		int want = fp - 2 + k, car = -1;
-		for (int i = 0; i < S.ncars && want > 0; ++i) if (place_of(i) == want) car = i;
+		int want = fp - 2 + k, car = want > 0 && want <= pl.cnt ? pl.car_by_place[want - 1] : -1;
 		dst->elem[k].car_idx = car;
 		dst->elem[k].place = car >= 0 ? want : 0;
 	}
@@ -488,7 +489,7 @@ EXPORT void YFDebugTriggerYellowFlag(void) {}
 EXPORT void YFGetLeaderboard(YFLeaderboard *dst)
 {
 	memset(dst, 0, sizeof *dst);
-	for (int i = 0; i < S.ncars; ++i) if (is_racing(i)) { dst->e[dst->cnt].car = i; dst->e[dst->cnt].place = place_of(i); dst->cnt++; }
+	for (int i = 0; i < S.ncars; ++i) if (is_racing(i)) { dst->e[dst->cnt].car = i; dst->e[dst->cnt].place = dst->cnt + 1; dst->cnt++; }
 }
 EXPORT void YFGetCarStatus(YFCarStatus *dst, int car_idx) { memset(dst, 0, sizeof *dst); dst->laps_remaining = S.opts.race_laps; }
 

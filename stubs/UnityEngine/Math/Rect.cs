@@ -1,4 +1,4 @@
-// Stands in for the Unity engine: UnityEngine.Rect, Bounds, Ray.
+// Stands in for the Unity engine: UnityEngine.Rect, Ray.
 using System;
 
 namespace UnityEngine
@@ -19,15 +19,6 @@ namespace UnityEngine
 		public override bool Equals(object o) => o is Rect r && Equals(r);
 		public override int GetHashCode() => HashCode.Combine(m_x, m_y, m_w, m_h);
 		public override string ToString() => string.Format("(x:{0:F2}, y:{1:F2}, width:{2:F2}, height:{3:F2})", m_x, m_y, m_w, m_h);
-	}
-
-	[Serializable]
-	public struct Bounds
-	{
-		public Vector3 center, extents;
-		public Vector3 min => center - extents;
-		public Vector3 max => center + extents;
-		public void Encapsulate(Vector3 p) { Vector3 lo = Vector3.Min(min, p), hi = Vector3.Max(max, p); center = (lo + hi) * 0.5f; extents = (hi - lo) * 0.5f; }
 	}
 
 	public struct Ray
