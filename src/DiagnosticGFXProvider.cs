@@ -22,19 +22,14 @@ public class DiagnosticGFXProvider : NHostData.IDiagnosticGFXProvider
 	List<Triangle> m_triangles = new List<Triangle>();
 	List<Sphere> m_spheres = new List<Sphere>();
 
-	static Color to_color(int argb)
-	{
-		return new Color32((byte)(argb >> 16), (byte)(argb >> 8), (byte)argb, (byte)(argb >> 24));
-	}
-
 	void NHostData.IDiagnosticGFXProvider.AddTriangle(int argb_color, CalmeNo.Point3D a, CalmeNo.Point3D b, CalmeNo.Point3D c)
 	{
-		m_triangles.Add(new Triangle { c = to_color(argb_color), a = a.Convert(), b = b.Convert(), d = c.Convert() });
+		m_triangles.Add(new Triangle { c = DORNEMEXUtil.MakeColor32((uint)argb_color), a = a.Convert(), b = b.Convert(), d = c.Convert() });
 	}
 
 	void NHostData.IDiagnosticGFXProvider.AddSphere(int argb_color, CalmeNo.Point3D center, float rad)
 	{
-		m_spheres.Add(new Sphere { c = to_color(argb_color), center = center.Convert(), rad = rad });
+		m_spheres.Add(new Sphere { c = DORNEMEXUtil.MakeColor32((uint)argb_color), center = center.Convert(), rad = rad });
 	}
 
 	void NHostData.IDiagnosticGFXProvider.Clear()

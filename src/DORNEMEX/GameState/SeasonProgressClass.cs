@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using DORNEMEX.Game;
+using DORNEMEX.Utility;
 using UnityEngine;
 
 namespace DORNEMEX.GameState
@@ -313,7 +314,7 @@ namespace DORNEMEX.GameState
 
 		int current_bracket_idx()
 		{
-			return bracket_idx_of_event(IsSeasonFinished() ? m_season_info.seasonEventList.Count - 1 : m_race_results.Count);
+			return bracket_idx_of_event(SeasonProgressUtil.GetValidCurrentEventIndex(this));
 		}
 
 		/// <summary>

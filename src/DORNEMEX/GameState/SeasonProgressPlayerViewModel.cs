@@ -1,3 +1,5 @@
+using DORNEMEX.Utility;
+
 namespace DORNEMEX.GameState
 {
 	/// <summary>
@@ -20,9 +22,7 @@ namespace DORNEMEX.GameState
 
 		private int current_bracket_idx()
 		{
-			ISeasonInfo si = season_info();
-			int event_idx = m_season_progress.IsSeasonFinished() ? si.seasonEventList.Count - 1 : m_season_progress.GetCurrentEventIdx();
-			return si.seasonEventList[event_idx].seasonBracketIdx;
+			return season_info().seasonEventList[SeasonProgressUtil.GetValidCurrentEventIndex(m_season_progress)].seasonBracketIdx;
 		}
 
 		private int player_furthest_bracket()
@@ -61,8 +61,7 @@ namespace DORNEMEX.GameState
 
 		public bool IsInChase()
 		{
-			int bracket_idx = current_bracket_idx();
-			return season_info().seasonBracketList[bracket_idx].isChase && player_furthest_bracket() >= bracket_idx;
+			return SeasonProgressUtil.IsSeasonInChase(m_season_progress) && player_furthest_bracket() >= current_bracket_idx();
 		}
 
 		public bool JustMadePlayoffs()

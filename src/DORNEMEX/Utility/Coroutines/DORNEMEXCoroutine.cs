@@ -63,9 +63,10 @@ namespace DORNEMEX.Utility.Coroutines
 	/// </summary>
 	public class DORNEMEXCoroutine<T>
 	{
+		private ProductiveCoroutine<T> m_run;
 		public Coroutine theCoroutine { get; private set; }
-		public T returnValue { get; private set; }
-		public bool hasReturnValue { get; private set; }
+		public T returnValue { get { return m_run.Value(); } }
+		public bool hasReturnValue { get { return m_run.HasValue(); } }
 
 		/// <summary>
 		/// The name only labels the coroutine for the caller's reading.
@@ -73,22 +74,9 @@ namespace DORNEMEX.Utility.Coroutines
 		public static DORNEMEXCoroutine<T> Start(string name, IEnumerator routine)
 		{
 			var crt = new DORNEMEXCoroutine<T>();
-			crt.theCoroutine = DORNEMEXCoroutine.StartCoroutine(crt.run(routine));
+			crt.m_run = new ProductiveCoroutine<T>(routine);
+			crt.theCoroutine = DORNEMEXCoroutine.StartCoroutine(crt.m_run);
 			return crt;
-		}
-
-		private IEnumerator run(IEnumerator routine)
-		{
-			while (routine.MoveNext())
-			{
-				object value = routine.Current;
-				if (value is T)
-				{
-					returnValue = (T)value;
-					hasReturnValue = true;
-				}
-				yield return value;
-			}
 		}
 	}
 }

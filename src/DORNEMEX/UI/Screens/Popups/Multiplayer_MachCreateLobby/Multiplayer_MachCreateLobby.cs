@@ -44,6 +44,19 @@ namespace DORNEMEX.UI.Screens.Popups.Multiplayer_MachCreateLobby
 		}
 
 		/// <summary>
+		/// One choice per track setting value, made as Multiplayer_AdjustSettings makes them.
+		/// </summary>
+		static MachVListSubDataElement setting_row<T>(string id, IEnumerable<TrackSettingsConfig.EnumStringPair<T>> choices, T selected)
+		{
+			List<MachVListBasicControlNode> nodes = new List<MachVListBasicControlNode>();
+			foreach (TrackSettingsConfig.EnumStringPair<T> choice in choices)
+			{
+				nodes.Add(Multiplayer_AdjustSettings.Multiplayer_AdjustSettings.make_control_node(choice));
+			}
+			return MachDataElementUtil.MakeVListSubDataElement(id, nodes, selected.ToString());
+		}
+
+		/// <summary>
 		/// Lists the current league's multiplayer sets, with the given one selected, or the first
 		/// when none is given.
 		/// </summary>
@@ -106,29 +119,9 @@ namespace DORNEMEX.UI.Screens.Popups.Multiplayer_MachCreateLobby
 			rows.Add(category_sub_row(event_set.description));
 			rows.Add(track_selection_row(event_set.eventList));
 
-			List<MachVListBasicControlNode> lengths = new List<MachVListBasicControlNode>();
-			var race_lengths = TrackSettingsConfig.GetAvailableRaceLengths();
-			for (int i = 0; i < race_lengths.Count; i++)
-			{
-				lengths.Add(Multiplayer_AdjustSettings.Multiplayer_AdjustSettings.make_control_node(race_lengths[i]));
-			}
-			rows.Add(MachDataElementUtil.MakeVListSubDataElement(C.RACE_LENGTH_ID, lengths, p.initial_cfg.raceLength.ToString()));
-
-			List<MachVListBasicControlNode> wears = new List<MachVListBasicControlNode>();
-			var wear_factors = TrackSettingsConfig.GetAvailableWearFactors();
-			for (int i = 0; i < wear_factors.Count; i++)
-			{
-				wears.Add(Multiplayer_AdjustSettings.Multiplayer_AdjustSettings.make_control_node(wear_factors[i]));
-			}
-			rows.Add(MachDataElementUtil.MakeVListSubDataElement(C.TIRE_WEAR_ID, wears, p.initial_cfg.wearFactor.ToString()));
-
-			List<MachVListBasicControlNode> flags = new List<MachVListBasicControlNode>();
-			var flag_settings = TrackSettingsConfig.GetAvailableFlagSettings();
-			for (int i = 0; i < flag_settings.Count; i++)
-			{
-				flags.Add(Multiplayer_AdjustSettings.Multiplayer_AdjustSettings.make_control_node(flag_settings[i]));
-			}
-			rows.Add(MachDataElementUtil.MakeVListSubDataElement(C.FLAG_OPTION_ID, flags, p.initial_cfg.flagSetting.ToString()));
+			rows.Add(setting_row(C.RACE_LENGTH_ID, TrackSettingsConfig.GetAvailableRaceLengths(), p.initial_cfg.raceLength));
+			rows.Add(setting_row(C.TIRE_WEAR_ID, TrackSettingsConfig.GetAvailableWearFactors(), p.initial_cfg.wearFactor));
+			rows.Add(setting_row(C.FLAG_OPTION_ID, TrackSettingsConfig.GetAvailableFlagSettings(), p.initial_cfg.flagSetting));
 			rows.Add(bool_row(C.STAGE_OPTION_ID, ONOFF_LABELS, p.initial_cfg.stageCfg.stage_cnt > 1));
 
 			rows.Add(MachDataElementUtil.MakeVListSubDataElement(C.MAX_PLAYER_COUNT_ID,
