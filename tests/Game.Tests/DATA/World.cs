@@ -5,8 +5,8 @@ using System.Reflection;
 using DORNEMEX;
 using DORNEMEX.GameState;
 using DORNEMEX.Globals;
-using DORNEMEX.Types;
 using DORNEMEX.Utility.MemCard;
+using Game.Tests.CORE;
 using UnityEngine;
 
 namespace Game.Tests.DATA
@@ -117,11 +117,9 @@ namespace Game.Tests.DATA
 		GoalInfo m_finish_goal;
 
 		// The process-wide state a world sets aside, put back by Dispose.
-		static readonly Type MEMCARD_SLOT = typeof(BaseSingleton<MemCardSystem>);
-		static readonly Type CHARACTER_SLOT = typeof(BaseSingleton<CareerCharacterState>);
 		static World s_alive;
-		object m_memcard;
-		object m_character;
+		MemCardSystem m_memcard;
+		CareerCharacterState m_character;
 		AppManager.AppRunModeType m_run_mode;
 		bool m_swapped;
 
@@ -133,7 +131,7 @@ namespace Game.Tests.DATA
 			// A world a failed fixture never disposed is taken down first.
 			s_alive?.Dispose();
 			s_alive = this;
-			boot();
+			BootTests.Boot();
 			var errors = new List<string>();
 			Application.LogCallback on_log = (msg, trace, type) =>
 			{
@@ -152,30 +150,16 @@ namespace Game.Tests.DATA
 		}
 
 		/// <summary>
-		/// Starts the game as the engine does, unless it is up.
-		/// </summary>
-		static void boot()
-		{
-			if (!BaseSingleton<AppManager>.isInstantiated)
-				foreach (string name in new[] { "AppPreBegin", "AppBegin" })
-					typeof(AppManager).GetMethod(name, BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, null);
-			for (int frames = 0; frames < 600 && !AppManager.IsInited(); frames++)
-				EngineLoop.Step();
-		}
-
-		/// <summary>
 		/// Puts a fresh save system in place for this world's savables, then builds the leagues.
 		/// </summary>
 		void build(ChallengeUnlockInfo[] challenge_unlocks)
 		{
 			m_run_mode = (AppManager.AppRunModeType)R.GetStatic(typeof(AppManager), "s_run_mode");
 			AppManager.SetAppRunMode(AppManager.AppRunModeType.TRACK_PROJECT);
-			m_memcard = R.GetStatic(MEMCARD_SLOT, "m_instance");
-			m_character = R.GetStatic(CHARACTER_SLOT, "m_instance");
+			m_memcard = Slot<MemCardSystem>.Take();
+			m_character = Slot<CareerCharacterState>.Take();
 			m_swapped = true;
-			R.SetStatic(MEMCARD_SLOT, "m_instance", null);
 			new MemCardSystem();
-			R.SetStatic(CHARACTER_SLOT, "m_instance", null);
 			new CareerCharacterState();
 			if (!TrackPersonaAssetWarehouse.isInstantiated)
 				keep(new GameObject("DATA persona stand-ins", typeof(TrackPersonaAssetWarehouse)));
@@ -393,8 +377,8 @@ namespace Game.Tests.DATA
 			if (s_alive == this) s_alive = null;
 			foreach (GameObject go in objects) UnityEngine.Object.DestroyImmediate(go);
 			if (!m_swapped) return;
-			R.SetStatic(CHARACTER_SLOT, "m_instance", m_character);
-			R.SetStatic(MEMCARD_SLOT, "m_instance", m_memcard);
+			Slot<CareerCharacterState>.Put(m_character);
+			Slot<MemCardSystem>.Put(m_memcard);
 			AppManager.SetAppRunMode(m_run_mode);
 		}
 	}

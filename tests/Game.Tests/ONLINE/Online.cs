@@ -19,7 +19,7 @@ namespace Game.Tests.ONLINE
 
 		public OnlineSession()
 		{
-			Online.Boot();
+			CORE.BootTests.Boot();
 			PlayerPrefs.SetString("NetBaseURL", server.BaseUrl);
 			SteamStandIn.Reset();
 			new DORNEMEX.GameState.NetErrorQueue();
@@ -35,18 +35,6 @@ namespace Game.Tests.ONLINE
 
 	static class Online
 	{
-		/// <summary>
-		/// Starts the game as the engine does (AppPreBegin, AppBegin) unless it has been started,
-		/// then steps frames until it is inited.
-		/// </summary>
-		public static void Boot()
-		{
-			if (!DORNEMEX.Types.BaseSingleton<DORNEMEX.Globals.AppManager>.isInstantiated)
-				foreach (string name in new[] { "AppPreBegin", "AppBegin" })
-					typeof(DORNEMEX.Globals.AppManager).GetMethod(name, System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).Invoke(null, null);
-			StepUntil(DORNEMEX.Globals.AppManager.IsInited, 600);
-		}
-
 		/// <summary>
 		/// Runs a coroutine as the engine would, one engine frame per wait, nested enumerators
 		/// first; HTTP replies come on other threads, so each frame also gives them a moment.

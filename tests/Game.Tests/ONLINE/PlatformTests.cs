@@ -9,7 +9,7 @@ namespace Game.Tests.ONLINE
 	{
 		static void ensure_platform()
 		{
-			Online.Boot();
+			CORE.BootTests.Boot();
 			SteamStandIn.Reset();
 		}
 

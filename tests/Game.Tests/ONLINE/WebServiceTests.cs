@@ -111,7 +111,7 @@ namespace Game.Tests.ONLINE
 			listener.Start();
 			int port = ((IPEndPoint)listener.LocalEndpoint).Port;
 			listener.Stop();
-			Online.Boot();
+			CORE.BootTests.Boot();
 			UnityEngine.PlayerPrefs.SetString("NetBaseURL", "http://127.0.0.1:" + port + "/");
 			INetGameModel m = new NetGameModel();
 			m.Init();

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Reflection;
 using DORNEMEX;
 using DORNEMEX.GameState;
+using Game.Tests.DATA;
 using UnityEngine;
 
 namespace Game.Tests.PHYS
@@ -19,10 +20,6 @@ namespace Game.Tests.PHYS
 
 		public readonly DORNEMEXProviderManager Manager;
 		internal readonly Game.Tests.DATA.World m_world;
-
-		public static object Get(object o, string name) { return o.GetType().GetField(name, ANY).GetValue(o); }
-		static void set(object o, string name, object v) { o.GetType().GetField(name, ANY).SetValue(o, v); }
-		static object call(object o, string name) { return o.GetType().GetMethod(name, ANY).Invoke(o, null); }
 
 		public RaceFixture(string track, LeagueType league, int humans, int ai)
 		{
@@ -48,22 +45,22 @@ namespace Game.Tests.PHYS
 
 				Manager = (DORNEMEXProviderManager)System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(typeof(DORNEMEXProviderManager));
 				typeof(DORNEMEXProviderManager).GetField("g_global", ANY).SetValue(null, Manager);
-				set(Manager, "m_trackname", track);
-				set(Manager, "m_options_hub", hub);
-				set(Manager, "m_centerline", new DORNEMEXCenterlineProvider());
-				set(Manager, "m_px", new DORNEMEXPhysXProvider());
-				set(Manager, "m_pitstall", new DORNEMEXPitStallProvider());
-				set(Manager, "m_ghostdata", new DORNEMEXGhostDataProvider());
-				set(Manager, "m_record", new CRecordProvider());
-				set(Manager, "m_event_p", new CEventProvider());
-				set(Manager, "m_diag_gfx", new DiagnosticGFXProvider());
-				set(Manager, "m_tvcam", new TVCamProvider());
-				set(Manager, "m_pittasks", new CPitTasksProvider());
+				Manager.Set("m_trackname", track);
+				Manager.Set("m_options_hub", hub);
+				Manager.Set("m_centerline", new DORNEMEXCenterlineProvider());
+				Manager.Set("m_px", new DORNEMEXPhysXProvider());
+				Manager.Set("m_pitstall", new DORNEMEXPitStallProvider());
+				Manager.Set("m_ghostdata", new DORNEMEXGhostDataProvider());
+				Manager.Set("m_record", new CRecordProvider());
+				Manager.Set("m_event_p", new CEventProvider());
+				Manager.Set("m_diag_gfx", new DiagnosticGFXProvider());
+				Manager.Set("m_tvcam", new TVCamProvider());
+				Manager.Set("m_pittasks", new CPitTasksProvider());
 
-				call(Manager, "start_phys_dll");
+				Manager.Call("start_phys_dll");
 
-				((DORNEMEXCenterlineProvider)Get(Manager, "m_centerline")).NotifyAwake();
-				((DORNEMEXGhostDataProvider)Get(Manager, "m_ghostdata")).NotifyAwake();
+				((DORNEMEXCenterlineProvider)Manager.Get("m_centerline")).NotifyAwake();
+				((DORNEMEXGhostDataProvider)Manager.Get("m_ghostdata")).NotifyAwake();
 				Manager.GetPitStallProvider().NotifyAwake();
 				Manager.GetPitInfoProvider().NotifyAwake();
 			}
@@ -76,7 +73,7 @@ namespace Game.Tests.PHYS
 
 		public void Dispose()
 		{
-			object bridge = Get(Manager, "m_phys_subsys");
+			object bridge = Manager.Get("m_phys_subsys");
 			if (bridge != null) bridge.GetType().GetMethod("Destroy").Invoke(bridge, null);
 			tear_down();
 		}

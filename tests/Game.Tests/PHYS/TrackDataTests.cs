@@ -1,5 +1,6 @@
 using D2DConvertedDataWarehouse;
 using DORNEMEX;
+using Game.Tests.DATA;
 using NHostData;
 using Xunit;
 
@@ -16,11 +17,6 @@ namespace Game.Tests.PHYS
 			m_world.Dispose();
 		}
 
-		static object field(object o, string name)
-		{
-			return o.GetType().GetField(name).GetValue(o);
-		}
-
 		[Fact]
 		public void TwoTracksInTwoLeaguesGiveTheirPhysicsAIAndSetups()
 		{
@@ -31,16 +27,16 @@ namespace Game.Tests.PHYS
 			Assert.Equal(0.15f, a_xf.TweakPlayerSetup(atlanta.GetPlayerSetup()).trim);
 			Assert.Equal(32f, a_cup.TweakAISetup(atlanta.GetAISetup()).wheel_rf.tire_pressure);
 			object a_phys = a_cup.TweakPhysics(atlanta.GetPhysicsTrackInfo());
-			Assert.Equal((int)TrackType.TT_INTERMEDIATE, field(a_phys, "unified_track_type"));
-			Assert.Equal(45f, field(a_xf.TweakAI(atlanta.GetAITrackInfo()), "pit_speed"));
+			Assert.Equal((int)TrackType.TT_INTERMEDIATE, a_phys.Get("unified_track_type"));
+			Assert.Equal(45f, a_xf.TweakAI(atlanta.GetAITrackInfo()).Get("pit_speed"));
 
 			ID2DConvertedTrackData kentucky = Finder.GetTrackData("Kentucky");
 			ID2DTrackDataTweaker k_cup = kentucky.GetTweaker(LeagueType.CUP);
 			ID2DTrackDataTweaker k_xf = kentucky.GetTweaker(LeagueType.XFINITY);
 			Assert.Equal(3.6f, k_cup.TweakPlayerSetup(kentucky.GetPlayerSetup()).rear_end_ratio);
 			Assert.Equal(3.5f, k_xf.TweakPlayerSetup(kentucky.GetPlayerSetup()).rear_end_ratio);
-			Assert.Equal(1.3f, field(k_cup.TweakPhysics(kentucky.GetPhysicsTrackInfo()), "sim_lite_fuel_factor"));
-			Assert.Equal(1.21875f, field(k_xf.TweakPhysics(kentucky.GetPhysicsTrackInfo()), "sim_lite_fuel_factor"));
+			Assert.Equal(1.3f, k_cup.TweakPhysics(kentucky.GetPhysicsTrackInfo()).Get("sim_lite_fuel_factor"));
+			Assert.Equal(1.21875f, k_xf.TweakPhysics(kentucky.GetPhysicsTrackInfo()).Get("sim_lite_fuel_factor"));
 			SkillTable hard = k_xf.TweakSkillTable(Skill.Hard, kentucky.GetSkillTable(Skill.Hard));
 			Assert.True(hard.speed_factor > kentucky.GetSkillTable(Skill.Easy).speed_factor);
 		}
@@ -68,9 +64,9 @@ namespace Game.Tests.PHYS
 			GarageSetup s = atlanta.GetPlayerSetup();
 			s.trim = 9f;
 			object ai = atlanta.GetAITrackInfo();
-			ai.GetType().GetField("pit_speed").SetValue(ai, 1f);
+			ai.Set("pit_speed", 1f);
 			Assert.Equal(0.15f, atlanta.GetPlayerSetup().trim);
-			Assert.Equal(45f, field(atlanta.GetAITrackInfo(), "pit_speed"));
+			Assert.Equal(45f, atlanta.GetAITrackInfo().Get("pit_speed"));
 		}
 
 		[Fact]

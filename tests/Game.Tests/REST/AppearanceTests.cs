@@ -96,7 +96,7 @@ namespace Game.Tests.REST
 		[Fact]
 		public void CharacterAppearanceIsSetUpFromItsState()
 		{
-			Rest.Boot();
+			CORE.BootTests.Boot();
 			bool made = !BaseSingleton<DORNEMEX.CharacterManager.CharacterManager>.isInstantiated;
 			if (made) new DORNEMEX.CharacterManager.CharacterManager();
 			var model = new GameObject("driver", typeof(Animator));

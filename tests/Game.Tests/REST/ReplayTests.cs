@@ -10,7 +10,7 @@ namespace Game.Tests.REST
 		[Fact]
 		public void RigidbodyIsRecordedAndPlayedBack()
 		{
-			Rest.Boot();
+			CORE.BootTests.Boot();
 			var gm = new DORNEMEXGameMaster();
 			var pc = new DORNEMEXPauseController();
 			var rc = new DORNEMEXReplayController();

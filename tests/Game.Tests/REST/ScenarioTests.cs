@@ -41,7 +41,7 @@ namespace Game.Tests.REST
 		[Fact]
 		public void ScenarioIsWrittenAndReadBack()
 		{
-			Rest.Boot();
+			CORE.BootTests.Boot();
 			string dir = Path.Combine(Path.GetTempPath(), "rest-scn-" + System.Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(dir);
 			var root = new GameObject("Comeback", typeof(DORNEMEXScenario));

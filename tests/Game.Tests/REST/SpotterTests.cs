@@ -72,7 +72,7 @@ namespace Game.Tests.REST
 		[Fact]
 		public void AnOverrideReplacesOnlyThePhrasesItHas()
 		{
-			Rest.Boot();
+			CORE.BootTests.Boot();
 			bool made = !BaseSingleton<SpotterAudioProvider>.isInstantiated;
 			if (made) new SpotterAudioProvider();
 			GameObject pack = voice_pack();
