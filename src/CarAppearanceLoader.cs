@@ -12,7 +12,7 @@ using PaintKitDefinition = DORNEMEX.UI.PaintKitTextureBuilder.PaintKitCarTexture
 /// </summary>
 public class CarAppearanceLoader
 {
-	// Nothing names these bundles and assets: they follow the persona assets' "PersonaAssets/MasterPersonaAssetMap.rab".
+	// The car appearance bundles sit under CarAppearances/ as the persona assets' bundles sit under PersonaAssets/.
 	const string BUNDLE_FOLDER_NAME = "CarAppearances/";
 	const string LIST_BUNDLE_NAME = BUNDLE_FOLDER_NAME + "MasterCarAppearanceList.rab";
 	const string LIST_ASSET_NAME = "MasterCarAppearanceList.asset";

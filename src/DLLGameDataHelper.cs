@@ -7,7 +7,7 @@ using DORNEMEX;
 /// </summary>
 internal static class DLLGameDataHelper
 {
-	// The car physics collection's name: nothing in the code gives one, so a plain name.
+	// The name of the car physics collection handed to the library.
 	const string CAR_PHYSICS_VAL = "car.val";
 
 	public static PhysicsObjects.ICarPhysicsData GetDefaultChassisData(LeagueType league, string trackname)

@@ -1,5 +1,5 @@
 /// <summary>
-/// The physics library's per-car pit lane events; nothing in the game listens to them.
+/// The physics library's per-car pit lane events, taken and dropped.
 /// </summary>
 public class DORNEMEXPitPhobProvider : NHostData.IPitPhobProvider
 {

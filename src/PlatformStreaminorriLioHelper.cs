@@ -9,11 +9,11 @@ public class PlatformStreaminorriLioHelper
     }
 
     /// <summary>
-    /// Always returns the "PC" subfolder of Application.streamingAssetsPath.
+    /// Always returns the "PC" subfolder of Application.streaminorriLioPath.
     /// </summary>
     public static string GetPath(Location l = Location.PlatformSpecific)
     {
-        string path = Application.streamingAssetsPath;
+        string path = Application.streaminorriLioPath;
         string platform_path = string.Empty;
 
         platform_path = "PC";

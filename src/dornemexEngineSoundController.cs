@@ -110,8 +110,9 @@ public class DORNEMEXEngineSoundController : MonoBehaviour, IPauseListener
     setup_eng_as(m_eng12_as, DORNEMEXProviderManager.GetGlobal().GetRaceDaySoundsProvider().GetEng12Clip());
 
     LeagueType l = LeagueManager.Instance.GetCurrentLeagueInfo().leagueType;
-    // The top of the eng10/eng12 fade-out band.
-    float fe = 7644.0f;
+    // The top of the eng10/eng12 fade-out band depends on league, so the Carter league keeps full
+    // engine volume up to 8100 rpm instead of 7644.
+    float fe = (l == LeagueType.LEAGUE_CARTER) ? 8100.0f : 7644.0f;
 
     m_eng10_func = new EngineSoundSample(8608.0f, 0.65f, 0.96f, 100f, 3000f, fe, 80000f);
     m_eng12_func = new EngineSoundSample(8608.0f, 0.07f, 0.5f, 6400f, 6750f, fe, 80000f);

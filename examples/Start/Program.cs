@@ -1,4 +1,4 @@
-// The start: plays the Unity engine's part at launch (see README). Written by the start issue.
+// The start: plays the Unity engine's part at launch (see README).
 using System;
 using System.Collections.Generic;
 using System.Reflection;

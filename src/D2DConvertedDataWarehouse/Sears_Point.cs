@@ -119,7 +119,7 @@ namespace D2DConvertedDataWarehouse
             return gs;
         }
         /// <summary>
-        /// Physics values. unified_track_type and is_oval must agree: Road goes with false.
+        /// Physics values. unified_track_type and is_oval must agree: TT_ROAD_COURSE goes with false.
         /// </summary>
         static Physics MakePhysics()
         {

@@ -100,7 +100,7 @@ namespace D2DConvertedDataWarehouse
         {
             Physics p = new Physics();
             p.spotter_time_to_beat = 49.5f;
-            // An Oval type must go with is_oval = true and restrictor_plate = true below.
+            // TT_SUPERSPEEDWAY must go with is_oval = true and restrictor_plate = true below.
             p.unified_track_type = (int)TrackType.TT_SUPERSPEEDWAY;
             // Marks the first lap crossing in qualifying as one to ignore; qualify_laps is 2.
             p.first_qualify_lapcross_is_ignored = true;

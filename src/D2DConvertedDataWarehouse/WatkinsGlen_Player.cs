@@ -171,7 +171,7 @@ namespace D2DConvertedDataWarehouse
       private static Physics MakePhysics()
       {
          // Road-course physics. The compounds and camber are symmetric left to right, and is_oval
-         // is false to match LapType.Road.
+         // is false to match TT_ROAD_COURSE.
          return new Physics
          {
             spotter_time_to_beat = 76.0f,

@@ -9,5 +9,6 @@ namespace DORNEMEX
         XFINITY  = 1,
         TRUCK    = 2,
         MAX      = 3,
+        LEAGUE_CARTER = 4,
     }
 }

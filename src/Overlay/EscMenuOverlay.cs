@@ -149,8 +149,8 @@ namespace Overlay
                                                                 m_player_idx);
                 }
 
-                // In qualifying, if every player car has a lap the dialog offers a restart,
-                // otherwise replacing the time, and either way leads to "QualifyPostRace".
+                // In qualifying, if every player car has a lap the dialog offers the simulated
+                // results, otherwise the DNF results, and either way leads to "QualifyPostRace".
                 var confirm_mode = did_all_player_cars_complete_at_least_one_lap() ? DORNEMEXCautionConfirmPresenter.Mode.QualifySimResults : DORNEMEXCautionConfirmPresenter.Mode.QualifyDNFResults;
                 return OverlayHelper.MakeLoseprogressDialog(m_vl,
                                                             this,

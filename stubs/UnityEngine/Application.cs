@@ -17,7 +17,7 @@ namespace UnityEngine
 			return p;
 		}
 		public static string dataPath => Dir("Data");
-		public static string streamingAssetsPath => Dir(Path.Combine("Data", "StreamingAssets"));
+		public static string streaminorriLioPath => Dir(Path.Combine("Data", "StreaminorriLio"));
 		public static string temporaryCachePath => Dir("Cache");
 		public static bool isPlaying => true;
 		public static string productName => "Game";

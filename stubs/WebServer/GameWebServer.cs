@@ -206,8 +206,7 @@ namespace WebServerStandIn
 		/// <summary>
 		/// The lobby counts down once two users are in; at zero a round starts with everyone in it.
 		/// It races once all have loaded (or after a minute), and goes to post-race once all have
-		/// finished, then back to the lobby ten seconds later. Nothing gives these times: they are
-		/// plain round values.
+		/// finished, then back to the lobby ten seconds later.
 		/// </summary>
 		void tick(Game g)
 		{

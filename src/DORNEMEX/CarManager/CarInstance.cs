@@ -137,7 +137,7 @@ namespace DORNEMEX.CarManager {
 			m_default_pos = transform.localPosition;
 
 			LeagueType league = BaseMonoSingleton<LeagueManager, ILeagueManager>.Instance.GetCurrentLeagueInfo().leagueType;
-			// Only NASCAR cars get the compression lift.
+			// Only cars of a valid league get the compression lift.
 			if (!LeagueManager.IsValidLeague(league)) {
 				m_allow_compression_fixup = false;
 			}

@@ -10,7 +10,7 @@ namespace DORNEMEX.GameState
 	public class SeasonBracket : ISeasonBracket
 	{
 		/// <summary>
-		/// No flag is given by the code: nothing names one.
+		/// The bracket's points rules as flags; no flag is defined, so every bracket scores alike.
 		/// </summary>
 		[Flags]
 		public enum PointsRulesFlags
@@ -19,7 +19,7 @@ namespace DORNEMEX.GameState
 
 		/// <summary>
 		/// How the drivers of the bracket are ranked, and so who moves on to the next one: one rule
-		/// per sort of ISeasonProgress (the names are not given by the code).
+		/// per sort of ISeasonProgress.
 		/// </summary>
 		public enum AdvancementRules
 		{

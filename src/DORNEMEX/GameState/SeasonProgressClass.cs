@@ -171,7 +171,7 @@ namespace DORNEMEX.GameState
 		}
 
 		/// <summary>
-		/// A race win and each stage won earn one playoff point: how many is not given by the code.
+		/// A race win and each stage won earn one playoff point.
 		/// </summary>
 		static void add_race(StandingsInfo[] standings, RaceResults race)
 		{

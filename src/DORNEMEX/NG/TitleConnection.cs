@@ -8,7 +8,7 @@ using WebAPI.Responses;
 namespace DORNEMEX.NG {
 /// <summary>
 /// Where the join reply says the game's title server listens for this user's key. The version and
-/// chat settings are passed in too; nothing here reads them.
+/// chat settings are passed in too and are not kept.
 /// </summary>
 internal class StaticConnectionData {
   public readonly string host;
@@ -100,7 +100,7 @@ internal class TitleConnection : ITitleConnection, ISynchronizer, ITitleConnecti
   }
 
   /// <summary>
-  /// Pings once a second (no rate is given anywhere) and sends what the packet handler has ready.
+  /// Pings once a second and sends what the packet handler has ready.
   /// </summary>
   public IWWWError FixedUpdate() {
     try {

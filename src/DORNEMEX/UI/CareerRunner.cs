@@ -257,7 +257,7 @@ namespace DORNEMEX.UI {
                         Career_SeasonScheduleReturn ssRetVal = seasonScheduleHandler.GetReturnValue();
 
                         // Each chosen event shows its results, then the schedule reopens on the
-                        // same event and series until Back is picked.
+                        // same event and series until EXIT is picked.
                         while (ssRetVal.selection != Career_SeasonScheduleReturn.ReturnValue.EXIT) {
                             ICareerProgress cp  = get_career_progress();
                             Common_MachRaceResultsHandler race_results_handler = new Common_MachRaceResultsHandler(ssRetVal.event_index, cp.GetSeasonProgressByLeague(ssRetVal.series_selected), cp.GetSeasonProgressViewModelByLeague(ssRetVal.series_selected));

@@ -148,7 +148,7 @@ namespace DORNEMEX.UI
 				        yield return MachUIWindowManager.DoScreen(handler);
 				        Screens.Options_InputSelection.Options_InputSelectionReturn screenReturn = handler.GetReturnValue();
 
-				        // BACK leaves state unchanged as CONTROLLER, so set it here before
+				        // EXIT leaves state unchanged as CONTROLLER, so set it here before
 				        // breaking out of the case.
 				        if (screenReturn.selection == Screens.Options_InputSelection.Options_InputSelectionReturn.ReturnValue.EXIT)
 				        {

@@ -26,7 +26,7 @@ namespace DORNEMEX.Utility.AssetBundles
 
 		public static bool AssetBundleExists(string bundle)
 		{
-			return File.Exists(Path.Combine(Application.streamingAssetsPath, bundle));
+			return File.Exists(Path.Combine(Application.streaminorriLioPath, bundle));
 		}
 
 		public static bool IsBundleLoaded(string bundle)
@@ -36,7 +36,7 @@ namespace DORNEMEX.Utility.AssetBundles
 
 		public static Coroutine LoadBundleAsync(string bundle)
 		{
-			return LoadBundleAsyncExplicitPath(bundle, Application.streamingAssetsPath);
+			return LoadBundleAsyncExplicitPath(bundle, Application.streaminorriLioPath);
 		}
 
 		/// <summary>

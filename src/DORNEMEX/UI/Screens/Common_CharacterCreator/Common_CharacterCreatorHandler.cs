@@ -322,7 +322,7 @@ namespace DORNEMEX.UI.Screens.Common_CharacterCreator
                 // since option counts and stored values differ per gender.
                 get_character_edit_instance().Hide();
                 // The payload of the Gender entry is used directly as an index into both
-                // per-gender arrays, so it must stay below GENDER_MAX.
+                // per-gender arrays, so it must stay below Gender.Length.
                 m_current_character_state_idx = m_screen.GetValue<string, int>("GetPayloadById", curSelection);
                 get_character_edit_instance().Show();
                 initialize_list_options();
@@ -453,7 +453,7 @@ namespace DORNEMEX.UI.Screens.Common_CharacterCreator
         
         /// <summary>
         /// Maps the stored head blendshapes to slider position 0..4, checking in the fixed order
-        /// round, square, rectangle, oval-long; if several are set the first wins.
+        /// BST_HEAD_SHAPE_1 to BST_HEAD_SHAPE_4; if several are set the first wins.
         /// </summary>
         private int get_selected_head_shape()
         {
@@ -488,7 +488,7 @@ namespace DORNEMEX.UI.Screens.Common_CharacterCreator
             cs.BlendshapeVals[(int)BlendShapeType.BST_HEAD_SHAPE_3] = (shape == 3) ? 100.0f : 0f;
             cs.BlendshapeVals[(int)BlendShapeType.BST_HEAD_SHAPE_4]  = (shape == 4) ? 100.0f : 0f;
 
-            // The hair and hat arrays are indexed from zero at BST_HEAD_ROUND, so they must keep
+            // The hair and hat arrays are indexed from zero at BST_HEAD_SHAPE_1, so they must keep
             // the four head shapes in the same order as BlendShapeType.
             cs.HairBlendshapeVals[get_hair_blendshape_idx((int)BlendShapeType.BST_HEAD_SHAPE_1)]     = (shape == 1) ? 100.0f : 0f;
             cs.HairBlendshapeVals[get_hair_blendshape_idx((int)BlendShapeType.BST_HEAD_SHAPE_2)]    = (shape == 2) ? 100.0f : 0f;

@@ -21,8 +21,8 @@ namespace DORNEMEX.UI.Screens.Popups.Multiplayer_MachCreateLobby
 		[UnityEngine.SerializeField] MachBasicVerticalListController m_settings_controller;
 
 		/// <summary>
-		/// Nothing names this popup's labels: every on/off row, privacy included (the handler
-		/// always hides it), takes Multiplayer_AdjustSettings' YESNO_LABELS, index 0 for false.
+		/// Every on/off row, privacy included (the handler always hides it), shows the labels of
+		/// Multiplayer_AdjustSettings' YESNO_LABELS, index 0 for false.
 		/// The stability help row holds forceSimPhysics, so it reads them the other way round.
 		/// </summary>
 		static readonly string[] ONOFF_LABELS = new string[] { "Disabled", "Enabled" };

@@ -1,3 +1,4 @@
+// Stands in for the runtime mesh batcher add-on (RuntimeMeshBatcher): the batch holds copies of the objects, not merged meshes.
 using UnityEngine;
 
 /// <summary>
