@@ -53,8 +53,7 @@ namespace WebAPI
     }
 
     /// <summary>
-    /// Off PC the body went through the native library's encryption. No such platform is built
-    /// here, so it sends as UnityWWW does.
+    /// The request made off PC; it sends as UnityWWW does.
     /// </summary>
     public class CryptoWWW : UnityWWW
     {
