@@ -1,14 +1,18 @@
 /// <summary>
 /// Pit and rolling start answers for the physics library, from the track's tweaked "AI" and
-/// "Physics" track info. A value the track data leaves out is 0: nothing in the code gives another.
+/// "Physics" track info, its centerline and the field's size. A value the track data leaves out is 0.
 /// </summary>
 public class CPitInfoProvider : NHostData.IPitInfoProvider
 {
 	IValueTable m_ai;
 	IValueTable m_physics;
+	NHostData.ICenterLineProvider m_centerline;
+	int m_racing_car_count;
 
 	internal CPitInfoProvider(NHostData.ICenterLineProvider centerline, CValueFileObjectCollectionProvider coc, int racing_car_count)
 	{
+		m_centerline = centerline;
+		m_racing_car_count = racing_car_count;
 		IValueFileProvider vfp = new CValueFileProvider(coc);
 		m_ai = vfp.TryTrackInfoTable("AI");
 		m_physics = vfp.TryTrackInfoTable("Physics");
@@ -50,19 +54,49 @@ public class CPitInfoProvider : NHostData.IPitInfoProvider
 		return ai_real("ym_restart_offset");
 	}
 
-	// Nothing in the code gives the rolling start's timing or where the pace car starts: plain 0 and false.
-	float NHostData.IPitInfoProvider.CalcRollingStartTime(bool is_long_intro)
+	/// <summary>
+	/// The lap: the length of the track's centerline (pit index 0), a closed loop.
+	/// </summary>
+	float lap_length()
 	{
-		return 0f;
+		NHostData.CenterLineNode[] n = m_centerline.GetNodeArray(0);
+		float len = 0f;
+		for (int i = 0; n != null && i < n.Length; ++i)
+		{
+			CalmeNo.Point2D a = n[i].p, b = n[(i + 1) % n.Length].p;
+			len += UnityEngine.Vector2.Distance(new UnityEngine.Vector2(a.x, a.y), new UnityEngine.Vector2(b.x, b.y));
+		}
+		return len;
 	}
 
+	/// <summary>
+	/// How far the leader runs to the green: the field rolls two abreast, ym_restart_intercar
+	/// between rows, behind the pace car at pit speed, and the green comes as the leader reaches the
+	/// flag offset. The short intro starts the field one field length back, the pace car on the
+	/// track ahead of it; the long one a lap further back, the pace car pulling out of its stall.
+	/// </summary>
+	float rolling_start_distance(bool is_long_intro)
+	{
+		float d = (m_racing_car_count + 1) / 2 * ai_real("ym_restart_intercar");
+		return is_long_intro ? d + lap_length() : d;
+	}
+
+	float NHostData.IPitInfoProvider.CalcRollingStartTime(bool is_long_intro)
+	{
+		return rolling_start_distance(is_long_intro) / GetPitSpeed();
+	}
+
+	/// <summary>
+	/// The leader's distance along the track from the start/finish line, t seconds into the rolling
+	/// start.
+	/// </summary>
 	float NHostData.IPitInfoProvider.CalcRollingStartLon0(bool is_long_intro, float t)
 	{
-		return 0f;
+		return ai_real("ym_restart_offset") - rolling_start_distance(is_long_intro) + GetPitSpeed() * t;
 	}
 
 	bool NHostData.IPitInfoProvider.DoesPacecarStartOnTrack(bool is_long_intro)
 	{
-		return false;
+		return !is_long_intro;
 	}
 }

@@ -130,8 +130,7 @@ public class CarDataProvider : ICarDataProvider
 
     #region ICarDataProvider interface
     /// <summary>
-    /// Every player car receives slot 0's setup whatever its player index. AI cars get a fresh
-    /// tweaked AI setup on each call.
+    /// A player car receives its player's setup. AI cars get a fresh tweaked AI setup on each call.
     /// </summary>
     void ICarDataProvider.GetSetupByCarNumber(out GarageSetup setup, int car_idx)
     {
@@ -144,7 +143,7 @@ public class CarDataProvider : ICarDataProvider
         else
         {
             setup =
-                    m_player_setup[0]
+                    m_player_setup[((PlayerCarEntry)CarList.GetGlobal()[car_idx]).player_idx]
                     ;
         }
     }

@@ -97,6 +97,7 @@ public class DORNEMEXOptionsHub
 		go.qualify_type = (int)m_qualify_type;
 		go.field_type = (int)PhysType.FieldType.Normal;
 		go.physics_wear_factor = (int)m_wear_factor + 1;
+		go.damage_mode = (int)m_damage_mode;
 		go.ai_strength = (int)PhysType.AIStrength.AI_CUSTOM;
 		go.ai_custom_strength = m_track_rating_controller != null ? m_track_rating_controller.GetEffectiveRating() : 0;
 		return go;

@@ -13,6 +13,7 @@ namespace PhysType
         public int field_type;
         public uint flags;
         public float physics_wear_factor;
+        public int damage_mode;
     }
 
     [StructLayout(LayoutKind.Sequential)]

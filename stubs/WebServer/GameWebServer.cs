@@ -3,7 +3,6 @@
 // it, points the game's base URL setting at BaseUrl and disposes it when done.
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -30,7 +29,6 @@ namespace WebServerStandIn
 
 		readonly HttpListener m_http = new HttpListener();
 		readonly UdpClient m_udp = new UdpClient(new IPEndPoint(IPAddress.Loopback, 0));
-		readonly Stopwatch m_clock = Stopwatch.StartNew();
 		readonly object m_lock = new object();
 		readonly Dictionary<string, User> m_users = new Dictionary<string, User>();
 		readonly Dictionary<string, Game> m_games = new Dictionary<string, Game>();
@@ -75,7 +73,8 @@ namespace WebServerStandIn
 		}
 
 		string new_id(string prefix) { return prefix + (++m_next_id); }
-		long now_ms() { return m_clock.ElapsedMilliseconds; }
+		/// <summary>The server's clock, which the race packets' sync point times are read in: the wall clock.</summary>
+		long now_ms() { return DateTimeOffset.UtcNow.ToUnixTimeMilliseconds(); }
 
 		void http_loop()
 		{

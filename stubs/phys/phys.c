@@ -8,6 +8,7 @@
  */
 #include <stdint.h>
 #include <string.h>
+#include <time.h>
 
 #define EXPORT __attribute__((visibility("default")))
 #define VERSION_NUMBER 40
@@ -51,7 +52,7 @@ typedef struct { int cnt; YFLeaderboardElement e[MAX_CARS]; } YFLeaderboard;
 typedef struct { int laps_remaining, fuel_laps_remaining; float estimated_repair_time; float tire_wear[4]; } YFCarStatus;
 typedef struct { int sync_id; uint32_t server_ms; } SyncPointPair;
 typedef struct { float action_time; int car, type; float data; } ScenarioEvent;
-typedef struct { int race_laps, rules, ai_strength, ai_custom_strength, qualify_type, field_type; uint32_t flags; float physics_wear_factor; } GameOptions;
+typedef struct { int race_laps, rules, ai_strength, ai_custom_strength, qualify_type, field_type; uint32_t flags; float physics_wear_factor; int damage_mode; } GameOptions;
 typedef struct { int size, _offset, phobtype, cartype, carname, flags, body_style, car_number, driver_number, extra; float mass, mx, my, mz; } CarPhobConstructionData;
 typedef struct { int car_number; Point2D dl, dv; } ProxerInfo;
 typedef struct { Point2D right; float race_moveout; Point2D race_targ, check_targ, contact_targ; } TargetInfo;
@@ -493,14 +494,41 @@ EXPORT void YFGetLeaderboard(YFLeaderboard *dst)
 }
 EXPORT void YFGetCarStatus(YFCarStatus *dst, int car_idx) { memset(dst, 0, sizeof *dst); dst->laps_remaining = S.opts.race_laps; }
 
-/* ---- multiplayer: nothing to send, every packet taken ---- */
+/* ---- multiplayer: each race packet carries the requested sync point, until it is reached ----
+ * Sync point times are server times: the title server's clock is the wall clock in ms (32 bits). */
+typedef struct { int len; unsigned char data[1400]; } FrameworkNetPacket;
+static SyncPointPair requested; /* sync_id 0: none */
+
+static uint32_t server_now_ms(void)
+{
+	struct timespec ts;
+	clock_gettime(CLOCK_REALTIME, &ts);
+	return (uint32_t)((uint64_t)ts.tv_sec * 1000u + (uint64_t)ts.tv_nsec / 1000000u);
+}
+
 EXPORT int MultiIsEveryoneElseDisconnected(void) { return 0; }
-EXPORT int MultiSendPacket(void *p) { return 0; }
-EXPORT int MultiReceivePacket(const void *p, SyncPointPair *sync_point) { return 0; }
+EXPORT int MultiSendPacket(FrameworkNetPacket *p)
+{
+	if (requested.sync_id == 0) return 0;
+	memcpy(p->data, &requested, sizeof requested);
+	p->len = sizeof requested;
+	return 1;
+}
+EXPORT int MultiReceivePacket(const FrameworkNetPacket *p, SyncPointPair *sync_point)
+{
+	if (p->len != sizeof *sync_point) return 1; /* FAILED */
+	memcpy(sync_point, p->data, sizeof *sync_point);
+	return 0;
+}
 EXPORT int MultiGetPhysicsTickError(void) { return 0; }
 EXPORT void MultiNotifyDisconnection(void) {}
-EXPORT void MultiNotifySyncPoint(int sync_id) {}
-EXPORT int MultiRequestNewSyncPoint(int msec_offset) { return ++S.next_sync_id; }
+EXPORT void MultiNotifySyncPoint(int sync_id) { if (sync_id == requested.sync_id) requested.sync_id = 0; }
+EXPORT int MultiRequestNewSyncPoint(int msec_offset)
+{
+	requested.sync_id = ++S.next_sync_id;
+	requested.server_ms = server_now_ms() + (uint32_t)msec_offset;
+	return requested.sync_id;
+}
 
 /* ---- scenarios and stages ---- */
 EXPORT void ScenarioSetConfig(void *cfg) {}

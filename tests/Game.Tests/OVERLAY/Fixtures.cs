@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.Audio;
@@ -7,8 +8,9 @@ namespace Game.Tests.OVERLAY
 {
 	/// <summary>
 	/// Objects the app boots from its prefabs, made here unless one is up (each returns the object
-	/// made, or null): the audio mixer manager (the fader sets effect volumes on its main mixer) and
-	/// the font provider (the name scaler measures with its font).
+	/// made, or null): the audio mixer manager (the fader sets effect volumes on its main mixer), the
+	/// font provider (the name scaler measures with its font) and the jingle player (a joining
+	/// player's jingle), holding no jingle.
 	/// </summary>
 	static class AppPrefabs
 	{
@@ -31,6 +33,11 @@ namespace Game.Tests.OVERLAY
 		public static GameObject FontProvider()
 		{
 			return DORNEMEXFontProvider.isInstantiated ? null : make<DORNEMEXFontProvider>(t => t == typeof(Font) ? new Font() : null);
+		}
+
+		public static GameObject JinglePlayer()
+		{
+			return global::JinglePlayer.isInstantiated ? null : make<global::JinglePlayer>(t => t == typeof(List<global::JinglePlayer.JingleData>) ? new List<global::JinglePlayer.JingleData>() : null);
 		}
 	}
 }

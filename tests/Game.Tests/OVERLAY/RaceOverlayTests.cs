@@ -46,11 +46,12 @@ namespace Game.Tests.OVERLAY
 			return race;
 		}
 
-		static IOverlay top(RaceDay race)
+		internal static IOverlay top(RaceDay race)
 		{
 			object runner = typeof(OverlaySys).GetField("m_or", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(race.Sys);
 			IOverlay cur = (IOverlay)runner.GetType().GetField("m_cur", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(runner);
-			return ((OverlaySet)cur).GetChildren()[0];
+			// In multiplayer the set runs under the escape menu's popup.
+			return (cur as OverlaySet ?? (OverlaySet)DATA.R.Get(cur, "m_everything_else")).GetChildren()[0];
 		}
 
 		static void press(RaceDay race, Pad pad, ControllerDigitalControlType b)

@@ -53,6 +53,26 @@ namespace Game.Tests.PHYS
 			}
 		}
 
+		/// <summary>
+		/// Split screen: each player's car is given that player's setup.
+		/// </summary>
+		[Fact]
+		public void EachPlayersCarGetsThatPlayersSetup()
+		{
+			using (new RaceFixture("Atlanta", LeagueType.CUP, 2, 1))
+			{
+				CarDataProvider cdp = CarDataProvider.GetGlobal();
+				GarageSetup custom = cdp.GetDefaultPlayerSetup();
+				custom.trim = 0.3f;
+				cdp.SetPlayerSetup(1, custom);
+				GarageSetup got;
+				((ICarDataProvider)cdp).GetSetupByCarNumber(out got, 1);
+				Assert.Equal(0.3f, got.trim);
+				((ICarDataProvider)cdp).GetSetupByCarNumber(out got, 0);
+				Assert.Equal(0.1f, got.trim);
+			}
+		}
+
 		[Fact]
 		public void WithStabilityHelpOnlyTheDefaultSetupIsOffered()
 		{
