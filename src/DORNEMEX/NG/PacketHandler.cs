@@ -6,7 +6,7 @@ namespace DORNEMEX.NG {
 /// server time of each requested sync point once a packet brings it.
 /// </summary>
 internal class PacketHandler : IPacketHandler, ISyncPointHandler {
-  // Nothing gives the lead of a sync point: a few seconds, for the point to reach every player.
+  // A sync point is set a few seconds ahead, so that it reaches every player.
   const int SYNC_POINT_LEAD_MS = 3000;
   // The "not yet" value NetGameConnection returns.
   const uint NOT_YET_MS = 1000000u;
