@@ -288,6 +288,9 @@ class NewsfeedManager : BaseSingleton<NewsfeedManager> {
 		yield return cache_loader;
 		List<WebAPI.Responses.NewsItem> l = (cache_loader.HasValue()) ? (cache_loader.Value()) : ((new List<WebAPI.Responses.NewsItem>()));
 
+		// The feed shows no error dialog, the other way out of the service's failed state, so each
+		// load and each submission clears it and tries the server again.
+		m_web.ClearErrorState();
 		yield return update_list(m_web, l);
 		// Saved even when the remote update failed, so the cache is rewritten with what was
 		// loaded.
@@ -320,6 +323,7 @@ class NewsfeedManager : BaseSingleton<NewsfeedManager> {
 	}
 
 	public void SubmitPostRaceAnalytics(WebAPI.PostRaceAnalyticsData d) {
+		m_web.ClearErrorState();
 		DORNEMEXCoroutine.StartCoroutine(m_web.SubmitPostRaceAnalytics(d));
 	}
 }

@@ -30,12 +30,23 @@ namespace Steamworks
 		internal static string name = string.Empty;
 		internal static bool stats_received;
 		internal static readonly HashSet<string> pending = new HashSet<string>();
-		public static readonly HashSet<string> StoredAchievements = new HashSet<string>();
+		static readonly Dictionary<ulong, HashSet<string>> stored = new Dictionary<ulong, HashSet<string>>();
 		internal static readonly List<(AppId_t id, string name)> dlc = new List<(AppId_t, string)>();
 		internal static readonly HashSet<uint> owned = new HashSet<uint>();
 		// Any app id serves: nothing gives the game's.
 		internal const uint AppId = 480;
 		public static string InstallDir = AppContext.BaseDirectory.TrimEnd('/', '\\');
+
+		/// <summary>The achievements Steam keeps for the user signed in now.</summary>
+		public static HashSet<string> StoredAchievements
+		{
+			get
+			{
+				ulong id = SteamUser.GetSteamID().m_SteamID;
+				if (!stored.TryGetValue(id, out HashSet<string> s)) stored[id] = s = new HashSet<string>();
+				return s;
+			}
+		}
 
 		public static void SignIn(ulong steam_id, string persona_name)
 		{
@@ -52,7 +63,7 @@ namespace Steamworks
 			name = string.Empty;
 			stats_received = false;
 			pending.Clear();
-			StoredAchievements.Clear();
+			stored.Clear();
 			dlc.Clear();
 			owned.Clear();
 		}

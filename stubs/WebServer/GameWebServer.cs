@@ -45,11 +45,12 @@ namespace WebServerStandIn
 		int TitlePort { get { return ((IPEndPoint)m_udp.Client.LocalEndPoint).Port; } }
 		public bool StoreEnabled = true;
 
-		public GameWebServer()
+		/// <summary>Listens on the given port, or on a free one when none is given.</summary>
+		public GameWebServer(int port = 0)
 		{
-			var probe = new TcpListener(IPAddress.Loopback, 0);
+			var probe = new TcpListener(IPAddress.Loopback, port);
 			probe.Start();
-			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+			port = ((IPEndPoint)probe.LocalEndpoint).Port;
 			probe.Stop();
 			BaseUrl = "http://127.0.0.1:" + port + "/";
 			m_http.Prefixes.Add(BaseUrl);

@@ -161,11 +161,9 @@ namespace DORNEMEX.GameState
 			int last_event_idx = m_season_progress.GetCurrentEventIdx() - 1;
 			ISPParticipantStandingsInfo[] standings = m_season_progress.GetStandingsInfoThroughEvent(last_event_idx, GetStandingsInfoThroughEventOptions.EXCLUDE_FINAL_EVENT);
 			ISPParticipantStandingsInfo[] order = m_season_progress.SortStandingsInfoForBracket(standings, current_bracket_idx());
-			int points_pos = index_of_player(standings, player);
-			ISPParticipantStandingsInfo s = standings[points_pos];
-			PersonaId persona_id = GetPersonaId();
-			IPersona persona = PersonaId.IsPlayerPersonaId(persona_id) ? GSProxy.gameState.GetGameDataProvider().personaList.GetById(persona_id) : LeagueManager.Instance.GetPersonaFromAnyLeagueByPersonaId(persona_id);
-			return new SPParticipantStandingsDisplayRow(player, persona.driverName, points_pos, index_of_player(order, player), PersonaAssetWarehouse.GetCarNumberImage(persona), persona.carNumber, s.winsInCurrentBracket, s.totalWins, s.championshipPoints, s.playoffPoints, s.unappliedPlayoffPoints, 0, false, player_furthest_bracket() >= current_bracket_idx());
+			// The row as the season's view model builds it, with the points to the chase line and
+			// whether the player advances.
+			return SeasonProgressViewModel.create_standings_display_list(m_season_progress, season_info(), standings, order, SeasonProgressUtil.GetValidCurrentEventIndex(m_season_progress))[index_of_player(standings, player)];
 		}
 	}
 }

@@ -385,7 +385,7 @@ namespace DORNEMEX.GameState
 			return create_standings_display_list( season_progress, season_info, points_sorted_standings, chase_sorted_standings, event_idx );
 		}
 		
-		private List<SPParticipantStandingsDisplayRow> create_standings_display_list( ISeasonProgress season_progress, ISeasonInfo season_info, ISPParticipantStandingsInfo[] points_sorted_standings, ISPParticipantStandingsInfo[] chase_sorted_standings, int event_idx )
+		internal static List<SPParticipantStandingsDisplayRow> create_standings_display_list( ISeasonProgress season_progress, ISeasonInfo season_info, ISPParticipantStandingsInfo[] points_sorted_standings, ISPParticipantStandingsInfo[] chase_sorted_standings, int event_idx )
 		{
 			int bracket_idx = season_info.seasonEventList[event_idx].seasonBracketIdx;
 			
@@ -494,13 +494,13 @@ namespace DORNEMEX.GameState
 			return season_info;
 		}
 		
-		private IPersona get_persona_from_participant_id(ISeasonProgress season_progress, ParticipantId participant_id)
+		private static IPersona get_persona_from_participant_id(ISeasonProgress season_progress, ParticipantId participant_id)
 		{
 			PersonaId persona_id = season_progress.GetParticipantSeasonInfo( participant_id ).personaId;
 			return get_persona_from_persona_id(persona_id);
 		}
 
-		private IPersona get_persona_from_persona_id(PersonaId persona_id) {
+		private static IPersona get_persona_from_persona_id(PersonaId persona_id) {
 			// Player personas come from the game data list; all others are looked up across every
 			// league.
 			IPersona persona = PersonaId.IsPlayerPersonaId( persona_id ) ? ((IDataList<IPersona, PersonaId>)GSProxy.gameState.GetGameDataProvider().personaList).GetById( persona_id ) : LeagueManager.Instance.GetPersonaFromAnyLeagueByPersonaId( persona_id );

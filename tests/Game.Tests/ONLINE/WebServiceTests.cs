@@ -9,6 +9,7 @@ using DORNEMEX.Utility.Coroutines;
 using Steamworks;
 using WebAPI;
 using WebAPI.Responses;
+using WebServerStandIn;
 using Xunit;
 
 namespace Game.Tests.ONLINE
@@ -49,6 +50,37 @@ namespace Game.Tests.ONLINE
 				}
 				finally
 				{
+					nm.Destroy();
+					clear_newsfeed_cache();
+				}
+			}
+		}
+
+		[Fact]
+		public void Newsfeed_ReachesTheServerAgain_OnceItIsBackAfterAnOutage()
+		{
+			using (var s = new OnlineSession())
+			{
+				if (NewsfeedManager.isInstantiated) NewsfeedManager.Instance.Destroy();
+				clear_newsfeed_cache();
+				s.server.Dispose();
+				var nm = new NewsfeedManager(new BrowseServiceAPI(NGUtil.GetBaseURL(), null));
+				GameWebServer back = null;
+				try
+				{
+					// Every attempt of the first load is refused.
+					Online.StepUntil(() => !nm.IsUpdating(), 20000);
+					Assert.Empty(nm.Items());
+
+					back = new GameWebServer(new System.Uri(s.server.BaseUrl).Port);
+					back.AddNews(5, 1, 0, "Back", "a");
+					nm.StartUpdateProcess();
+					Online.StepUntil(() => !nm.IsUpdating());
+					Assert.Equal(new[] { "Back" }, nm.Items().Select(i => i.Title));
+				}
+				finally
+				{
+					back?.Dispose();
 					nm.Destroy();
 					clear_newsfeed_cache();
 				}

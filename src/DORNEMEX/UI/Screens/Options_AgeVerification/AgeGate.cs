@@ -14,11 +14,23 @@ namespace DORNEMEX.UI.Screens.Options_AgeVerification
 		}
 
 		/// <summary>
-		/// Nothing here gives the minimum age, so the gate stays shut: no birthday passes it.
+		/// The age the sponsor paint schemes are commonly gated at.
+		/// </summary>
+		public const int MINIMUM_AGE = 21;
+
+		/// <summary>
+		/// The age on today's date, one less while this year's birthday is still to come, must be
+		/// at least MINIMUM_AGE.
 		/// </summary>
 		public static bool IsValidAge(DateTime birthday)
 		{
-			return false;
+			DateTime today = DateTime.Today;
+			int age = today.Year - birthday.Year;
+			if (birthday.Date > today.AddYears(-age))
+			{
+				--age;
+			}
+			return age >= MINIMUM_AGE;
 		}
 	}
 }
