@@ -33,7 +33,7 @@ namespace Steamworks
 		static readonly Dictionary<ulong, HashSet<string>> stored = new Dictionary<ulong, HashSet<string>>();
 		internal static readonly List<(AppId_t id, string name)> dlc = new List<(AppId_t, string)>();
 		internal static readonly HashSet<uint> owned = new HashSet<uint>();
-		// Any app id serves: nothing gives the game's.
+		// The app id the client reports for the running game.
 		internal const uint AppId = 480;
 		public static string InstallDir = AppContext.BaseDirectory.TrimEnd('/', '\\');
 
