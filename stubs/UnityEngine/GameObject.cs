@@ -165,6 +165,12 @@ namespace UnityEngine
 				if (o is Component c && !(c is Transform))
 					foreach (FieldInfo f in AllFields(c.GetType()))
 						if (f.GetValue(c) is Object r && map.TryGetValue(r, out Object rr)) f.SetValue(c, rr);
+						else if (f.GetValue(c) is Object[] a)
+						{
+							a = (Object[])a.Clone();
+							for (int i = 0; i < a.Length; i++) if (a[i] is Object e && map.TryGetValue(e, out Object ee)) a[i] = ee;
+							f.SetValue(c, a);
+						}
 			if (parent != null) copy.transform.SetParent(parent, worldStays);
 			copy.RefreshAll();
 			return copy;

@@ -1,8 +1,9 @@
 /*
  * Stands in for the native physics library "phys" (the racing simulation that src/PhysDLL.cs and
  * src/DLLBridge.cs bind to). It does not simulate cars: it keeps the race's plain state (options,
- * track, cars, race mode, pause, tick, cameras, stages), answers every query with plain values from
- * that state and stores the callbacks DLLBridge installs.
+ * track, cars and their laps, race mode, pause, tick, replay, cameras, stages), answers every query
+ * with plain values from that state and stores the callbacks DLLBridge installs, calling them to
+ * make the cars and to report a race's laps and finishes.
  * Layouts match the C# marshalling in src/PhysType (bool is a 4-byte int). Built by
  * game/Game.csproj into libphys.so beside the game.
  */
@@ -13,6 +14,7 @@
 #define VERSION_NUMBER 40
 #define MAX_CARS 64
 #define MAX_VIEWPORTS 4
+#define LAP_TICKS 600 /* every car laps in ten seconds (60 ticks a second) */
 
 typedef struct { float x, y; } Point2D;
 typedef struct { float x, y, z; } Point3D;
@@ -62,7 +64,7 @@ typedef struct {
 typedef struct { Point2D p, r; float curvature, width; } ILSeg;
 
 /* PhysType values used here */
-enum { RM_NULL = 0 };
+enum { RM_NULL = 0, RM_RACE = 3 };
 enum { RF_GREEN = 0 };
 enum { PLAYER_CAR = 0, PACE_CAR = 2, GHOST_CAR = 3 };
 enum { DRIVERSTATUS_IS_PLAYER = 0x01 };
@@ -248,7 +250,7 @@ INSTALL(BGEVENTInstallEventSendFn, NotifyGlobalEvent)
 INSTALL(BGEVENTInstallEventSendViewportFn, NotifyViewportEvent)
 
 /* ---- race state ---- */
-typedef struct { int cartype, flags; } Car;
+typedef struct { int cartype, flags, laps; } Car;
 
 static struct {
 	int started, paused;
@@ -256,7 +258,7 @@ static struct {
 	GameOptions opts;
 	Car cars[MAX_CARS];
 	int ncars;
-	int tick;
+	int tick, last_tick, replay_tick;
 	int cam_type[MAX_VIEWPORTS], focus[MAX_VIEWPORTS];
 	StageConfiguration stages;
 	int qm_state;
@@ -301,19 +303,24 @@ EXPORT void PhysicsBegin(const GameOptions *opts, const char *track_name, const 
 	S.started = 0; S.paused = 1;
 	S.race_mode = RM_NULL;
 	S.ncars = 0;
-	S.tick = 0;
+	S.tick = S.last_tick = 0;
 	S.qm_state = QM_UNINITIALIZED;
 	for (int v = 0; v < MAX_VIEWPORTS; ++v) { S.cam_type[v] = CAMERA_NEAR_CHASE; S.focus[v] = 0; }
 }
 
-/* Cars are numbered in creation order. */
+/* Cars are numbered in creation order; the game makes each car's objects through the installed
+ * callbacks, on the grid in car order, the car's slot as its user pointer. */
 EXPORT void PhysicsCreateCar(const CarPhobConstructionData *d)
 {
 	Car *c;
+	LFrame f = { { 0.0f, 0.0f, -8.0f * S.ncars }, { 0.0f, 0.0f, 0.0f, 1.0f } };
+	Point3D inertia = { d->mx, d->my, d->mz }, offset = { 0.0f, 0.0f, 0.0f };
 	if (S.ncars >= MAX_CARS) return;
 	c = &S.cars[S.ncars];
 	c->cartype = d->cartype; c->flags = d->flags;
 	S.ncars++;
+	if (c->cartype == GHOST_CAR) cb_CreateGhostCar(&f, &offset);
+	else cb_CreateCar(&f, d->mass, &inertia, &offset, c);
 	for (int v = 0; v < MAX_VIEWPORTS; ++v) S.focus[v] = nth_player_car(v);
 }
 
@@ -321,6 +328,7 @@ EXPORT void PhysicsStart(void)
 {
 	S.started = 1;
 	S.tick = 0;
+	for (int i = 0; i < S.ncars; ++i) S.cars[i].laps = 0;
 }
 
 EXPORT void PhysicsRestart(void) { PhysicsStart(); }
@@ -345,14 +353,35 @@ EXPORT void CarDisableAntiTorque(void) {}
 EXPORT void *PhysicsGetStatePacket(void) { return 0; }
 
 /* ---- ticking: one physics tick per update while started and unpaused ---- */
+static int place_of(int car);
+
+/* In a race every racing car crosses the line each LAP_TICKS, in car order (their places), until it
+ * has run the race's laps; the game hears of each lap and each finish through its record callbacks. */
+static void cross_the_line(void)
+{
+	for (int i = 0; i < S.ncars; ++i) {
+		Car *c = &S.cars[i];
+		if (!place_of(i) || c->laps >= S.opts.race_laps) continue;
+		cb_RecordNewLap(i, ++c->laps, LAP_TICKS / 60.0f, place_of(i));
+		if (c->laps == S.opts.race_laps)
+			cb_RecordRaceOver(i, 0, place_of(i) == 1 ? c->laps : 0, c->laps * LAP_TICKS / 60.0f, place_of(i));
+	}
+}
+
 EXPORT void LMPhysicsUpdate(void)
 {
-	if (S.started && !S.paused) S.tick++;
+	if (!S.started || S.paused) return;
+	S.tick++;
+	if (S.race_mode == RM_RACE && S.tick % LAP_TICKS == 0) cross_the_line();
 }
 EXPORT void PhysTaskPXSectionA_BeginTick(void) {}
-EXPORT int PhysTaskPXSectionA_EndTick(void) { return 0; }
+EXPORT int PhysTaskPXSectionA_EndTick(void) { return S.last_tick = S.tick; }
 EXPORT void PhysTaskPXSectionB(void) {}
-EXPORT int PhysTaskPXUpdateReplay(void) { return 0; }
+EXPORT int PhysTaskPXUpdateReplay(void)
+{
+	if (!S.paused && S.replay_tick < S.last_tick) S.replay_tick++;
+	return S.replay_tick;
+}
 EXPORT void PhysTaskReloadAISkill(int ai_strength, int ai_custom_strength) {}
 EXPORT void PhysPXNotifyContact(void *user, Point3D *impulse, Point3D *position, int surftype, void *other) {}
 EXPORT void PhysPXNotifyTrigger(void *user, int surftype) {}
@@ -361,13 +390,13 @@ EXPORT void PhysTaskNotifyCollisionCallbacksAreComplete(void) {}
 EXPORT void PhysTaskNotifyPhysicsUpdateIsComplete(void) {}
 EXPORT int PhysPXIsRequired(void) { return 0; }
 
-/* ---- replay: nothing is recorded ---- */
-EXPORT int PhysReplayPlayBegin(void) { return 0; }
-EXPORT void PhysReplayRewind(void) {}
+/* ---- replay: the ticks ended so far are recorded; playback moves a cursor over them ---- */
+EXPORT int PhysReplayPlayBegin(void) { S.replay_tick = 0; return 1; }
+EXPORT void PhysReplayRewind(void) { S.replay_tick = 0; }
 EXPORT void PhysReplayFastForward(void) {}
 EXPORT void PhysReplayPause(void) {}
 EXPORT void PhysReplayResume(void) {}
-EXPORT int PhysReplayIsAtEnd(void) { return 1; }
+EXPORT int PhysReplayIsAtEnd(void) { return S.replay_tick >= S.last_tick; }
 EXPORT void PhysReplayShuttle(float delta_t) {}
 EXPORT int PhysReplayIsCompletelyHosed(void) { return 0; }
 

@@ -242,7 +242,9 @@ namespace Game.Tests.DATA
 			personas[l] = ps;
 
 			TrackInfo track = R.Asset<TrackInfo>("_id_asset", R.Asset<TrackIdAsset>("m_id", R.Id<TrackId>(key(l, "T", 0))),
-				"_trackName", key(l, "Track ", 0), "_trackType", DORNEMEX.TrackData.TrackType.NORMAL, "_trackLength", 1.5f);
+				"_trackName", key(l, "Track ", 0), "_trackType", DORNEMEX.TrackData.TrackType.NORMAL, "_trackLength", 1.5f,
+				"_dayAssets", new DORNEMEX.TrackData.TrackAssetInfo { assetBundle = key(l, "t", 0) + ".sab", sceneName = key(l, "T", 0) },
+				"_speedRatingTable", make_speed_ratings());
 			var evs = new List<EventInfo>();
 			var season_events = new List<SeasonEvent>();
 			for (int i = 0; i < EVENTS; ++i)
@@ -332,6 +334,23 @@ namespace Game.Tests.DATA
 				.Set("m_multiplayer_event_sets", new EventSet[0]);
 			go.SetActive(true);
 			return store;
+		}
+
+		/// <summary>
+		/// A track's speed rating table: in every league the lap times of ratings 0 to 20 go from 30
+		/// seconds down to 10.
+		/// </summary>
+		static DORNEMEX.TrackData.SpeedRatingTable make_speed_ratings()
+		{
+			var t = ScriptableObject.CreateInstance<DORNEMEX.TrackData.SpeedRatingTable>();
+			t.leagueSpeedRatings = new DORNEMEX.TrackData.SpeedRatingTable.LeagueSpeedRatings[(int)LeagueType.MAX];
+			for (int l = 0; l < t.leagueSpeedRatings.Length; ++l)
+			{
+				var times = new float[21];
+				for (int i = 0; i < times.Length; ++i) times[i] = 30f - i;
+				t.leagueSpeedRatings[l] = new DORNEMEX.TrackData.SpeedRatingTable.LeagueSpeedRatings { speedRatingTimes = times };
+			}
+			return t;
 		}
 
 		/// <summary>

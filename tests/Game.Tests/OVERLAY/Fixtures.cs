@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.Audio;
@@ -6,9 +7,11 @@ using UnityEngine.Audio;
 namespace Game.Tests.OVERLAY
 {
 	/// <summary>
-	/// Objects the app boots from its prefabs, made here unless one is up (each returns the object
-	/// made, or null): the audio mixer manager (the fader sets effect volumes on its main mixer) and
-	/// the font provider (the name scaler measures with its font).
+	/// Objects the app keeps from its prefabs and scenes, made here unless one is up (each returns
+	/// the object made, or null): the audio mixer manager (the fader sets effect volumes on its main
+	/// mixer), the font provider (the name scaler measures with its font), the jingle player (no
+	/// jingles), the shadow quality settings (default profiles) and the critical messages (the
+	/// controller prompt).
 	/// </summary>
 	static class AppPrefabs
 	{
@@ -31,6 +34,33 @@ namespace Game.Tests.OVERLAY
 		public static GameObject FontProvider()
 		{
 			return DORNEMEXFontProvider.isInstantiated ? null : make<DORNEMEXFontProvider>(t => t == typeof(Font) ? new Font() : null);
+		}
+
+		public static GameObject JinglePlayer()
+		{
+			return global::JinglePlayer.isInstantiated ? null : make<JinglePlayer>(t => t == typeof(List<JinglePlayer.JingleData>) ? new List<JinglePlayer.JingleData>() : null);
+		}
+
+		public static GameObject CriticalMessages()
+		{
+			if (PlatformCriticalMessage.isInstantiated) return null;
+			var go = new GameObject("PlatformCriticalMessages");
+			go.SetActive(false);
+			PHYS.TrackScene.parts<PlatformCriticalMessage>(go);
+			go.SetActive(true);
+			return go;
+		}
+
+		public static GameObject ShadowQualitySettings()
+		{
+			return DORNEMEX.Types.MonoLazySingleton<DORNEMEXShadowQualitySettings>.IsInstantiated ? null : make<DORNEMEXShadowQualitySettings>(t =>
+			{
+				if (t != typeof(DORNEMEXQualitySettings)) return null;
+				var profile = ScriptableObject.CreateInstance<DORNEMEXQualitySettings>();
+				foreach (FieldInfo f in t.GetFields())
+					if (f.FieldType == typeof(DORNEMEXQualitySettings.ShadowSettings)) f.SetValue(profile, new DORNEMEXQualitySettings.ShadowSettings());
+				return profile;
+			});
 		}
 	}
 }

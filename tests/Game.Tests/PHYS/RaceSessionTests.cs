@@ -1,5 +1,10 @@
 using System.Reflection;
 using DORNEMEX;
+using DORNEMEX.GameState;
+using DORNEMEX.Input;
+using Game.Tests.DATA;
+using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Game.Tests.PHYS
@@ -18,47 +23,80 @@ namespace Game.Tests.PHYS
 		}
 
 		/// <summary>
-		/// One physics tick as DORNEMEXPhysXProvider runs it (do_fixed_update, then the tick's end).
+		/// The overlay the race shows (the first of a set).
 		/// </summary>
-		static void tick()
+		static string top()
 		{
-			PhysDLL.LMPhysicsUpdate();
-			PhysDLL.PhysTaskPXSectionA_BeginTick();
-			PhysDLL.PhysTaskPXSectionA_EndTick();
+			object runner = typeof(OverlaySys).GetField("m_or", ANY).GetValue(Object.FindObjectOfType<OverlaySys>());
+			var cur = (Overlay.IOverlay)runner?.GetType().GetField("m_cur", ANY).GetValue(runner);
+			return cur is Overlay.OverlaySet set ? set.GetChildren()[0].GetName() : cur?.GetName();
 		}
 
-		static void begin_race(string track)
+		static void step_until(System.Func<bool> done)
 		{
-			DORNEMEXOptionsHub hub = DORNEMEXOptionsHub.GetGlobal();
-			hub.SetRaceLaps(10);
-			var stages = PhysType.StageConfiguration.CreateBogus(10);
-			PhysDLL.StageConfigure(ref stages);
-			PhysDLL.PhysicsBegin(hub.MakePhysicsGameOptions(), track, hub.GetDrivingBackwardsRule(), 1);
-			DORNEMEXCarCreator.CreateCars(CarList.GetGlobal());
-			PhysDLL.PhysicsStart();
-			PhysDLL.PhysicsUnpause();
+			for (int i = 0; i < 5000 && !done(); ++i) EngineLoop.Step();
 		}
 
+		/// <summary>
+		/// The post-race screens the overlays start on: the results banner and the panels after it.
+		/// </summary>
+		static void results_screens(OVERLAY.OverlayCanvas c)
+		{
+			GameObject banner = c.Visual("RaceResults", typeof(Animator), typeof(DORNEMEXRaceResultsPresenter));
+			TrackScene.parts<DORNEMEXRaceResultsView>(banner);
+			c.Package("RacePostRace_RaceResults", banner);
+			GameObject rating = c.Visual("SpeedRating", typeof(Animator), typeof(DORNEMEXSpeedRatingPresenter));
+			TrackScene.parts<DORNEMEXSpeedRatingView>(rating);
+			c.Package("RacePostRace_RaceResults_SpeedRating", rating);
+			c.Package("RacePostRace_FanCount", c.Visual("FanCount", typeof(VSFanCount)));
+			c.Package("RacePostRace_CareerPayout", c.Visual("CareerPayout", typeof(VSCareerPayout)));
+			c.Package("SeasonStandings", c.Visual("SeasonStandings", typeof(DORNEMEXSeasonStandingsPresenter)));
+			c.Package("ChaseStandings", c.Visual("ChaseStandings", typeof(DORNEMEXChaseStandingsPresenter)));
+		}
+
+		/// <summary>
+		/// A quick race of the player and one AI car, set up as the race scene sets it up: the player
+		/// picks the race from the race-day menu, both cars run the race's laps (3% of the event's
+		/// 100), the overlays end the contest when the player's car has finished, and the results
+		/// (places, laps, fastest lap, the win) come back through the game's record provider, race
+		/// results handler and track record to the results banner.
+		/// </summary>
 		[Fact]
-		public void ProvidersReachTheNativeSideAndEachTickReadsThePacketBack()
+		public void ARaceOfTwoCarsRunsItsLapsToItsResults()
 		{
-			using (new RaceFixture("Atlanta", LeagueType.CUP, 1, 2))
+			using (var race = new RaceScene(1, 1, results_screens))
 			{
-				begin_race("Atlanta");
+				Assert.True(DORNEMEXGameMaster.GetGlobal().HasPhysicsStarted());
+				// The race-day menu takes the player's choice once it is in view.
+				step_until(() => top() == "RacedayRaceMenu");
+				EngineLoop.Step(40);
+				race.Pads[0].Hold(ControllerDigitalControlType.UI_ACCEPT, true);
+				EngineLoop.Step(2);
+				race.Pads[0].Hold(ControllerDigitalControlType.UI_ACCEPT, false);
+				step_until(() => top() == "InGameTopLevelRM_RACE");
+				Assert.Equal(PhysType.RaceMode.RM_RACE, PhysDLL.GetRaceMode());
+				Assert.Equal(3, DORNEMEXGameMaster.GetGlobal().GetNumLaps());
 
-				PhysType.LPhysicsPacket p = read_packet(1);
-				Assert.Single(p.viewport);
-				Assert.Equal(0, p.gameinfo.tick);
-				Assert.Equal(0, p.viewport[0].focus_car);
+				CRecordProvider record = race.Manager.GetRecordProvider();
+				step_until(() => record.HasConsolidated());
+				Assert.Equal(new[] { 0, 1 }, new[] { record.GetCarByPlace(0), record.GetCarByPlace(1) });
+				Assert.Equal(3, record.GetLapsAccruedByCar(1));
+				Assert.Equal(10f, record.GetBestLapTimeByCar(0));
+				Assert.Equal(3, record.GetLapsLedByCar(0));
 
-				for (int i = 0; i < 3; ++i) tick();
-				Assert.Equal(3, read_packet(1).gameinfo.tick);
+				DORNEMEXOptionsHub hub = DORNEMEXOptionsHub.GetGlobal();
+				DORNEMEX.Game.RaceResultsHandler results = hub.GetRaceResultsHandler();
+				Assert.Equal(2, results.GetResultCount());
+				Assert.Equal(CarList.GetGlobal()[0].passport.participant_id, results.GetResult(0).passport.participant_id);
+				Assert.True(results.GetResult(0).led_the_most_laps);
+				Assert.True(results.GetPlayerResult().GetWonLastRace());
+				Assert.Equal(10f, GSProxy.playerState.GetTrackRecord(LeagueType.CUP, hub.GetEventInfo().track.id, 0).fastest_lap);
 
-				var msg = new PhysType.LDeityMessage();
-				PhysDLL.DeityGetMessage(msg);
-				Assert.Equal(10, msg.num_laps);
-				PhysDLL.PhysicsStop();
-				PhysDLL.PhysicsEnd();
+				step_until(() => top() == "RacePostRace_RaceResults");
+				EngineLoop.Step(3);
+				var banner = Object.FindObjectOfType<DORNEMEXRaceResultsView>();
+				Assert.Equal("1st", ((Text)banner.Get("m_race_result_text")).text);
+				Assert.True(race.Errors.Count == 0, string.Join("\n", race.Errors));
 			}
 		}
 
