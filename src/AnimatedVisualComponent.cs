@@ -48,8 +48,9 @@ public class AnimatedVisualComponent : VisualComponent
 
             if (m_anim != null)
             {
-                // Waits only while layer 0 is mid-transition; if the state change has not begun
-                // yet this exits at once.
+                // Waits one frame so the state change can begin, then while layer 0 is
+                // mid-transition.
+                yield return null;
                 while(m_anim.IsInTransition(0))
                     yield return this;
             }
