@@ -40,7 +40,7 @@ internal class CIntPtrValueFileService : IIntPtrValueFileService
 	System.IntPtr IIntPtrValueFileService.TryTrackInfoTable(string name)
 	{
 		IValueTable vt = m_vfp.TryTrackInfoTable(name);
-		// A handle is created even when the table lookup returned null.
+		// A missing table yields the manager's NULL handle, which CreateHandle returns for null.
 		return m_hm.CreateHandle(vt);
 	}
 
