@@ -242,6 +242,7 @@ public class ChampionshipStateProvider : GameStateDelegator, IGameStateSaveable,
         if (is_in_save_data)
         {
             m_save.championshipSeasons.RemoveAt(index_in_save_data);
+            reset_slot_to_default(season_slot_idx);
         }
         if (is_in_memory)
         {
@@ -295,8 +296,10 @@ public class ChampionshipStateProvider : GameStateDelegator, IGameStateSaveable,
                 if (!get_championship_state(c_season.seasonSlotIdx).NotifyLoad(c_season.saveData))
                 {
                     yield return false;
+                    yield break;
                 }
                 yield return true;
+                yield break;
             }
         }
         yield return false;
