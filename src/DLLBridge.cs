@@ -1002,6 +1002,11 @@ internal class DLLBridge {
                 ++m_cur_h;
                 if (m_cur_h >= m_obj.Length) m_cur_h = 0;
                 if (m_obj[m_cur_h] == null) return m_cur_h;
+                if (ctr >= m_obj.Length) {
+                    m_cur_h = m_obj.Length;
+                    System.Array.Resize(ref m_obj, m_obj.Length * 2);
+                    return m_cur_h;
+                }
                 DORNEMEXDebug.Assert(ctr < m_obj.Length);
                 ++ctr;
             }
