@@ -312,9 +312,9 @@ namespace DORNEMEX {
 				Singleton<CarAppearanceManager>.Instance.m_loader.LoadCarAppearance(id, load_pit_crew_assets);
 			yield return cort.theCoroutine;
 
-			// Add throws if another coroutine stored this id while this one waited. The indexer
-			// line that follows also stores the appearance under the id it reports.
-			Singleton<CarAppearanceManager>.Instance.m_loaded_appearances.Add(id, cort.returnValue);
+			// An entry another coroutine stored for this id while this one waited is replaced. The
+			// indexer line that follows also stores the appearance under the id it reports.
+			Singleton<CarAppearanceManager>.Instance.m_loaded_appearances[id] = cort.returnValue;
 			Singleton<CarAppearanceManager>.Instance.m_loaded_appearances[cort.returnValue.id] = cort.returnValue;
 		}
 
