@@ -165,8 +165,7 @@ namespace DORNEMEX.CarManager
         /// </summary>
         public void SetBuffer(string LOD, string buffer_name, ComputeBuffer cbuf, string delta_name)
         {
-            // Renderers are looked up lazily here because nothing else in this class calls
-            // get_renderers.
+            // Renderers are looked up lazily, here or on the first push of blend states.
             if (m_got_renderers == false) { get_renderers(); }
 
             // Which renderer gets this named ComputeBuffer?
@@ -486,6 +485,7 @@ namespace DORNEMEX.CarManager
         {
             // Renderers and replay are updated only when something changed, not every step.
             if (m_should_push_blends == false) { return; }
+            if (m_got_renderers == false) { get_renderers(); }
 
             float[] l = m_blends[(int)CarDamageLevel.NORMAL];
             float[] m = m_blends[(int)CarDamageLevel.MEDIUM];
