@@ -85,7 +85,7 @@ namespace DORNEMEX.CarManager {
 						yield return ab_req;
 
 						// Missing blend assets leave a null slot, which MakeShell later
-						// dereferences.
+						// skips.
 						if (ab_req.asset != null) {
 							CarBlendDelta deltas = (CarBlendDelta)ab_req.asset;
 							CarBlendBuffer b = new CarBlendBuffer();
@@ -151,7 +151,9 @@ namespace DORNEMEX.CarManager {
 				for (int lod = 0; lod < (int)CarLOD.MAX; ++lod) {
 					for (int dmg = 0; dmg < (int)CarDamageLevel.MAX; ++dmg) {
 						CarBlendBuffer b = m_car_data[(int)model].blend_buffers[lod][dmg];
-						converter.SetBuffer(((CarLOD)lod).ToString(), BUFNAME[dmg], b.cbuf, b.name);
+						if (b != null) {
+							converter.SetBuffer(((CarLOD)lod).ToString(), BUFNAME[dmg], b.cbuf, b.name);
+						}
 					}
 				}
 			}
