@@ -597,7 +597,9 @@ namespace DORNEMEX.CharacterManager
 			mc = MatCategories.Teeth;
 			m_saved_character_materials[(int)mc] = Material.Instantiate(MakeMaterial(mc, c.Gender, c.TeethMatIdx));
 			
-			m_saved_anim_character = (c.Gender == (int)Gender.F) ? m_anim_char_female : m_anim_char_male;
+			GameObject anim_char = (c.Gender == (int)Gender.F) ? m_anim_char_female : m_anim_char_male;
+			if (anim_char != null)
+				m_saved_anim_character = anim_char;
 			if (c.Gender == (int)Gender.F)
 				m_anim_char_female = null;
 			else
