@@ -281,9 +281,10 @@ namespace DORNEMEX.Game
 			// until the next report.
 			m_last_incident_list = new List<PersonaId>();
 
+			m_anger_scores.Clear();
 			for ( int i = 0 ; i < rm_saveable.anger_scores.Length ; ++i )
 			{
-				// Adds to the current scores without clearing them first, so a key loaded twice
+				// The current scores are cleared first, so only a key saved twice in the data
 				// throws.
 				m_anger_scores.Add( rm_saveable.anger_scores[ i ].personaId, rm_saveable.anger_scores[ i ].angerScore );
 			}
