@@ -619,9 +619,12 @@ namespace DORNEMEX.GameState {
 
         void ICareerPlayerStateController.NotifyCommitRaceResults( RaceResultsHandler race_results, LeagueType league ) {
             if( race_results != null ) {
-                update_momentum( race_results.GetPlayerResult(), league );
-                m_recent_pos_up_race_time_delta = race_results.GetPlayerResult().PosUpRaceTimeDelta;
-                m_recent_pos_down_race_time_delta = race_results.GetPlayerResult().PosDownRaceTimeDelta;
+                var player_result = race_results.GetPlayerResult();
+                update_momentum( player_result, league );
+                if( player_result != null ) {
+                    m_recent_pos_up_race_time_delta = player_result.PosUpRaceTimeDelta;
+                    m_recent_pos_down_race_time_delta = player_result.PosDownRaceTimeDelta;
+                }
             }
         }
 
@@ -661,7 +664,7 @@ namespace DORNEMEX.GameState {
         /// season.
         /// </summary>
         void ICareerPlayerStateController.NotifyStartPostSeason() {
-            if( m_is_in_hot_seat_season && m_hot_seat_teams.Count == 0 ) {
+            if( m_is_in_hot_seat_season && m_hot_seat_teams.Count == 0 && m_hot_seats_this_season.Count > 0 ) {
                 int hot_seat_result_index = UnityEngine.Random.Range( 0, m_hot_seats_this_season.Count );
                 m_hot_seat_teams.Add( m_hot_seats_this_season[hot_seat_result_index].hotSeat.team.id );
             }
@@ -892,6 +895,20 @@ namespace DORNEMEX.GameState {
                 
                 display.members.Add( GSProxy.gameState.GetGameDataProvider().personaList.GetById( PersonaId.CAREER_PERSONA_ID ) );
                 m_current_teams.Add( display );
+            }
+
+            m_teams_during_season.Clear();
+            for( int i = 0; i < data.teamsDuringSeason.Length; ++i ) {
+                ITeamInfo team = p.team_manager.FindTeamById( data.teamsDuringSeason[i].id );
+                TeamDisplay display = new TeamDisplay( team );
+                for( int j = display.members.Count - 1; j >= 0; --j ) {
+                    if( Array.IndexOf( data.teamsDuringSeason[i].memberIds, display.members[j].id ) < 0 ) {
+                        display.members.RemoveAt( j );
+                    }
+                }
+                display.ranking = ( (ICareerPlayerStateController)this ).GetLeagueRank( display.league );
+                display.members.Add( GSProxy.gameState.GetGameDataProvider().personaList.GetById( PersonaId.CAREER_PERSONA_ID ) );
+                m_teams_during_season.Add( display );
             }
 
             if( data.hotSeat != null ) {
