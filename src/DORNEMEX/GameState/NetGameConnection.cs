@@ -624,6 +624,7 @@ public class NetGameConnection : INetGameConnection {
                                        m_ng.GetTConn().Synchronizer().GetLat2Way());
                 m_ng.GetSyncPointHandler().RequestSyncPoint(SyncPointType.RaceStart);
                 m_state = ClientState.RACING;
+                m_round_end_notified = false;
                 set_chat_channel(CHAT_CHANNEL_IN_GAME);
             }
             break;
@@ -634,7 +635,8 @@ public class NetGameConnection : INetGameConnection {
             // Disconnection notification here makes sense, in that the other
             // situations, which are client lifetime-ending, would take care of
             // everything in the context anyway.
-            if (PhysDLL.MultiIsEveryoneElseDisconnected()) {
+            if (!m_round_end_notified && PhysDLL.MultiIsEveryoneElseDisconnected()) {
+                m_round_end_notified = true;
                 notify_round_end();
             }
             break;
@@ -769,7 +771,10 @@ public class NetGameConnection : INetGameConnection {
         // notice.
         if (m_state == ClientState.RACING) {
             m_state = ClientState.POSTRACE;
-            notify_round_end();
+            if (!m_round_end_notified) {
+                m_round_end_notified = true;
+                notify_round_end();
+            }
         }
     }
 
@@ -836,6 +841,7 @@ public class NetGameConnection : INetGameConnection {
     private GameData m_round;
     private ClientState m_state;
     private string m_checked_round;
+    private bool m_round_end_notified;
 
     private const int CHAT_CHANNEL_NULL = 255;
     private const int CHAT_CHANNEL_LOBBY = 0;
