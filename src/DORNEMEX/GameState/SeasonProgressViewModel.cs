@@ -129,9 +129,9 @@ namespace DORNEMEX.GameState
 			ISeasonProgress season_progress = get_season_progress();
 			ISPParticipantSeasonInfo participant_info = season_progress.GetParticipantSeasonInfo( participant_id );
 			ISeasonInfo season_info = season_progress.GetSeasonInfo();
-			int current_event_idx = season_progress.GetCurrentEventIdx();
-			// Reads the bracket of the current event index without clamping, so this needs a
-			// current event index that is inside the event list.
+			int current_event_idx = get_valid_current_event_idx( season_progress, season_info );
+			// Reads the bracket of the current event index, clamped to the last event once the
+			// season is finished.
 			int season_bracket_idx = season_info.seasonEventList[current_event_idx].seasonBracketIdx;
 			return season_bracket_idx <= participant_info.furthestBracketReachedIdx &&
 				season_info.seasonBracketList[season_bracket_idx].isChase;
@@ -252,7 +252,7 @@ namespace DORNEMEX.GameState
 				if (season_progress.IsSeasonFinished())
 				{
 					int previous_snapshot_idx = m_bracket_snapshots.Count - 1;
-					int bracket_idx = m_bracket_snapshots.Count;
+					int bracket_idx = m_first_playoff_bracket + m_bracket_snapshots.Count;
 					List<SPParticipantStandingsDisplayRow> previous_bracket_snapshot = m_bracket_snapshots[previous_snapshot_idx].standings;
 					last_snapshot.standings = create_future_bracket_snapshot( season_progress, season_info, previous_bracket_snapshot, bracket_idx );
 				}
@@ -359,9 +359,8 @@ namespace DORNEMEX.GameState
 				int bracket_snapshot_idx = bracket_idx - m_first_playoff_bracket;
 				int next_bracket_snapshot_idx = bracket_snapshot_idx + 1;
 				m_bracket_snapshots[bracket_snapshot_idx].standings = display_chase_sorted_standings.GetRange(0, num_chase_drivers);
-				// Passes a snapshot index where a bracket index is expected; the two are the same
-				// only when the first playoff bracket is zero.
-				m_bracket_snapshots[next_bracket_snapshot_idx].standings = create_future_bracket_snapshot(season_progress, season_info, display_chase_sorted_standings, next_bracket_snapshot_idx);
+				// The snapshot index selects the slot; the bracket index selects the next bracket.
+				m_bracket_snapshots[next_bracket_snapshot_idx].standings = create_future_bracket_snapshot(season_progress, season_info, display_chase_sorted_standings, bracket_idx + 1);
 			}
 		}
 
