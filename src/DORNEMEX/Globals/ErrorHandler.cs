@@ -32,7 +32,9 @@ namespace DORNEMEX.Globals
 		[Conditional("ENABLE_ERROR_HANDLER")]
 		private void OnEnable()
 		{
+#if ENABLE_ERROR_HANDLER
 			Application.logMessageReceivedThreaded += OnLog;
+#endif
 		}
 
 		[Conditional("ENABLE_ERROR_HANDLER")]
