@@ -228,12 +228,14 @@ public class PlayerControls : IPlayerControls
 
     /// <summary>
     /// Rescales the magnitude so that the deadzone maps to 0 and full deflection still maps to ±1.
-    /// Example: deadzone 0.2 maps 0.6 to 0.5. Values inside the deadzone come out with the opposite
-    /// sign, for example 0.1 becomes -0.125, because Map is not clamped here. A deadzone of 1
+    /// Example: deadzone 0.2 maps 0.6 to 0.5. Values inside the deadzone return 0. A deadzone of 1
     /// divides by zero.
     /// </summary>
     float apply_deadzone( float val, float deadzone )
     {
+        if( Mathf.Abs( val ) <= deadzone )
+            return 0.0f;
+
         float min = deadzone;
         float max = 1.0f;
 
