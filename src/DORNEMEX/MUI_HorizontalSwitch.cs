@@ -332,8 +332,7 @@ namespace DORNEMEX
 
                 /// <summary>
                 /// Resizes options and keeps existing entries. New entries have null text and ID 0.
-                /// selectNum is not clamped here, so shrinking below it makes the next UpdateData
-                /// index past the end.
+                /// selectNum is clamped to the new last index when the options shrink below it.
                 /// </summary>
                 public void SetNumberOfChoices(int numChoices)
                 {
@@ -345,6 +344,11 @@ namespace DORNEMEX
                     if (numChoices != options.Length)
                     {
                         System.Array.Resize<DisplayAndProgramNames>(ref options, numChoices);
+                    }
+
+                    if (selectNum >= options.Length)
+                    {
+                        selectNum = options.Length - 1;
                     }
                 }
 
