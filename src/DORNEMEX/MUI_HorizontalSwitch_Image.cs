@@ -312,7 +312,7 @@ namespace DORNEMEX
 
                 /// <summary>
                 /// Resizes options and keeps existing entries. New entries have a null image and ID
-                /// 0. selectNum is not clamped here.
+                /// 0. selectNum is clamped to the new length.
                 /// </summary>
                 public void SetNumberOfChoices(int numChoices)
                 {
@@ -324,6 +324,11 @@ namespace DORNEMEX
                     if (numChoices != options.Length)
                     {
                         System.Array.Resize<DisplayAndProgramNames>(ref options, numChoices);
+                    }
+
+                    if (selectNum >= options.Length)
+                    {
+                        selectNum = options.Length - 1;
                     }
                 }
 
