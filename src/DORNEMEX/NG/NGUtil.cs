@@ -211,14 +211,14 @@ public static class NGUtil {
   // convert the json struct to our useful NetGameSessionInfo record
   public static NetGameSessionInfo GameSessionInfo2NetGameSessionInfo(WebAPI.Responses.GameSessionInfo gs, string[] keys ) {
     var info = new NetGameSessionInfo();
-    // A validation failure does not stop parsing. The fields must still have at least keys.Length
-    // entries, or the loop below throws.
+    // A validation failure does not stop parsing. Only positions present in both fields and keys
+    // are read by the loop below.
     info.valid = GameSessionInfoIsValid(gs, keys);
     info.id = new NetGameId(gs.id);
     info.curPlayers = gs.srv.users;
     info.maxPlayers = gs.srv.cap;
     // Fields pair with keys by position, and keys not listed here are skipped.
-    for (int i = 0; i < keys.Length; ++i) {
+    for (int i = 0; i < keys.Length && i < gs.fields.Length; ++i) {
       string ival = gs.fields[i];
 
       switch (keys[i]) {
@@ -286,7 +286,7 @@ public static class NGUtil {
     info.isLocalUser = us.user.user == my_user_id;
     info.userId = us.user.user;
     info.mpIdx = us.user.idx;
-    for (int i = 0; i < keys.Length; ++i) {
+    for (int i = 0; i < keys.Length && i < us.fields.Length; ++i) {
       string ival = us.fields[i];
       switch (keys[i]) {
         case "s.name": info.name = ival; break;
