@@ -4,6 +4,7 @@ using Newtonsoft.Json;
 using WebAPI;
 using WebAPI.Responses;
 using System;
+using System.Globalization;
 using DORNEMEX.GameState;
 using System.Linq;
 
@@ -450,14 +451,14 @@ namespace DORNEMEX.NG {
         }
 
         /// <summary>
-        /// Values use the current culture's ToString, so the decimal separator depends on locale.
+        /// Values use the invariant culture's ToString, so the decimal separator does not depend on locale.
         /// </summary>
         public IEnumerator SetRaceConfigurationOpinion(int num_laps, float max_race_time, float min_plausible_lap_time)
         {
             Dictionary<string, string> dict = new Dictionary<string, string>();
-            dict.Add( "c.num_laps", num_laps.ToString() );
-            dict.Add( "c.max_race_time", max_race_time.ToString() );
-            dict.Add( "c.min_plausible_lap_time", min_plausible_lap_time.ToString() );
+            dict.Add( "c.num_laps", num_laps.ToString( CultureInfo.InvariantCulture ) );
+            dict.Add( "c.max_race_time", max_race_time.ToString( CultureInfo.InvariantCulture ) );
+            dict.Add( "c.min_plausible_lap_time", min_plausible_lap_time.ToString( CultureInfo.InvariantCulture ) );
             return WWWIterator.RunOp( "SetRaceConfigurationOpinion", m_ws.SetUserInfo( dict ) );
         }
 
