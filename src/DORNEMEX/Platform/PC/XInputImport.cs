@@ -109,7 +109,8 @@ namespace DORNEMEX.Platform.PC
 		}
 		public static void Init()
 		{
-			Initialize(log_string);
+			static_log_fn = log_string;
+			Initialize(static_log_fn);
 		}
 	}
 }
