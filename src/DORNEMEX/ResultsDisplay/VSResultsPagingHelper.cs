@@ -87,6 +87,10 @@ namespace DORNEMEX.ResultsDisplay
                 time.text = "--:--.---";
                 if (advanced != null)
                     advanced.text = string.Empty;
+                if (stage_winner != null)
+                    stage_winner.gameObject.SetActive(false);
+                if (stage_points != null)
+                    stage_points.text = string.Empty;
                 SetSelected(false, true, false);
             }
 
