@@ -122,11 +122,15 @@ namespace DORNEMEX.UI.ElementControllers
 		}
 
 		/// <summary>
-		/// Unlike the other accessors this does not run init, so calling it first leaves the
-		/// horizontal controller null.
+		/// Like the other accessors this runs init lazily before using the horizontal controller.
 		/// </summary>
 		public int GetSelectedElementReturnValue()
 		{
+			if (!m_initialized)
+			{
+				init();
+			}
+
 			return m_horiz_controller.GetSelectedElementReturnValue();
 		}
 
