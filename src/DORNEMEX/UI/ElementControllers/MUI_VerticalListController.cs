@@ -210,17 +210,17 @@ namespace DORNEMEX.UI.ElementControllers
 					{
 						// Searching forward from the first active entry skips leading rows that
 						// cannot be selected.
-						int startingIdx = find_next_selectable_button_idx(m_active_element_idxs[0], 1);
-						// The result is an index into the active list but is used here directly on
-						// m_elements, so this only matches when no earlier element is inactive.
-						if (startingIdx >= 0 && startingIdx < m_elements.Length)
+						int startingIdx = find_next_selectable_button_idx(0, 1);
+						// The result is an index into the active list, so it is mapped back to
+						// m_elements through m_active_element_idxs.
+						if (startingIdx >= 0 && startingIdx < m_active_element_idxs.Count)
 						{
-							m_elements[startingIdx].OnSelect();
-							if (m_elements[startingIdx].IsSelectable())
-								local_selected_button = (m_elements[startingIdx].GetSelectionID());
+							m_elements[m_active_element_idxs[startingIdx]].OnSelect();
+							if (m_elements[m_active_element_idxs[startingIdx]].IsSelectable())
+								local_selected_button = (m_elements[m_active_element_idxs[startingIdx]].GetSelectionID());
 							if (m_uses_screen_history)
 							{
-								DORNEMEX.Types.BaseSingleton<UIScreenHistory>.Instance.SelectionStorageSetSelected(m_elements[startingIdx].GetSelectionID());
+								DORNEMEX.Types.BaseSingleton<UIScreenHistory>.Instance.SelectionStorageSetSelected(m_elements[m_active_element_idxs[startingIdx]].GetSelectionID());
 							}
 							m_saved_selected = startingIdx;
 						}
@@ -233,7 +233,7 @@ namespace DORNEMEX.UI.ElementControllers
 					{
 						if (selected_button_id == m_elements[m_active_element_idxs[i]].GetSelectionID())
 						{
-							m_elements[i].OnSelect();
+							m_elements[m_active_element_idxs[i]].OnSelect();
 							select_button(i, -1);
 						}
 					}
@@ -372,10 +372,9 @@ namespace DORNEMEX.UI.ElementControllers
                         }
 						m_elements[m_active_element_idxs[m_saved_selected]].OnSelect();
                     }
-                    else
+                    else if (m_active_element_idxs.Count > 0)
                     {
-						// An empty active list throws here, since entry 0 is read without a count
-						// check.
+						// An empty active list leaves the selection alone.
 						if (m_elements[m_active_element_idxs[0]].IsSelectable())
 							local_selected_button = (m_elements[m_active_element_idxs[0]].GetSelectionID());
                         if (m_uses_screen_history)
@@ -445,7 +444,7 @@ namespace DORNEMEX.UI.ElementControllers
 		/// <returns>True if this changed the selection</returns>
 		private bool select_button(int new_button_idx, int search_dir)
 		{
-            if (m_elements == null || m_active_element_idxs == null)
+            if (m_elements == null || m_active_element_idxs == null || m_active_element_idxs.Count == 0)
             {
                 return false;
             }
@@ -455,6 +454,8 @@ namespace DORNEMEX.UI.ElementControllers
 			// Moves past unselectable rows in the given direction; a search of 0 counts as
 			// downward.
 			new_button_idx = find_next_selectable_button_idx(new_button_idx, search_dir);
+			if (new_button_idx < 0)
+				return false;
 
 			// The stored ID is set before highlighting, because highlight_button and
 			// FindCurrentButton read the new selection when working out the scroll.
