@@ -232,11 +232,11 @@ namespace DORNEMEX.UI.ElementControllers
 			{
 				topButtonNum = 0;
 			}
-			// With fewer elements than shown lines the upper bound is negative and overrides the
-			// clamp to 0 above; with 5 elements and 3 lines the top can be at most 2.
+			// With fewer elements than shown lines the upper bound is negative, so the top stays
+			// at 0; with 5 elements and 3 lines the top can be at most 2.
 			if (topButtonNum >= (m_elements.Length - totalShownLines))
 			{
-				topButtonNum = m_elements.Length - totalShownLines;
+				topButtonNum = Mathf.Max(0, m_elements.Length - totalShownLines);
 			}
 
 			UpdateButtonPositions();
