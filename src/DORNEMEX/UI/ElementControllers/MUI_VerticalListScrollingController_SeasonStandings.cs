@@ -200,11 +200,11 @@ namespace DORNEMEX.UI.ElementControllers
 				topButtonNum = 0;
 			}
 
-			// Clamps so the last window is full. With fewer elements than shown lines this sets a
-			// negative top, since it runs after the zero clamp.
+			// Clamps so the last window is full. With fewer elements than shown lines the top
+			// stays at zero.
 			if ( topButtonNum >= m_elements.Length - totalShownLines )
 			{
-				topButtonNum = m_elements.Length - totalShownLines;
+				topButtonNum = Mathf.Max( 0, m_elements.Length - totalShownLines );
 			}
 
 			UpdateButtonPositions();
