@@ -121,16 +121,18 @@ namespace DORNEMEX.UI.ElementControllers.MachElementControllers
 		
 		/// <summary>
 		/// Returns the data index of the (offset_count+1)-th visible element from start_idx, e.g.
-		/// offset 2 over visibilities T,F,T,T gives 3. When too few are found, it returns the count
-		/// found minus one, which is a count rather than a data index.
+		/// offset 2 over visibilities T,F,T,T gives 3. When too few are found, it returns the last
+		/// visible data index found, or start_idx when none is.
 		/// </summary>
 		protected int find_visible_index(int start_idx, int offset_count) {
 			
 			int visible_idx_found = 0;
+			int last_visible_idx = start_idx;
 			for(int data_idx = start_idx; data_idx < m_data_els.Count; data_idx++ ) {
 			
 				if( m_data_els[data_idx].IsVisible() ) {
 					visible_idx_found++;
+					last_visible_idx = data_idx;
 			
 					if( visible_idx_found == offset_count+1) {
 						return data_idx;
@@ -138,7 +140,7 @@ namespace DORNEMEX.UI.ElementControllers.MachElementControllers
 				}
 			}
 
-    		return visible_idx_found-1;
+    		return last_visible_idx;
 		}
 		
 		protected int loop_index(int data_idx) {
@@ -837,6 +839,7 @@ namespace DORNEMEX.UI.ElementControllers.MachElementControllers
 			m_display_high_idx = DORNEMEXMath.iMin( m_data_els.Count-1, find_visible_index( m_display_low_idx, m_window_size-1 ) );
 
 			update_scroll_window( m_display_low_idx, m_display_high_idx );
+			update_data_to_display_connections();
 		}
 		
 		public virtual void Interact() {
