@@ -30,14 +30,14 @@ namespace DORNEMEX.UI.ElementControllers.MachElementControllers
 
         private MachHorizontalMenuTwoLineButton make_visual_element(Transform p_xform, float x)
         {
-            // The button is parented to p_xform, then its world position is set to x along the x
+            // The button is parented to p_xform, then its local position is set to x along the x
             // axis.
             MachHorizontalMenuTwoLineButton visual = Instantiate (m_button_prefab, p_xform);
 			visual.transform.position = Vector3.zero;
 			visual.transform.localScale = Vector3.one;
 
 			// give it the correct position
-			visual.transform.position = new Vector3(x, 0, 0);
+			visual.transform.localPosition = new Vector3(x, 0, 0);
 
             return visual;
         }
