@@ -55,8 +55,8 @@ namespace DORNEMEX.UI.ElementControllers.MachElementControllers
                 // ends.
                 float t = DORNEMEXMath.Min(slide_time / SLIDE_TIME, 1.0f);
 
-                btns_pos = Mathf.Lerp(init_btns_pos, end_btns_pos, t);
-                highlight_btns_pos = Mathf.Lerp(init_highlight_btn_pos, end_highlight_btn_pos, t);
+                btns_pos = t < 1.0f ? Mathf.Lerp(init_btns_pos, end_btns_pos, t) : end_btns_pos;
+                highlight_btns_pos = t < 1.0f ? Mathf.Lerp(init_highlight_btn_pos, end_highlight_btn_pos, t) : end_highlight_btn_pos;
 
                 new_btns_pos.x = btns_pos;
                 new_highlight_btns_pos.x = highlight_btns_pos;
