@@ -30,13 +30,13 @@ namespace DORNEMEX.UI.ElementControllers.MachElementControllers
 
 		private MachHorizontalMenuButtonVisualElement make_visual_element(Transform p_xform, float x)
 		{
-			// Parented to p_xform, then placed at world x.
+			// Parented to p_xform, then placed at local x.
 			MachHorizontalMenuButtonVisualElement visual = Instantiate (m_button_prefab, p_xform);
 			visual.transform.position = Vector3.zero;
 			visual.transform.localScale = Vector3.one;
 
 			// give it the correct position
-			visual.transform.position = new Vector3(x, 0, 0);
+			visual.transform.localPosition = new Vector3(x, 0, 0);
 
 			return visual;
 		}
