@@ -20,6 +20,8 @@ namespace DORNEMEX.UI.Elements
 
         List<string> darkenerList = new List<string>();
 
+        Coroutine m_fade;
+
         public float m_time = 1.0f;
 
         #region Overrides
@@ -112,7 +114,8 @@ namespace DORNEMEX.UI.Elements
         {
             if( darkenerList.Count == 0 )
             {               
-                StartCoroutine( fade_in(instantOn) );
+                if( m_fade != null ) StopCoroutine( m_fade );
+                m_fade = StartCoroutine( fade_in(instantOn) );
             }
 
             darkenerList.Add( name );            
@@ -129,7 +132,8 @@ namespace DORNEMEX.UI.Elements
 
                 if( darkenerList.Count < 1 )
                 {                    
-                    StartCoroutine( fade_out() );
+                    if( m_fade != null ) StopCoroutine( m_fade );
+                    m_fade = StartCoroutine( fade_out() );
                 }
             }
         }
