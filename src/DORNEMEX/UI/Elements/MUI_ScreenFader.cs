@@ -23,6 +23,8 @@ namespace DORNEMEX.UI.Elements
 
         float m_max = 1;
 
+        Coroutine m_fade;
+
         public float m_time = 1.0f;
         Color m_color;
 
@@ -109,8 +111,22 @@ namespace DORNEMEX.UI.Elements
         /// </summary>
         void clear_and_stop_fader()
         {
+            if (this == null)
+            {
+                ApplicationState.e_returing_to_screen -= clear_and_stop_fader;
+                ApplicationState.e_screen_returned_to -= start_fader;
+                return;
+            }
+
+            if (m_fade != null)
+            {
+                StopCoroutine(m_fade);
+                m_fade = null;
+            }
+
             faderList.Clear();
             m_image.color = new Color(m_image.color.r, m_image.color.g, m_image.color.b, 0);
+            m_image.enabled = false;
 
             if (!InputSys.Global().IsUIEnabled())
             {
@@ -154,7 +170,8 @@ namespace DORNEMEX.UI.Elements
 
             if( faderList.Count == 0 )
             {
-                StartCoroutine( fade_in() );                
+                if( m_fade != null ) StopCoroutine( m_fade );
+                m_fade = StartCoroutine( fade_in() );                
             }
 
             faderList.Add( name );
@@ -173,7 +190,8 @@ namespace DORNEMEX.UI.Elements
 
                 if( faderList.Count < 1 )
                 {                    
-                    StartCoroutine( fade_out() );
+                    if( m_fade != null ) StopCoroutine( m_fade );
+                    m_fade = StartCoroutine( fade_out() );
                 }
             }
         }                
