@@ -62,6 +62,12 @@ namespace DORNEMEX.UI.Elements.MachElements
 
             if (m_bracket_index < season_info.seasonBracketList.Count)
             {
+                m_num_races_before_bracket = 0;
+                for (int j = 0; j < m_bracket_index; ++j)
+                {
+                    m_num_races_before_bracket += season_info.seasonBracketList[j].numRaces;
+                }
+
                 m_track_names.text = get_chase_bracket_tracks(season_info);
 
                 m_bracket_logo.sprite = season_info.seasonBracketList[m_bracket_index].bracketSprite;
