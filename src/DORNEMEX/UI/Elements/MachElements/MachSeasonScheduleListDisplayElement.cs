@@ -105,17 +105,18 @@ namespace DORNEMEX.UI.Elements.MachElements
             m_title_text.font = MachStyleSupplier.scheduleListButtonFont;
             m_title_text.fontSize = MachStyleSupplier.scheduleListButtonTextSize;
 
-            // The chase flag just stored decides which backgrounds and title color are used.
+            // The chase flag just stored decides which backgrounds are used; with the selection it
+            // decides the title color.
             if (m_is_chase)
             {
                 m_title_box.sprite = MachStyleSupplier.scheduleListButtonChaseTitleBg;
-                m_title_text.color = MachStyleSupplier.scheduleListButtonChaseTextColor;
+                m_title_text.color = m_is_selected ? MachStyleSupplier.scheduleListButtonChaseSelectedTextColor : MachStyleSupplier.scheduleListButtonChaseTextColor;
                 m_image_bg.sprite = MachStyleSupplier.scheduleListButtonChaseBg;
             }
             else
             {
                 m_title_box.sprite = MachStyleSupplier.scheduleListButtonTitleNormalBg;
-                m_title_text.color = MachStyleSupplier.scheduleListButtonTextColor;
+                m_title_text.color = m_is_selected ? MachStyleSupplier.scheduleListButtonSelectedTextColor : MachStyleSupplier.scheduleListButtonTextColor;
                 m_image_bg.sprite = MachStyleSupplier.scheduleListButtonNormalBg;
             }
         }
