@@ -123,6 +123,7 @@ namespace DORNEMEX.UI.Elements.MachElements
             }
             else
             {
+                set_state_to_regular();
                 set_state_to_disabled();
             }
         }
