@@ -42,7 +42,7 @@ namespace DORNEMEX.UI.Elements
         /// </summary>
         private float original_pos_y;
         /// <summary>
-        /// Set by ScrollUp so Update can switch the increment arrow off once its press animation
+        /// Set by ScrollUp so Update can settle the increment arrow's state once its press animation
         /// has finished.
         /// </summary>
         private bool m_scrolled_up_last;
@@ -84,12 +84,12 @@ namespace DORNEMEX.UI.Elements
 
         void Update()
         {
-            // Waits for any press animation to finish before turning the arrow off; Update does
+            // Waits for any press animation to finish before settling the arrow state; Update does
             // not check m_increment_arrow_anim, so the increment arrow is expected to be assigned.
             if ( m_scrolled_up_last && !m_anim_sys.IsDecorationPlaying( increment_arrow.pressed_anim ) && !m_anim_sys.IsDecorationPlaying( increment_arrow.pressed_and_turn_off_anim ) )
             {
                 m_scrolled_up_last = false;
-                m_anim_sys.PlayDecoration( increment_arrow.turn_off_anim );
+                m_anim_sys.PlayDecoration( Mathf.Approximately( original_pos_y, scrolling_object.transform.localPosition.y ) ? increment_arrow.turn_off_anim : increment_arrow.normal_anim );
             }
         }
 
