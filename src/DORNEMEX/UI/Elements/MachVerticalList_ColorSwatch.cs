@@ -224,15 +224,14 @@ namespace DORNEMEX.UI.Elements
 
         /// <summary>
         /// Re-reads the colour every frame so changes in the data appear without a new SetData.
-        /// Because alpha is reset to 1 each frame, the 0.5 alpha of the disabled state is
-        /// overwritten on the next frame.
+        /// Alpha is kept at 0.5 while the data is disabled and at 1 otherwise.
         /// </summary>
         private void Update()
         {
             if (m_data != null)
             {
                 Color new_color = m_data.GetColor();
-                new_color.a = 1f;
+                new_color.a = m_data.IsEnabled() ? 1f : 0.5f;
                 color_swatch.color = new_color;
             }
             else
