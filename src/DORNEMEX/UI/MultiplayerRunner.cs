@@ -472,15 +472,18 @@ namespace DORNEMEX.UI
 				if ( list_of_events[i].track.id == raceReturn.TrackId )
 				{
 					// Iterate until the track is different.
+					int start_index = i;
 					while( list_of_events[ i ].track.id == raceReturn.TrackId )
 					{
 						// Moves forward with wraparound. For example, with 4 events where the last
 						// two share the finished track, i goes 2, 3, then 0, and event 0 is
-						// chosen. If every event is on that one track, this loop never ends.
+						// chosen. If every event is on that one track, this loop stops after one full
+						// pass and the same event is kept.
 						i = i + 1 >= list_of_events.Count ? 0 : i + 1;
 
 						// This is our new event.  Use it and stop.
 						nextEventIndex = i;
+						if ( i == start_index ) { break; }
 					}
 					break;
 				}
