@@ -169,7 +169,7 @@ namespace UnityEngine
 		public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain) : this(width, height, textureFormat, mipChain, false) { }
 		public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain, bool linear)
 		{
-			base.width = width; base.height = height; name = "";
+			base.width = width; base.height = height; name = ""; format = textureFormat;
 			m_pixels = new Color[width * height];
 		}
 		public void SetPixel(int x, int y, Color color) { if (x >= 0 && y >= 0 && x < width && y < height) m_pixels[y * width + x] = color; }
@@ -188,7 +188,8 @@ namespace UnityEngine
 			for (int i = 0; i < m_pixels.Length && i * 4 + 3 < data.Length; i++) m_pixels[i] = new Color32(data[i * 4], data[i * 4 + 1], data[i * 4 + 2], data[i * 4 + 3]);
 		}
 		public bool LoadImage(byte[] data) => false;
-		public void Compress(bool highQuality) { }
+		public TextureFormat format { get; private set; }
+		public void Compress(bool highQuality) { format = format == TextureFormat.RGB24 ? TextureFormat.DXT1 : TextureFormat.DXT5; }
 	}
 
 	public class RenderTexture : Texture

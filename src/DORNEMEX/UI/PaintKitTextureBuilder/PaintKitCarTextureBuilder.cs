@@ -150,7 +150,15 @@ namespace DORNEMEX.UI.PaintKitTextureBuilder
 
 			public static PaintKitDefinition DeserializeFromJSON( string json, LeagueType expected_league )
 			{
-				PaintKitDefinition result = JsonConvert.DeserializeObject<PaintKitDefinition>( json );
+				PaintKitDefinition result = null;
+				try
+				{
+					result = JsonConvert.DeserializeObject<PaintKitDefinition>( json );
+				}
+				catch ( Exception )
+				{
+					result = null;
+				}
 				// Invalid or foreign league JSON quietly becomes the default for the expected
 				// league, never null.
 				if ( result == null || result.IsValid() == false || result.league != expected_league )
@@ -535,7 +543,7 @@ namespace DORNEMEX.UI.PaintKitTextureBuilder
 
 		public void CreateLiveCarTexture()
 		{
-			m_live_car_texture = new Texture2D( m_width_of_cam, m_height_of_cam, TextureFormat.RGB24, true, false );
+			m_live_car_texture = new Texture2D( m_width_of_cam, m_height_of_cam, TextureFormat.ARGB32, true, false );
 		}
 
 		public void CleanupLiveCarTexture()
@@ -885,7 +893,7 @@ namespace DORNEMEX.UI.PaintKitTextureBuilder
 			UpdateAllDecals( paint_kit_def );
 
 			//sets up texture
-			m_captured_multiplayer_car_texture = new Texture2D( m_width_of_cam, m_height_of_cam, TextureFormat.RGB24, true, false );
+			m_captured_multiplayer_car_texture = new Texture2D( m_width_of_cam, m_height_of_cam, TextureFormat.ARGB32, true, false );
 
 			//wait a couple frames to make sure the UI has set itself up
 			yield return null;
@@ -924,7 +932,12 @@ namespace DORNEMEX.UI.PaintKitTextureBuilder
 					// The raw bytes must match this size, format and mip setting exactly. A cache
 					// file written at a different camera size, such as 1024x512 versus 4096x2048,
 					// will not load correctly.
-					m_car_textures[ league_idx ] = new Texture2D( m_width_of_cam, m_height_of_cam, TextureFormat.DXT1, true, false );
+					Texture2D format_probe = new Texture2D( m_width_of_cam, m_height_of_cam, TextureFormat.RGB24, true, false );
+					format_probe.Compress( true );
+					TextureFormat cached_format = format_probe.format;
+					Destroy( format_probe );
+
+					m_car_textures[ league_idx ] = new Texture2D( m_width_of_cam, m_height_of_cam, cached_format, true, false );
 					m_car_textures[ league_idx ].LoadRawTextureData( data );
 					m_car_textures[ league_idx ].Apply();
 				}
@@ -1006,8 +1019,8 @@ namespace DORNEMEX.UI.PaintKitTextureBuilder
 			string filename = get_cache_filename( our_hash );
 
 			// Compress runs before GetRawTextureData, so the bytes saved to disk are compressed
-			// data. This is why LoadSavedPaintKits builds a DXT1 texture at the camera size to
-			// load them. Compression depends on the platform, so the saved format and the format
+			// data. This is why LoadSavedPaintKits builds a texture at the camera size in the
+			// format Compress picks to load them. Compression depends on the platform, so the saved format and the format
 			// used on load must stay in step.
 			m_car_textures[ league_slot ].Compress( true );
 			if ( filename != null )
