@@ -112,13 +112,16 @@ namespace DORNEMEX.UI.Screens.Career_ContractSelection{
             m_screen.DoImmediateAction<List<ButtonInfo>>("CreateButtons", button_infos);
             TeamJoinParams new_selected_team_params = m_screen.GetValue<TeamJoinParams>("GetSelectedPayload");
             // Starts the first preview without waiting, since mach_init is not a coroutine; the
-            // car may still be loading when input begins.
+            // car may still be loading when mach_update starts, so it waits for the selection.
             DORNEMEXCoroutine.StartCoroutine(switch_team(new_selected_team_params));
         }
 
         protected override IEnumerator mach_update()
         {
             bool should_exit = false;
+            while (m_selected_team == null) {
+                yield return null;
+            }
             while (!should_exit) {
                 // Input branches are exclusive and checked once per frame; the yield at the bottom
                 // stops the loop from spinning inside a single frame.
