@@ -186,9 +186,9 @@ namespace DORNEMEX.UI.Screens.Career_Event
 
         private MachBasicListDataElement make_season_card_data(IEventInfo event_info, LeagueType league) {
             ISeasonProgress season_prog = get_season_progress(league);
-            int event_index = SeasonProgressUtil.GetValidCurrentEventIndex();
+            int event_index = SeasonProgressUtil.GetValidCurrentEventIndex(season_prog);
             ISeasonInfo info = season_prog.GetSeasonInfo();
-            string event_label = SeasonProgressUtil.GetRaceLabel(event_index);
+            string event_label = SeasonProgressUtil.GetRaceLabel(season_prog, info, event_index);
             string event_cash = "Winner " + StringUtil.MakeCashString(event_info.winningsValue);
             // month appears to be 1-based while MakeMonthNameShort takes a 0-based index, hence
             // the -1.
