@@ -40,9 +40,9 @@ namespace DORNEMEX.UI.Screens.Career_Event {
             }
  
 
-            // The hot seat marker is always hidden here, whatever isHotSeat is, and weekday is not
+            // The hot seat marker follows isHotSeat, and weekday is not
             // used.
-            m_hot_seat_logo.SetActive(false);
+            m_hot_seat_logo.SetActive(isHotSeat);
         }
 
         public void SetPast() {
