@@ -72,6 +72,7 @@ namespace DORNEMEX.UI.Screens.Challenge_MachSelection
                                 yield return MoviePlayer.PlayMovieFrontEnd(challenge_video, MoviePlaybackFlags.ALLOW_SKIP);
                         }
 
+                        yield return null;
                     }
                     else
                     {
