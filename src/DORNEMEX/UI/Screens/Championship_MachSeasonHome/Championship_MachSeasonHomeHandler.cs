@@ -148,6 +148,7 @@ public class Championship_MachSeasonHomeHandler : AMachScreenHandler<Championshi
 			}
 			else if (m_input_state.ALT1_BTN && m_car_appearances.Count > 1)
 			{
+				ClearInput();
 				var cs = GSProxy.gameState.GetChampionship().GetCurrentChampionshipState();
 				m_car_appearance_idx++;
 				// Wraps to the first scheme; with 3 schemes the index goes 0, 1, 2, 0.
