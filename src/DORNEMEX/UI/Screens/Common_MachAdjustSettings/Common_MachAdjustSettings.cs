@@ -543,6 +543,7 @@ namespace DORNEMEX.UI.Screens.Common_MachAdjustSettings
             set_as_hidden("TRACK SETTINGS");
 
             // Hide the track settings
+            set_as_hidden("Career AI Factor");
             set_as_hidden("AI Factor");
             set_as_hidden(AI_FACTOR_LABEL);
             set_as_hidden("Race Length");
