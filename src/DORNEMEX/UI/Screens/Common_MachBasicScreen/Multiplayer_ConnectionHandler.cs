@@ -104,7 +104,7 @@ namespace DORNEMEX.UI.Screens.Common_MachBasicScreen
 
                     // More errors may still be queued; each press shows the next visible one until
                     // none are left, and then the screen exits.
-                    if (ngm.HasError())
+                    if (ngm != null && ngm.HasError())
                     {
                         yield return report_error(ngm);
                     }
