@@ -205,9 +205,8 @@ namespace DORNEMEX.UI.Screens.Common_MachSeasonSchedule_v01
             m_event_list = season_progress.GetSeasonInfo().seasonEventList;
             m_current_race_index = Utility.SeasonProgressUtil.GetValidCurrentEventIndex(season_progress);
 
-            // This tests the active season progress, not the selected series, yet still moves the
-            // index of the series being shown.
-            if (GSProxy.gameState.GetSeasonProgress().IsSeasonFinished())
+            // This tests the progress of the selected series, whose index is the one being shown.
+            if (season_progress.IsSeasonFinished())
             {
                 // When a season is finished the current index is bumped one further so the last
                 // race also counts as raced.
