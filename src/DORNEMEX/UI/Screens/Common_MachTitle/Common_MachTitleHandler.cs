@@ -124,6 +124,7 @@ namespace DORNEMEX.UI.Screens.Common_MachTitle {
 			// Entry starts allowed. The update loop changes it only when the controller count
 			// changes.
 			m_screen.DoImmediateAction("SetAllowEntry", true);
+			has_valid_controller = true;
 
             yield return base.mach_transition_on();
 		}
