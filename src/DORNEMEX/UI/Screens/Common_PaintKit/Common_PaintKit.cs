@@ -1072,13 +1072,16 @@ namespace DORNEMEX.UI.Screens.Common_PaintKit
             m_paint_kit_settings_controller.SetSubControlSelectedById("Number", GSProxy.gameState.GetGameDataProvider().careerCarNumberList.GetById(loaded_paint_kit_def.car_number).carNumber.ToString());
             m_paint_kit_settings_controller.SetSubControlSelectedById("Rim Style", System.Enum.GetName(typeof(TireLoader.RIM_MAT_NAMES), loaded_paint_kit_def.rim_style));
 
+            // The saved stripe sprite is converted back to a selector index.
+            find_pinstripe_selector("Paint Scheme", loaded_paint_kit_def.pinstripe);
+
             show_decal_mode();
             modify_paint_shade("Base Paint", loaded_paint_kit_def.base_color);
 
             modify_paint_shade("Stripe 1 Start", loaded_paint_kit_def.pinstripe1_start);
             // End colours are loaded only for stripes with two layers. Other stripes get colour 0,
             // shade 0.
-            if (PaintKitCarTextureBuilder.Instance.GetColorLayersOfPinstripe(get_pinstripe(), 0) == 2)
+            if (get_pinstripe() >= 0 && PaintKitCarTextureBuilder.Instance.GetColorLayersOfPinstripe(get_pinstripe(), 0) == 2)
             {
                 modify_paint_shade("Stripe 1 End", loaded_paint_kit_def.pinstripe1_end);
             }
@@ -1088,7 +1091,7 @@ namespace DORNEMEX.UI.Screens.Common_PaintKit
             }
 
             modify_paint_shade("Stripe 2 Start", loaded_paint_kit_def.pinstripe2_start);
-            if (PaintKitCarTextureBuilder.Instance.GetColorLayersOfPinstripe(get_pinstripe(), 1) == 2)
+            if (get_pinstripe() >= 0 && PaintKitCarTextureBuilder.Instance.GetColorLayersOfPinstripe(get_pinstripe(), 1) == 2)
             {
                 modify_paint_shade("Stripe 2 End", loaded_paint_kit_def.pinstripe2_end);
             }
@@ -1098,7 +1101,7 @@ namespace DORNEMEX.UI.Screens.Common_PaintKit
             }
             
             modify_paint_shade("Stripe 3 Start", loaded_paint_kit_def.pinstripe3_start);
-            if (PaintKitCarTextureBuilder.Instance.GetColorLayersOfPinstripe(get_pinstripe(), 2) == 2)
+            if (get_pinstripe() >= 0 && PaintKitCarTextureBuilder.Instance.GetColorLayersOfPinstripe(get_pinstripe(), 2) == 2)
             {
                 modify_paint_shade("Stripe 3 End", loaded_paint_kit_def.pinstripe3_end);
             }
@@ -1115,9 +1118,6 @@ namespace DORNEMEX.UI.Screens.Common_PaintKit
             set_decal_sprite_data("Rear TV", loaded_paint_kit_def.decals[2]);
             set_decal_sprite_data("Rear Wheel", loaded_paint_kit_def.decals[3]);
             set_decal_sprite_data("Rear Quarter", loaded_paint_kit_def.decals[4]);
-
-            // The saved stripe sprite is converted back to a selector index.
-            find_pinstripe_selector("Paint Scheme", loaded_paint_kit_def.pinstripe);
 
             
             m_color_picker.gameObject.SetActive(false);
