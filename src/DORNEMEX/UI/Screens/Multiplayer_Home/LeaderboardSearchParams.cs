@@ -98,8 +98,8 @@ public class LeaderboardSearchParams
             }
 
             /// <summary>
-            /// A track with no series sets m_league_counter to -1 here, and GetSeries would then
-            /// index out of range.
+            /// A track with no series sets m_league_counter to -1 here, and GetSeries then returns
+            /// MAX.
             /// </summary>
             public void MaxOutCounters()
             {
@@ -173,21 +173,21 @@ public class LeaderboardSearchParams
             } // Decrement
 
             public TrackId GetTackId() { return m_track; }
-            public LeagueType GetSeries() { return m_league_list[m_league_counter]; }
+            public LeagueType GetSeries() { return m_league_list.Count > 0 ? m_league_list[m_league_counter] : LeagueType.MAX; }
             public LeaderboardHelper.Kind GetTimeframe() { return m_timeframe[m_timeframe_counter]; }
 
             /// <summary>
-            /// A track with no series counts as both at the end and at the start, so it is passed
-            /// over in a single step.
+            /// A track with no series counts as both at the end and at the start, so it is left at
+            /// once.
             /// </summary>
             private bool is_at_end()
             {
-                return m_timeframe_counter >= m_timeframe.Count - 1 && m_league_counter >= m_league_list.Count - 1;
+                return m_league_list.Count == 0 || (m_timeframe_counter >= m_timeframe.Count - 1 && m_league_counter >= m_league_list.Count - 1);
             }
 
             private bool is_at_start()
             {
-                return m_timeframe_counter <= 0 && m_league_counter <= 0;
+                return m_league_list.Count == 0 || (m_timeframe_counter <= 0 && m_league_counter <= 0);
             }
         } // class TrackLeaderboardSearchParams
 
@@ -297,6 +297,13 @@ public class LeaderboardSearchParams
                     break;
             }
 
+            // A track with no series has no pages, so it is stepped over without counting.
+            if (m_leaderboard_list[m_leaderboard_counter] == LeaderboardType.FASTESTLAP && m_track_list[m_track_counter].GetOptionCount() == 0)
+            {
+                m_current_page_count--;
+                IncrementSearch();
+            }
+
         } // IncrementSearch
 
         public void DecrementSearch()
@@ -339,6 +346,12 @@ public class LeaderboardSearchParams
                     break;
                 default:
                     break;
+            }
+
+            if (m_leaderboard_list[m_leaderboard_counter] == LeaderboardType.FASTESTLAP && m_track_list[m_track_counter].GetOptionCount() == 0)
+            {
+                m_current_page_count++;
+                DecrementSearch();
             }
 
         } // DecrementSearch
