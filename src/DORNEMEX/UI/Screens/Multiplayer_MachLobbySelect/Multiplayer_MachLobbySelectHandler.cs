@@ -420,6 +420,7 @@ namespace DORNEMEX.UI.Screens.Multiplayer_MachLobbySelect
                 page_display.pageCount = page + 1;
                 page_display.showLeftBumper = (page > 0);
                 page_display.showRightBumper = br.HasMorePages();
+                page_display.showDisplay = (page_display.showLeftBumper || page_display.showRightBumper);
             }
             m_screen.DoImmediateAction<PageDisplayInfo>("SetPageDisplay", page_display);
         }
