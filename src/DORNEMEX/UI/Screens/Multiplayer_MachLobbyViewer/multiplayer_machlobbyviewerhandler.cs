@@ -467,8 +467,8 @@ namespace DORNEMEX.UI.Screens.Multiplayer_MachLobbyViewer {
         private void set_event(EventId new_event_id) {
             INetGameConnection nc = get_connection();
 
-            while(nc == null) {
-                nc = get_connection();
+            if(nc == null) {
+                return;
             }
 
             NGMSessionConfigureParams config_params = new NGMSessionConfigureParams();
