@@ -70,9 +70,12 @@ namespace DORNEMEX.UI.Screens.Multiplayer_RollingSeasonUpdate
             {
                 yield return handle_mp_errors(net_game);
             }
-            // Sets a fresh error result after the transition, replacing any drop_out result set
+            // Sets a fresh error result after the transition, unless a drop_out result was set
             // above. An accept from mach_update replaces it again.
-            SetReturnValue(new Multiplayer_RollingSeasonUpdateReturn(HandlerAction.HA_ERROR));
+            if(!retVal.drop_out)
+            {
+                SetReturnValue(new Multiplayer_RollingSeasonUpdateReturn(HandlerAction.HA_ERROR));
+            }
         }
         protected override IEnumerator mach_update()
         {
