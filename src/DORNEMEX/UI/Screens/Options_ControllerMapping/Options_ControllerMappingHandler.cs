@@ -156,18 +156,20 @@ namespace DORNEMEX.UI.Screens.Options_ControllerMapping
 					// reloads them, discarding all edits made on this screen.
 					if (popupHandler.GetReturnValue().accept)
 					{
-						for (int i = 0; i < MAX_PLAYER_COUNT; i++)
+						for (int i = 0; m_pc_con_man != null && i < MAX_PLAYER_COUNT; i++)
 						{
 							IVirtualPCController vcon = m_pc_con_man.GetVirtualController(i);
+							if (vcon == null) continue;
 							vcon.SaveMappings();
 							vcon.ResolveActiveDevices();
 						}
 					}
 					else
 					{
-						for (int i = 0; i < MAX_PLAYER_COUNT; i++)
+						for (int i = 0; m_pc_con_man != null && i < MAX_PLAYER_COUNT; i++)
 						{
 							IVirtualPCController vcon = m_pc_con_man.GetVirtualController(i);
+							if (vcon == null) continue;
 							vcon.LoadMappings();
 						}
 					}
