@@ -59,6 +59,7 @@ namespace DORNEMEX.UI.Screens.Options_ControllerSettings
         private float m_temp_steer;
         private float m_temp_brake;
         private float m_temp_throttle;
+        private int m_temp_configuration;
 
         public Options_ControllerSettingsHandler() : base(typeof(Options_ControllerSettings).ToString(), HandlerAction.HA_PRESENT)
         {
@@ -100,7 +101,7 @@ namespace DORNEMEX.UI.Screens.Options_ControllerSettings
 
         /// <summary>
         /// Backs up the stored values, then applies the current rows, so the test uses the
-        /// sensitivities being edited. The gamepad configuration is not backed up and stays applied
+        /// sensitivities being edited. The gamepad configuration is backed up as well and restored
         /// after the test.
         /// </summary>
         private void apply_and_retain()
@@ -111,6 +112,7 @@ namespace DORNEMEX.UI.Screens.Options_ControllerSettings
             m_temp_steer = sData.steeringSensitivity;
             m_temp_brake = sData.brakeSensitivity;
             m_temp_throttle = sData.throttleSensitivity;
+            m_temp_configuration = GSProxy.playerState.GetSettingsAddenda().GetSettingsAddendum2Data().gamepadConfiguration;
             save_settings();
         }
 
@@ -122,6 +124,7 @@ namespace DORNEMEX.UI.Screens.Options_ControllerSettings
             sData.steeringSensitivity = m_temp_steer;
             sData.brakeSensitivity = m_temp_brake;
             sData.throttleSensitivity = m_temp_throttle;
+            GSProxy.playerState.GetSettingsAddenda().GetSettingsAddendum2Data().gamepadConfiguration = m_temp_configuration;
         }
 
         protected override IEnumerator mach_update()
