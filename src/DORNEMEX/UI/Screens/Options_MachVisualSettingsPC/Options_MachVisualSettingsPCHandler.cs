@@ -82,6 +82,7 @@ namespace DORNEMEX.UI.Screens.Options_MachVisualSettingsPC
                             // it is persisted by Unity, not by MemCardSystem.Save.
                             PlayerPrefs.SetInt("UnitySelectMonitor", m_screen.GetValue<string, int>("GetPayloadById", "Screen Number"));
                             Data data = GSProxy.playerState.GetSettingsData();
+                            if(data != null){
                             data.VSync = m_screen.GetValue<string, int>("GetPayloadById", "VSync");
                             data.graphicQuality = m_screen.GetValue<string, DORNEMEXQualityLevel>("GetQualityLevelPayloadById", "Quality");
                             // Boolean toggles are stored as 0 or 1 integers in the settings data.
@@ -90,6 +91,7 @@ namespace DORNEMEX.UI.Screens.Options_MachVisualSettingsPC
                             data.lensFlare = System.Convert.ToInt32(m_screen.GetValue<string, bool>("GetBoolPayloadById", "   Lens Flare"));
                             data.replayDepthOfFieldEnabled = System.Convert.ToInt32(m_screen.GetValue<string, bool>("GetBoolPayloadById", "   Replay Depth of Field"));
                             data.shadowQuality = m_screen.GetValue<string, DORNEMEXShadowQuality>("GetShadowQualityPayloadById", "   Shadow Quality");
+                            }
                             // The return value is set before the save is awaited; the loop still
                             // exits once the save coroutine finishes.
                             should_exit = exit_screen(HandlerAction.HA_CONFIRM);
