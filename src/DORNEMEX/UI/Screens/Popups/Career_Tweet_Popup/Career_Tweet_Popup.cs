@@ -171,9 +171,8 @@ namespace DORNEMEX.UI.Screens.Popups.Career_Tweet_Popup {
 						yield return MoviePlayer.PlayMovieFrontEnd(video_path, MoviePlaybackFlags.ALLOW_SKIP);
 					}
 
-					// Accept returns HA_ACCEPT after a video and HA_NEGATIVE for a text-only post,
-					// so callers can tell which kind was shown.
-					SetReturnValue(new Career_Tweet_PopupReturn(m_has_video ? HandlerAction.HA_ACCEPT : HandlerAction.HA_NEGATIVE));
+					// Accept returns HA_ACCEPT for both video and text-only posts.
+					SetReturnValue(new Career_Tweet_PopupReturn(HandlerAction.HA_ACCEPT));
 					should_exit = true;
 				}
 				else if(m_input_state.CANCEL_BTN && m_has_video) {
