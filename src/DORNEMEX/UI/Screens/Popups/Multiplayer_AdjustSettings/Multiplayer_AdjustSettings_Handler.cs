@@ -239,8 +239,8 @@ namespace DORNEMEX.UI.Screens.Popups.Multiplayer_AdjustSettings
         /// <summary>
         /// Locks options by race length. For PERCENT_2 to PERCENT_4, wear is forced to 1X, flags
         /// off, and both are locked; stages are forced off and locked. PERCENT_7 unlocks wear and
-        /// flags, but keeps stages off. PERCENT_13 only unlocks stages. 25, 50 and 100 change
-        /// nothing, so whatever an earlier shorter length left stays as it was.
+        /// flags, but keeps stages off. PERCENT_13 unlocks wear, flags and stages, and 25, 50 and
+        /// 100 do the same.
         /// </summary>
         IEnumerator run_tests_and_adjustments()
         {
@@ -292,6 +292,12 @@ namespace DORNEMEX.UI.Screens.Popups.Multiplayer_AdjustSettings
                     break;
 
                 case TrackSettingsConfig.RaceLengthType.PERCENT_13:
+                    if(!m_screen.GetValue <string, bool>("IsOptionSelectable", Multiplayer_AdjustSettingsConstants.TIRE_WEAR_ID))
+                    {
+                        m_screen.DoImmediateAction <string> ("SetOptionAsEnabled", Multiplayer_AdjustSettingsConstants.TIRE_WEAR_ID);
+                        m_screen.DoImmediateAction <string> ("SetOptionAsEnabled", Multiplayer_AdjustSettingsConstants.FLAGS_ID);
+                    }
+
                     // RACES MORE THAN 15% GET STAGES
                     if (!m_screen.GetValue<string, bool>("IsOptionSelectable", Multiplayer_AdjustSettingsConstants.STAGES_ID))
                     {
@@ -303,7 +309,7 @@ namespace DORNEMEX.UI.Screens.Popups.Multiplayer_AdjustSettings
                 case TrackSettingsConfig.RaceLengthType.PERCENT_25:
                 case TrackSettingsConfig.RaceLengthType.PERCENT_50:
                 case TrackSettingsConfig.RaceLengthType.PERCENT_100:
-                    break;
+                    goto case TrackSettingsConfig.RaceLengthType.PERCENT_13;
             }
 
             yield break;
