@@ -97,6 +97,9 @@ namespace DORNEMEX.UI.Screens.Popups.Multiplayer_LeaderboardSelection
 			// Runs once before showing so hidden or shown rows and the track list already match
 			// the restored board type.
 			yield return run_tests_and_adjustments();
+			if (m_start_board_type == LeaderboardType.FASTESTLAP) {
+				m_screen.DoImmediateAction("SetTrack", m_start_track);
+			}
 			yield return base.mach_transition_on();
 		}
 		protected override IEnumerator mach_update() {
@@ -161,7 +164,7 @@ namespace DORNEMEX.UI.Screens.Popups.Multiplayer_LeaderboardSelection
 					}
 					// Track options are only rebuilt when the series changes, since rebuilding
 					// resets the track choice to the first entry. This also overrides a restored
-					// track when the series first loads.
+					// track when the series first loads, so transition-on sets it again afterwards.
 					if (m_last_series != m_screen.GetValue<LeagueType>("GetSeriesTypePayload")) {
 						m_last_series = m_screen.GetValue<LeagueType>("GetSeriesTypePayload");
 						// A series other than CUP, XFINITY or TRUCK leaves the track list
