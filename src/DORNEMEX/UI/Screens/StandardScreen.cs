@@ -102,8 +102,8 @@ namespace DORNEMEX.UI.Screens
 
 			FindButtons();
 
-			// Can be null when no prompt controller is a child; the enable-input command calls it
-			// without a check.
+			// Can be null when no prompt controller is a child; the enable-input command checks
+			// for that.
 			promptController = GetComponentInChildren<MUI_ButtonPromptController>();
 
 			ABaseElement[] elements = GetComponentsInChildren<ABaseElement>();
@@ -189,7 +189,8 @@ namespace DORNEMEX.UI.Screens
 			if ( command is StandardEnableInputCommand )
 			{
 				RemoveInputSuppressor( ((StandardEnableInputCommand)command).name );
-				promptController.UpdateData();
+				if ( null != promptController )
+					promptController.UpdateData();
 			}
 			else
 			{
