@@ -289,7 +289,7 @@ namespace DORNEMEX.UI
 			BaseSingleton<TrophyManager.TrophyManager>.Instance.Destroy();
 			DORNEMEXOptionsHub.GetGlobal().Destroy();
 			
-			if( CharacterManager.CharacterManager.isInstantiated )
+			if( character_manager != null )
 			{
 				yield return character_manager.CleanUp();
 				character_manager = null;
