@@ -24,12 +24,17 @@ namespace DORNEMEX.Utility.AssetBundles
 
 			FileReader fr = new FileReader();
 
-			fr.Open( _filename );
-			this.bytes = fr.GetBytes();
-			fr.Close();
-
-			// Set last, after bytes is assigned; the loop in LoadBundle ends only on this flag.
-			m_file_is_loaded = true;
+			try
+			{
+				fr.Open( _filename );
+				this.bytes = fr.GetBytes();
+				fr.Close();
+			}
+			finally
+			{
+				// Set last, after bytes is assigned or the read fails; the loop in LoadBundle ends only on this flag.
+				m_file_is_loaded = true;
+			}
 		}
 
 		public IEnumerator LoadBundle( string name )
