@@ -42,9 +42,25 @@ namespace DORNEMEX.Utility
                 // exactly that league, even without a joined team.
                 valid = valid || state.PlayerIsInHotSeatLeague() && state.GetHotSeatLeague() == series;
             }
+            if (!valid && !HasAnyValidSeries(includeHotSeat))
+                return LeagueType.MAX;
             // Calls back into GetNextValidSeries, so the search goes around the cycle one series
             // at a time.
             return valid ? series : GetNextValidSeries(series, includeHotSeat);
+        }
+
+        private static bool HasAnyValidSeries(bool includeHotSeat)
+        {
+            var state = career_progress.GetCareerPlayerState();
+            if (includeHotSeat && state.PlayerIsInHotSeatLeague())
+            {
+                var hot = state.GetHotSeatLeague();
+                if (hot == LeagueType.CUP || hot == LeagueType.TRUCK || hot == LeagueType.XFINITY)
+                    return true;
+            }
+            return state.GetJoinedTeamByLeague(LeagueType.CUP) != null
+                || state.GetJoinedTeamByLeague(LeagueType.TRUCK) != null
+                || state.GetJoinedTeamByLeague(LeagueType.XFINITY) != null;
         }
 
         /// <summary>
