@@ -29,10 +29,15 @@ namespace DORNEMEX.Utility
             }
 
             /// <summary>
-            /// Only drops the references; no material is destroyed here.
+            /// Destroys the materials this class created and drops the references.
             /// </summary>
             public void DestroyMaterials()
             {
+                for (int i = 0; i < m_materials.Length; ++i)
+                {
+                    if (m_mat_ownership[i] && m_materials[i] != null)
+                        GameObject.DestroyImmediate(m_materials[i], true);
+                }
                 m_renderer = null;
                 m_materials = null;
             }
@@ -78,9 +83,10 @@ namespace DORNEMEX.Utility
                 {
                     if (m_materials[i] != null && m_materials[i].name.StartsWith(name))
                     {
-                        // The caller's material is stored without copying, and the ownership flag
-                        // is left as it was for that slot.
+                        // The caller's material is stored without copying, so the slot is no
+                        // longer marked as owned.
                         m_materials[i] = mat;
+                        m_mat_ownership[i] = false;
                     }
                 }
 
