@@ -318,7 +318,7 @@ namespace DORNEMEX.Utility.MemCard
 						return false; // unable to find a match for this member? then fail validation
 				}
 			}
-			else
+			// load every savable that has a match in the loaded list
 			{
 				for (int i=0; i < chunk_list.Count; ++i)
 				{
@@ -348,7 +348,7 @@ namespace DORNEMEX.Utility.MemCard
 							}
 						}
 					}
-					if (!stop_searching)
+					if (!stop_searching && loaded_list.Length - 1 == chunk_list.Count)
 						return false; // unable to find a match for this member? then fail validation
 				}
 			}
