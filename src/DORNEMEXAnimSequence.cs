@@ -102,6 +102,12 @@ class DORNEMEXAnimSequence : IAnimatable
             if (m_loop && !m_skip_to_end)
             {
                 m_cur_stage = 0;
+
+                // With no blocks, wait a frame so a looping pass cannot spin without yielding.
+                if (sequence.Count == 0)
+                {
+                    yield return null;
+                }
             }
         }
         while (m_loop && !m_skip_to_end);
