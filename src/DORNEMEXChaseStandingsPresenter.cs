@@ -94,6 +94,13 @@ public class DORNEMEXChaseStandingsPresenter : MonoBehaviour, ISeasonStandingsVi
     /// count-up and sort steps.
     /// </summary>
     private IEnumerator notify_chase_standings_update (SeasonStandingsHelper.DriverStandingsInfo player_standings_info) {
+        m_player_recent_season_standing = player_standings_info;
+
+        // clear the standings built in OnEnable
+        if (m_chase_standings_rows != null) {
+            clear_standings();
+        }
+
         // CREATE THE ROWS
         m_chase_standings_rows = m_standings_helper.GetStandingsRows(m_standings, m_view.GetDataRect(), IS_CHASE);
 
