@@ -42,7 +42,7 @@ public class DORNEMEXForceFeedbackController :  MonoLazySingleton<DORNEMEXForceF
 
   /// <summary>
   /// Waits frame by frame until the pause controller exists; until then m_controller is null and
-  /// all methods bail out or will throw in SetForceFeedback.
+  /// all methods bail out.
   /// </summary>
   private IEnumerator Start () 
   {
@@ -93,7 +93,7 @@ public class DORNEMEXForceFeedbackController :  MonoLazySingleton<DORNEMEXForceF
 
 	public void SetForceFeedback(int controller_idx, float force, float rumble, float car_speed)
 	{
-    if (m_is_paused)
+    if (m_is_paused || m_controller == null)
     {
       return;
     }
