@@ -128,7 +128,7 @@ public class DORNEMEXPitboxController : MonoSingleton<DORNEMEXPitboxController> 
 				anim_attachment.transform.Rotate( new Vector3( 0f, mirrored ? 0f : -180f, 0f ) );
 				// Aligns the attach point's up axis with the ground normal, so a slanted wall does
 				// not tilt it.
-				anim_attachment.transform.rotation = anim_attachment.transform.rotation * Quaternion.FromToRotation( anim_attachment.transform.up, hit.normal );
+				anim_attachment.transform.rotation = Quaternion.FromToRotation( anim_attachment.transform.up, hit.normal ) * anim_attachment.transform.rotation;
 
 				// Because the banner itself can also be angled upwards, maintain ground-relative height.
 				var height_lock = anim_attachment.transform.position;
@@ -158,6 +158,10 @@ public class DORNEMEXPitboxController : MonoSingleton<DORNEMEXPitboxController> 
 	}
 
 	protected override void OnDestroy() {
+		if ( DORNEMEXRaceMessageRelayer.IsInstantiated ) {
+			DORNEMEXRaceMessageRelayer.Instance.e_OnUpdate -= do_update;
+		}
+
 		m_drawer.Clear();
 
 		if ( m_anim_controllers != null ) {
