@@ -295,11 +295,12 @@ public class DORNEMEXRaceSummaryView : MonoBehaviour
 
     /// <summary>
     /// Called from the animation; shows the current highlight and wraps the index, so with 4 stats
-    /// the order runs 0,1,2,3,0. An empty list would fail here, so GrabRaceStats must have found at
-    /// least one highlight.
+    /// the order runs 0,1,2,3,0. With an empty list nothing is shown.
     /// </summary>
     private void NotifyRaceStatUpdate()
     {
+        if (m_stats.Count == 0)
+            return;
 		update_stat_panel_ui(m_stats[m_cur_stat]);
 		m_cur_stat = (m_cur_stat + 1) % m_stats.Count;
         Overlay.OverlayHelper.PlaySound(UISound.Present);
