@@ -46,8 +46,8 @@ public class DORNEMEXReplayController
     {
         m_elements = new List<IReplayableElement>(256);
         m_is_playback_mode = false;
-        // Each new instance replaces the global, so Destroy on an older instance would clear the
-        // newer one.
+        // Each new instance replaces the global; Destroy clears it only from the instance that
+        // still holds it.
         g_global = this;
     }
 
@@ -147,7 +147,10 @@ public class DORNEMEXReplayController
 
     public void Destroy()
     {
-        g_global = null;
+        if (g_global == this)
+        {
+            g_global = null;
+        }
     }
 
     public static DORNEMEXReplayController TryGlobal()
