@@ -133,8 +133,9 @@ public class DORNEMEXRumbleController : MonoLazySingleton<DORNEMEXRumbleControll
         float r1 = calc_r1(berm, impact, skid, offroad);
         float r2 = calc_r2(aero, skid);
 
-        // controller_idx must be below the local player count fixed in Start, and this can only
-        // run once Start has finished.
+        // controller_idx must be below the local player count fixed in Start; values sent before
+        // Start has finished are dropped.
+        if (m_controller == null) return;
         m_controller[controller_idx].Set(r1, r2);
     }
     
