@@ -76,9 +76,9 @@ public class DORNEMEXSeasonStandingsPresenter : MonoBehaviour, ISeasonStandingsV
     #region Unity Interface
     private void OnEnable()
     {
-        // Starts in quick-finish mode, so delays and per-step sounds are skipped unless something
-        // clears this flag.
-        m_quick_finish.shouldQuicklyFinishAnimation = true;
+        // Starts with quick-finish off, so delays and per-step sounds play unless a skip is
+        // requested.
+        m_quick_finish.shouldQuicklyFinishAnimation = false;
 
         // must do this here or in Awake to avoid null ref
         m_view = GetComponent<DORNEMEXSeasonStandingsView>();
