@@ -284,6 +284,10 @@ public class DORNEMEXSpotter : MonoBehaviour
         m_is_road_course = is_road_course();
 
         m_as = GetComponent<AudioSource>();
+        m_default_car_as = gameObject.AddComponent<AudioSource>();
+        m_default_car_as.playOnAwake = false;
+        m_default_car_as.clip = m_ac_default_car_number;
+        m_default_car_as.outputAudioMixerGroup = m_as.outputAudioMixerGroup;
         SpotterAudioProvider.Init(m_as);
         SpotterAudioProvider.PreloadAudioClips();
 	}
