@@ -82,8 +82,8 @@ public class DORNEMEXTrackRatingController {
 		else {
 			new_base_rating = lap_rating;
 		}
-		// Always false as computed, since new_base_rating is at least lap_rating in both branches.
-		m_is_clamped = lap_rating > new_base_rating;
+		// True when a won race held the base above the lap rating.
+		m_is_clamped = new_base_rating > lap_rating;
 
 		// The stored base only goes up; lower results just go into the recent list.
 		if( is_rating_recordable() && new_base_rating >= m_base_rating )
