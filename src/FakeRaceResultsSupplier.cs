@@ -53,7 +53,7 @@ public class FakeRaceResultsSupplier : IRaceResultsSupplier
     }
 
     /// <summary>
-    /// Sorts ascending by rating. Null entries compare as equal.
+    /// Sorts descending by rating. Null entries compare as equal.
     /// </summary>
     int sort_by_ai_skill_for_track_type(CarEntry a, CarEntry b)
     {
@@ -65,7 +65,7 @@ public class FakeRaceResultsSupplier : IRaceResultsSupplier
         int a_skill = get_ai_skill_by_track_type(a.persona);
         int b_skill = get_ai_skill_by_track_type(b.persona);
 
-        return a_skill - b_skill;
+        return b_skill - a_skill;
     }
 
     ISPParticipantRaceResults[] IRaceResultsSupplier.GenerateRaceResults(ISeasonProgress season_progress, List<CarEntry> car_entries)
