@@ -149,11 +149,7 @@ public class MUI_ChaseLadderBar : MonoBehaviour
             m_driver_number.sprite = driver_number;
         }
 
-        // The arrow is only ever switched on here; a reused row keeps its arrow until something
-        // else hides it.
-        if (has_promotion)
-        {
-            m_promotion_arrow.SetActive(true);
-        }
+        // The arrow follows has_promotion, so a reused row shows it only when promoted.
+        m_promotion_arrow.SetActive(has_promotion);
     }
 }
