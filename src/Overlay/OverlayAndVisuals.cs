@@ -214,7 +214,7 @@ namespace Overlay
                 IEnumerator x = new DORNEMEX.Utility.Coroutines.NestedCoroutineIterator(action);
                 while(x.MoveNext())
                 {
-                    yield return this;
+                    yield return from;
                 }
             }
 
