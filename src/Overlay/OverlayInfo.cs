@@ -189,7 +189,7 @@ namespace Overlay
         {
             var season_progress = get_season_progress();
 
-            int previous_idx = get_previous_event_idx(season_progress);
+            int previous_idx = Mathf.Max(0, get_previous_event_idx(season_progress));
 
             var season_info = season_progress.GetSeasonInfo();
             var season_event = season_info.seasonEventList[previous_idx];
@@ -243,14 +243,14 @@ namespace Overlay
         }
 
         /// <summary>
-        /// Unlike the methods around it, this uses the current event index, so near the end of the
-        /// season it can point past the last event.
+        /// Unlike the methods around it, this uses the current event index, held to the last event
+        /// once the season has run past it.
         /// </summary>
         string ISeasonStandingState.GetCurrentBracketDisplayName()
         {
             var season_progress = get_season_progress();
             var season_info = season_progress.GetSeasonInfo();
-            var idx = season_progress.GetCurrentEventIdx();
+            var idx = Mathf.Min(season_progress.GetCurrentEventIdx(), season_info.seasonEventList.Count - 1);
             var bracket_idx = season_info.seasonEventList[idx].seasonBracketIdx;
             return season_info.seasonBracketList[bracket_idx].displayName;
         }
@@ -269,7 +269,7 @@ namespace Overlay
         {
             var season_progress = get_season_progress();
             var season_info = season_progress.GetSeasonInfo();
-            int previous_idx = get_previous_event_idx(season_progress);
+            int previous_idx = Mathf.Max(0, get_previous_event_idx(season_progress));
             var season_progress_view_model = get_season_progress_view_model();
             int bracket_number = season_info.seasonEventList[previous_idx].seasonBracketIdx - season_progress_view_model.GetFirstChaseBracketIdx();
             DORNEMEX.GameState.BracketSnapshot snapshot = season_progress_view_model.GetPlayoffBracketStandings(bracket_number);
