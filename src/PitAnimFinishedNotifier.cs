@@ -16,8 +16,9 @@ public class PitAnimFinishedNotifier : MonoBehaviour {
 	/// </summary>
 	public void AnimationOver() {
 		if ( e_AnimationOver != null ) {
-			e_AnimationOver();
+			Action handler = e_AnimationOver;
 			e_AnimationOver = null;
+			handler();
 		}
 	}
 }
