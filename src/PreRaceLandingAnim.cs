@@ -70,7 +70,7 @@ class PreRaceLandingAnim
             anim.runtimeAnimatorController = mp_controller;
         }
 
-        CameraAutoOverride cao = m_landing_prefab.GetComponentInChildren<CameraAutoOverride>();
+        CameraAutoOverride cao = m_landing_prefab != null ? m_landing_prefab.GetComponentInChildren<CameraAutoOverride>() : null;
         if (cao != null)
         {
             // Disabled on the prefab so instances start with it off and the landing animation
