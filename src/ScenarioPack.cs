@@ -32,6 +32,7 @@ public class ScenarioPack : IScenarioPack
     public IEnumerator LoadPackScenarios()
     {
         m_scenarios.Clear();
+        List<int> loaded_path_indexes = new List<int>();
 
         for( int i = 0; i < m_cfg.scenario_paths.Count; ++i )
         {           
@@ -75,17 +76,22 @@ public class ScenarioPack : IScenarioPack
             // Only the standard set starts locked; every other set is unlocked from the start.
             def.unlocked = m_cfg.set != ScenarioSet.Standard;
             m_scenarios.Add( def );
+            loaded_path_indexes.Add( i );
         }
 
-		// Each completed challenge unlocks the scenario at its unlockIdx; that index must fall
-		// within the scenarios loaded above.
+		// Each completed challenge unlocks the scenario at its unlockIdx, mapped from scenario_paths
+		// to the scenarios loaded above.
 		if(scenarioSet == ScenarioSet.Standard)
 		{
 			List<int> unlocked_challenges = GSProxy.playerState.GetUnlockedChallenges();
 			for( int i=0; i<unlocked_challenges.Count; i++ )
 			{
 				IChallengeUnlockInfo unlock = GSProxy.gameState.GetGameDataProvider().challengeUnlockList[unlocked_challenges[i]];
-				m_scenarios[unlock.unlockIdx].unlocked = true;
+				int loaded_idx = loaded_path_indexes.IndexOf( unlock.unlockIdx );
+				if( loaded_idx >= 0 )
+				{
+					m_scenarios[loaded_idx].unlocked = true;
+				}
 			}
 		}
         yield return Resources.UnloadUnusedAssets();
