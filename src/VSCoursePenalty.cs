@@ -74,9 +74,18 @@ public class VSCoursePenalty : VisualComponent, IVisualRequiringViewport
 
         m_animator = this.GetComponent<Animator>();
 
-        // These handlers are added in Awake, and this component shows no code that removes them.
+        // These handlers are added in Awake and removed in OnDestroy.
         DORNEMEXProviderManager.GetGlobal().GetEventProvider().ViewportEvent += NotifyCoursePenalty;
         DORNEMEXGameMaster.GetGlobal().AboutToRestartNewRaceModeEvent += NotifyAboutToRestartNewRaceModeEvent;
+    }
+
+    private void OnDestroy()
+    {
+        // The providers may be gone already during scene teardown.
+        if ( DORNEMEXProviderManager.GetGlobal() != null )
+            DORNEMEXProviderManager.GetGlobal().GetEventProvider().ViewportEvent -= NotifyCoursePenalty;
+        if ( DORNEMEXGameMaster.TryGlobal() != null )
+            DORNEMEXGameMaster.TryGlobal().AboutToRestartNewRaceModeEvent -= NotifyAboutToRestartNewRaceModeEvent;
     }
 
     private void OnEnable()
