@@ -38,7 +38,9 @@ public class VSFade : VisualComponent
         {
             m_cg.alpha = target_alpha;
 
-            // An instant close deactivates the object after setting alpha, with no sound change.
+            set_sfx_volume( 1f - target_alpha );
+
+            // An instant close deactivates the object after setting alpha and the matching sound level.
             gameObject.SetActive( should_open );
 
             yield break;
