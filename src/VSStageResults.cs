@@ -65,8 +65,8 @@ public class VSStageResults : MonoBehaviour, IVisualRequiringViewport
                 // zero-based place.
                 result.stagePoints = StagePointsHelper.GetPointsForPlace(i);
                 // Here a negative time_from_leader means laps down, and it is converted to a
-                // positive lap count. Note that wonAStage is never cleared, so entries reused
-                // across enables keep it.
+                // positive lap count. Only the leader's entry sets wonAStage; entries of cars still
+                // running clear it and their points below.
                 result.lapsDown = cs.time_from_leader < 0 ? -(int)cs.time_from_leader : 0;
                 if (i == 0)
                 {
@@ -79,6 +79,8 @@ public class VSStageResults : MonoBehaviour, IVisualRequiringViewport
                 // lap.
                 result.time = 0;
                 result.lapsDown = 0;
+                result.stagePoints = 0;
+                result.wonAStage = false;
             }
         }
     }
