@@ -73,6 +73,7 @@ public class VSTrophy : MonoBehaviour
     /// </summary>
     private Quaternion  m_init_skydome_rotation;
     private float       m_init_skydome_hour;
+    private bool        m_init_skydome_saved;
 
     // vs data
     // -------
@@ -238,6 +239,7 @@ public class VSTrophy : MonoBehaviour
             // Save before changing so OnDisable can restore the sky.
             m_init_skydome_hour     = skybox.TIME_of_DAY_by_CURVE;
             m_init_skydome_rotation = skybox.transform.rotation;
+            m_init_skydome_saved    = true;
 
             skybox.SetTime(vic_lane.skyDomeTODHour, SKYBOX_DAY_DURATION);
             // Rotates on top of the current rotation, so the saved rotation is what undoes it.
@@ -267,10 +269,9 @@ public class VSTrophy : MonoBehaviour
 
     private static void init_driver(ICarAppearance appearance)
     {
-        var driver = CharacterManager.CreateCharacter(CharacterType.CT_VICTORY, get_winning_player_idx());
+        var driver = CharacterManager.CreateCharacter(CharacterType.CT_VICTORY, get_trophy_type() == TrophyType.TT_SEASON_TROPHY ? 0 : get_winning_player_idx());
 
-        // The driver follows the winning player, even for a season trophy where the car is player
-        // 0's.
+        // The driver follows the subject car's player, so a season trophy uses player 0.
         VictorySequenceManager.SnapToLocator(VictorySequenceManager.VSLocatorType.VSL_DRIVER, driver.GetGameObject());
 
         var uniform = appearance.uniform;
@@ -531,10 +532,11 @@ public class VSTrophy : MonoBehaviour
 
         // clear back to original defaults
         AzureSky_Controller skybox = find_skybox();
-        if(skybox != null)
+        if(skybox != null && m_init_skydome_saved)
         {
             skybox.SetTime(m_init_skydome_hour, SKYBOX_DAY_DURATION);
             skybox.transform.rotation = m_init_skydome_rotation;
+            m_init_skydome_saved = false;
         }
     }
 
