@@ -2,6 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using DORNEMEX;
+using DORNEMEX.GameState;
 using DORNEMEX.Input;
 using DORNEMEX.Platform.PC;
 using UnityEngine;
@@ -140,6 +141,23 @@ namespace Game.Tests.REST
 				EngineLoop.Step(3);
 				Assert.False(controls.ButtonDown(GameDigitalControlType.UI_ACCEPT));
 				Assert.Same(controls, InputSys.Global().GetPlayerControls(0));
+			}
+		}
+
+		[Fact]
+		public void ADeadzoneLeavesAReleasedPedalAndACentredStickAtZero()
+		{
+			using (var pc = new PcInput())
+			{
+				var ssd2 = GSProxy.playerState.GetSettingsAddenda().GetSettingsAddendum2Data();
+				ssd2.deadzoneSteering = ssd2.deadzoneThrottle = ssd2.deadzoneBrake = 0.2f;
+				pc.Player(0).ResolveActiveDevices();
+				IPlayerControls controls = InputSys.Global().GetPlayerControls(0);
+				EngineLoop.Step(3);
+				IGameControllerState gcs = controls.GetGameControllerState();
+				Assert.Equal(0f, gcs.GetAnalog(GameAnalogControlType.THROTTLE));
+				Assert.Equal(0f, gcs.GetAnalog(GameAnalogControlType.BRAKE));
+				Assert.Equal(0f, gcs.GetAnalog(GameAnalogControlType.STEER));
 			}
 		}
 	}
