@@ -82,5 +82,34 @@ namespace Game.Tests.DATA
 					gs.GetSeasonProgress().GetCurrentSeasonHistoricData().participantHistoricSeasonData[0].personaId);
 			}
 		}
+
+		[Fact]
+		public void AFinishedChaseShowsTheChampionAloneAfterTheLastBracket()
+		{
+			using (var w = new World())
+			{
+				GSProxy.SetCurrentGameMode(GSProxy.GameMode.CHAMPIONSHIP);
+				IChampionship championship = GSProxy.gameState.GetChampionship();
+				championship.NotifyEnteringChampionshipMode();
+				R.Run(championship.BeginChampionship(0, w.seasons[LeagueType.CUP].id, w.personas[LeagueType.CUP][3].id, CarAppearanceId.CAREER_ID));
+				R.Run(championship.SetCurrentChampionship(0));
+				IGameState gs = GSProxy.gameState;
+				ParticipantId player = gs.GetSeasonProgress().GetPlayerParticipantId();
+				for (int race = 0; race < World.EVENTS; ++race)
+				{
+					gs.GetStandingsResultsHandler().SubmitRaceResults(results(gs.MakeCarList(), player));
+					gs.GetStandingsResultsHandler().CommitRaceResults(null);
+				}
+				Assert.True(gs.GetSeasonProgress().IsSeasonFinished());
+				ISeasonProgressViewModel vm = gs.GetSeasonProgressViewModel();
+				Assert.True(vm.IsParticipantInPlayoffs(player));
+				Assert.Equal(player, Assert.Single(vm.GetPlayoffBracketStandings(1).standings).participantId);
+
+				// Shown again later, the finished season is read afresh.
+				championship.ClearCurrentChampionship();
+				R.Run(championship.SetCurrentChampionship(0));
+				Assert.Equal(player, Assert.Single(gs.GetSeasonProgressViewModel().GetPlayoffBracketStandings(1).standings).participantId);
+			}
+		}
 	}
 }
