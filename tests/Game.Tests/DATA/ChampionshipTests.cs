@@ -111,5 +111,31 @@ namespace Game.Tests.DATA
 				Assert.Equal(player, Assert.Single(gs.GetSeasonProgressViewModel().GetPlayoffBracketStandings(1).standings).participantId);
 			}
 		}
+
+		[Fact]
+		public void DeletingASavedChampionshipClearsItsSlot()
+		{
+			using (var w = new World())
+			{
+				GSProxy.SetCurrentGameMode(GSProxy.GameMode.CHAMPIONSHIP);
+				IChampionship championship = GSProxy.gameState.GetChampionship();
+				championship.NotifyEnteringChampionshipMode();
+				R.Run(championship.BeginChampionship(0, w.seasons[LeagueType.CUP].id, w.personas[LeagueType.CUP][3].id, CarAppearanceId.CAREER_ID));
+				R.Run(championship.SetCurrentChampionship(0));
+				IGameState gs = GSProxy.gameState;
+				gs.GetStandingsResultsHandler().SubmitRaceResults(results(gs.MakeCarList()));
+				gs.GetStandingsResultsHandler().CommitRaceResults(null);
+				championship.UpdateHeader();
+
+				// Loaded from the save, the championship is not yet activated when it is deleted.
+				var saved = new ChampionshipStateProvider();
+				Assert.True(saved.NotifyLoad(((IGameStateSaveable)championship).GetSaveData()));
+				Assert.True(saved.ChampionshipNeedsActivation(0));
+				Assert.Equal(1, saved.PeekAtChampionshipStats(0).currentEvent);
+				saved.DeleteChampionship(0);
+				Assert.False(saved.SaveContainsDataForChampionship(0));
+				Assert.Equal(0, saved.PeekAtChampionshipStats(0).currentEvent);
+			}
+		}
 	}
 }
