@@ -1,0 +1,84 @@
+using System;
+using DORNEMEX.UI;
+using DORNEMEX.UI.ElementControllers;
+using DORNEMEX.UI.Elements;
+using Game.Tests.DATA;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests.UI
+{
+	[Collection("UI")]
+	public class ElementTests
+	{
+		class Row : MonoBehaviour, IListElement
+		{
+			public bool selected;
+			public Transform GetTransform() { return transform; }
+			public bool IsSelected() { return selected; }
+			public bool IsSelectable() { return true; }
+			public string GetSelectionID() { return name; }
+			public void OnDeselect() { selected = false; }
+			public void OnSelect() { selected = true; }
+		}
+
+		[Fact]
+		public void AFaderFadingInIsClearedAtOnceWhenTheGameReturnsToAScreen()
+		{
+			Game.Tests.CORE.BootTests.Boot();
+			var go = new GameObject("fader", typeof(Image), typeof(MUI_ScreenFader));
+			try
+			{
+				var image = go.GetComponent<Image>();
+				go.GetComponent<MUI_ScreenFader>().PushFader("load");
+				EngineLoop.Step(10);
+				((Action)R.GetStatic(typeof(ApplicationState), "e_returing_to_screen"))();
+				EngineLoop.Step(90);
+				Assert.Equal(0f, image.color.a);
+				Assert.False(image.enabled);
+			}
+			finally
+			{
+				((Action)R.GetStatic(typeof(ApplicationState), "e_screen_returned_to"))();
+				UnityEngine.Object.Destroy(go);
+				EngineLoop.Step();
+			}
+		}
+
+		[Fact]
+		public void AListWhoseFirstRowsAreHiddenSelectsTheFirstShownRow()
+		{
+			var history = new UIScreenHistory();
+			var go = new GameObject("list", typeof(RectTransform));
+			try
+			{
+				history.SelectionStorageSetCurrentScreen(typeof(ElementTests));
+				GameObject part(string n, params Type[] t) { var p = new GameObject(n, t); p.transform.SetParent(go.transform); return p; }
+				Row[] rows = Array.ConvertAll(new[] { "A", "B", "C", "D" }, n => part(n).AddComponent<Row>());
+				go.AddComponent<MUI_VerticalListController>().Set("m_slide_elements_rect", part("slide", typeof(RectTransform)))
+					.Set("attachPointForCards", part("cards", typeof(RectTransform))).Set("m_button_attach_rect", part("attach").AddComponent<LayoutElement>())
+					.Set("m_top_arrow_button", part("top")).Set("m_can_scroll_up_image", part("up")).Set("m_can_scroll_down_image", part("down"));
+				EngineLoop.Step();
+				Assert.True(rows[0].selected);
+
+				// The first two rows are filtered out of the list.
+				var list = go.GetComponent<MUI_VerticalListController>();
+				rows[0].gameObject.SetActive(false);
+				rows[1].gameObject.SetActive(false);
+				list.UpdateActiveElementList();
+				list.ClearSelection();
+				list.UpdateForCurrentSelection();
+				Assert.True(rows[2].selected);
+				Assert.False(rows[3].selected);
+				Assert.Equal("C", history.SelectionStorageGetSelected());
+			}
+			finally
+			{
+				UnityEngine.Object.Destroy(go);
+				EngineLoop.Step();
+				history.Destroy();
+			}
+		}
+	}
+}
