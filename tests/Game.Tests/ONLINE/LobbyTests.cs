@@ -3,6 +3,7 @@ using DORNEMEX;
 using DORNEMEX.GameState;
 using DORNEMEX.NG;
 using Steamworks;
+using WebAPI.Responses;
 using Xunit;
 
 namespace Game.Tests.ONLINE
@@ -75,6 +76,19 @@ namespace Game.Tests.ONLINE
 				alice.Dispose();
 				bob.Dispose();
 			}
+		}
+
+		[Fact]
+		public void ReplyWithFewerFieldsThanKeys_IsReadAsInvalid()
+		{
+			var gs = new GameSessionInfo { id = "g", srv = new SessionKeepaliveData(), fields = new[] { "12" } };
+			NetGameSessionInfo game = NGUtil.GameSessionInfo2NetGameSessionInfo(gs, new[] { "num_laps", "enable_ai" });
+			Assert.False(game.valid);
+			Assert.Equal(12, game.numLaps);
+			var us = new UserSessionInfo { user = new SessionUserListEntry { user = "u" }, fields = new[] { "Alice" } };
+			NetGameUserInfo user = NGUtil.UserSessionInfo2NetGameUserInfo(us, "u", new[] { "s.name", "s.sort_val" });
+			Assert.False(user.valid);
+			Assert.Equal("Alice", user.name);
 		}
 	}
 }
