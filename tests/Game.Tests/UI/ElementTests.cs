@@ -47,6 +47,33 @@ namespace Game.Tests.UI
 		}
 
 		[Fact]
+		public void ADarkenerPushedWhileTheLastOneFadesOutStaysUp()
+		{
+			var go = new GameObject("darkener", typeof(Image));
+			try
+			{
+				go.SetActive(false);
+				var image = go.GetComponent<Image>();
+				image.color = new Color(0f, 0f, 0f, 0.5f);
+				var darkener = go.AddComponent<MUI_ScreenDarkener>().Set("m_image", image);
+				go.SetActive(true);
+				darkener.PushDarkener("popup");
+				EngineLoop.Step(90);
+				darkener.PopDarkener("popup");
+				EngineLoop.Step(10);
+				darkener.PushDarkener("next");
+				EngineLoop.Step(90);
+				Assert.True(image.enabled);
+				Assert.Equal(0.5f, image.color.a);
+			}
+			finally
+			{
+				UnityEngine.Object.Destroy(go);
+				EngineLoop.Step();
+			}
+		}
+
+		[Fact]
 		public void AListWhoseFirstRowsAreHiddenSelectsTheFirstShownRow()
 		{
 			var history = new UIScreenHistory();
