@@ -157,6 +157,7 @@ namespace DORNEMEX.UI.Screens.Common_MachDriverSelection
                 }
                 else if (m_input_state.ALT1_BTN)
                 {
+                    ClearInput();
                     yield return next_paintjob();
                 }
                 else
