@@ -1,7 +1,13 @@
+using System.Collections;
 using System.Linq;
+using System.Reflection;
+using System.Threading;
 using DORNEMEX;
+using DORNEMEX.Game;
 using DORNEMEX.GameState;
 using DORNEMEX.NG;
+using DORNEMEX.UI;
+using Game.Tests.DATA;
 using Steamworks;
 using WebAPI.Responses;
 using Xunit;
@@ -10,6 +16,49 @@ namespace Game.Tests.ONLINE
 {
 	public class LobbyTests
 	{
+		/// <summary>
+		/// Answers every call with one value: the model its connection, the connection its lobby, the
+		/// lobby its event set.
+		/// </summary>
+		public class LobbyStandIn : DispatchProxy
+		{
+			public object answer;
+			protected override object Invoke(MethodInfo m, object[] args) { return answer; }
+		}
+
+		static T stand_in<T>(object answer)
+		{
+			T t = DispatchProxy.Create<T, LobbyStandIn>();
+			((LobbyStandIn)(object)t).answer = answer;
+			return t;
+		}
+
+		[Fact]
+		public void AfterARaceTheHostPicksTheNextEventWhenEveryEventOfTheSetIsOnThatTrack()
+		{
+			using (var w = new World())
+			{
+				// The league's three events are all on its one track.
+				var set_id = new EventSetId().Set("m_val", 1);
+				var set = R.Asset<EventSet>("m_id", set_id, "m_eventList", R.List<EventResourceList, EventInfo>(w.events[LeagueType.CUP]));
+				LeagueManager.Instance.Get("m_cur_data_store").Set("m_multiplayer_event_sets", new[] { set });
+				GSProxy.SetCurrentGameMode(GSProxy.GameMode.MULTIPLAYER);
+				object model = GSProxy.gameState.Get("m_net_game_model");
+				GSProxy.gameState.Set("m_net_game_model", stand_in<INetGameModel>(stand_in<INetGameConnection>(stand_in<INetLobby>(set_id))));
+				try
+				{
+					EventInfo raced = w.events[LeagueType.CUP][1];
+					var results = new RaceResultsHandler(raced.track.id, raced.id, GSProxy.playerState.GetTrackRecord(LeagueType.CUP, raced.track.id));
+					var advance = (IEnumerator)new MultiplayerRunner().Call("advance_event", results);
+					// The next event is picked before the session is set to it.
+					var pick = new Thread(() => { try { advance.MoveNext(); } catch (System.Exception) { } }) { IsBackground = true };
+					pick.Start();
+					Assert.True(pick.Join(10000), "the next event was never picked");
+				}
+				finally { GSProxy.gameState.Set("m_net_game_model", model); }
+			}
+		}
+
 		static NetGameUserConfigParams user_params()
 		{
 			return new NetGameUserConfigParams { jingle = "", base64_encoded_custom_paintjob = "" };
