@@ -4,6 +4,9 @@ using System.Linq;
 using DORNEMEX;
 using DORNEMEX.Game;
 using DORNEMEX.GameState;
+using DORNEMEX.UI.MachUI;
+using DORNEMEX.UI.Screens.Challenge_MachSelection;
+using DORNEMEX.Utility.Coroutines;
 using Newtonsoft.Json;
 using Xunit;
 
@@ -102,6 +105,50 @@ namespace Game.Tests.DATA
 			finally
 			{
 				if (made_warehouse && ScenarioWarehouse.isInstantiated) ScenarioWarehouse.Instance.Destroy();
+			}
+		}
+
+		[Fact]
+		public void AMissingRewardMovieLeavesTheChallengeListWaitingForTheNextPress()
+		{
+			var history = new DORNEMEX.UI.UIScreenHistory();
+			bool made_warehouse = !ScenarioWarehouse.isInstantiated;
+			try
+			{
+				using (var w = new World())
+				{
+					var pack = new ScenarioPack(new ScenarioPackConfiguration
+					{
+						id = R.Id<ScenarioPackId>("DATA_PACK"), asset_bundle_path = DIR, set = ScenarioSet.Standard,
+						scenario_paths = new List<string> { write_scenario("data-movie", w.events[LeagueType.CUP][0].id) },
+					});
+					R.Run(pack.LoadPackScenarios());
+					if (made_warehouse) new ScenarioWarehouse();
+					((List<ScenarioPack>)ScenarioWarehouse.Instance.Get("m_packs")).Add(pack);
+					GSProxy.SetCurrentGameMode(GSProxy.GameMode.CHALLENGES);
+					IScenarioManager sm = GSProxy.gameState.GetScenarioManager();
+					sm.SetCurrentPack(pack);
+					sm.SetCurrentScenario(0);
+					sm.SetCurrentScenarioCompleted();
+					((IScenarioPack)pack).GetScenario(0).m_display.rewardVideoName = "missing";
+
+					// A completed challenge with a reward movie: A plays the movie, which is not there.
+					IMachScreenHandler screen = new Challenge_MachSelectionHandler(null, 0);
+					screen.Init(new Game.Tests.UI.FakeScreen());
+					R.Run(screen.TransitionOn());
+					var update = new NestedCoroutineIterator(screen.Update());
+					Assert.True(update.MoveNext());
+					screen.NotifyInput(new MachUIInputState { ACCEPT_BTN = true });
+					var press = new System.Threading.Thread(() => { try { update.MoveNext(); } catch (System.Exception) { } }) { IsBackground = true };
+					press.Start();
+					Assert.True(press.Join(10000), "the screen stopped answering");
+					Assert.Null(((Challenge_MachSelectionHandler)screen).GetReturnValue());
+				}
+			}
+			finally
+			{
+				if (made_warehouse && ScenarioWarehouse.isInstantiated) ScenarioWarehouse.Instance.Destroy();
+				history.Destroy();
 			}
 		}
 	}
