@@ -81,6 +81,18 @@ namespace Game.Tests.REST
 				}
 			}
 		}
+
+		[Fact]
+		public void ARemotePaintKitThatIsNotJsonGivesTheLeagueDefault()
+		{
+			using (new World())
+			{
+				var kit = PaintKitCarTextureBuilder.PaintKitDefinition.DeserializeFromJSON("{\"model\":", LeagueType.TRUCK);
+				Assert.Equal(LeagueType.TRUCK, kit.league);
+				Assert.Equal(CarModel.FORD, kit.model);
+			}
+		}
+
 			static GameObject part(GameObject parent, string name, params Material[] mats)
 		{
 			var go = new GameObject(name, typeof(SkinnedMeshRenderer));
