@@ -82,6 +82,21 @@ namespace Game.Tests.CORE
 		}
 
 		[Fact]
+		public void SaveIsLoadedAfterAnUpdateAddsASavable()
+		{
+			Savable s = fresh_system(1);
+			s.data = "saved";
+			run(MemCardSystem.Save());
+
+			s = fresh_system(1);
+			var added = new Savable();
+			MemCardSystem.RegisterSavable("CORE added savable", 1, 0, added);
+			run(MemCardSystem.Load());
+			Assert.Equal("saved", s.data);
+			Assert.Equal("default", added.data);
+		}
+
+		[Fact]
 		public void SaveOfAnotherVersionIsNotLoaded()
 		{
 			Savable old = fresh_system(1);
