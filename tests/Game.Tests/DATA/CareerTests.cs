@@ -31,6 +31,20 @@ namespace Game.Tests.DATA
 		}
 
 		[Fact]
+		public void ANewCareerWithNoTeamHasNoValidSeriesButItsHotSeat()
+		{
+			using (var w = new World())
+			{
+				GSProxy.SetCurrentGameMode(GSProxy.GameMode.CAREER);
+				IGameState gs = GSProxy.gameState;
+				R.Run(gs.GetCareerProgress().Activate(gs.GetGameDataProvider()));
+
+				Assert.Equal(LeagueType.MAX, DORNEMEX.Utility.CareerProgressUtil.ValidateSeries(LeagueType.CUP));
+				Assert.Equal(LeagueType.TRUCK, DORNEMEX.Utility.CareerProgressUtil.ValidateSeries(LeagueType.CUP, true));
+			}
+		}
+
+		[Fact]
 		public void CareerRunsTheTruckTrialThenASeasonWithATeam()
 		{
 			using (var w = new World())
