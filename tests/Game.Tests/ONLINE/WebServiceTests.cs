@@ -5,11 +5,13 @@ using System.Net.Sockets;
 using DORNEMEX;
 using DORNEMEX.GameState;
 using DORNEMEX.NG;
+using DORNEMEX.UI.Screens.Multiplayer_Home;
 using DORNEMEX.Utility.Coroutines;
 using Steamworks;
 using WebAPI;
 using WebAPI.Responses;
 using WebServerStandIn;
+using Game.Tests.DATA;
 using Xunit;
 
 namespace Game.Tests.ONLINE
@@ -116,6 +118,35 @@ namespace Game.Tests.ONLINE
 				finally
 				{
 					m.Dispose();
+				}
+			}
+		}
+
+		[Fact]
+		public void LeaderboardPages_StepOverATrackNoSeriesRacesOn()
+		{
+			using (var w = new World())
+			{
+				// The cup's track, one no series races on, and the Xfinity series' track: 3 + 0 + 3
+				// fastest-lap pages, then 3 races and 3 wins pages.
+				var empty = R.Asset<TrackInfo>("_id_asset", R.Asset<TrackIdAsset>("m_id", R.Id<TrackId>("CUP_T1")), "_trackName", "CUP_Track 1");
+				var tracks = new[] { (TrackInfo)w.events[LeagueType.CUP][0].track, empty, (TrackInfo)w.events[LeagueType.XFINITY][0].track };
+				((LeagueDataStore[])LeagueManager.Instance.Get("m_data_stores"))[(int)LeagueType.CUP].Set("m_track_list", new TrackList(R.List<TrackResourceList, TrackInfo>(tracks)));
+
+				var p = new LeaderboardSearchParams();
+				p.SetSearch(LeaderboardSearchParams.LeaderboardType.FASTESTLAP, LeaderboardHelper.Kind.Daily, LeagueType.CUP, w.events[LeagueType.CUP][0].track.id);
+				Assert.Equal(12, p.GetOptionsCount());
+				for (int page = 1; page <= 12; ++page, p.IncrementSearch())
+				{
+					Assert.Equal(page <= 3 ? LeagueType.CUP : page <= 6 ? LeagueType.XFINITY : LeagueType.MAX, p.GetSeries());
+					Assert.Equal(page, p.GetCurrentPageCount());
+				}
+				Assert.Equal(1, p.GetCurrentPageCount());
+				for (int page = 12; page >= 1; --page)
+				{
+					p.DecrementSearch();
+					Assert.Equal(page, p.GetCurrentPageCount());
+					Assert.NotEqual("CUP_T1", p.GetTrackId()?.ToString());
 				}
 			}
 		}
