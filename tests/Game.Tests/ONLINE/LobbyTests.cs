@@ -1,12 +1,15 @@
+using System;
 using System.Collections;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
+using System.Threading.Tasks;
 using DORNEMEX;
 using DORNEMEX.Game;
 using DORNEMEX.GameState;
 using DORNEMEX.NG;
 using DORNEMEX.UI;
+using DORNEMEX.UI.Screens.Multiplayer_MachLobbyViewer;
 using Game.Tests.DATA;
 using Steamworks;
 using WebAPI.Responses;
@@ -69,6 +72,25 @@ namespace Game.Tests.ONLINE
 			var c = new NetGameConnection(b, user_params());
 			Online.StepUntil(() => c.HasEssentialGameData());
 			return c;
+		}
+
+		[Fact]
+		public void LobbyViewer_LeavingWithUnsentSettingsOnceTheConnectionIsGoneEnds()
+		{
+			var history = new UIScreenHistory();
+			try
+			{
+				using (var w = new World())
+				{
+					var h = new Multiplayer_MachLobbyViewerHandler();
+					h.Set("m_pending_settings", Activator.CreateInstance(typeof(Multiplayer_MachLobbyViewerHandler).GetNestedType("PendingSettings", BindingFlags.NonPublic)));
+					Assert.True(Task.Run(() => h.Call("exit")).Wait(5000));
+				}
+			}
+			finally
+			{
+				history.Destroy();
+			}
 		}
 
 		[Fact]
