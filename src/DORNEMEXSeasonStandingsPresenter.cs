@@ -125,6 +125,12 @@ public class DORNEMEXSeasonStandingsPresenter : MonoBehaviour, ISeasonStandingsV
     // this is the one used for standings points
     private IEnumerator notify_season_standings_update()
     {
+        // clear the standings built in OnEnable
+        if (m_season_standings_rows != null)
+        {
+            clear_standings();
+        }
+
         m_season_standings_rows = m_standings_helper.GetStandingsRows(m_standings, m_view.GetDataRect(), false);
 
         RectTransform list_display_xform = m_view.GetDataRect().GetComponent<RectTransform>();
