@@ -38,8 +38,9 @@ public class DORNEMEXPauseController {
     *  Initialization and Destruction
     ****************************************************/
    public void Destroy() {
-      // This clears the global even if another instance has replaced it since.
-      g_global = null;
+      // Clears the global only from the instance that still holds it.
+      if (g_global == this)
+         g_global = null;
    }
    /****************************************************
     *  g_global access (Singleton construct)
