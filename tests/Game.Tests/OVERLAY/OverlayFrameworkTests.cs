@@ -208,6 +208,30 @@ namespace Game.Tests.OVERLAY
 			Assert.Equal(0f, alpha(fade));
 		}
 
+		[Fact]
+		public void DuringTheFadeActionTheVisualsAreTheCoverAndTheOldOverlay()
+		{
+			VSFade fade = make_fade(0f, false);
+			VisualComponent a = make_visual("a");
+			IOverlay from = new GenericOverlay("A", new IVisual[] { a }, k => null);
+			IOverlay to = new GenericOverlay("B", new IVisual[] { make_visual("b") }, k => null);
+			IOverlay cur = null;
+			var seen = new List<IVisual>();
+			IEnumerator action()
+			{
+				yield return null;
+				IEnumerator<IVisual> ve = cur.GetVisuals();
+				for (int i = 0; i < 4 && ve.MoveNext(); i++) seen.Add(ve.Current);
+			}
+			cur = new FadeTransitionOverlay(from, action(), to, new VisualFactory.Package("fade") + fade);
+			for (int frames = 0; frames < 200 && cur != to; frames++)
+			{
+				cur = OverlaySet.FundamentalOverlayUpdate(cur, OverlayMessage.None);
+				frame();
+			}
+			Assert.Equal(new IVisual[] { fade, a }, seen);
+		}
+
 		void m_vm_show(IVisual v)
 		{
 			((IVisualManager)m_vm).SetVisibility(just(v), Vis.On, TransitionType.Instant);
