@@ -114,6 +114,31 @@ namespace Game.Tests.REST
 			}
 		}
 
+		/// <summary>
+		/// The physics library sends a car's forces from its first frames, while the controllers
+		/// still wait for the pause controller: those forces are dropped.
+		/// </summary>
+		[Fact]
+		public void ForcesSentBeforeTheControllersAreSetUpAreDropped()
+		{
+			using (new GameSession())
+			{
+				DORNEMEXRumbleController rumble = DORNEMEXRumbleController.Instance;
+				DORNEMEXForceFeedbackController ffb = DORNEMEXForceFeedbackController.Instance;
+				try
+				{
+					rumble.SetRumble(0, 0.5f, 1f, 0.2f, 0f, 0f, 30f);
+					ffb.SetForceFeedback(0, 0.5f, 0.2f, 30f);
+				}
+				finally
+				{
+					Object.Destroy(rumble.gameObject);
+					Object.Destroy(ffb.gameObject);
+					EngineLoop.Step();
+				}
+			}
+		}
+
 		[Fact]
 		public void PlayerControlsReadTheEngineKeysThroughInputSys()
 		{
