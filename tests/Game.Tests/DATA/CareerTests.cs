@@ -30,6 +30,32 @@ namespace Game.Tests.DATA
 			gs.GetStandingsResultsHandler().CommitRaceResults(rrh);
 		}
 
+		/// <summary>
+		/// A race of another league simulated for the career: the top 15 places are shared out among
+		/// the 15 drivers rated best for the track, the rest go to the others.
+		/// </summary>
+		[Fact]
+		public void SimulatedRaceGivesTheTopPlacesToTheBestRatedDrivers()
+		{
+			using (var w = new World())
+			{
+				GSProxy.SetCurrentGameMode(GSProxy.GameMode.CHAMPIONSHIP);
+				IChampionship championship = GSProxy.gameState.GetChampionship();
+				championship.NotifyEnteringChampionshipMode();
+				R.Run(championship.BeginChampionship(0, w.seasons[LeagueType.CUP].id, w.personas[LeagueType.CUP][3].id, CarAppearanceId.CAREER_ID));
+				R.Run(championship.SetCurrentChampionship(0));
+				List<CarEntry> field = GSProxy.gameState.MakeCarList();
+				var cars = Enumerable.Range(0, 20).Select(i => {
+					CarEntry c = field[i % field.Count].Clone();
+					c.persona = R.Asset<Persona>("_ai_skill", new AISkill(60 + i, 60 + i, 60 + i, 60 + i, 1));
+					return c; }).ToList();
+
+				ISPParticipantRaceResults[] results = ((IRaceResultsSupplier)new FakeRaceResultsSupplier()).GenerateRaceResults(GSProxy.gameState.GetSeasonProgress(), cars);
+				for (int i = 0; i < cars.Count; ++i)
+					Assert.Equal(cars[i].persona.aiSkill.speedwayRating >= 65, results[i].finishPosition < 15);
+			}
+		}
+
 		[Fact]
 		public void ANewCareerWithNoTeamHasNoValidSeriesButItsHotSeat()
 		{
