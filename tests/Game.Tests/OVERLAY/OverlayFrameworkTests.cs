@@ -130,6 +130,23 @@ namespace Game.Tests.OVERLAY
 		}
 
 		[Fact]
+		public void AnInstantCloseAfterAFadeToBlackBringsTheSoundBack()
+		{
+			VSFade fade = make_fade(0f, false);
+			IVisualManager vm = m_vm;
+			vm.SetVisibility(just(fade), Vis.On, TransitionType.Animated);
+			for (int i = 0; i < 40; i++) frame();
+			var mixer = (UnityEngine.Audio.AudioMixer)Game.Tests.DATA.R.Get(DORNEMEXAudioMixerManager.Instance, "m_main_mixer");
+			Assert.True(mixer.GetFloat("EffectsVolume", out float db) && db == -80f);
+
+			vm.SetVisibility(just(fade), Vis.Off, TransitionType.Instant);
+			frame();
+			frame();
+			Assert.False(fade.gameObject.activeSelf);
+			Assert.True(mixer.GetFloat("EffectsVolume", out db) && db > -80f, db.ToString());
+		}
+
+		[Fact]
 		public void SwitchHandsVisualsOverAndConsumesTheTriggeringInput()
 		{
 			VisualComponent a = make_visual("a");
