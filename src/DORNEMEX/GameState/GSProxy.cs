@@ -204,8 +204,8 @@ namespace DORNEMEX.GameState
             track_record.wins += player_result.GetWinsIncrease();
             track_record.top_tens += player_result.GetWinsIncrease();
             
-            // A finish from 1st to 9th adds one more to top_tens; a place of 0 or less adds
-            // nothing.
+            // Places count from 0, the win: a finish from 2nd to 10th adds one more to top_tens,
+            // and a win counts through the wins increase above.
             if (player_result.RecentFinishPlace > 0 && player_result.RecentFinishPlace < 10)
             {
                 track_record.top_tens += 1;
