@@ -7,8 +7,8 @@ using UnityEngine;
 namespace DORNEMEX.UI.Screens.Common_MachLeagueSelection
 {
     /// <summary>
-    /// Plain series choice: every league is listed, and only the ones matching the current league
-    /// are enabled.
+    /// Plain series choice: every league is listed and enabled, and the current league is the
+    /// button the list starts on.
     /// </summary>
     public class Common_MachLeagueSelectionHandler : AMachScreenHandler<Common_MachLeagueSelectionReturn>
     {
@@ -27,10 +27,8 @@ namespace DORNEMEX.UI.Screens.Common_MachLeagueSelection
                 Sprite logo = league_info.logo;
                 string label = league_info.shortName;
 
-                bool is_enabled = LeagueManager.Instance.CurrentLeagueMatches((LeagueType)curr_league_type);
-                // Every button is passed starter = true, so create_buttons starts on the last
-                // button.
-                new_list.Add(new ButtonInfo(logo, label, convert_league_to_return_value((LeagueType)curr_league_type), is_enabled, true));
+                bool is_start = LeagueManager.Instance.CurrentLeagueMatches((LeagueType)curr_league_type);
+                new_list.Add(new ButtonInfo(logo, label, convert_league_to_return_value((LeagueType)curr_league_type), is_start, true));
             }
 
             m_screen.DoImmediateAction("SetButtons", new_list);
