@@ -240,15 +240,15 @@ namespace DORNEMEX.UI
 						var handler = new Multiplayer_RollingSeasonUpdate.Multiplayer_RollingSeasonUpdateHandler();
 						yield return MachUI.MachUIWindowManager.DoScreen( handler );
 						Multiplayer_RollingSeasonUpdate.Multiplayer_RollingSeasonUpdateReturn retval = handler.GetReturnValue();
-						if ( retval.disconnected )
-						{
-							// an error has occurred for which we force a disconnect.  Go to lobby select.
-							state = STATE.LOBBY_SELECT;
-						}
-						else if( retval.drop_out )
+						if( retval.drop_out )
 						{
 							// player chose to quit the lobby.  Go to exit.
 							state = STATE.EXIT;
+						}
+						else if ( retval.disconnected )
+						{
+							// an error has occurred for which we force a disconnect.  Go to lobby select.
+							state = STATE.LOBBY_SELECT;
 						}
 						else
 						{
