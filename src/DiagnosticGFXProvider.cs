@@ -8,13 +8,13 @@ public class DiagnosticGFXProvider : NHostData.IDiagnosticGFXProvider
 {
 	struct Triangle
 	{
-		public Color c;
-		public Vector3 a, b, d;
+		public Color color;
+		public Vector3 a, b, c;
 	}
 
 	struct Sphere
 	{
-		public Color c;
+		public Color color;
 		public Vector3 center;
 		public float rad;
 	}
@@ -24,12 +24,12 @@ public class DiagnosticGFXProvider : NHostData.IDiagnosticGFXProvider
 
 	void NHostData.IDiagnosticGFXProvider.AddTriangle(int argb_color, CalmeNo.Point3D a, CalmeNo.Point3D b, CalmeNo.Point3D c)
 	{
-		m_triangles.Add(new Triangle { c = DORNEMEXUtil.MakeColor32((uint)argb_color), a = a.Convert(), b = b.Convert(), d = c.Convert() });
+		m_triangles.Add(new Triangle { color = DORNEMEXUtil.MakeColor32((uint)argb_color), a = a.Convert(), b = b.Convert(), c = c.Convert() });
 	}
 
 	void NHostData.IDiagnosticGFXProvider.AddSphere(int argb_color, CalmeNo.Point3D center, float rad)
 	{
-		m_spheres.Add(new Sphere { c = DORNEMEXUtil.MakeColor32((uint)argb_color), center = center.Convert(), rad = rad });
+		m_spheres.Add(new Sphere { color = DORNEMEXUtil.MakeColor32((uint)argb_color), center = center.Convert(), rad = rad });
 	}
 
 	void NHostData.IDiagnosticGFXProvider.Clear()
@@ -42,14 +42,14 @@ public class DiagnosticGFXProvider : NHostData.IDiagnosticGFXProvider
 	{
 		foreach (Triangle t in m_triangles)
 		{
-			Gizmos.color = t.c;
+			Gizmos.color = t.color;
 			Gizmos.DrawLine(t.a, t.b);
-			Gizmos.DrawLine(t.b, t.d);
-			Gizmos.DrawLine(t.d, t.a);
+			Gizmos.DrawLine(t.b, t.c);
+			Gizmos.DrawLine(t.c, t.a);
 		}
 		foreach (Sphere s in m_spheres)
 		{
-			Gizmos.color = s.c;
+			Gizmos.color = s.color;
 			Gizmos.DrawWireSphere(s.center, s.rad);
 		}
 	}
