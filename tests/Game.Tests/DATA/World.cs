@@ -168,7 +168,7 @@ namespace Game.Tests.DATA
 			payout = R.Asset<PayoutSchedule>("m_final_top_position", 5, "m_final_top_percentage", 0.5f, "m_last_place_percentage", 0.1f);
 
 			var infos = new List<LeagueInfo>();
-			var stores = new LeagueDataStore[3];
+			var stores = new LeagueDataStore[(int)LeagueType.MAX];
 			for (LeagueType l = LeagueType.CUP; l < LeagueType.MAX; ++l)
 			{
 				infos.Add(R.Asset<LeagueInfo>("m_fullName", l.ToString(), "m_shortName", l.ToString(), "m_acronym", l.ToString(), "m_dataStoreScene", "DATA_" + l, "m_leagueType", l));
