@@ -42,12 +42,12 @@ namespace Game.Tests.DATA
 				GSProxy.SetCurrentGameMode(GSProxy.GameMode.CHAMPIONSHIP);
 				IChampionship championship = GSProxy.gameState.GetChampionship();
 				championship.NotifyEnteringChampionshipMode();
-				R.Run(championship.BeginChampionship(0, w.seasons[LeagueType.CUP].id, w.personas[LeagueType.CUP][3].id, CarAppearanceId.CAREER_ID));
-				R.Run(championship.SetCurrentChampionship(0));
+				Reflect.Run(championship.BeginChampionship(0, w.seasons[LeagueType.CUP].id, w.personas[LeagueType.CUP][3].id, CarAppearanceId.CAREER_ID));
+				Reflect.Run(championship.SetCurrentChampionship(0));
 				List<CarEntry> field = GSProxy.gameState.MakeCarList();
 				var cars = Enumerable.Range(0, 20).Select(i => {
 					CarEntry c = field[i % field.Count].Clone();
-					c.persona = R.Asset<Persona>("_ai_skill", new AISkill(60 + i, 60 + i, 60 + i, 60 + i, 1));
+					c.persona = Reflect.Asset<Persona>("_ai_skill", new AISkill(60 + i, 60 + i, 60 + i, 60 + i, 1));
 					return c; }).ToList();
 
 				ISPParticipantRaceResults[] results = ((IRaceResultsSupplier)new FakeRaceResultsSupplier()).GenerateRaceResults(GSProxy.gameState.GetSeasonProgress(), cars);
@@ -63,7 +63,7 @@ namespace Game.Tests.DATA
 			{
 				GSProxy.SetCurrentGameMode(GSProxy.GameMode.CAREER);
 				IGameState gs = GSProxy.gameState;
-				R.Run(gs.GetCareerProgress().Activate(gs.GetGameDataProvider()));
+				Reflect.Run(gs.GetCareerProgress().Activate(gs.GetGameDataProvider()));
 
 				Assert.Equal(LeagueType.MAX, DORNEMEX.Utility.CareerProgressUtil.ValidateSeries(LeagueType.CUP));
 				Assert.Equal(LeagueType.TRUCK, DORNEMEX.Utility.CareerProgressUtil.ValidateSeries(LeagueType.CUP, true));
@@ -78,7 +78,7 @@ namespace Game.Tests.DATA
 				GSProxy.SetCurrentGameMode(GSProxy.GameMode.CAREER);
 				IGameState gs = GSProxy.gameState;
 				ICareerProgress cp = gs.GetCareerProgress();
-				R.Run(cp.Activate(gs.GetGameDataProvider()));
+				Reflect.Run(cp.Activate(gs.GetGameDataProvider()));
 				ICareerPlayerState cps = cp.GetCareerPlayerState();
 				var cpsc = (ICareerPlayerStateController)cps;
 
@@ -88,7 +88,7 @@ namespace Game.Tests.DATA
 				Assert.Equal(LeagueType.TRUCK, cps.GetHotSeatLeague());
 				Assert.True(cpsc.IsIntroSeason());
 				Assert.Equal(LeagueType.TRUCK, cp.GetLeagueTypeForNextEvent());
-				R.Run(cp.NotifyPreSeasonComplete());
+				Reflect.Run(cp.NotifyPreSeasonComplete());
 				Assert.True(cp.GetOffer().hasOffer);
 				HotSeatOfferDisplay offer = cp.GetHotSeatOffer();
 				Assert.Equal(15000, offer.payout);
@@ -97,12 +97,12 @@ namespace Game.Tests.DATA
 				// Two trial races, both won: each drive pays and unlocks its team.
 				for (int race = 0; race < 2; ++race)
 				{
-					R.Run(cp.NotifyReadyToRace());
+					Reflect.Run(cp.NotifyReadyToRace());
 					Assert.True(cp.IsPlayerInRace());
 					drive(gs, 0);
 					Assert.True(cp.GetHotSeatResult().success);
 					Assert.Equal(15000 * (race + 1), cps.GetMoney());
-					R.Run(cp.NotifyEventComplete());
+					Reflect.Run(cp.NotifyEventComplete());
 				}
 				Assert.InRange(cps.GetFans(), 2 * 29, 2 * 32);
 
@@ -122,16 +122,16 @@ namespace Game.Tests.DATA
 				Assert.NotNull(cps.GetJoinedTeamByLeague(LeagueType.TRUCK));
 
 				// The next season: a full truck season with the team, and an incentive offer.
-				R.Run(cp.NotifyStartNewSeason());
+				Reflect.Run(cp.NotifyStartNewSeason());
 				Assert.False(cps.PlayerIsInHotSeatLeague());
 				Assert.True(cps.PlayerIsInLeague(LeagueType.TRUCK));
 				Assert.Equal(3, cps.GetPlayerRank(LeagueType.TRUCK));
-				R.Run(cp.NotifyPreSeasonComplete());
+				Reflect.Run(cp.NotifyPreSeasonComplete());
 				IncentiveOfferDisplay incentives = cp.GetIncentiveOffer();
 				Assert.Equal(new long[] { 3000, 6000, 9000 }, new[] { incentives.easyIncentive.payout, incentives.mediumIncentive.payout, incentives.hardIncentive.payout });
 				cps.AcceptIncentiveContract(incentives.easyIncentive.id, LeagueType.TRUCK);
 
-				R.Run(cp.NotifyReadyToRace());
+				Reflect.Run(cp.NotifyReadyToRace());
 				ParticipantId rival = gs.MakeCarList().First(c => !c.IsPlayerCar()).passport.participant_id;
 				PersonaId rival_persona = gs.GetSeasonProgress().GetParticipantSeasonInfo(rival).personaId;
 				gs.GetParticipantAngerCoordinator().NotifyIncidentOccurred(rival);

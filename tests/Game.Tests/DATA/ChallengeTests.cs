@@ -47,7 +47,7 @@ namespace Game.Tests.DATA
 		{
 			// The unlock's id is its index in the unlock list; 100 speed points and one race open
 			// scenario 1.
-			ChallengeUnlockInfo unlock = R.Asset<ChallengeUnlockInfo>("_id", 0, "_priority", 1, "_speedPoints", 100, "_numberOfRaces", 1, "_unlock_idx", 1);
+			ChallengeUnlockInfo unlock = Reflect.Asset<ChallengeUnlockInfo>("_id", 0, "_priority", 1, "_speedPoints", 100, "_numberOfRaces", 1, "_unlock_idx", 1);
 			bool made_warehouse = !ScenarioWarehouse.isInstantiated;
 			try
 			{
@@ -57,9 +57,9 @@ namespace Game.Tests.DATA
 					var paths = new List<string> { write_scenario("data-first", e.id), write_scenario("data-second", e.id) };
 					var pack = new ScenarioPack(new ScenarioPackConfiguration
 					{
-						id = R.Id<ScenarioPackId>("DATA_PACK"), asset_bundle_path = DIR, set = ScenarioSet.Standard, scenario_paths = paths,
+						id = Reflect.Id<ScenarioPackId>("DATA_PACK"), asset_bundle_path = DIR, set = ScenarioSet.Standard, scenario_paths = paths,
 					});
-					R.Run(pack.LoadPackScenarios());
+					Reflect.Run(pack.LoadPackScenarios());
 					IScenarioPack ipack = pack;
 					Assert.Equal(2, ipack.GetNumberOfScenarios());
 					Assert.False(ipack.IsScenarioUnlocked(1));
@@ -70,7 +70,7 @@ namespace Game.Tests.DATA
 					IScenarioManager sm = GSProxy.gameState.GetScenarioManager();
 					sm.SetCurrentPack(pack);
 					sm.SetCurrentScenario(0);
-					R.Run(sm.PrepareToLaunchScenario());
+					Reflect.Run(sm.PrepareToLaunchScenario());
 					List<CarEntry> cars = GSProxy.gameState.MakeCarList();
 					Assert.Equal(new[] { 10, 11 }, cars.Select(c => c.driver_number));
 					Assert.True(cars[0].IsPlayerCar());
@@ -93,7 +93,7 @@ namespace Game.Tests.DATA
 						Assert.Null(ChallengeUnlockManager.CheckForChallenge());
 					}
 					finally { ChallengeUnlockManager.Instance.Destroy(); }
-					R.Run(pack.LoadPackScenarios());
+					Reflect.Run(pack.LoadPackScenarios());
 					Assert.True(ipack.IsScenarioUnlocked(1));
 
 					// The completion is kept in the challenge state's save data.
@@ -119,10 +119,10 @@ namespace Game.Tests.DATA
 				{
 					var pack = new ScenarioPack(new ScenarioPackConfiguration
 					{
-						id = R.Id<ScenarioPackId>("DATA_PACK"), asset_bundle_path = DIR, set = ScenarioSet.Standard,
+						id = Reflect.Id<ScenarioPackId>("DATA_PACK"), asset_bundle_path = DIR, set = ScenarioSet.Standard,
 						scenario_paths = new List<string> { write_scenario("data-movie", w.events[LeagueType.CUP][0].id) },
 					});
-					R.Run(pack.LoadPackScenarios());
+					Reflect.Run(pack.LoadPackScenarios());
 					if (made_warehouse) new ScenarioWarehouse();
 					((List<ScenarioPack>)ScenarioWarehouse.Instance.Get("m_packs")).Add(pack);
 					GSProxy.SetCurrentGameMode(GSProxy.GameMode.CHALLENGES);
@@ -135,7 +135,7 @@ namespace Game.Tests.DATA
 					// A completed challenge with a reward movie: A plays the movie, which is not there.
 					IMachScreenHandler screen = new Challenge_MachSelectionHandler(null, 0);
 					screen.Init(new Game.Tests.UI.FakeScreen());
-					R.Run(screen.TransitionOn());
+					Reflect.Run(screen.TransitionOn());
 					var update = new NestedCoroutineIterator(screen.Update());
 					Assert.True(update.MoveNext());
 					screen.NotifyInput(new MachUIInputState { ACCEPT_BTN = true });

@@ -31,8 +31,8 @@ namespace Game.Tests.DATA
 				SeasonId season_id = w.seasons[LeagueType.CUP].id;
 				Assert.Equal(season_id, championship.PeekAtChampionshipStats(0).seasonInfo.id);
 
-				R.Run(championship.BeginChampionship(0, season_id, w.personas[LeagueType.CUP][3].id, CarAppearanceId.CAREER_ID));
-				R.Run(championship.SetCurrentChampionship(0));
+				Reflect.Run(championship.BeginChampionship(0, season_id, w.personas[LeagueType.CUP][3].id, CarAppearanceId.CAREER_ID));
+				Reflect.Run(championship.SetCurrentChampionship(0));
 
 				IGameState gs = GSProxy.gameState;
 				IStandingsResultsHandler handler = gs.GetStandingsResultsHandler();
@@ -91,8 +91,8 @@ namespace Game.Tests.DATA
 				GSProxy.SetCurrentGameMode(GSProxy.GameMode.CHAMPIONSHIP);
 				IChampionship championship = GSProxy.gameState.GetChampionship();
 				championship.NotifyEnteringChampionshipMode();
-				R.Run(championship.BeginChampionship(0, w.seasons[LeagueType.CUP].id, w.personas[LeagueType.CUP][3].id, CarAppearanceId.CAREER_ID));
-				R.Run(championship.SetCurrentChampionship(0));
+				Reflect.Run(championship.BeginChampionship(0, w.seasons[LeagueType.CUP].id, w.personas[LeagueType.CUP][3].id, CarAppearanceId.CAREER_ID));
+				Reflect.Run(championship.SetCurrentChampionship(0));
 				IGameState gs = GSProxy.gameState;
 				ParticipantId player = gs.GetSeasonProgress().GetPlayerParticipantId();
 				for (int race = 0; race < World.EVENTS; ++race)
@@ -107,7 +107,7 @@ namespace Game.Tests.DATA
 
 				// Shown again later, the finished season is read afresh.
 				championship.ClearCurrentChampionship();
-				R.Run(championship.SetCurrentChampionship(0));
+				Reflect.Run(championship.SetCurrentChampionship(0));
 				Assert.Equal(player, Assert.Single(gs.GetSeasonProgressViewModel().GetPlayoffBracketStandings(1).standings).participantId);
 			}
 		}
@@ -120,8 +120,8 @@ namespace Game.Tests.DATA
 				GSProxy.SetCurrentGameMode(GSProxy.GameMode.CHAMPIONSHIP);
 				IChampionship championship = GSProxy.gameState.GetChampionship();
 				championship.NotifyEnteringChampionshipMode();
-				R.Run(championship.BeginChampionship(0, w.seasons[LeagueType.CUP].id, w.personas[LeagueType.CUP][3].id, CarAppearanceId.CAREER_ID));
-				R.Run(championship.SetCurrentChampionship(0));
+				Reflect.Run(championship.BeginChampionship(0, w.seasons[LeagueType.CUP].id, w.personas[LeagueType.CUP][3].id, CarAppearanceId.CAREER_ID));
+				Reflect.Run(championship.SetCurrentChampionship(0));
 				IGameState gs = GSProxy.gameState;
 				gs.GetStandingsResultsHandler().SubmitRaceResults(results(gs.MakeCarList()));
 				gs.GetStandingsResultsHandler().CommitRaceResults(null);

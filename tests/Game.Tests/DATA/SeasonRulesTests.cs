@@ -17,18 +17,18 @@ namespace Game.Tests.DATA
 		{
 			var events = new List<SeasonEvent>();
 			for (int i = 0; i < 3; ++i)
-				events.Add(R.Asset<SeasonEvent>("_date", new SeasonEvent.Date(2017, 3, 1 + 7 * i), "_seasonBracketIdx", i < 2 ? 0 : 1));
+				events.Add(Reflect.Asset<SeasonEvent>("_date", new SeasonEvent.Date(2017, 3, 1 + 7 * i), "_seasonBracketIdx", i < 2 ? 0 : 1));
 			var brackets = new List<SeasonBracket>
 			{
-				R.Asset<SeasonBracket>("_numRaces", 2, "_numChaseDrivers", drivers, "_advancementRules", regular_rule,
+				Reflect.Asset<SeasonBracket>("_numRaces", 2, "_numChaseDrivers", drivers, "_advancementRules", regular_rule,
 					"_upperNeedsPointsThreshold", 2, "_upperNeedsWinsThreshold", 3, "_lowerNeedsWinsThreshold", drivers),
-				R.Asset<SeasonBracket>("_numRaces", 1, "_numChaseDrivers", 2, "_isChase", true, "_basePoints", 5000,
+				Reflect.Asset<SeasonBracket>("_numRaces", 1, "_numChaseDrivers", 2, "_isChase", true, "_basePoints", 5000,
 					"_advancementRules", SeasonBracket.AdvancementRules.POINTS),
 			};
-			SeasonInfo season = R.Asset<SeasonInfo>("_hasChase", true, "_seasonBracketList", brackets, "_seasonEventList", events);
+			SeasonInfo season = Reflect.Asset<SeasonInfo>("_hasChase", true, "_seasonBracketList", brackets, "_seasonEventList", events);
 			var personas = new List<IPersona>();
 			for (int i = 0; i < drivers; ++i)
-				personas.Add(R.Asset<Persona>("_id_asset", R.Asset<PersonaIdAsset>("m_id", R.Id<PersonaId>("RULES_P" + i))));
+				personas.Add(Reflect.Asset<Persona>("_id_asset", Reflect.Asset<PersonaIdAsset>("m_id", Reflect.Id<PersonaId>("RULES_P" + i))));
 			return new SeasonProgress(season, new SimplePersonaList(personas), personas[0].id, CarAppearanceId.CAREER_ID);
 		}
 

@@ -14,7 +14,7 @@ namespace Game.Tests.DATA
 	/// <summary>
 	/// Reflection access to the serialized fields that the engine fills from assets.
 	/// </summary>
-	static class R
+	static class Reflect
 	{
 		const BindingFlags ALL = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
 
@@ -154,7 +154,7 @@ namespace Game.Tests.DATA
 		/// </summary>
 		void build(ChallengeUnlockInfo[] challenge_unlocks)
 		{
-			m_run_mode = (AppManager.AppRunModeType)R.GetStatic(typeof(AppManager), "s_run_mode");
+			m_run_mode = (AppManager.AppRunModeType)Reflect.GetStatic(typeof(AppManager), "s_run_mode");
 			AppManager.SetAppRunMode(AppManager.AppRunModeType.TRACK_PROJECT);
 			m_memcard = Slot<MemCardSystem>.Take();
 			m_character = Slot<CareerCharacterState>.Take();
@@ -164,14 +164,14 @@ namespace Game.Tests.DATA
 			if (!TrackPersonaAssetWarehouse.isInstantiated)
 				keep(new GameObject("DATA persona stand-ins", typeof(TrackPersonaAssetWarehouse)));
 
-			m_finish_goal = R.Asset<GoalInfo>("_id", R.Id<GoalId>("TOP10"), "_type", GoalType.GT_FINISH_POS, "_position", 9);
-			payout = R.Asset<PayoutSchedule>("m_final_top_position", 5, "m_final_top_percentage", 0.5f, "m_last_place_percentage", 0.1f);
+			m_finish_goal = Reflect.Asset<GoalInfo>("_id", Reflect.Id<GoalId>("TOP10"), "_type", GoalType.GT_FINISH_POS, "_position", 9);
+			payout = Reflect.Asset<PayoutSchedule>("m_final_top_position", 5, "m_final_top_percentage", 0.5f, "m_last_place_percentage", 0.1f);
 
 			var infos = new List<LeagueInfo>();
 			var stores = new LeagueDataStore[(int)LeagueType.MAX];
 			for (LeagueType l = LeagueType.CUP; l < LeagueType.MAX; ++l)
 			{
-				infos.Add(R.Asset<LeagueInfo>("m_fullName", l.ToString(), "m_shortName", l.ToString(), "m_acronym", l.ToString(), "m_dataStoreScene", "DATA_" + l, "m_leagueType", l));
+				infos.Add(Reflect.Asset<LeagueInfo>("m_fullName", l.ToString(), "m_shortName", l.ToString(), "m_acronym", l.ToString(), "m_dataStoreScene", "DATA_" + l, "m_leagueType", l));
 				stores[(int)l] = make_store(l);
 			}
 
@@ -186,17 +186,17 @@ namespace Game.Tests.DATA
 			GameObject gd_go = inactive("DATA game data");
 			var numbers = new List<CareerCarNumberInfo>();
 			for (int i = 0; i < 10; ++i)
-				numbers.Add(R.Asset<CareerCarNumberInfo>("_id", new CareerCarNumberId().Set("m_val", i), "_carNumber", i));
+				numbers.Add(Reflect.Asset<CareerCarNumberInfo>("_id", new CareerCarNumberId().Set("m_val", i), "_carNumber", i));
 			gd_go.AddComponent<GameDataManager>()
-				.Set("m_career_car_number_list", R.List<CareerCarNumberResourceList, CareerCarNumberInfo>(numbers))
-				.Set("m_challenge_unlock_list", R.List<ChallengeUnlockResourceList, ChallengeUnlockInfo>(challenge_unlocks))
-				.Set("m_tweet_list", R.List<TweetResourceList, TweetInfo>(new TweetInfo[0]));
+				.Set("m_career_car_number_list", Reflect.List<CareerCarNumberResourceList, CareerCarNumberInfo>(numbers))
+				.Set("m_challenge_unlock_list", Reflect.List<ChallengeUnlockResourceList, ChallengeUnlockInfo>(challenge_unlocks))
+				.Set("m_tweet_list", Reflect.List<TweetResourceList, TweetInfo>(new TweetInfo[0]));
 			gd_go.SetActive(true);
 
 			GameObject gs_go = inactive("DATA game state");
 			proxy = gs_go.AddComponent<GSProxy>();
 			proxy.Set("defaultPersona", personas[LeagueType.CUP][0]).Set("defaultEvent", events[LeagueType.CUP][0]);
-			proxy.Set("m_license", R.Asset<License>("m_licenseSpeedScoreRequirements", new[] { 0, 90, 95 }));
+			proxy.Set("m_license", Reflect.Asset<License>("m_licenseSpeedScoreRequirements", new[] { 0, 90, 95 }));
 			gs_go.SetActive(true);
 			EngineLoop.Step();
 			// A profile with no save: every savable starts from its reset state.
@@ -233,15 +233,15 @@ namespace Game.Tests.DATA
 			var ps = new List<Persona>();
 			for (int i = 0; i < PERSONAS; ++i)
 			{
-				ps.Add(R.Asset<Persona>(
-					"_id_asset", R.Asset<PersonaIdAsset>("m_id", R.Id<PersonaId>(key(l, "P", i))),
+				ps.Add(Reflect.Asset<Persona>(
+					"_id_asset", Reflect.Asset<PersonaIdAsset>("m_id", Reflect.Id<PersonaId>(key(l, "P", i))),
 					"_full_name", key(l, "Driver ", i), "_first_name", "Driver", "_last_name", key(l, "", i),
 					"_car_number", 10 + i, "_car_number_string", (10 + i).ToString(),
 					"_ai_skill", new AISkill(60 + i, 60 + i, 60 + i, 60 + i, i + 1)));
 			}
 			personas[l] = ps;
 
-			TrackInfo track = R.Asset<TrackInfo>("_id_asset", R.Asset<TrackIdAsset>("m_id", R.Id<TrackId>(key(l, "T", 0))),
+			TrackInfo track = Reflect.Asset<TrackInfo>("_id_asset", Reflect.Asset<TrackIdAsset>("m_id", Reflect.Id<TrackId>(key(l, "T", 0))),
 				"_trackName", key(l, "Track ", 0), "_trackType", DORNEMEX.TrackData.TrackType.NORMAL, "_trackLength", 1.5f,
 				"_dayAssets", new DORNEMEX.TrackData.TrackAssetInfo { assetBundle = key(l, "t", 0) + ".sab", sceneName = key(l, "T", 0) },
 				"_speedRatingTable", make_speed_ratings());
@@ -250,23 +250,23 @@ namespace Game.Tests.DATA
 			for (int i = 0; i < EVENTS; ++i)
 			{
 				SeasonEvent.Date date = DateOf(l, i);
-				EventInfo e = R.Asset<EventInfo>("_id_asset", R.Asset<EventIdAsset>("m_id", R.Id<EventId>(key(l, "E", i))),
+				EventInfo e = Reflect.Asset<EventInfo>("_id_asset", Reflect.Asset<EventIdAsset>("m_id", Reflect.Id<EventId>(key(l, "E", i))),
 					"_eventName", key(l, "Event ", i), "_laps", 100, "_winningsValue", 100000, "_year", date.year, "_month", date.month, "_day", date.day,
-					"_refs", R.Asset<DORNEMEX.EventData.EventRefs>("_track", track));
+					"_refs", Reflect.Asset<DORNEMEX.EventData.EventRefs>("_track", track));
 				evs.Add(e);
-				season_events.Add(R.Asset<SeasonEvent>("_date", date, "_seasonBracketIdx", i < EVENTS - 1 ? 0 : 1, "_eventInfo", e));
+				season_events.Add(Reflect.Asset<SeasonEvent>("_date", date, "_seasonBracketIdx", i < EVENTS - 1 ? 0 : 1, "_eventInfo", e));
 			}
 			events[l] = evs;
 
 			var brackets = new List<SeasonBracket>
 			{
-				R.Asset<SeasonBracket>("_bracketName", "REGULAR", "_displayName", "Regular Season ", "_numRaces", EVENTS - 1, "_numChaseDrivers", PERSONAS + 1,
+				Reflect.Asset<SeasonBracket>("_bracketName", "REGULAR", "_displayName", "Regular Season ", "_numRaces", EVENTS - 1, "_numChaseDrivers", PERSONAS + 1,
 					"_upperNeedsPointsThreshold", 2, "_upperNeedsWinsThreshold", 4, "_lowerNeedsWinsThreshold", PERSONAS + 1,
 					"_advancementRules", SeasonBracket.AdvancementRules.WINS_THEN_POINTS),
-				R.Asset<SeasonBracket>("_bracketName", "CHAMPIONSHIP", "_displayName", "Championship", "_numRaces", 1, "_numChaseDrivers", 2,
+				Reflect.Asset<SeasonBracket>("_bracketName", "CHAMPIONSHIP", "_displayName", "Championship", "_numRaces", 1, "_numChaseDrivers", 2,
 					"_isChase", true, "_basePoints", 5000, "_advancementRules", SeasonBracket.AdvancementRules.POINTS),
 			};
-			SeasonInfo season = R.Asset<SeasonInfo>("_id", R.Id<SeasonId>(key(l, "S", 0)), "_seasonName", key(l, "Season ", 0),
+			SeasonInfo season = Reflect.Asset<SeasonInfo>("_id", Reflect.Id<SeasonId>(key(l, "S", 0)), "_seasonName", key(l, "Season ", 0),
 				"_hasChase", true, "_leagueType", l, "_seasonBracketList", brackets, "_seasonEventList", season_events);
 			seasons[l] = season;
 			m_career_definition.Set(l == LeagueType.CUP ? "m_cup_regulation" : l == LeagueType.XFINITY ? "m_xfinity_regulation" : "m_truck_regulation", season);
@@ -277,11 +277,11 @@ namespace Game.Tests.DATA
 			{
 				int i = rank - 3;
 				for (int t = 0; t < 2; ++t)
-					ts.Add(R.Asset<TeamInfo>("_id_asset", R.Asset<TeamIdAsset>("m_id", R.Id<TeamId>(key(l, "Team" + "AB"[t], rank))),
+					ts.Add(Reflect.Asset<TeamInfo>("_id_asset", Reflect.Asset<TeamIdAsset>("m_id", Reflect.Id<TeamId>(key(l, "Team" + "AB"[t], rank))),
 						"_teamName", key(l, "Team " + "AB"[t], rank), "_league", l, "_ranking", rank, "_incentiveRating", rank,
 						"_unlockFinishPos", rank == 3 ? 40 : rank == 4 ? 10 : 3, "_salaryPerRace", 1000 * rank,
-						"_refs", R.Asset<DORNEMEX.TeamData.TeamRefs>("_members", new List<Persona> { ps[(2 * i + 2 * t) % PERSONAS], ps[(2 * i + 2 * t + 1) % PERSONAS] })));
-				hot_seats.Add(R.Asset<HotSeatInfo>("_id_asset", R.Asset<HotSeatIdAsset>("m_id", R.Id<HotSeatId>(key(l, "HS", rank))),
+						"_refs", Reflect.Asset<DORNEMEX.TeamData.TeamRefs>("_members", new List<Persona> { ps[(2 * i + 2 * t) % PERSONAS], ps[(2 * i + 2 * t + 1) % PERSONAS] })));
+				hot_seats.Add(Reflect.Asset<HotSeatInfo>("_id_asset", Reflect.Asset<HotSeatIdAsset>("m_id", Reflect.Id<HotSeatId>(key(l, "HS", rank))),
 					"_finish_pos_required", 39, "_payout", 5000 * rank, "_ranking", rank));
 			}
 			teams[l] = ts;
@@ -296,40 +296,40 @@ namespace Game.Tests.DATA
 					var diffs = new IncentiveInfo[3];
 					for (int d = 0; d < 3; ++d)
 					{
-						diffs[d] = R.Asset<IncentiveInfo>("_id", R.Id<IncentiveId>(id + "_D" + d), "_races", races,
+						diffs[d] = Reflect.Asset<IncentiveInfo>("_id", Reflect.Id<IncentiveId>(id + "_D" + d), "_races", races,
 							"_goals", new List<IncentiveGoal> { new IncentiveGoal { goal = m_finish_goal, races = 1 } });
 						incentives.Add(diffs[d]);
 					}
-					offers.Add(R.Asset<IncentiveOfferInfo>("_id", R.Id<IncentiveOfferId>(id), "_easy_incentive", diffs[0], "_medium_incentive", diffs[1],
+					offers.Add(Reflect.Asset<IncentiveOfferInfo>("_id", Reflect.Id<IncentiveOfferId>(id), "_easy_incentive", diffs[0], "_medium_incentive", diffs[1],
 						"_hard_incentive", diffs[2], "_league", l, "_offer_class", c));
 				}
 			}
 
 			var upgrades = new List<UpgradeInfo>
 			{
-				R.Asset<UpgradeInfo>("_id_asset", R.Asset<UpgradeIdAsset>("m_id", UpgradeId.MOMENTUM_UPGRADE_ID), "_type", DORNEMEX.UpgradeData.UpgradeType.UPGRADE,
+				Reflect.Asset<UpgradeInfo>("_id_asset", Reflect.Asset<UpgradeIdAsset>("m_id", UpgradeId.MOMENTUM_UPGRADE_ID), "_type", DORNEMEX.UpgradeData.UpgradeType.UPGRADE,
 					"_prerequisite", UpgradeId.NullUpgradeId, "_upgradeDeltas", new DORNEMEX.UpgradeData.CarUpgradeDeltas()),
 			};
 
 			GameObject go = inactive("DATA store " + l);
 			LeagueDataStore store = go.AddComponent<LeagueDataStore>();
-			PersonaResourceList persona_list = R.List<PersonaResourceList, Persona>(ps);
-			EventResourceList event_list = R.List<EventResourceList, EventInfo>(evs);
+			PersonaResourceList persona_list = Reflect.List<PersonaResourceList, Persona>(ps);
+			EventResourceList event_list = Reflect.List<EventResourceList, EventInfo>(evs);
 			store.Set("m_persona_res_list", persona_list)
 				.Set("m_career_persona_res_list", persona_list)
 				.Set("m_fake_career_persona_res_list", new PersonaResourceList[0])
-				.Set("m_track_res_list", R.List<TrackResourceList, TrackInfo>(new[] { track }))
+				.Set("m_track_res_list", Reflect.List<TrackResourceList, TrackInfo>(new[] { track }))
 				.Set("m_event_res_list", event_list)
-				.Set("m_season_res_list", R.List<SeasonResourceList, SeasonInfo>(new[] { season }))
-				.Set("m_default_season_slot_res_list", R.List<SeasonResourceList, SeasonInfo>(new[] { season }))
+				.Set("m_season_res_list", Reflect.List<SeasonResourceList, SeasonInfo>(new[] { season }))
+				.Set("m_default_season_slot_res_list", Reflect.List<SeasonResourceList, SeasonInfo>(new[] { season }))
 				.Set("m_career_season_definition", m_career_definition)
-				.Set("m_team_res_list", R.List<TeamResourceList, TeamInfo>(ts))
-				.Set("m_hot_seat_res_list", R.List<HotSeatResourceList, HotSeatInfo>(hot_seats))
-				.Set("m_incentive_offer_res_list", R.List<IncentiveOfferResourceList, IncentiveOfferInfo>(offers))
+				.Set("m_team_res_list", Reflect.List<TeamResourceList, TeamInfo>(ts))
+				.Set("m_hot_seat_res_list", Reflect.List<HotSeatResourceList, HotSeatInfo>(hot_seats))
+				.Set("m_incentive_offer_res_list", Reflect.List<IncentiveOfferResourceList, IncentiveOfferInfo>(offers))
 				.Set("m_incentive_payout_schedule", make_incentive_payout_schedule())
-				.Set("m_incentive_res_list", R.List<IncentiveResourceList, IncentiveInfo>(incentives))
+				.Set("m_incentive_res_list", Reflect.List<IncentiveResourceList, IncentiveInfo>(incentives))
 				.Set("m_hot_seat_schedule_res_list", event_list)
-				.Set("m_upgrade_res_list", R.List<UpgradeResourceList, UpgradeInfo>(upgrades))
+				.Set("m_upgrade_res_list", Reflect.List<UpgradeResourceList, UpgradeInfo>(upgrades))
 				.Set("m_payout_schedule", payout)
 				.Set("m_multiplayer_event_sets", new EventSet[0]);
 			go.SetActive(true);
@@ -386,7 +386,7 @@ namespace Game.Tests.DATA
 			mult_t.GetField("posStart").SetValue(mult, 0);
 			mult_t.GetField("posEnd").SetValue(mult, 100);
 			mults.SetValue(mult, 0);
-			IncentivePayoutSchedule s = R.Asset<IncentivePayoutSchedule>("m_base_payout_table", columns, "m_rank_multipliers", mults);
+			IncentivePayoutSchedule s = Reflect.Asset<IncentivePayoutSchedule>("m_base_payout_table", columns, "m_rank_multipliers", mults);
 			s.Call("OnEnable");
 			return s;
 		}

@@ -43,7 +43,7 @@ namespace Game.Tests.ONLINE
 			{
 				// The league's three events are all on its one track.
 				var set_id = new EventSetId().Set("m_val", 1);
-				var set = R.Asset<EventSet>("m_id", set_id, "m_eventList", R.List<EventResourceList, EventInfo>(w.events[LeagueType.CUP]));
+				var set = Reflect.Asset<EventSet>("m_id", set_id, "m_eventList", Reflect.List<EventResourceList, EventInfo>(w.events[LeagueType.CUP]));
 				LeagueManager.Instance.Get("m_cur_data_store").Set("m_multiplayer_event_sets", new[] { set });
 				GSProxy.SetCurrentGameMode(GSProxy.GameMode.MULTIPLAYER);
 				object model = GSProxy.gameState.Get("m_net_game_model");

@@ -129,9 +129,9 @@ namespace Game.Tests.ONLINE
 			{
 				// The cup's track, one no series races on, and the Xfinity series' track: 3 + 0 + 3
 				// fastest-lap pages, then 3 races and 3 wins pages.
-				var empty = R.Asset<TrackInfo>("_id_asset", R.Asset<TrackIdAsset>("m_id", R.Id<TrackId>("CUP_T1")), "_trackName", "CUP_Track 1");
+				var empty = Reflect.Asset<TrackInfo>("_id_asset", Reflect.Asset<TrackIdAsset>("m_id", Reflect.Id<TrackId>("CUP_T1")), "_trackName", "CUP_Track 1");
 				var tracks = new[] { (TrackInfo)w.events[LeagueType.CUP][0].track, empty, (TrackInfo)w.events[LeagueType.XFINITY][0].track };
-				((LeagueDataStore[])LeagueManager.Instance.Get("m_data_stores"))[(int)LeagueType.CUP].Set("m_track_list", new TrackList(R.List<TrackResourceList, TrackInfo>(tracks)));
+				((LeagueDataStore[])LeagueManager.Instance.Get("m_data_stores"))[(int)LeagueType.CUP].Set("m_track_list", new TrackList(Reflect.List<TrackResourceList, TrackInfo>(tracks)));
 
 				var p = new LeaderboardSearchParams();
 				p.SetSearch(LeaderboardSearchParams.LeaderboardType.FASTESTLAP, LeaderboardHelper.Kind.Daily, LeagueType.CUP, w.events[LeagueType.CUP][0].track.id);

@@ -136,7 +136,7 @@ namespace Game.Tests.OVERLAY
 			IVisualManager vm = m_vm;
 			vm.SetVisibility(just(fade), Vis.On, TransitionType.Animated);
 			for (int i = 0; i < 40; i++) frame();
-			var mixer = (UnityEngine.Audio.AudioMixer)Game.Tests.DATA.R.Get(DORNEMEXAudioMixerManager.Instance, "m_main_mixer");
+			var mixer = (UnityEngine.Audio.AudioMixer)Game.Tests.DATA.Reflect.Get(DORNEMEXAudioMixerManager.Instance, "m_main_mixer");
 			Assert.True(mixer.GetFloat("EffectsVolume", out float db) && db == -80f);
 
 			vm.SetVisibility(just(fade), Vis.Off, TransitionType.Instant);

@@ -51,7 +51,7 @@ namespace Game.Tests.OVERLAY
 			object runner = typeof(OverlaySys).GetField("m_or", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(race.Sys);
 			IOverlay cur = (IOverlay)runner.GetType().GetField("m_cur", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(runner);
 			// In multiplayer the set runs under the escape menu's popup.
-			return (cur as OverlaySet ?? (OverlaySet)DATA.R.Get(cur, "m_everything_else")).GetChildren()[0];
+			return (cur as OverlaySet ?? (OverlaySet)DATA.Reflect.Get(cur, "m_everything_else")).GetChildren()[0];
 		}
 
 		static void press(RaceDay race, Pad pad, ControllerDigitalControlType b)

@@ -57,8 +57,8 @@ namespace Game.Tests.OVERLAY
 				GSProxy.SetCurrentGameMode(GSProxy.GameMode.CHAMPIONSHIP);
 				IChampionship championship = GSProxy.gameState.GetChampionship();
 				championship.NotifyEnteringChampionshipMode();
-				R.Run(championship.BeginChampionship(0, race.World.seasons[LeagueType.CUP].id, race.World.personas[LeagueType.CUP][3].id, CarAppearanceId.CAREER_ID));
-				R.Run(championship.SetCurrentChampionship(0));
+				Reflect.Run(championship.BeginChampionship(0, race.World.seasons[LeagueType.CUP].id, race.World.personas[LeagueType.CUP][3].id, CarAppearanceId.CAREER_ID));
+				Reflect.Run(championship.SetCurrentChampionship(0));
 				IGameState gs = GSProxy.gameState;
 				ParticipantId player = gs.GetSeasonProgress().GetPlayerParticipantId();
 				ParticipantId rival = gs.MakeCarList().First(car => !car.IsPlayerCar()).passport.participant_id;

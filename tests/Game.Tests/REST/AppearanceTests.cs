@@ -56,7 +56,7 @@ namespace Game.Tests.REST
 					var numbers = new List<CareerCarNumberInfo>();
 					for (int n = 0; n < 4; n++)
 						numbers.Add(new CareerCarNumberInfo().Set("_id", id<CareerCarNumberId>(n)).Set("_carNumber", 40 + n));
-					GameDataManager.Instance.Set("m_career_car_number_list", R.List<CareerCarNumberResourceList, CareerCarNumberInfo>(numbers));
+					GameDataManager.Instance.Set("m_career_car_number_list", Reflect.List<CareerCarNumberResourceList, CareerCarNumberInfo>(numbers));
 					var kit = new PaintKitCarTextureBuilder.PaintKitDefinition(CarModel.CHEVY, LeagueType.CUP);
 					GSProxy.playerState.SetPaintKitDefinition(kit);
 					var rendered = new Texture2D(8, 4);

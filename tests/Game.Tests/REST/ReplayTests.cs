@@ -112,7 +112,7 @@ namespace Game.Tests.REST
 				if (DORNEMEXRaceMessageRelayer.IsInstantiated)
 					Object.Destroy(DORNEMEXRaceMessageRelayer.Instance.gameObject);
 				EngineLoop.Step();
-				R.SetStatic(typeof(DORNEMEXGameMaster), "g_global", null);
+				Reflect.SetStatic(typeof(DORNEMEXGameMaster), "g_global", null);
 			}
 		}
 	}

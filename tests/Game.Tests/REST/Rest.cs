@@ -20,7 +20,7 @@ namespace Game.Tests.REST
 		{
 			world = new Game.Tests.DATA.World();
 			Environment.SetEnvironmentVariable("USERPROFILE", userDir);
-			m_run_mode = (AppManager.AppRunModeType)R.GetStatic(typeof(AppManager), "s_run_mode");
+			m_run_mode = (AppManager.AppRunModeType)Reflect.GetStatic(typeof(AppManager), "s_run_mode");
 			AppManager.SetAppRunMode(AppManager.AppRunModeType.GAME_PROJECT);
 			Input.ResetKeys();
 		}

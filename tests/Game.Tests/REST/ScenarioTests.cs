@@ -30,7 +30,7 @@ namespace Game.Tests.REST
 			pack = new ScenarioPack(new ScenarioPackConfiguration {
 				asset_bundle_path = dir, set = ScenarioSet.DLC,
 				scenario_paths = new List<string> { "empty", "comeback" } });
-			R.Run(pack.LoadPackScenarios());
+			Reflect.Run(pack.LoadPackScenarios());
 			IScenarioPack ip = pack;
 			// The file holding no scenario is skipped.
 			Assert.Equal(1, ip.GetNumberOfScenarios());

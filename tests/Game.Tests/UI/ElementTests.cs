@@ -33,14 +33,14 @@ namespace Game.Tests.UI
 				var image = go.GetComponent<Image>();
 				go.GetComponent<MUI_ScreenFader>().PushFader("load");
 				EngineLoop.Step(10);
-				((Action)R.GetStatic(typeof(ApplicationState), "e_returing_to_screen"))();
+				((Action)Reflect.GetStatic(typeof(ApplicationState), "e_returing_to_screen"))();
 				EngineLoop.Step(90);
 				Assert.Equal(0f, image.color.a);
 				Assert.False(image.enabled);
 			}
 			finally
 			{
-				((Action)R.GetStatic(typeof(ApplicationState), "e_screen_returned_to"))();
+				((Action)Reflect.GetStatic(typeof(ApplicationState), "e_screen_returned_to"))();
 				UnityEngine.Object.Destroy(go);
 				EngineLoop.Step();
 			}
