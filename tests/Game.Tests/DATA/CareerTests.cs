@@ -39,11 +39,7 @@ namespace Game.Tests.DATA
 		{
 			using (var w = new World())
 			{
-				GSProxy.SetCurrentGameMode(GSProxy.GameMode.CHAMPIONSHIP);
-				IChampionship championship = GSProxy.gameState.GetChampionship();
-				championship.NotifyEnteringChampionshipMode();
-				Reflect.Run(championship.BeginChampionship(0, w.seasons[LeagueType.CUP].id, w.personas[LeagueType.CUP][3].id, CarAppearanceId.CAREER_ID));
-				Reflect.Run(championship.SetCurrentChampionship(0));
+				ChampionshipTests.begin_championship(w);
 				List<CarEntry> field = GSProxy.gameState.MakeCarList();
 				var cars = Enumerable.Range(0, 20).Select(i => {
 					CarEntry c = field[i % field.Count].Clone();

@@ -20,6 +20,19 @@ namespace Game.Tests.DATA
 				c.passport.participant_id, c.passport.persona_id, p == 0 ? 20 : 0, p == 0 ? 2 : 0, 0, p, p, 30f, 90)).ToArray();
 		}
 
+		/// <summary>
+		/// The player's championship in slot 0, begun on the cup season and made current.
+		/// </summary>
+		internal static IChampionship begin_championship(World w)
+		{
+			GSProxy.SetCurrentGameMode(GSProxy.GameMode.CHAMPIONSHIP);
+			IChampionship championship = GSProxy.gameState.GetChampionship();
+			championship.NotifyEnteringChampionshipMode();
+			Reflect.Run(championship.BeginChampionship(0, w.seasons[LeagueType.CUP].id, w.personas[LeagueType.CUP][3].id, CarAppearanceId.CAREER_ID));
+			Reflect.Run(championship.SetCurrentChampionship(0));
+			return championship;
+		}
+
 		[Fact]
 		public void ChampionshipSeasonRunsThroughTheChaseToTheChampion()
 		{
@@ -88,11 +101,7 @@ namespace Game.Tests.DATA
 		{
 			using (var w = new World())
 			{
-				GSProxy.SetCurrentGameMode(GSProxy.GameMode.CHAMPIONSHIP);
-				IChampionship championship = GSProxy.gameState.GetChampionship();
-				championship.NotifyEnteringChampionshipMode();
-				Reflect.Run(championship.BeginChampionship(0, w.seasons[LeagueType.CUP].id, w.personas[LeagueType.CUP][3].id, CarAppearanceId.CAREER_ID));
-				Reflect.Run(championship.SetCurrentChampionship(0));
+				IChampionship championship = begin_championship(w);
 				IGameState gs = GSProxy.gameState;
 				ParticipantId player = gs.GetSeasonProgress().GetPlayerParticipantId();
 				for (int race = 0; race < World.EVENTS; ++race)
@@ -117,11 +126,7 @@ namespace Game.Tests.DATA
 		{
 			using (var w = new World())
 			{
-				GSProxy.SetCurrentGameMode(GSProxy.GameMode.CHAMPIONSHIP);
-				IChampionship championship = GSProxy.gameState.GetChampionship();
-				championship.NotifyEnteringChampionshipMode();
-				Reflect.Run(championship.BeginChampionship(0, w.seasons[LeagueType.CUP].id, w.personas[LeagueType.CUP][3].id, CarAppearanceId.CAREER_ID));
-				Reflect.Run(championship.SetCurrentChampionship(0));
+				IChampionship championship = begin_championship(w);
 				IGameState gs = GSProxy.gameState;
 				gs.GetStandingsResultsHandler().SubmitRaceResults(results(gs.MakeCarList()));
 				gs.GetStandingsResultsHandler().CommitRaceResults(null);
