@@ -34,5 +34,7 @@ public interface IScenarioPack : IIdResourceType<ScenarioPackId>
 	int GetNumberOfScenarios();
 	DORNEMEXScenario GetScenario(int idx);
 	void UnlockScenario(int idx);
+	// The index of the scenario loaded from scenario_paths[path_idx], such as a challenge's unlockIdx.
+	int GetScenarioIdx(int path_idx);
 	bool IsScenarioUnlocked(int idx);
 }

@@ -18,6 +18,8 @@ public class ScenarioPack : IScenarioPack
 {
     private ScenarioPackConfiguration m_cfg;
     private List<ScenarioDefinition> m_scenarios;
+    // The scenario_paths index of each loaded scenario.
+    private List<int> m_path_indexes = new List<int>();
     
     public ScenarioPack( ScenarioPackConfiguration config )
     {
@@ -32,7 +34,7 @@ public class ScenarioPack : IScenarioPack
     public IEnumerator LoadPackScenarios()
     {
         m_scenarios.Clear();
-        List<int> loaded_path_indexes = new List<int>();
+        m_path_indexes.Clear();
 
         for( int i = 0; i < m_cfg.scenario_paths.Count; ++i )
         {           
@@ -76,7 +78,7 @@ public class ScenarioPack : IScenarioPack
             // Only the standard set starts locked; every other set is unlocked from the start.
             def.unlocked = m_cfg.set != ScenarioSet.Standard;
             m_scenarios.Add( def );
-            loaded_path_indexes.Add( i );
+            m_path_indexes.Add( i );
         }
 
 		// Each completed challenge unlocks the scenario at its unlockIdx, mapped from scenario_paths
@@ -87,7 +89,7 @@ public class ScenarioPack : IScenarioPack
 			for( int i=0; i<unlocked_challenges.Count; i++ )
 			{
 				IChallengeUnlockInfo unlock = GSProxy.gameState.GetGameDataProvider().challengeUnlockList[unlocked_challenges[i]];
-				int loaded_idx = loaded_path_indexes.IndexOf( unlock.unlockIdx );
+				int loaded_idx = m_path_indexes.IndexOf( unlock.unlockIdx );
 				if( loaded_idx >= 0 )
 				{
 					m_scenarios[loaded_idx].unlocked = true;
@@ -102,6 +104,7 @@ public class ScenarioPack : IScenarioPack
         // Only the list is cleared; the persistent scenario objects made while loading are not
         // destroyed here.
         m_scenarios.Clear();
+        m_path_indexes.Clear();
         yield return Resources.UnloadUnusedAssets();
     }
 
@@ -114,6 +117,7 @@ public class ScenarioPack : IScenarioPack
     int IScenarioPack.GetNumberOfScenarios() { return m_scenarios.Count; }
     DORNEMEXScenario IScenarioPack.GetScenario( int idx ) { return m_scenarios[idx].scenario; }
     void IScenarioPack.UnlockScenario( int idx ) { m_scenarios[idx].unlocked = true; }
+    int IScenarioPack.GetScenarioIdx( int path_idx ) { return m_path_indexes.IndexOf( path_idx ); }
     bool IScenarioPack.IsScenarioUnlocked( int idx ) { return m_scenarios[idx].unlocked; }
 }
 

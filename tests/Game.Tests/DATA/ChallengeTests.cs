@@ -96,6 +96,16 @@ namespace Game.Tests.DATA
 					Reflect.Run(pack.LoadPackScenarios());
 					Assert.True(ipack.IsScenarioUnlocked(1));
 
+					// A scenario file that reads as nothing is skipped, and the unlock still opens the
+					// scenario of its path.
+					File.WriteAllText(Path.Combine(DIR, "data-empty.scenario"), "null");
+					paths.Insert(0, "data-empty");
+					Reflect.Run(pack.LoadPackScenarios());
+					Assert.Equal(2, ipack.GetNumberOfScenarios());
+					Assert.Equal(0, ipack.GetScenarioIdx(1));
+					Assert.True(ipack.IsScenarioUnlocked(0));
+					Assert.False(ipack.IsScenarioUnlocked(1));
+
 					// The completion is kept in the challenge state's save data.
 					var saved = new ChallengeState();
 					Assert.True(saved.NotifyLoad(((IGameStateSaveable)w.proxy.Get("m_challenge_state")).GetSaveData()));

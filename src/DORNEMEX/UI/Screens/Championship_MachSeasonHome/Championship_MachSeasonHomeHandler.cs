@@ -78,9 +78,10 @@ public class Championship_MachSeasonHomeHandler : AMachScreenHandler<Championshi
 			yield return DORNEMEX.Utility.MemCard.MemCardSystem.Save();
 
 			var standard_pack = ScenarioWarehouse.GetDefaultPack();
-			standard_pack.UnlockScenario(challenge.unlockIdx);
+			int scenario_idx = standard_pack.GetScenarioIdx(challenge.unlockIdx);
+			standard_pack.UnlockScenario(scenario_idx);
 
-			var unlocked_scenario = standard_pack.GetScenario(challenge.unlockIdx);
+			var unlocked_scenario = standard_pack.GetScenario(scenario_idx);
 
 			MachChallenge_PopupHandler challenge_popup_handler = new MachChallenge_PopupHandler(HandlerAction.HA_PRESENT, unlocked_scenario);
 			yield return MachUIWindowManager.DoScreen(challenge_popup_handler);
@@ -88,7 +89,7 @@ public class Championship_MachSeasonHomeHandler : AMachScreenHandler<Championshi
 			if (challenge_popup_handler.GetReturnValue().accept)
 			{
 				var ret = new Championship_MachSeasonHomeReturn(HandlerAction.HA_CONFIRM);
-				ret.scenarioIdx = challenge.unlockIdx;
+				ret.scenarioIdx = scenario_idx;
 				ret.selection = Championship_MachSeasonHomeReturn.ReturnValue.CHALLENGE;
 				SetReturnValue(ret);
 				m_should_exit = true;

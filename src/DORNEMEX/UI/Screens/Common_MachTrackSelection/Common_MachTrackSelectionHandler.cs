@@ -152,8 +152,9 @@ namespace DORNEMEX.UI.Screens.Common_MachTrackSelection
                         yield return Utility.MemCard.MemCardSystem.Save();
 
                         IScenarioPack standard_pack = ScenarioWarehouse.GetDefaultPack();
-                        standard_pack.UnlockScenario(challenge.unlockIdx);
-                        DORNEMEXScenario scenario = standard_pack.GetScenario(challenge.unlockIdx);
+                        int scenario_idx = standard_pack.GetScenarioIdx(challenge.unlockIdx);
+                        standard_pack.UnlockScenario(scenario_idx);
+                        DORNEMEXScenario scenario = standard_pack.GetScenario(scenario_idx);
 
                         MachChallenge_PopupHandler challenge_popup_handler = new MachChallenge_PopupHandler(HandlerAction.HA_PRESENT, scenario);
                         yield return MachUI.MachUIWindowManager.DoScreen(challenge_popup_handler);
@@ -164,7 +165,7 @@ namespace DORNEMEX.UI.Screens.Common_MachTrackSelection
                         {
                             // Scenario accepted; exit screen
                             Common_MachTrackSelectionReturn retVal = new Common_MachTrackSelectionReturn(HandlerAction.HA_ACCEPT);
-                            retVal.scenarioIdx = challenge.unlockIdx;
+                            retVal.scenarioIdx = scenario_idx;
                             retVal.next_state = Common_MachTrackSelectionReturn.STATE.CHALLENGE;
                             SetReturnValue( retVal );
                             // Accepting the challenge leaves the screen straight to the scenario,
