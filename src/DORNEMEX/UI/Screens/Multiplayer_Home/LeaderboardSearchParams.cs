@@ -298,7 +298,7 @@ public class LeaderboardSearchParams
             }
 
             // A track with no series has no pages, so it is stepped over without counting.
-            if (m_leaderboard_list[m_leaderboard_counter] == LeaderboardType.FASTESTLAP && m_track_list[m_track_counter].GetOptionCount() == 0)
+            if (on_track_without_series())
             {
                 m_current_page_count--;
                 IncrementSearch();
@@ -348,13 +348,18 @@ public class LeaderboardSearchParams
                     break;
             }
 
-            if (m_leaderboard_list[m_leaderboard_counter] == LeaderboardType.FASTESTLAP && m_track_list[m_track_counter].GetOptionCount() == 0)
+            if (on_track_without_series())
             {
                 m_current_page_count++;
                 DecrementSearch();
             }
 
         } // DecrementSearch
+
+        bool on_track_without_series()
+        {
+            return m_leaderboard_list[m_leaderboard_counter] == LeaderboardType.FASTESTLAP && m_track_list[m_track_counter].GetOptionCount() == 0;
+        }
 
         /// <summary>
         /// The total is cached after the first non-zero result, so changes to the track or series
