@@ -42,6 +42,26 @@ namespace Game.Tests.DATA
 			return name;
 		}
 
+		/// <summary>
+		/// A standard pack of the scenario files, loaded, held by the warehouse (made when the test
+		/// made none) and set as the challenge mode's current pack at its first scenario.
+		/// </summary>
+		static ScenarioPack play_pack(List<string> paths, bool made_warehouse)
+		{
+			var pack = new ScenarioPack(new ScenarioPackConfiguration
+			{
+				id = Reflect.Id<ScenarioPackId>("DATA_PACK"), asset_bundle_path = DIR, set = ScenarioSet.Standard, scenario_paths = paths,
+			});
+			Reflect.Run(pack.LoadPackScenarios());
+			if (made_warehouse) new ScenarioWarehouse();
+			((List<ScenarioPack>)ScenarioWarehouse.Instance.Get("m_packs")).Add(pack);
+			GSProxy.SetCurrentGameMode(GSProxy.GameMode.CHALLENGES);
+			IScenarioManager sm = GSProxy.gameState.GetScenarioManager();
+			sm.SetCurrentPack(pack);
+			sm.SetCurrentScenario(0);
+			return pack;
+		}
+
 		[Fact]
 		public void ChallengeIsPlayedCompletedAndUnlocksTheNextOne()
 		{
@@ -55,21 +75,12 @@ namespace Game.Tests.DATA
 				{
 					EventInfo e = w.events[LeagueType.CUP][0];
 					var paths = new List<string> { write_scenario("data-first", e.id), write_scenario("data-second", e.id) };
-					var pack = new ScenarioPack(new ScenarioPackConfiguration
-					{
-						id = Reflect.Id<ScenarioPackId>("DATA_PACK"), asset_bundle_path = DIR, set = ScenarioSet.Standard, scenario_paths = paths,
-					});
-					Reflect.Run(pack.LoadPackScenarios());
+					ScenarioPack pack = play_pack(paths, made_warehouse);
 					IScenarioPack ipack = pack;
 					Assert.Equal(2, ipack.GetNumberOfScenarios());
 					Assert.False(ipack.IsScenarioUnlocked(1));
-					if (made_warehouse) new ScenarioWarehouse();
-					((List<ScenarioPack>)ScenarioWarehouse.Instance.Get("m_packs")).Add(pack);
 
-					GSProxy.SetCurrentGameMode(GSProxy.GameMode.CHALLENGES);
 					IScenarioManager sm = GSProxy.gameState.GetScenarioManager();
-					sm.SetCurrentPack(pack);
-					sm.SetCurrentScenario(0);
 					Reflect.Run(sm.PrepareToLaunchScenario());
 					List<CarEntry> cars = GSProxy.gameState.MakeCarList();
 					Assert.Equal(new[] { 10, 11 }, cars.Select(c => c.driver_number));
@@ -127,19 +138,8 @@ namespace Game.Tests.DATA
 			{
 				using (var w = new World())
 				{
-					var pack = new ScenarioPack(new ScenarioPackConfiguration
-					{
-						id = Reflect.Id<ScenarioPackId>("DATA_PACK"), asset_bundle_path = DIR, set = ScenarioSet.Standard,
-						scenario_paths = new List<string> { write_scenario("data-movie", w.events[LeagueType.CUP][0].id) },
-					});
-					Reflect.Run(pack.LoadPackScenarios());
-					if (made_warehouse) new ScenarioWarehouse();
-					((List<ScenarioPack>)ScenarioWarehouse.Instance.Get("m_packs")).Add(pack);
-					GSProxy.SetCurrentGameMode(GSProxy.GameMode.CHALLENGES);
-					IScenarioManager sm = GSProxy.gameState.GetScenarioManager();
-					sm.SetCurrentPack(pack);
-					sm.SetCurrentScenario(0);
-					sm.SetCurrentScenarioCompleted();
+					ScenarioPack pack = play_pack(new List<string> { write_scenario("data-movie", w.events[LeagueType.CUP][0].id) }, made_warehouse);
+					GSProxy.gameState.GetScenarioManager().SetCurrentScenarioCompleted();
 					((IScenarioPack)pack).GetScenario(0).m_display.rewardVideoName = "missing";
 
 					// A completed challenge with a reward movie: A plays the movie, which is not there.
