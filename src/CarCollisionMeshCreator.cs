@@ -11,9 +11,9 @@ internal class CarCollisionMeshCreator {
    public CarCollisionMeshCreator() {
    }
    /// <summary>
-   /// Builds one mesh from eleven axis-aligned boxes in local car space: y is up and z runs along
+   /// Builds one mesh from twelve axis-aligned boxes in local car space: y is up and z runs along
    /// the car's length. Every box adds 8 vertices, so box k's vertices start at index 8*k (0, 8,
-   /// ... 80), giving 88 vertices in all. In every box, vertex bit 0 picks the x side, bit 1 picks
+   /// ... 88), giving 96 vertices in all. In every box, vertex bit 0 picks the x side, bit 1 picks
    /// the y side, and bit 2 picks the z side. For example, vertex 6 is (min x, max y, max z). Keep
    /// that order when adding a box, because the index pattern after each box assumes it.
    /// </summary>
@@ -22,6 +22,9 @@ internal class CarCollisionMeshCreator {
       List<Vector3> VertexList = new List<Vector3>(1024);
       List<int> IndexList = new List<int>(1024);
       int start;
+      // Twelve triangles per box, two for each face, wound clockwise as seen from outside: the
+      // min z, max z, min x, max x, min y and max y faces in turn.
+      int[] BoxTriangles = { 0,2,3, 0,3,1, 4,5,7, 4,7,6, 0,4,6, 0,6,2, 1,3,7, 1,7,5, 0,1,5, 0,5,4, 2,6,7, 2,7,3 };
       // Applied to the outer front boxes. For example, z 1.54966 becomes 1.39966 and z 2.26966
       // becomes 2.11966.
       Vector3 forward_translate_offset = new Vector3(0, 0f, -0.15f);
@@ -42,11 +45,7 @@ internal class CarCollisionMeshCreator {
       VertexList.Add(new Vector3(-0.078576f, 0f, 2.26966f) + translate_offset);    // 5
       VertexList.Add(new Vector3(-0.798576f, 0.72f, 2.26966f) + translate_offset); // 6
       VertexList.Add(new Vector3(-0.078576f, 0.72f, 2.26966f) + translate_offset); // 7
-      // Nine indices per box, the eighth corner followed by a repeat of its first. Across 11 boxes
-      // this gives 99 entries, which is a multiple of 3 as Mesh.triangles requires.
-      IndexList.Add(start+0); IndexList.Add(start+1); IndexList.Add(start+2); IndexList.Add(start+3);
-      IndexList.Add(start+4); IndexList.Add(start+5); IndexList.Add(start+6); IndexList.Add(start+7);
-      IndexList.Add(start+0); 
+      foreach (int i in BoxTriangles) IndexList.Add(start+i);
       //
       start=VertexList.Count;
       translate_offset = backward_translate_offset;
@@ -60,9 +59,7 @@ internal class CarCollisionMeshCreator {
       VertexList.Add(new Vector3(0.36f, 0f, 2.26966f) + translate_offset);     // 5 
       VertexList.Add(new Vector3(-0.36f, 0.72f, 2.26966f) + translate_offset); // 6
       VertexList.Add(new Vector3(0.36f, 0.72f, 2.26966f) + translate_offset);  // 7
-      IndexList.Add(start+0); IndexList.Add(start+1); IndexList.Add(start+2); IndexList.Add(start+3);
-      IndexList.Add(start+4); IndexList.Add(start+5); IndexList.Add(start+6); IndexList.Add(start+7);
-      IndexList.Add(start+0); 
+      foreach (int i in BoxTriangles) IndexList.Add(start+i);
       //
       start=VertexList.Count;
       translate_offset = forward_translate_offset;
@@ -74,9 +71,7 @@ internal class CarCollisionMeshCreator {
       VertexList.Add(new Vector3(0.798576f, 0f, 2.26966f) + translate_offset);    // 5
       VertexList.Add(new Vector3(0.078576f, 0.72f, 2.26966f) + translate_offset); // 6
       VertexList.Add(new Vector3(0.798576f, 0.72f, 2.26966f) + translate_offset); // 7
-      IndexList.Add(start+0); IndexList.Add(start+1); IndexList.Add(start+2); IndexList.Add(start+3);
-      IndexList.Add(start+4); IndexList.Add(start+5); IndexList.Add(start+6); IndexList.Add(start+7);
-      IndexList.Add(start+0); 
+      foreach (int i in BoxTriangles) IndexList.Add(start+i);
       // left hand side, 1st section
       start=VertexList.Count;
       // A 0.9 cube. Its z range ends at 1.298785, close to where the offset front boxes start
@@ -89,9 +84,7 @@ internal class CarCollisionMeshCreator {
       VertexList.Add(new Vector3(-0.09822f, 0f, 1.298785f));       //  5
       VertexList.Add(new Vector3(-0.99822f, 0.9f, 1.298785f));     //  6
       VertexList.Add(new Vector3(-0.09822f, 0.9f, 1.298785f));     //  7
-      IndexList.Add(start+0); IndexList.Add(start+1); IndexList.Add(start+2); IndexList.Add(start+3);
-      IndexList.Add(start+4); IndexList.Add(start+5); IndexList.Add(start+6); IndexList.Add(start+7);
-      IndexList.Add(start+0); 
+      foreach (int i in BoxTriangles) IndexList.Add(start+i);
       // right hand side, 1st section
       start=VertexList.Count;
       VertexList.Add(new Vector3(0.09822f, 0f, 0.398785f));        //  0
@@ -102,9 +95,7 @@ internal class CarCollisionMeshCreator {
       VertexList.Add(new Vector3(0.99822f, 0f, 1.298785f));        //  5
       VertexList.Add(new Vector3(0.09822f, 0.9f, 1.298785f));      //  6
       VertexList.Add(new Vector3(0.99822f, 0.9f, 1.298785f));      //  7
-      IndexList.Add(start+0); IndexList.Add(start+1); IndexList.Add(start+2); IndexList.Add(start+3);
-      IndexList.Add(start+4); IndexList.Add(start+5); IndexList.Add(start+6); IndexList.Add(start+7);
-      IndexList.Add(start+0); 
+      foreach (int i in BoxTriangles) IndexList.Add(start+i);
       // left hand side, third section
       start=VertexList.Count;
       // A 1.22428 cube running from x -0.921004 to 0.303276. It overlaps its mirror box below
@@ -117,9 +108,7 @@ internal class CarCollisionMeshCreator {
       VertexList.Add(new Vector3(0.303276f, 0f, 0.40005f));         //  5
       VertexList.Add(new Vector3(-0.921004f, 1.22428f, 0.40005f));  //  6
       VertexList.Add(new Vector3(0.303276f, 1.22428f, 0.40005f));   //  7
-      IndexList.Add(start+0); IndexList.Add(start+1); IndexList.Add(start+2); IndexList.Add(start+3);
-      IndexList.Add(start+4); IndexList.Add(start+5); IndexList.Add(start+6); IndexList.Add(start+7);
-      IndexList.Add(start+0); 
+      foreach (int i in BoxTriangles) IndexList.Add(start+i);
       // right hand side, third section
       start=VertexList.Count;
       // This mirrors the box above in x. Keep the two matched when either one changes.
@@ -131,9 +120,7 @@ internal class CarCollisionMeshCreator {
       VertexList.Add(new Vector3(0.921004f, 0f, 0.40005f));         //  5
       VertexList.Add(new Vector3(-0.303276f, 1.22428f, 0.40005f));  //  6
       VertexList.Add(new Vector3(0.921004f, 1.22428f, 0.40005f));   //  7
-      IndexList.Add(start+0); IndexList.Add(start+1); IndexList.Add(start+2); IndexList.Add(start+3);
-      IndexList.Add(start+4); IndexList.Add(start+5); IndexList.Add(start+6); IndexList.Add(start+7);
-      IndexList.Add(start+0); 
+      foreach (int i in BoxTriangles) IndexList.Add(start+i);
       // left hand side, second section
       start=VertexList.Count;
       // The back end of this box, z -0.822965, nearly meets the front of the middle section at
@@ -146,9 +133,7 @@ internal class CarCollisionMeshCreator {
       VertexList.Add(new Vector3(-0.09822f, 0f, -0.822965f));   //  5
       VertexList.Add(new Vector3(-0.99822f, 0.9f, -0.822965f)); //  6
       VertexList.Add(new Vector3(-0.09822f, 0.9f, -0.822965f)); //  7
-      IndexList.Add(start+0); IndexList.Add(start+1); IndexList.Add(start+2); IndexList.Add(start+3);
-      IndexList.Add(start+4); IndexList.Add(start+5); IndexList.Add(start+6); IndexList.Add(start+7);
-      IndexList.Add(start+0); 
+      foreach (int i in BoxTriangles) IndexList.Add(start+i);
       // right hand side, second section
       start=VertexList.Count;
       VertexList.Add(new Vector3(0.09822f, 0f, -1.722965f));    //  0
@@ -159,9 +144,7 @@ internal class CarCollisionMeshCreator {
       VertexList.Add(new Vector3(0.99822f, 0f, -0.822965f));    //  5
       VertexList.Add(new Vector3(0.09822f, 0.9f, -0.822965f));  //  6
       VertexList.Add(new Vector3(0.99822f, 0.9f, -0.822965f));  //  7
-      IndexList.Add(start+0); IndexList.Add(start+1); IndexList.Add(start+2); IndexList.Add(start+3);
-      IndexList.Add(start+4); IndexList.Add(start+5); IndexList.Add(start+6); IndexList.Add(start+7);
-      IndexList.Add(start+0); 
+      foreach (int i in BoxTriangles) IndexList.Add(start+i);
       // left hand side bumper, 3rd section
       start=VertexList.Count;
       // Moves the box 0.15 inward in x and 0.15 forward in z. For example, x -0.99822 becomes
@@ -176,9 +159,7 @@ internal class CarCollisionMeshCreator {
       VertexList.Add(new Vector3(-0.09822f, 0f, -1.88384f) + translate_offset);        //  5
       VertexList.Add(new Vector3(-0.99822f, 0.9f, -1.88384f) + translate_offset);      //  6
       VertexList.Add(new Vector3(-0.09822f, 0.9f, -1.88384f) + translate_offset);      //  7
-      IndexList.Add(start+0); IndexList.Add(start+1); IndexList.Add(start+2); IndexList.Add(start+3);
-      IndexList.Add(start+4); IndexList.Add(start+5); IndexList.Add(start+6); IndexList.Add(start+7);
-      IndexList.Add(start+0); 
+      foreach (int i in BoxTriangles) IndexList.Add(start+i);
       // bumper panel
       start=VertexList.Count;
       // Only the z shift applies, so this panel stays centred and lines up with the two side
@@ -192,9 +173,7 @@ internal class CarCollisionMeshCreator {
       VertexList.Add(new Vector3(0.45f, 0f, -1.88384f) + translate_offset);         //  5
       VertexList.Add(new Vector3(-0.45f, 0.9f, -1.88384f) + translate_offset);      //  6
       VertexList.Add(new Vector3(0.45f, 0.9f, -1.88384f) + translate_offset);       //  7
-      IndexList.Add(start+0); IndexList.Add(start+1); IndexList.Add(start+2); IndexList.Add(start+3);
-      IndexList.Add(start+4); IndexList.Add(start+5); IndexList.Add(start+6); IndexList.Add(start+7);
-      IndexList.Add(start+0); 
+      foreach (int i in BoxTriangles) IndexList.Add(start+i);
       // right hand side bumper, 3rd section
       start=VertexList.Count;
       translate_offset = new Vector3(-0.15f,0f,0.15f);
@@ -206,9 +185,7 @@ internal class CarCollisionMeshCreator {
       VertexList.Add(new Vector3(0.99822f, 0f, -1.88384f) + translate_offset);         //  5
       VertexList.Add(new Vector3(0.09822f, 0.9f, -1.88384f) + translate_offset);       //  6
       VertexList.Add(new Vector3(0.99822f, 0.9f, -1.88384f) + translate_offset);       //  7
-      IndexList.Add(start+0); IndexList.Add(start+1); IndexList.Add(start+2); IndexList.Add(start+3);
-      IndexList.Add(start+4); IndexList.Add(start+5); IndexList.Add(start+6); IndexList.Add(start+7);
-      IndexList.Add(start+0); 
+      foreach (int i in BoxTriangles) IndexList.Add(start+i);
       // Vertices must be assigned before triangles. Unity checks every index against the current
       // vertex array, so the other order would fail on a new mesh.
       Result.vertices = VertexList.ToArray();

@@ -140,6 +140,32 @@ namespace Game.Tests.PHYS
 			}
 		}
 
+		/// <summary>
+		/// The cars' collision mesh closes each of its boxes: every triangle edge is met by one running
+		/// the other way, and the faces, turned outward, enclose the boxes' volume.
+		/// </summary>
+		[Fact]
+		public void TheCollisionMeshClosesEachBoxWithOutwardFaces()
+		{
+			Mesh mesh = CarCollisionMeshCreator.CreateMesh();
+			Vector3[] v = mesh.vertices;
+			int[] t = mesh.triangles;
+			var edges = new System.Collections.Generic.HashSet<(int, int)>();
+			float volume = 0f, boxes = 0f;
+			for (int i = 0; i < t.Length; i += 3)
+			{
+				for (int k = 0; k < 3; ++k) Assert.True(edges.Add((t[i + k], t[i + (k + 1) % 3])));
+				volume += Vector3.Dot(v[t[i]], Vector3.Cross(v[t[i + 1]], v[t[i + 2]])) / 6f;
+			}
+			foreach (var e in edges) Assert.Contains((e.Item2, e.Item1), edges);
+			for (int b = 0; b < v.Length; b += 8)
+			{
+				Vector3 d = v[b + 7] - v[b];
+				boxes += d.x * d.y * d.z;
+			}
+			Assert.Equal(boxes, volume, 3);
+		}
+
 		[Fact]
 		public void StagesScaleToTheRaceLength()
 		{
