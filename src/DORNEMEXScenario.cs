@@ -241,6 +241,7 @@ public class DORNEMEXScenario : MonoBehaviour, ISerializableScenarioObject
         
         // null these so that when this eventually gets loaded in no weird effects happens
         m_event_id = null;
+        m_challengingDriver_asset = null;
         
         m_league = s.league;
         m_cfg = s.cfg;

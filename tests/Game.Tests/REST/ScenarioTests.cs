@@ -99,6 +99,31 @@ namespace Game.Tests.REST
 			}
 		}
 
+		/// <summary>
+		/// A scenario with a driver asset loads data naming another driver: exported again, it keeps
+		/// the loaded driver.
+		/// </summary>
+		[Fact]
+		public void ALoadedScenarioExportsTheLoadedDriverNotItsAssetsDriver()
+		{
+			var root = new GameObject("scenario", typeof(DORNEMEXScenario));
+			try
+			{
+				DORNEMEXScenario s = root.GetComponent<DORNEMEXScenario>();
+				s.m_challengingDriver_asset = new PersonaIdAsset().Set("m_id", PersonaId.CustomPersonaIds[1]);
+				ISerializableScenarioObject io = s;
+				Assert.True(io.Set(new DORNEMEXScenario.SerializedData { name = "loaded", challenging_driver_id = PersonaId.CustomPersonaIds[2],
+					serialized_condition = new DORNEMEXScenarioCondition.SerializedData() }));
+				s.NotifyPreExport();
+				Assert.Equal(PersonaId.CustomPersonaIds[2], ((DORNEMEXScenario.SerializedData)io.Get()).challenging_driver_id);
+			}
+			finally
+			{
+				Object.Destroy(root);
+				EngineLoop.Step();
+			}
+		}
+
 		[Fact]
 		public void DataOfAnotherKindIsRejected()
 		{
