@@ -23,6 +23,17 @@ namespace Game.Tests.UI
 			public void OnSelect() { selected = true; }
 		}
 
+		class Card : AIntButtonElement, IHorizontalElement
+		{
+			public string label;
+			void IHorizontalElement.OnSelect() { }
+			void IHorizontalElement.OnDeselect() { }
+			public void Show(bool show) { }
+			public void TurnOnHighlight() { }
+			public void TurnOnNormalState() { }
+			public void SetLabels(MUI_HorizontalMenuController.HorizontalMenuButtonData button_data) { label = button_data.label1; }
+		}
+
 		[Fact]
 		public void AFaderFadingInIsClearedAtOnceWhenTheGameReturnsToAScreen()
 		{
@@ -103,6 +114,43 @@ namespace Game.Tests.UI
 			finally
 			{
 				UnityEngine.Object.Destroy(go);
+				EngineLoop.Step();
+				history.Destroy();
+			}
+		}
+
+		[Fact]
+		public void AStoredSelectionThatMatchesNoNewButtonSelectsTheFirstButton()
+		{
+			var history = new UIScreenHistory();
+			var go = new GameObject("menu", typeof(RectTransform));
+			var prefab = new GameObject("card", typeof(RectTransform));
+			try
+			{
+				history.SelectionStorageSetCurrentScreen(typeof(ElementTests));
+				GameObject part(GameObject parent, string n, params Type[] t) { var p = new GameObject(n, t); p.transform.SetParent(parent.transform); return p; }
+				var strips = part(go, "strips", typeof(RectTransform), typeof(CanvasGroup));
+				part(part(strips, "HighlightButtons"), "AttachPoint", typeof(RectTransform), typeof(HorizontalLayoutGroup));
+				part(part(strips, "RegularButtons"), "AttachPoint", typeof(RectTransform), typeof(HorizontalLayoutGroup));
+				strips.AddComponent<MUI_HorizontalController>();
+				prefab.AddComponent<Card>();
+				var menu = go.AddComponent<MUI_HorizontalMenuController>().Set("m_infinite", false);
+				MUI_HorizontalMenuController.HorizontalMenuButtonData card(string n, int v) { return new MUI_HorizontalMenuController.HorizontalMenuButtonData() { label1 = n, return_value = v }; }
+				menu.ButtonToDuplicate(prefab, v => { });
+				menu.SetButtons(new[] { card("A", 10), card("B", 11), card("C", 12), card("D", 13) });
+				menu.SetSelection(3);
+
+				// The stored selection names a button the new list does not hold.
+				history.SelectionStorageSetSelected("99");
+				menu.SetButtons(new[] { card("E", 20), card("F", 21) });
+				Assert.Equal(0, menu.GetSelectedIdx());
+				Assert.Equal(20, menu.GetSelectedElementReturnValue());
+				Assert.Equal("E", ((Card)menu.GetSelectedElement()).label);
+			}
+			finally
+			{
+				UnityEngine.Object.Destroy(go);
+				UnityEngine.Object.Destroy(prefab);
 				EngineLoop.Step();
 				history.Destroy();
 			}

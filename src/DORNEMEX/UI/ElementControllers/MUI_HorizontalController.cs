@@ -133,8 +133,7 @@ namespace DORNEMEX.UI.ElementControllers
 
 		/// <summary>
 		/// Restores the selection stored in screen history by matching its string against
-		/// return_value.ToString(). If nothing matches, no SetSelectedButton call runs, so the
-		/// previous index and labels remain.
+		/// return_value.ToString(). If nothing matches, the first button is selected.
 		/// </summary>
 		public void SetButtons(MUI_HorizontalMenuController.HorizontalMenuButtonData[] buttons)
 		{
@@ -153,13 +152,15 @@ namespace DORNEMEX.UI.ElementControllers
 			}
 			else
 			{
+				int selected_idx = 0;
 				for (int i = 0; i < buttons.Length; i++)
 				{
 					if (screen_history_selection == buttons[i].return_value.ToString())
 					{
-						SetSelectedButton(i);
+						selected_idx = i;
 					}
 				}
+				SetSelectedButton(selected_idx);
 			}
 		}
 
