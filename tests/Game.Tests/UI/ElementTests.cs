@@ -2,6 +2,7 @@ using System;
 using DORNEMEX.UI;
 using DORNEMEX.UI.ElementControllers;
 using DORNEMEX.UI.Elements;
+using DORNEMEX.UI.Elements.MachElements;
 using Game.Tests.DATA;
 using UnityEngine;
 using UnityEngine.UI;
@@ -153,6 +154,32 @@ namespace Game.Tests.UI
 				UnityEngine.Object.Destroy(prefab);
 				EngineLoop.Step();
 				history.Destroy();
+			}
+		}
+
+		[Fact]
+		public void ASelectedTwoLineButtonShowsTheSelectedLook()
+		{
+			var style = new GameObject("style");
+			var go = new GameObject("button");
+			try
+			{
+				style.AddComponent<MachStyleSupplier>().Set("m_temp_primary_text_color_selected", Color.yellow)
+					.Set("m_temp_primary_text_scale", Vector3.one).Set("m_temp_primary_selected_text_scale", 1.2f * Vector3.one)
+					.Set("m_temp_primary_disabled_text_scale", 0.8f * Vector3.one);
+				Text label(string n) { var t = new GameObject(n).AddComponent<Text>(); t.transform.SetParent(go.transform); return t; }
+				Text line1 = label("line1");
+				var button = go.AddComponent<MachHorizontalMenuTwoLineButton>().Set("m_label_1_text", line1).Set("m_label_2_text", label("line2"));
+				((IMachListable<IMachMenuButtonDisplayable>)button).SetData(new MachTwoLineMenuDataElement("CUP", "SERIES"));
+				button.OnSelected();
+				Assert.Equal(Color.yellow, line1.color);
+				Assert.Equal(1.2f * Vector3.one, line1.transform.localScale);
+			}
+			finally
+			{
+				UnityEngine.Object.Destroy(go);
+				UnityEngine.Object.Destroy(style);
+				EngineLoop.Step();
 			}
 		}
 	}

@@ -51,9 +51,9 @@ namespace DORNEMEX.UI.Elements.MachElements
 
         protected virtual void set_state_to_selected()
         {
-            m_label_1_text.font = MachStyleSupplier.horizontalMenuDisabledFont;
+            m_label_1_text.font = MachStyleSupplier.horizontalMenuSelectedFont;
             m_label_1_text.color = MachStyleSupplier.horizontalMenuSelectedTextColor;
-            m_label_1_text.transform.localScale = MachStyleSupplier.horizontalMenuDisabledTextScale;
+            m_label_1_text.transform.localScale = MachStyleSupplier.horizontalMenuSelectedTextScale;
 
             m_label_2_text.color = MachStyleSupplier.horizontalMenuSelectedTextColor;
             // The length is measured on the text already in the label. Whether the label holds
