@@ -158,13 +158,13 @@ namespace Game.Tests.UI
 		}
 
 		[Fact]
-		public void ASelectedTwoLineButtonShowsTheSelectedLook()
+		public void ATwoLineButtonShowsTheSelectedLookWhenSelectedAndTheDisabledLookWhenDisabled()
 		{
 			var style = new GameObject("style");
 			var go = new GameObject("button");
 			try
 			{
-				style.AddComponent<MachStyleSupplier>().Set("m_temp_primary_text_color_selected", Color.yellow)
+				style.AddComponent<MachStyleSupplier>().Set("m_temp_primary_text_color_selected", Color.yellow).Set("m_temp_primary_text_color_disabled", Color.grey)
 					.Set("m_temp_primary_text_scale", Vector3.one).Set("m_temp_primary_selected_text_scale", 1.2f * Vector3.one)
 					.Set("m_temp_primary_disabled_text_scale", 0.8f * Vector3.one);
 				Text label(string n) { var t = new GameObject(n).AddComponent<Text>(); t.transform.SetParent(go.transform); return t; }
@@ -174,6 +174,10 @@ namespace Game.Tests.UI
 				button.OnSelected();
 				Assert.Equal(Color.yellow, line1.color);
 				Assert.Equal(1.2f * Vector3.one, line1.transform.localScale);
+
+				((IMachListable<IMachMenuButtonDisplayable>)button).SetData(new MachTwoLineMenuDataElement("CUP", "SERIES", false, false, true));
+				Assert.Equal(Color.grey, line1.color);
+				Assert.Equal(0.8f * Vector3.one, line1.transform.localScale);
 			}
 			finally
 			{

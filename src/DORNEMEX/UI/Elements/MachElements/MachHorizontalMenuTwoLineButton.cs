@@ -41,9 +41,9 @@ namespace DORNEMEX.UI.Elements.MachElements
         /// </summary>
         protected virtual void set_state_to_disabled()
         {
-            m_label_1_text.font = MachStyleSupplier.horizontalMenuSelectedFont;
-            m_label_1_text.color = MachStyleSupplier.horizontalMenuSelectedTextColor;
-            m_label_1_text.transform.localScale = MachStyleSupplier.horizontalMenuSelectedTextScale;
+            m_label_1_text.font = MachStyleSupplier.horizontalMenuDisabledFont;
+            m_label_1_text.color = MachStyleSupplier.horizontalMenuDisabledTextColor;
+            m_label_1_text.transform.localScale = MachStyleSupplier.horizontalMenuDisabledTextScale;
 
             m_label_2_text.color = MachStyleSupplier.horizontalMenuDisabledTextColor;
             m_label_2_text.transform.localScale = MachStyleSupplier.horizontalMenuDisabledTextScale;
