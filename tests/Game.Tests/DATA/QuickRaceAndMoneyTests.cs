@@ -2,6 +2,10 @@ using System.Linq;
 using DORNEMEX;
 using DORNEMEX.Game;
 using DORNEMEX.GameState;
+using DORNEMEX.UI.Elements.MachElements;
+using DORNEMEX.UI.Screens.SplitScreen_RollingSeasonUpdate;
+using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Game.Tests.DATA
@@ -43,6 +47,51 @@ namespace Game.Tests.DATA
 				// Both players drive the default driver, so the field is the two of them and the other five.
 				Assert.Equal(2 + World.PERSONAS - 1, cars.Count);
 				Assert.Equal(cars.Count, cars.Select(c => c.passport.persona_id).Distinct().Count());
+			}
+		}
+
+		[Fact]
+		public void SplitScreenSeasonUpdateShowsWhoLedBeforeTheLastRaceAsTheOldLeader()
+		{
+			using (var w = new World())
+			{
+				GSProxy.SetCurrentGameMode(GSProxy.GameMode.QUICK_RACE);
+				IRollingSeasonTracker tracker = GSProxy.gameState.GetRollingSeasonTracker();
+				ITrackInfo track_info = w.events[LeagueType.CUP][0].track;
+				track_info.Set("_logoTextureSprite", Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero));
+				TrackId track = track_info.id;
+				// Player 1 wins twice and is 6th last; player 2 is 6th twice and wins last: 80 to 62
+				// before the last race.
+				foreach (int[] places in new[] { new[] { 0, 5 }, new[] { 0, 5 }, new[] { 5, 0 } })
+					for (int p = 0; p < 2; ++p)
+						tracker.AddResult(ParticipantId.QUICKRACE_PLAYER_ID[p], track, places[p], null);
+
+				var displays = new RollingSeasonPointsDisplay[2];
+				var root = new GameObject("screen root");
+				try
+				{
+					for (int p = 0; p < 2; ++p)
+					{
+						var go = new GameObject("display" + p, typeof(Text), typeof(Animator));
+						go.transform.SetParent(root.transform);
+						var tiles = new GameObject("tiles");
+						tiles.transform.SetParent(go.transform);
+						displays[p] = go.AddComponent<RollingSeasonPointsDisplay>().Set("m_total_points_display", go.GetComponent<Text>())
+							.Set("m_button_attach_point", tiles.transform).Set("m_anim", go.GetComponent<Animator>());
+					}
+					// The screen stays inactive, so only its card set-up runs.
+					var screen_go = new GameObject("screen");
+					screen_go.SetActive(false);
+					screen_go.transform.SetParent(root.transform);
+					screen_go.AddComponent<SplitScreen_RollingSeasonUpdate>().Set("m_season_displays", displays).Call("init_rolling_seasons");
+					EngineLoop.Step();
+					Assert.True(displays[0].GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("Present Leader"));
+					Assert.True(displays[1].GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("UnPresent Leader"));
+				}
+				finally
+				{
+					UnityEngine.Object.DestroyImmediate(root);
+				}
 			}
 		}
 

@@ -50,8 +50,8 @@ public class SplitScreen_RollingSeasonUpdate : DORNEMEX.UI.MachUI.AMachScreen {
     }
 
     /// <summary>
-    /// The oldest event counts only toward Old, middle events only toward New, and the newest
-    /// toward both. For example, with points 10, 20, 30: Old = 10 + 30 = 40 and New = 20 + 30 = 50.
+    /// The oldest event counts only toward Old, middle events toward both, and the newest only
+    /// toward New. For example, with points 10, 20, 30: Old = 10 + 20 = 30 and New = 20 + 30 = 50.
     /// A one-event list takes the event_index == 0 branch, so its points count toward Old only.
     /// </summary>
     private void init_rolling_seasons() {
@@ -75,11 +75,11 @@ public class SplitScreen_RollingSeasonUpdate : DORNEMEX.UI.MachUI.AMachScreen {
                     // oldest one is always old
                     m_totals[player_index].Old += event_data.Points;
                 } else if(event_index < event_list.Count-1) {
-                    // all but just-happened must be new
+                    // all but oldest and just-happened are both
+                    m_totals[player_index].Old += event_data.Points;
                     m_totals[player_index].New += event_data.Points;
                 } else {
-                    // the newest one is both
-                    m_totals[player_index].Old += event_data.Points;
+                    // the newest one is only new
                     m_totals[player_index].New += event_data.Points;
                 }
             }
