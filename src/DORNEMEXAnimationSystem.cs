@@ -11,6 +11,8 @@ using DORNEMEX.Utility.Coroutines;
 public class DORNEMEXAnimationSystem
 {
 	private List<IAnimatable> m_decorations = new List<IAnimatable>();
+	// The coroutine last started for each decoration, so playing it again stops that run first.
+	private Dictionary<IAnimatable, Coroutine> m_decoration_runs = new Dictionary<IAnimatable, Coroutine>();
 	
 	public class TransitionClass
 	{
@@ -80,8 +82,14 @@ public class DORNEMEXAnimationSystem
 		{
 			StopDecoration(anim);
 		}
+		// The new run resets the animatable's state, so a run still going would drive it as well.
+		Coroutine last_run;
+		if(m_decoration_runs.TryGetValue(anim, out last_run) && last_run != null)
+		{
+			DORNEMEXCoroutineMaster.Instance.StopCoroutine(last_run);
+		}
 		m_decorations.Add(anim);
-		DORNEMEXCoroutine.StartCoroutine(anim.Animate());
+		m_decoration_runs[anim] = DORNEMEXCoroutine.StartCoroutine(anim.Animate());
 	}
 	
 	private bool is_decoration_playing(IAnimatable anim)

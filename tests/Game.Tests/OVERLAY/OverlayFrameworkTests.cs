@@ -129,6 +129,30 @@ namespace Game.Tests.OVERLAY
 			Assert.True(vm.IsCompletelyVis(just(fade), Vis.On));
 		}
 
+		/// <summary>
+		/// A presenter's decoration played again half way through: it starts over, and the first run
+		/// drives it no more.
+		/// </summary>
+		[Fact]
+		public void ADecorationPlayedAgainWhileItRunsStartsOverAlone()
+		{
+			int shown = 0, ended = 0;
+			var seq = new DORNEMEXAnimSequence(new List<IAnimatableSequenceBlock> {
+				new DORNEMEXAnimSequenceAction(() => shown++), new DORNEMEXAnimSequenceWait(1f), new DORNEMEXAnimSequenceAction(() => ended++) });
+			var anims = new DORNEMEXAnimationSystem();
+			anims.PlayDecoration(seq);
+			for (int i = 0; i < 30; i++) frame();
+			anims.PlayDecoration(seq);
+			for (int i = 0; i < 45; i++) frame();
+			Assert.Equal(2, shown);
+			Assert.Equal(0, ended);
+			Assert.False(seq.IsDone());
+
+			for (int i = 0; i < 30; i++) frame();
+			Assert.Equal(1, ended);
+			Assert.True(seq.IsDone());
+		}
+
 		[Fact]
 		public void AnInstantCloseAfterAFadeToBlackBringsTheSoundBack()
 		{
