@@ -377,8 +377,7 @@ namespace DORNEMEX.VictorySequenceManager
 
         public static void SetLookAt(Vector3 look_at_pos)
         {
-            // LookRotation treats the argument as a direction, not a target point.
-            VictorySequenceManager.Instance.m_victory_sequence_root.transform.rotation = Quaternion.LookRotation(look_at_pos);
+            VictorySequenceManager.Instance.m_victory_sequence_root.transform.LookAt(look_at_pos);
         }
 
         public static void Rotate(Vector3 axis, float angle)
